@@ -1,0 +1,11 @@
+namespace beldeLin.Controls.Views
+{
+    /// <summary>
+    /// Whether a view blocks the page beneath it.
+    /// </summary>
+    public enum ModalType
+    {
+        Modal,
+        NonModal
+    }
+}

@@ -1,0 +1,10 @@
+namespace beldeLin.Helpers.ServicePointManager
+{
+    public interface IServicePointManager
+    {
+        /// <summary>
+        /// Applies platform connection validation settings.
+        /// </summary>
+        void Validate();
+    }
+}

@@ -1,0 +1,10 @@
+namespace beldeLin.Styles
+{
+    /// <summary>
+    /// Only one member; 0 is also the default value.
+    /// </summary>
+    public enum MenuSectionViewTypeStyle
+    {
+        MenuSectionViewStyle = 0
+    }
+}

@@ -1,0 +1,16 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace belroRel
+{
+	public partial class DocumentPhotoEditPage : ContentPage
+	{
+		/// <summary>
+		/// The XAML declares no content; all layout lives there.
+		/// </summary>
+		public DocumentPhotoEditPage()
+		{
+			InitializeComponent();
+		}
+	}
+}

@@ -1,0 +1,18 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace belroRel
+{
+	public partial class DocumentReviewPage : ContentPage
+	{
+		/// <summary>
+		/// The XAML declares no content; all layout lives there.
+		/// </summary>
+		public DocumentReviewPage()
+		{
+			InitializeComponent();
+		}
+
+
+	}
+}
