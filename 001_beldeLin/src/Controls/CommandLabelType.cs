@@ -10,5 +10,10 @@ namespace beldeLin.Controls
         LabelOnly,
         LabelWithAccessory,
         ImageLabelAccessory,
+        FullDescriptionWithAccessoryImage,
+        SmallIcon,
+        Vertical,
+        BlueCarretWithText,
+        Camera
     }
 }

@@ -3,7 +3,6 @@ using System.IO;
 using Xamarin.Forms;
 
 using FFImageLoading.Forms;
-using FFImageLoading.Work;
 
 namespace beldeLin.Controls
 {

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 
 
-using beldeLin.ViewModels;
 using beldeLin.Styles;
 using beldeLin.Languages;
 using FFImageLoading.Forms;

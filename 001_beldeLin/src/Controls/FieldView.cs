@@ -54,6 +54,8 @@ namespace beldeLin.Controls
         {
             Phone,
             Default,
+            PhoneWithDialPause,
+            String
         }
 
         public enum LinkType
@@ -62,6 +64,11 @@ namespace beldeLin.Controls
             Phone,
             Email,
             Web,
+            Passthrough,
+            PhoneLabel,
+            URL,
+            WebLabel,
+            WebPage
         }
 
         public LinkType linkType = LinkType.None;

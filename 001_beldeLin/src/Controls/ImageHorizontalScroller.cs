@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
+using Size = Xamarin.Forms.Size;
 using beldeLin.Styles;
 using Xamarin.Essentials;
 using System.Threading.Tasks;

@@ -104,7 +104,7 @@ namespace beldeLin.Controls
                 AutomationId = fieldComp[0] + "-AutoID-TextEntryField",
                 withPlaceHolder = true,
                 returnKey = ReturnKey.Next,
-                inputLimit = EntryFieldTypeViewStyle.FieldEntryViewStyle.inputLimit,
+                inputLimit = 255,
                 HiddenTopSeparator = true,
                 KeyboardAccesoryThemeColor = ThemeColor,
                 HorizontalOptions = LayoutOptions.FillAndExpand,

@@ -1,6 +1,5 @@
 using System;
 
-using beldeLin.ViewModels;
 using beldeLin.Styles;
 using beldeLin.Languages;
 

@@ -14,7 +14,7 @@ namespace beldeLin.Controls
         /// An empty list gives an empty result with no blank entry, so callers cannot assume the
         /// first item is blank. A null list throws.
         /// </summary>
-        public static List<PickerOption> GetPickerOptionsFromPostalCode(List<City> cities, bool withEmptyTop = true, bool withState = false)
+        public static List<PickerOption> GetPickerOptionsFromPostalCode(this List<City> cities, bool withEmptyTop = true, bool withState = false)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (cities.Count > 0)
@@ -55,7 +55,7 @@ namespace beldeLin.Controls
             return pickeroptions;
         }
 
-        public static List<PickerOption> GetPickerOptionsFromLookUps(List<LookupItem> lookupItems, bool withEmptyTop = true)
+        public static List<PickerOption> GetPickerOptionsFromLookUps(this List<LookupItem> lookupItems, bool withEmptyTop = true)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (lookupItems.Count > 0)
@@ -75,7 +75,7 @@ namespace beldeLin.Controls
         /// instead of the product name with the product ID. Selection handlers must read Value with
         /// the same flag.
         /// </summary>
-        public static List<PickerOption> GetPickerOptionsFromLookUps(List<Product> lookupItems, bool withEmptyTop = true, bool extendedDescription = false)
+        public static List<PickerOption> GetPickerOptionsFromLookUps(this List<Product> lookupItems, bool withEmptyTop = true, bool extendedDescription = false)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (lookupItems.Count > 0)
@@ -97,7 +97,7 @@ namespace beldeLin.Controls
             return pickeroptions;
         }
 
-        public static List<PickerOption> GetPickerOptionsFromLookUps(List<Size> lookupItems, bool withEmptyTop = true)
+        public static List<PickerOption> GetPickerOptionsFromLookUps(this List<Size> lookupItems, bool withEmptyTop = true)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (lookupItems.Count > 0)
@@ -112,7 +112,7 @@ namespace beldeLin.Controls
             return pickeroptions;
         }
 
-        public static List<PickerOption> GetPickerOptionsFromLookUps(List<ClinicalDocumentType> lookupItems, bool withEmptyTop = true)
+        public static List<PickerOption> GetPickerOptionsFromLookUps(this List<ClinicalDocumentType> lookupItems, bool withEmptyTop = true)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (lookupItems.Count > 0)

@@ -1,6 +1,5 @@
 using beldeLin.Languages;
 using beldeLin.Styles;
-using beldeLin.Utilities.User;
 using Rg.Plugins.Popup.Pages;
 using Rg.Plugins.Popup.Services;
 using System;

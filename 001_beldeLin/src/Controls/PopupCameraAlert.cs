@@ -1,8 +1,6 @@
 using beldeLin.Languages;
-using beldeLin.Localization;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.User;
 using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
 using System;

@@ -3,7 +3,6 @@ using System;
 using Xamarin.Forms;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.User;
 using beldeLin.Languages;
 
 namespace beldeLin.Controls

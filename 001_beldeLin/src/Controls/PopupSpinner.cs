@@ -1,5 +1,4 @@
 using beldeLin.Languages;
-using beldeLin.Localization;
 using beldeLin.Styles;
 using Rg.Plugins.Popup.Extensions;
 using System;

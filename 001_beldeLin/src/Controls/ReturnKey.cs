@@ -8,6 +8,8 @@ namespace beldeLin.Controls
         Done,
         Go,
         Next,
-        Send
+        Send,
+        Default,
+        None
     }
 }

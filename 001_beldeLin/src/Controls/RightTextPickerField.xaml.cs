@@ -4,18 +4,11 @@ using System.Collections.Generic;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using beldeLin.Dtata;
-using beldeLin.Converters;
 using System.Runtime.CompilerServices;
 using beldeLin.Styles;
 
 namespace beldeLin.Controls
 {
-    public interface IPicker
-    {
-        double Y{ get; }
-    }
-
     /// <summary>
     /// Caption and dropdown row whose Value maps the selected option's description back to its
     /// value.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using Xamarin.Forms;
-using beldeLin.ViewModels;
 using FFImageLoading.Forms;
 using beldeLin.Styles;
 
@@ -23,17 +22,17 @@ namespace beldeLin.Controls
             else if (Device.OS == TargetPlatform.Android) image.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(true)));
             // image and imageOff bind to OpenIndicator and its negation, so exactly one of them is
             // visible for any bound value.
-            image.SetBinding(IsVisibleProperty, new Binding("OpenIndicator"));
+            image.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator"));
 
             if (Device.OS == TargetPlatform.iOS) imageOff.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(false)));
             else if (Device.OS == TargetPlatform.Android) imageOff.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(false)));
-            imageOff.SetBinding(IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
+            imageOff.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
 
             if (Device.OS == TargetPlatform.iOS) approvedUserRef.image.SetBinding(Image.SourceProperty, new Binding("ApprovalStatusIcon", BindingMode.OneWay, new CellImageConverter(false)));
             else if (Device.OS == TargetPlatform.Android) approvedUserRef.cimage.SetBinding(CachedImage.SourceProperty, new Binding("ApprovalStatusIcon", BindingMode.OneWay, new CellImageConverter(false)));
             // This visibility binding is overridden by the direct IsVisible assignment later in
             // the constructor, since a local value set replaces the binding.
-            approvedUserRef.SetBinding(IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
+            approvedUserRef.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
 
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.NumberOfTapsRequired = 1;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using beldeLin.Styles;
 using beldeLin.Languages;
-using beldeLin.Validators;
+using static beldeLin.Controls.Validators;
 
 namespace beldeLin.Controls
 {

@@ -5,6 +5,8 @@ using beldeLin.Styles;
 using System.Collections.Generic;
 using System.Linq;
 using beldeLin.Utilities;
+using AppId = beldeLin.Utilities.AppId;
+using AppSettings = beldeLin.Utilities.AppSettings;
 
 namespace beldeLin.Controls
 {

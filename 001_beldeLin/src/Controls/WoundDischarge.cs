@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using beldeLin.Styles;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
 namespace beldeLin.Controls
 {

@@ -1,4 +1,5 @@
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 using System.Collections.Generic;
 using Xamarin.Forms;
 

@@ -65,20 +65,25 @@ namespace beldeLin.Styles
         TextCommandStyle,
         ColoredButtonStyle,
 		ColoredButtonPairStyle,
-		FramedImageButtonStyle
+		FramedImageButtonStyle,
+        ButtonPopupStyle,
+        B5,
+        Cancel
     }
 
     public enum CellImageTypeStyle
 	{
         CellImageStyle,
         CellImageProductStyle,
-        CellAccesoryStyle
+        CellAccesoryStyle,
+        SmallWithoutLocking
     }
 
 	public enum CellTypeViewStyle
 	{
         CellViewStyle,
-        CellViewProductStyle
+        CellViewProductStyle,
+        DetailsView
     }
 
     public enum EntryCaptionTypeStyle
@@ -90,7 +95,9 @@ namespace beldeLin.Styles
         EntryCaptionErrorStyle,
         EntryBigCaptionStyle,
         EntryBigCaptionEnteredStyle,
-        EntryBigCaptionErrorStyle
+        EntryBigCaptionErrorStyle,
+        XSmallLight,
+        XSmallFaded
     }
 
     public enum EntryCaptionTypeViewStyle
@@ -114,7 +121,61 @@ namespace beldeLin.Styles
         FieldEntryErrorStyle,
         FieldEntryWithUnitsErrorStyle,
         PasswordEntryErrorStyle,
-        ChatEntryStyle
+        ChatEntryStyle,
+        ListValueComment,
+        ListValueMedium,
+        Style6,
+        Style11,
+        Number2,
+        Number2View,
+        FullFieldEntryEditable,
+        LeftLable,
+        Full,
+        Title1,
+        Value1,
+        ActiveBox,
+        Regular,
+        Dark,
+        Small,
+        SmallSentence,
+        FirstRow,
+        H4Dark,
+        Information,
+        Large,
+        Normal,
+        Value10,
+        Value7,
+        Editable,
+        Medium,
+        Required,
+        Bold,
+        DecimalNumericCaption,
+        Enable,
+        EnableView,
+        General,
+        Mandatory,
+        NumericRangedDecimal,
+        Optional,
+        SmallDarkWithUnits,
+        Unit,
+        XSmallDark,
+        Default,
+        EntryNotEmpty,
+        IonListEditor,
+        Validated,
+        DefaultStyle,
+        Editor,
+        Grey,
+        ListTextArea,
+        ListTextAreaComment,
+        LoginEmail,
+        LoginEmailEntry,
+        Numeric,
+        Title3,
+        UnMasked,
+        Value3,
+        ZIP,
+        ZIPFilled
     }
 
     public enum EntryFieldTypeViewStyle
@@ -122,7 +183,28 @@ namespace beldeLin.Styles
         FieldSearchEntryViewStyle,
         FieldEntryViewStyle,
         FieldEntryNegativeViewStyle,
-        PasswordEntryViewStyle
+        PasswordEntryViewStyle,
+        Style2,
+        PickerFieldControlView,
+        Lighter,
+        NoButton,
+        DefaultCentered,
+        Plain,
+        BottomLine,
+        Grouped,
+        Default,
+        Normal,
+        FullTray,
+        IndentOne,
+        Bold,
+        Dark,
+        Underline,
+        Info,
+        LoginEmail,
+        NoRightComponent,
+        NoUnderLine,
+        NormalTextEditor,
+        Uppercase
     }
 
     public enum FieldViewTypeStyle
@@ -175,12 +257,22 @@ namespace beldeLin.Styles
     public enum HomePageButtonInfoLabelTypeStyle
     {
         HomePageButtonDarkInfoLabelStyle,
-        HomePageButtonLightInfoLabelStyle
+        HomePageButtonLightInfoLabelStyle,
+        H1,
+        PatientListLabel,
+        ConnectConsultPageMain,
+        Normal,
+        Standard
     }
 
     public enum HomePageButtonLabelTypeStyle
     {
         HomePageButtonDarkLabelStyle,
-        HomePageButtonLightLabelStyle
+        HomePageButtonLightLabelStyle,
+        H1,
+        PatientListLabel,
+        ConnectConsultPageMain,
+        UpperCase,
+        Standard
     }
 }

@@ -4,6 +4,8 @@ namespace beldeLin.Styles
 {
 	public static partial class IonStyles
 	{
+		public static double ZeroSize = 0;
+
 		/// <summary>
 		/// These are plain static fields with no initializer here, so each one is null until some
 		/// other code assigns it. A control that reads one earlier gets a null Style.

@@ -1,5 +1,3 @@
-using beldeLin.Converters;
-using beldeLin.Resources;
 using Xamarin.Forms;
 
 namespace beldeLin.Styles

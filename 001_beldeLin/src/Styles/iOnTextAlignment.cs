@@ -1,11 +1,14 @@
 namespace beldeLin.Styles
 {
     /// <summary>
-    /// Only Left and Right exist; Left is 0 and is also the default.
+    /// Left is 0 and is also the default.
     /// </summary>
     public enum iOnTextAlignment
     {
         Left = 0,
-        Right = 1
+        Right = 1,
+        Center = 2,
+        End = 3,
+        Default = Left
     }
 }

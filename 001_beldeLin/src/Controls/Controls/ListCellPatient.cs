@@ -244,7 +244,7 @@ namespace beldeLin.Controls.Controls
             }
             // image and imageOff bind to the same OpenIndicator, but imageOff negates it, so at
             // most one of the two shows at a time.
-            image.SetBinding(IsVisibleProperty, new Binding("OpenIndicator"));
+            image.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator"));
 
             if (Device.OS == TargetPlatform.iOS)
             {
@@ -255,7 +255,7 @@ namespace beldeLin.Controls.Controls
             }
             // This is the inverse of the image visibility binding above, driven by
             // NegateBooleanConverter.
-            imageOff.SetBinding(IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
+            imageOff.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
 
             if (Device.OS == TargetPlatform.iOS)
             {
@@ -267,7 +267,7 @@ namespace beldeLin.Controls.Controls
             {
                 approvedUserRef.cimage.SetBinding(FFImageLoading.Forms.CachedImage.SourceProperty, new Binding("ApprovalStatusIcon", BindingMode.OneWay, new CellImageConverter(false)));
             }
-            approvedUserRef.SetBinding(IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
+            approvedUserRef.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator", BindingMode.OneWay, new NegateBooleanConverter()));
 
             var imageTapped = new TapGestureRecognizer();
             imageTapped.NumberOfTapsRequired = 1;

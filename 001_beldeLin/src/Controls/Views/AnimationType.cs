@@ -7,6 +7,8 @@ namespace beldeLin.Controls.Views
 	{
         Default,
         Turn,
-        Fade
+        Fade,
+        Modal,
+        None
     }
 }

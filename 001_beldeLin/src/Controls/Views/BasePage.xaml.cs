@@ -17,9 +17,6 @@ using Plugin.Permissions;
 
 using beldeLin.Utilities.AppSettings;
 using beldeLin.Utilities.FileIO;
-using beldeLin.Utilities.DBUtilities;
-using beldeLin.BusinessObjects.Entities;
-using beldeLin.Services.Services;
 using beldeLin.Controls.Controls;
 using beldeLin.Languages;
 using beldeLin.Styles;

@@ -6,6 +6,15 @@ namespace beldeLin.Controls.Views
     public enum ModalType
     {
         Modal,
-        NonModal
+        NonModal,
+        BackgroundOverlay,
+        Camera,
+        Feature,
+        FromMenu,
+        GeneralFeedback,
+        Page,
+        ProductAppResponse,
+        Rate,
+        Rating
     }
 }

@@ -39,6 +39,8 @@ namespace beldeLin.Utilities.AppId
         [StringValue("iPhone12,1")]
         iPhone11pro = 8,
         [StringValue("iPhone13,2")]
-        iPhone12pro = 9
+        iPhone12pro = 9,
+        DEBUG = 10,
+        PhonePlus = 11
     }
 }

@@ -312,7 +312,8 @@ namespace beldeLin.Utilities.AppSettings
             /// <summary>
             /// None
             /// </summary>
-            None
+            None,
+            CANCEL
         }
         /// <summary>
         /// Valid response to an Positive/Negative Alert

@@ -1,0 +1,10 @@
+using System;
+
+namespace beldeLin.Controls.iOnHealingDataEntities
+{
+    public class CycleRange
+    {
+        public DateTime? FromDate { get; set; }
+        public DateTime? ToDate { get; set; }
+    }
+}

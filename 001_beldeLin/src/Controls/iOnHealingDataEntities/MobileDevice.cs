@@ -1,0 +1,7 @@
+namespace beldeLin.Controls.iOnHealingDataEntities
+{
+    public class MobileDevice
+    {
+        public string MobileDeviceID { get; set; }
+    }
+}

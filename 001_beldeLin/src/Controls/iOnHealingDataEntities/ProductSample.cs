@@ -1,0 +1,10 @@
+namespace beldeLin.Controls.iOnHealingDataEntities
+{
+    public class ProductSample
+    {
+    }
+
+    public class ProductSampleItem
+    {
+    }
+}

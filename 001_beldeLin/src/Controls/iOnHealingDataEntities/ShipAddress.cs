@@ -1,0 +1,6 @@
+namespace beldeLin.Controls.iOnHealingDataEntities
+{
+    public class ShipAddress : Address
+    {
+    }
+}
