@@ -1,7 +1,6 @@
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
-using beldeLin.Services;
 using beldeLin.Styles;
 using System;
 using System.Collections.Generic;

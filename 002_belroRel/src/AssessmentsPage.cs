@@ -5,16 +5,18 @@ using System.Runtime.CompilerServices;
 using FFImageLoading.Forms;
 using beldeLin.Controls;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Controls.Views;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
 using Xamarin.Forms;
+using Size = Xamarin.Forms.Size;
 
 namespace belroRel 
 {
-	public class AssessmentsPage : lanlaLioBasePage
+	public class AssessmentsPage : iOnHEALINGBasePage
     {
 		const string AssessmentsTitle = "AssessmentsTitle";
 		const string AssessmentsBackTitle = "AssessmentsBackTitle";
@@ -481,17 +483,17 @@ namespace belroRel
 				accesory.IsVisible = true;
 				accesoryOff.IsVisible = false;
 
-                var createnew = new MenuItem { Text = Internationalization.Translate (AssessmentsCreateNew) };
+                var createnew = new Xamarin.Forms.MenuItem { Text = Internationalization.Translate (AssessmentsCreateNew) };
                 // The row's EntityId is bound as the command parameter, so OnNew receives the id
                 // of the row whose context action was used.
-                createnew.SetBinding(MenuItem.CommandParameterProperty, new Binding("EntityId"));
+                createnew.SetBinding(Xamarin.Forms.MenuItem.CommandParameterProperty, new Binding("EntityId"));
                 createnew.Clicked += OnNew;
                 ContextActions.Add(createnew);
             }
 
             void OnNew(object sender, EventArgs e)
             {
-                MenuItem mi = (MenuItem)sender;
+                Xamarin.Forms.MenuItem mi = (Xamarin.Forms.MenuItem)sender;
 
                 // Pushed on the master page's detail navigation, since the cell has no page of its
                 // own.

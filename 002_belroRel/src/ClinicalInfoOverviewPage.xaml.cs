@@ -7,7 +7,6 @@ using beldeLin.Controls;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Measure;
 
 namespace belroRel
 {

@@ -1,6 +1,5 @@
 using FreshMvvm;
 using Syncfusion.DataSource;
-using Syncfusion.DataSource.Extensions;
 using Syncfusion.ListView.XForms;
 using System;
 using System.Collections.Generic;
@@ -13,14 +12,12 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 using beldeLin.Controls;
 using beldeLin.Controls.Services;
-using beldeLin.Controls.ViewModels;
 using beldeLin.Controls.Views;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
 using belroRel.WebServices;
-using belroRel.WebServices.Entities;
 
 namespace belroRel
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
-using beldeLin.Models;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
 using Rg.Plugins.Popup.Services;

@@ -3,28 +3,23 @@ using System;
 using Xamarin.Forms;
 using System.Collections.Generic;
 
-using beldeLin.Resources;
 using beldeLin.Controls;
 using beldeLin.Styles;
 using beldeLin.Languages;
-using beldeLin.Controls.WebServices;
 
 
-using belroRel.Resources;
 using belroRel.WebServices;
 
 using Rg.Plugins.Popup.Extensions;
 using beldeLin.Utilities.AppSettings;
 using Xamarin.Essentials;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.Dialogs;
 using beldeLin.Utilities;
 using Newtonsoft.Json;
 using SignaturePad.Forms;
 
 using FFImageLoading.Forms;
 using HtmlAgilityPack;
-using belroRel.Resources.WebConnections;
 using belroRel.Chat;
 
 

@@ -8,7 +8,7 @@ using Xamarin.Forms;
 
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Controls.Views;
 
 using beldeLin.Helpers.ImageResizer;
@@ -1604,7 +1604,7 @@ namespace belroRel
 
             if (!AppSettings.TimedOut)
             {
-				SetColorTheme ((NavigationPage)(((MasterPage)App.MasterPage).Detail), IonColors.BarColor, ThemeColor);
+				SetColorTheme ((NavigationPage)(((MainMasterDetailPage)App.MasterPage).Detail), IonColors.BarColor, ThemeColor);
 
                     if (App.SessionState.Signature != null)
                     {

@@ -4,17 +4,17 @@ using System.Linq;
 using System.Net.Http;
 using beldeLin;
 using belroRel.Helpers;
-using belroRel.Model;
 using belroRel.WebServices;
 using SyncFusionGroup = Syncfusion.GridCommon.ScrollAxis;
 using Xamarin.Forms;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Styles;
 using beldeLin.Languages;
 using beldeLin.Utilities.AppSettings;
 using Color = Xamarin.Forms.Color;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 namespace belroRel
 {
@@ -464,7 +464,7 @@ namespace belroRel
 
             if (RequestorZIPExists)
             {
-                this.RequestorCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(cities, addDefaultItem: true ,addSellectOption: true));
+                this.RequestorCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(cities, withEmptyTop: true ,withState: true));
                 // A single match is chosen for the user. Several matches leave the picker on its
                 // select option, except during the first fill below.
                 if (cities.Count == 1)

@@ -1,24 +1,24 @@
 #region Using Directives
 
 using beldeLin.Controls;
-using beldeLin.Controls.iCalviLioDataEntities;
 using beldeLin.Helpers.ImageResizer;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Views;
 using belroRel.Chat;
 using belroRel.WebServices;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
+using beldeLin.Controls.iOnHealingDataEntities;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 #endregion
 
 namespace belroRel
 {
-    public class CreateConsultPage : iCalviLioBasePage
+    public class CreateConsultPage : iOnHEALINGBasePage
     {
         #region Static Members
 

@@ -1,18 +1,11 @@
 using System;
 using System.Collections.Generic;
-using beldeLin.Boot;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.iOnHealingDataEntities.OrderInformation;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Languages;
-using beldeLin.Laws;
-using beldeLin.Networking;
-using beldeLin.Networking.Parsers;
-using beldeLin.Services;
-using beldeLin.Services.Pagination;
 using beldeLin.Styles;
-using beldeLin.Styles.IonStyles;
+using static beldeLin.Styles.IonStyles;
 using beldeLin.Utilities.AppSettings;
 using Newtonsoft.Json;
 using Xamarin.Forms;
@@ -20,6 +13,7 @@ using Button = Xamarin.Forms.Button;
 using ListView = Xamarin.Forms.ListView;
 using TextCell = Xamarin.Forms.TextCell;
 using ViewCell = Xamarin.Forms.ViewCell;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 
 namespace belroRel
@@ -478,9 +472,9 @@ namespace belroRel
 
             // Single selection, so at most one therapy unit can be picked at a time.
             TherapyUnit = new RadioButtonGroup(
-                radioType: RadioButtonLabelTypeStyle.Value1,
-                titleType: RadioButtonLabelTypeStyle.Value4,
-                captionType: RadioButtonLabelTypeStyle.Value3)
+                labelOnTypeStyle: RadioButtonLabelTypeStyle.Value1,
+                labelOffTypeStyle: RadioButtonLabelTypeStyle.Value4,
+                labelErrorTypeStyle: RadioButtonLabelTypeStyle.Value3)
             {
                 WithSingleSelection = true, HiddenTopSeparator = true, SelectedColorTheme = SelectedColorTheme
             };
@@ -498,9 +492,9 @@ namespace belroRel
             // The options are filled elsewhere. The replenishment header depends on one of them
             // having the value "2".
             OrderOption = new RadioButtonGroup(
-                radioType: RadioButtonLabelTypeStyle.Value1,
-                titleType: RadioButtonLabelTypeStyle.Value4,
-                captionType: RadioButtonLabelTypeStyle.Value3)
+                labelOnTypeStyle: RadioButtonLabelTypeStyle.Value1,
+                labelOffTypeStyle: RadioButtonLabelTypeStyle.Value4,
+                labelErrorTypeStyle: RadioButtonLabelTypeStyle.Value3)
             {
                 WithSingleSelection = true, HiddenTopSeparator = true, SelectedColorTheme = SelectedColorTheme
             };
@@ -525,9 +519,9 @@ namespace belroRel
             // Holds the period choices. The header above is bound, but this group is not bound
             // here.
             ReplenishmentPeriod = new RadioButtonGroup(
-                radioType: RadioButtonLabelTypeStyle.Value1,
-                titleType: RadioButtonLabelTypeStyle.Value4,
-                captionType: RadioButtonLabelTypeStyle.Value3)
+                labelOnTypeStyle: RadioButtonLabelTypeStyle.Value1,
+                labelOffTypeStyle: RadioButtonLabelTypeStyle.Value4,
+                labelErrorTypeStyle: RadioButtonLabelTypeStyle.Value3)
             {
                 WithSingleSelection = true, HiddenTopSeparator = true, SelectedColorTheme = SelectedColorTheme
             };

@@ -8,14 +8,13 @@ using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using belroRel;
 using beldeLin.Languages;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
+using VisualElement = Xamarin.Forms.VisualElement;
 
 namespace belroRel
 {
-    using beldeLin.Controls.DataEntities;
     using beldeLin.Controls.iOnHealingDataEntities;
-    using Models;
     using Services;
-    using ViewModels;
 
     public partial class CreateOrderDisposablesPage : iOnHEALINGBasePage
     {

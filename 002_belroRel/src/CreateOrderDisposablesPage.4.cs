@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using beldeLin.Controls.Workflows;
 using beldeLin.Controls;
 using beldeLin.Languages;
-using beldeLin.Models;
 using beldeLin.Styles;
 using Xamarin.Forms;
 using System.Threading.Tasks;
-using belroRel.Workflows;
 using System.ComponentModel;
 using beldeLin.Controls.iOnHealingDataEntities;
 
@@ -112,7 +109,7 @@ namespace belroRel
                 RentalOrderNumber.IsVisible = false;
                 // The delivery-address switch and its stack are added only for a known patient. A
                 // new patient gets the patient address fields instead, in the else branch.
-                AllowUpdateDeliveryAddressSwitch = new LabeledSwitch(Text: AllowUpdateDeliveryAddressSwitchText, LabelType: SwitchLabelTypeStyle.XLargeRegularTextInput, DescriptionLabelType: SwitchLabelTypeStyle.Null, SubLabel: SwitchLabelTypeStyle.MediumRegularText)
+                AllowUpdateDeliveryAddressSwitch = new LabeledSwitch(fieldId: AllowUpdateDeliveryAddressSwitchText, labelOnTypeStyle: SwitchLabelTypeStyle.XLargeRegularTextInput, labelOffTypeStyle: SwitchLabelTypeStyle.Null, labelErrorTypeStyle: SwitchLabelTypeStyle.MediumRegularText)
                 {
                     HiddenTopSeparator = true,
                     SetThemeColor = ThemeColor,

@@ -13,6 +13,7 @@ using iOnHealingResources = beldeLin.Languages.Internationalization;
 using beldeLin.Utilities.AppSettings;
 using beldeLin.Languages;
 using beldeLin.Utilities;
+using Size = beldeLin.Controls.iOnHealingDataEntities.Size;
 
 namespace belroRel
 {

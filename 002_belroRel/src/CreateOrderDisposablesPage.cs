@@ -1,13 +1,13 @@
 using FreshMvvm;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using belroRel.Interfaces;
 using Newtonsoft.Json;
 using Plugin.Settings;
 using System.Collections.Generic;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 namespace belroRel
 {

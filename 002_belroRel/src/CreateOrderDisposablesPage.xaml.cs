@@ -4,12 +4,11 @@ using beldeLin.Controls.lanlaLioDataEntities;
 using beldeLin.Controls;
 using beldeLin.Utilities.AppSettings;
 using Xamarin.Forms;
-using beldeLin.Utilities.Density;
 using beldeLin.Styles;
 
 namespace belroRel
 {
-	public partial class CreateOrderDisposablesPage : lanlaLioBasePage
+	public partial class CreateOrderDisposablesPage : iOnHEALINGBasePage
     {
         public void OnSwitchToggled(object sender, EventArgs e)
         {

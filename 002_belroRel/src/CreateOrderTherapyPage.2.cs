@@ -5,10 +5,11 @@ using Xamarin.Forms;
 using FreshMvvm;
 
 using beldeLin.Controls;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Languages;
 using beldeLin.Utilities.AppSettings;
 using beldeLin.Styles;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 namespace belroRel {
     public partial class CreateOrderTherapyPage : iOnHEALINGBasePage {
@@ -51,7 +52,7 @@ namespace belroRel {
             DateOfBirth = new AdvancedDatePickerField(CreateOrderTherapyDateOfBirth,
                                                       PickerFieldTypeStyle.ListValueMedium, PickerFieldTypeStyle.ListValueComment,
                                                       PickerFieldTypeViewStyle.NoRightComponent,
-                                                      DateTime.Now.Date.AddYears(-115), DateTime.Now.Date, displayDateFormat:"PickerDateShortFormat", UseExtendedYearsMonts:true) {
+                                                      DateTime.Now.Date.AddYears(-115), DateTime.Now.Date, _dateFormat:"PickerDateShortFormat", UseExtendedYearsMonts:true) {
                                                           withPrev = true,
                                                           withNext = true,
                                                           withDone = true,
@@ -565,7 +566,7 @@ namespace belroRel {
             DeliveryDate = new AdvancedDatePickerField(CreateOrderTherapyDeliveryDate,
                                                        PickerFieldTypeStyle.ListValueMedium, PickerFieldTypeStyle.ListValueComment,
                                                        PickerFieldTypeViewStyle.NoRightComponent,
-                                                       timeNow.Date, timeNow.Date.AddDays(7), displayDateFormat:"PickerDateFormat") {
+                                                       timeNow.Date, timeNow.Date.AddDays(7), _dateFormat:"PickerDateFormat") {
                 withPrev = false,
                 withNext = true,
                 withDone = true,
@@ -597,7 +598,7 @@ namespace belroRel {
             StartDate = new AdvancedDatePickerField(CreateOrderTherapyStartDate,
                                                           PickerFieldTypeStyle.ListValueMedium, PickerFieldTypeStyle.ListValueComment,
                                                           PickerFieldTypeViewStyle.NoRightComponent,
-                                                          DateTime.Now.Date, DateTime.Now.Date.AddDays(10), displayDateFormat: "PickerDateFormat") {
+                                                          DateTime.Now.Date, DateTime.Now.Date.AddDays(10), _dateFormat: "PickerDateFormat") {
                 withPrev = true,
                 withNext = true,
                 withDone = true,
@@ -823,7 +824,7 @@ namespace belroRel {
             DeliveryHeader.BindingContext = this;
             // The delivery header and the site type picker share DeliveryVisible, so the section
             // header never shows without its first field.
-            DeliveryHeader.SetBinding(Header.IsVisibleProperty, new Binding(DeliveryVisibleProperty.PropertyName, BindingMode.OneWay, null));
+            DeliveryHeader.SetBinding(VisualElement.IsVisibleProperty, new Binding(DeliveryVisibleProperty.PropertyName, BindingMode.OneWay, null));
 
             DeliverySiteType = new TextPickerField(CreateOrderTherapyDeliverySiteType, PickerFieldTypeStyle.ListValueMedium, PickerFieldTypeStyle.ListValueComment, PickerFieldTypeViewStyle.NoRightComponent) {
                 withPrev = false,

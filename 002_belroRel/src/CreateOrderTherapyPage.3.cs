@@ -1,28 +1,18 @@
 using System.Collections.Generic;
 using System.Linq;
-using Contoso.Forms.Demo.DataGrid;
 using FreshMvvm;
 using belroRel;
 using beldeLin.Controls;
 using beldeLin.Controls.Controls;
-using beldeLin.ViewModels.Provider.PlaceOrder;
 using beldeLin.Utilities;
 using Syncfusion.ListView.XForms;
 using Xamarin.Forms;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Providers.Order;
 using Xamarin.Forms.Xaml;
-using gModels = beldeLin.Models.DataModels;
 using beldeLin.Languages;
-using belroRel.Utilities.Header;
 
-using beldeLin.Models.DataModels;
-using iOne_iOnHealing.Resources;
 using Plugin.Media;
-using beldeLin.Utilities.DataProvider;
 using beldeLin.Utilities.ScanBot;
-using iOnHealing.Views.Provider.MyOrders.OrderDetailsGeneric;
-using iOne_iOnHealing.Controls;
 
 namespace belroRel
 {

@@ -9,22 +9,17 @@ using System.Linq;
 using System.Net.Http;
 using System.Resources;
 using System.Threading.Tasks;
-using Syncfusion.SfListView.XForms;
 using SignaturePad.Forms;
 using Plugin.Media.Abstractions;
 using Plugin.Media;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
-using belroRel.HelperClasses;
 using beldeLin.Controls.Controls;
 using beldeLin.Languages;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Utilities.Theming;
 using beldeLin.Utilities.FileIO;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.AppConstants;
 using belroRel.WebServices;
-using beldeLin.Utilities.Timer;
 
 namespace belroRel
 {

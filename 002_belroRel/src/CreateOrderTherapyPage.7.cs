@@ -1,19 +1,10 @@
 using HtmlAgilityPack;
-using beldeLin.ApplicationContext.PreloadedData.Contracts;
 using beldeLin.Controls.Controls;
-using beldeLin.FreshVersions;
-using beldeLin.FreshVersions.ViewModels;
-using beldeLin.Shared.Customer.Commands;
-using beldeLin.Shared.Customer.Queries;
-using beldeLin.Shared.Patient.Return;
-using beldeLin.Shared.PreloadedDataRepositoryPackages;
 using Plugin.Media.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using beldeLin.Controls;
-using BelroRel;
-using beldeLin.Shared.PreloadedDataRepositoryClasses.RepositoryDTO;
 
 namespace belroRel
 {

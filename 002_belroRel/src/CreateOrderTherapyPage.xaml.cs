@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Utilities.FreshMVVM;
 using beldeLin.Utilities.AppSettings;
 using belroRel.WebServices;
-using Syncfusion.XForms.Buttons;
-using beldeLin.Utilities.DalObjects;
 using Xamarin.Forms;
 using Size = beldeLin.Controls.iOnHealingDataEntities.Size;
 

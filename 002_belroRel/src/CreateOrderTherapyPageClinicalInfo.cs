@@ -13,6 +13,7 @@ using Xamarin.Forms;
 using belroRel.Helpers;
 using System.Collections.Generic;
 using belroRel.Views;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 
 namespace belroRel

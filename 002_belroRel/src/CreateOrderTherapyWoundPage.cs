@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 using beldeLin.Controls;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Controls.Views;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;

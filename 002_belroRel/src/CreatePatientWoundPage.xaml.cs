@@ -2,15 +2,13 @@ using System;
 using Xamarin.Forms;
 using belroRel.Pages;
 using beldeLin.Controls.lanlaLioDataEntities;
-using beldeLin.Controls.svg;
 using Xamarin.Forms.Xaml;
-using FFImageLoading.Svg.Forms;
 
 namespace belroRel
 {
-	public partial class SolreVexCreatePatientWoundPage : lanlaLioBasePage
+	public partial class SolreVexCreatePatientWoundPage : iOnHEALINGBasePage
 	{
-        private void SetUIForWATypes(beldeLin.Controls.lanlaLioDataEntities.GetPatientInfo _patientItem, beldeLin.Controls.lanlaLioDataEntities.GetWound _assessments, string _therapyStatus,string woundName,string woundType,string woundTypeCodeText, bool _NavigateAwayParent = false, bool Linked = true)
+        private void SetUIForWATypes(beldeLin.Controls.iOnHealingDataEntities.GetPatientInfo _patientItem, beldeLin.Controls.iOnHealingDataEntities.GetWound _assessments, string _therapyStatus,string woundName,string woundType,string woundTypeCodeText, bool _NavigateAwayParent = false, bool Linked = true)
         {            
             NavigateAwayParent = _NavigateAwayParent;
             if (_assessments != null)

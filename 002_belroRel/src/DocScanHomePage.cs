@@ -6,7 +6,6 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.ScanBot;
 using Plugin.Media;
-using Syncfusion.SfListView.XForms;
 using Xamarin.Forms;
 
 namespace belroRel

@@ -1,5 +1,4 @@
 using beldeLin.Controls.Views;
-using beldeLin.Controls.ViewModels;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using FreshMvvm;

@@ -26,7 +26,8 @@ namespace belroRel
   {
     Products,
     ProductsVideo,
-    ProductsOptions
+    ProductsOptions,
+    ProductsGuide
   }
 
   /// <summary>

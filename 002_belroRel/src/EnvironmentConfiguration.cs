@@ -1,5 +1,4 @@
 using System;
-using static belroRel.EnavironmentService;
 
 namespace belroRel
 {
@@ -9,10 +8,6 @@ namespace belroRel
     /// </summary>
     public class EnvironmentConfiguration
     {
-        /// <summary>
-        /// EnvironmentType is nested in EnavironmentService and is imported through the static
-        /// using above.
-        /// </summary>
         public EnvironmentType Environment { get; set; }
 
         public bool IsInScreenUnitTestingMode { get; set; }

@@ -5,14 +5,16 @@ using Newtonsoft.Json;
 using Xamarin.Forms;
 using beldeLin.Controls;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Utilities.AppSettings;
 using belroRel.Helpers;
 using belroRel.WebServices;
 using belroRel.Views;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 namespace belroRel
 {
-    public class ForgotPasswordPage : lanlaLioBasePage
+    public class ForgotPasswordPage : iOnHEALINGBasePage
     {
         private const string ForgotPasswordTitle = "ForgotPasswordTitle";
         private const string ForgotPasswordBackTitle = "ForgotPasswordBackTitle";

@@ -7,7 +7,6 @@ using Plugin.Settings.Abstractions;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.Forms.Internals;
 
 using beldeLin.Styles;
 using beldeLin.Controls;
@@ -233,7 +232,7 @@ namespace belroRel
                     break;
             }
 
-            PasswordHeader = new Header(ForgotPasswordResetPasswordHeader, isHeader: true, labelType: LabelTypeStyle.H4, labelTypeView: LabelTypeViewStyle.DefaultView);
+            PasswordHeader = new Header(ForgotPasswordResetPasswordHeader, translate: true, typeStyle: LabelTypeStyle.H4, typeViewStyle: LabelTypeViewStyle.DefaultView);
 
             // The password field offers Next to move on to the confirmation, which is the last
             // field and so has no Next.
@@ -260,7 +259,7 @@ namespace belroRel
                 Validator = beldeLin.Controls.Validators.ValidatorType.Password
             };
 
-            PasswordHelp = new Header(PasswordNote, isHeader: true, labelType: LabelTypeStyle.H6, labelTypeView: LabelTypeViewStyle.Selectable);
+            PasswordHelp = new Header(PasswordNote, translate: true, typeStyle: LabelTypeStyle.H6, typeViewStyle: LabelTypeViewStyle.Selectable);
 
             Reset = new Button()
             {

@@ -13,6 +13,7 @@ using System.Web;
 using beldeLin.Utilities.AppSettings;
 using beldeLin.Styles;
 using beldeLin.Languages;
+using OrderType = beldeLin.Controls.LookUpConverters.OrderType;
 
 namespace belroRel
 {
@@ -456,7 +457,7 @@ namespace belroRel
                             {
                                 await App.MasterPage.Detail.Navigation.PushAsync(new OrderTherapyOverviewPage(App.SessionState.ShortcutEntityId));
                             }
-                            if (order.OrderType == (int)OrderType.Disposable)
+                            if (order.OrderType == (int)OrderType.Disposables)
                             {
                                 await App.MasterPage.Detail.Navigation.PushAsync(new OrderDisposablesOverviewPage(App.SessionState.ShortcutEntityId));
                             }

@@ -7,7 +7,6 @@ using System;
 using Xamarin.Forms;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Controls.Views;
-using beldeLin.Utilities.Services;
 using FreshMvvm;
 using belroRel.Views;
 

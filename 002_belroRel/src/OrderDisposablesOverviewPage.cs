@@ -9,7 +9,6 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.WebComm;
 using ModernHttpClient;
 using Newtonsoft.Json;
 

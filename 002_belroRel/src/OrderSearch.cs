@@ -7,15 +7,15 @@ using beldeLin.Styles;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 
 using Syncfusion.SfChart.XForms;
 
 using belroRel.Views;
 using belroRel.Views.OrderSearch;
 using belroRel.WebServices;
-using belroRel.SQLInterface;
 using System.Net.Http;
+using AppSettings = beldeLin.Utilities.AppSettings;
 
 namespace belroRel
 {

@@ -216,22 +216,22 @@ namespace belroRel
 
             // The first FieldView in each frame sets HiddenTopSeparator, so no line is drawn
             // directly under the section header.
-            RentalOrderHeader = new Header(OrderTherapyOverviewRentalOrderHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            RentalOrderNumber = new FieldView(OrderTherapyOverviewRentalOrderNumber, multiLine: false) { HiddenTopSeparator = true};
-            RentalOrderStatus = new FieldView(OrderTherapyOverviewRentalOrderStatus, multiLine: false);
-            RentalOrderCrationDate = new FieldView(OrderTherapyOverviewRentalOrderCreationDate, multiLine: false);
+            RentalOrderHeader = new Header(OrderTherapyOverviewRentalOrderHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            RentalOrderNumber = new FieldView(OrderTherapyOverviewRentalOrderNumber, withLink: false) { HiddenTopSeparator = true};
+            RentalOrderStatus = new FieldView(OrderTherapyOverviewRentalOrderStatus, withLink: false);
+            RentalOrderCrationDate = new FieldView(OrderTherapyOverviewRentalOrderCreationDate, withLink: false);
 
-            TrackimgHeader = new Header(OrderTherapyOverviewDeliveryTrackingID, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            TrackimgHeader = new Header(OrderTherapyOverviewDeliveryTrackingID, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
             // The tracking entries are a group rather than a single field because one order can
             // carry several comma-separated tracking ids. Each entry opens as a web page through
             // OnTrackingLink.
             DeliveryTrackingID = new FieldViewGroup() { SetTextColor = ThemeColor, linkType = FieldView.LinkType.WebPage };
 
-            CSRHeader = new Header(OrderTherapyOverviewRentalCSRHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            CSRName = new FieldView(OrderTherapyOverviewRentalCSRName, multiLine: false) { HiddenTopSeparator = true };
+            CSRHeader = new Header(OrderTherapyOverviewRentalCSRHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            CSRName = new FieldView(OrderTherapyOverviewRentalCSRName, withLink: false) { HiddenTopSeparator = true };
             // DialPause starts as the translated resource value, so the field has a pause string
             // even when the session lookups have no entry for it.
-            CSRPhone = new FieldView(OrderTherapyOverviewRentalCSRPhone, quickLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Phone, formatType = FieldView.FormatType.PhoneWithDialPause, InLocalization = new Localization { Country = AppSettings.Country, Language = AppSettings.Language }, WithExtension = true, DialPause = Internationalization.Translate("LOOKUP_SOLVALIA800_DIAL_PAUSE") };
+            CSRPhone = new FieldView(OrderTherapyOverviewRentalCSRPhone, withLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Phone, formatType = FieldView.FormatType.PhoneWithDialPause, InLocalization = new Localization { Country = AppSettings.Country, Language = AppSettings.Language }, WithExtension = true, DialPause = Internationalization.Translate("LOOKUP_SOLVALIA800_DIAL_PAUSE") };
 
             try
             {
@@ -246,71 +246,71 @@ namespace belroRel
                 //DialPause stays as translated from the resources
             }
 
-            CSREmail = new FieldView(OrderTherapyOverviewRentalCSREmail, quickLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Email };
+            CSREmail = new FieldView(OrderTherapyOverviewRentalCSREmail, withLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Email };
 
-            PatientHeader = new Header(OrderTherapyOverviewPatientHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            Patient = new FieldView(OrderTherapyOverviewPatient, multiLine: false) { HiddenTopSeparator = true };
-            PatientPhoneNumber = new FieldView(OrderTherapyOverviewPatientPhoneNumber, multiLine: false);
-            PatientEmail = new FieldView(OrderTherapyOverviewPatientEmail, multiLine: false);
-            PatientAddress1 = new FieldView(OrderTherapyOverviewPatientAddress1, multiLine: false);
-            PatientAddress2 = new FieldView(OrderTherapyOverviewPatientAddress2, multiLine: false);
-            PatientCity = new FieldView(OrderTherapyOverviewPatientCity, multiLine: false);
+            PatientHeader = new Header(OrderTherapyOverviewPatientHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            Patient = new FieldView(OrderTherapyOverviewPatient, withLink: false) { HiddenTopSeparator = true };
+            PatientPhoneNumber = new FieldView(OrderTherapyOverviewPatientPhoneNumber, withLink: false);
+            PatientEmail = new FieldView(OrderTherapyOverviewPatientEmail, withLink: false);
+            PatientAddress1 = new FieldView(OrderTherapyOverviewPatientAddress1, withLink: false);
+            PatientAddress2 = new FieldView(OrderTherapyOverviewPatientAddress2, withLink: false);
+            PatientCity = new FieldView(OrderTherapyOverviewPatientCity, withLink: false);
 
-            InsuranceHeader = new Header(OrderTherapyOverviewInsuranceHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            InsuranceType = new FieldView(OrderTherapyOverviewInsuranceType, multiLine: false) { HiddenTopSeparator = true };
-            InsuranceProviderName = new FieldView(OrderTherapyOverviewInsuranceProviderName, multiLine: false);
+            InsuranceHeader = new Header(OrderTherapyOverviewInsuranceHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            InsuranceType = new FieldView(OrderTherapyOverviewInsuranceType, withLink: false) { HiddenTopSeparator = true };
+            InsuranceProviderName = new FieldView(OrderTherapyOverviewInsuranceProviderName, withLink: false);
 
-            ReadyCareHeader = new Header(OrderTherapyOverviewReadyCareHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            ReadyCareHeader = new Header(OrderTherapyOverviewReadyCareHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
             // The caption is hidden here because Populate writes the translated text of this same
             // key into the value, so the caption would only repeat it.
-            ReadyCareSelected = new FieldView(OrderTherapyOverviewReadyCareSelected, multiLine: false) { HiddenTopSeparator = true, HiddenCaption = true };
-            SerialNumber = new FieldView(OrderTherapyOverviewSerialNumber, multiLine: false);
+            ReadyCareSelected = new FieldView(OrderTherapyOverviewReadyCareSelected, withLink: false) { HiddenTopSeparator = true, HiddenCaption = true };
+            SerialNumber = new FieldView(OrderTherapyOverviewSerialNumber, withLink: false);
 
-            TransitionHeader = new Header(OrderTherapyOverviewTransitionHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            TransitionReason = new FieldView(OrderTherapyOverviewTransitionReason, multiLine: false);
-            TransitionFromFacilityName = new FieldView(OrderTherapyOverviewTransitionFromFacilityName, multiLine: false);
-            TransitionFromFacilityAddress1 = new FieldView(OrderTherapyOverviewTransitionFromFacilityAddress1, multiLine: false);
-            TransitionFromFacilityAddress2 = new FieldView(OrderTherapyOverviewTransitionFromFacilityAddress2, multiLine: false);
-            TransitionFromFacilityCity = new FieldView(OrderTherapyOverviewTransitionFromFacilityCity, multiLine: false);
+            TransitionHeader = new Header(OrderTherapyOverviewTransitionHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            TransitionReason = new FieldView(OrderTherapyOverviewTransitionReason, withLink: false);
+            TransitionFromFacilityName = new FieldView(OrderTherapyOverviewTransitionFromFacilityName, withLink: false);
+            TransitionFromFacilityAddress1 = new FieldView(OrderTherapyOverviewTransitionFromFacilityAddress1, withLink: false);
+            TransitionFromFacilityAddress2 = new FieldView(OrderTherapyOverviewTransitionFromFacilityAddress2, withLink: false);
+            TransitionFromFacilityCity = new FieldView(OrderTherapyOverviewTransitionFromFacilityCity, withLink: false);
 
-            TherapyHeader = new Header(OrderTherapyOverviewTherapyHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            DeliveryDate = new FieldView(OrderTherapyOverviewDeliveryDate, multiLine: false);
-            NeedByTime = new FieldView(OrderTherapyOverviewNeedByTime, multiLine: false);
-            TherapyStartDate = new FieldView(OrderTherapyOverviewStartDate, multiLine: false);
-            TherapyDuration = new FieldView(OrderTherapyOverviewDuration, multiLine: false);
+            TherapyHeader = new Header(OrderTherapyOverviewTherapyHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            DeliveryDate = new FieldView(OrderTherapyOverviewDeliveryDate, withLink: false);
+            NeedByTime = new FieldView(OrderTherapyOverviewNeedByTime, withLink: false);
+            TherapyStartDate = new FieldView(OrderTherapyOverviewStartDate, withLink: false);
+            TherapyDuration = new FieldView(OrderTherapyOverviewDuration, withLink: false);
 
-            DressingHeader = new Header(OrderTherapyOverviewDressingHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            PrimaryDressing = new FieldView(OrderTherapyOverviewPrimaryDressing, multiLine: false) { HiddenTopSeparator = true };
-            AdditionalSupplies = new FieldView(OrderTherapyOverviewAdditionalSupplies, multiLine: false);
+            DressingHeader = new Header(OrderTherapyOverviewDressingHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            PrimaryDressing = new FieldView(OrderTherapyOverviewPrimaryDressing, withLink: false) { HiddenTopSeparator = true };
+            AdditionalSupplies = new FieldView(OrderTherapyOverviewAdditionalSupplies, withLink: false);
 
-            PrescriberHeader = new Header(OrderTherapyOverviewPrescriberHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            PrescriberName = new FieldView(OrderTherapyOverviewPrescriberName, multiLine: false) { HiddenTopSeparator = true };
-            PrescriberNPI = new FieldView(OrderTherapyOverviewPrescriberNPI, multiLine: false);
-            PrescriptionMethod = new FieldView(OrderTherapyOverviewPrescriptionMethod, multiLine: false);
-            PrescriberEmail = new FieldView(OrderTherapyOverviewPrescriberEmail, quickLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Email };
+            PrescriberHeader = new Header(OrderTherapyOverviewPrescriberHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            PrescriberName = new FieldView(OrderTherapyOverviewPrescriberName, withLink: false) { HiddenTopSeparator = true };
+            PrescriberNPI = new FieldView(OrderTherapyOverviewPrescriberNPI, withLink: false);
+            PrescriptionMethod = new FieldView(OrderTherapyOverviewPrescriptionMethod, withLink: false);
+            PrescriberEmail = new FieldView(OrderTherapyOverviewPrescriberEmail, withLink: true) { SetTextColor = ThemeColor, linkType = FieldView.LinkType.Email };
 
-            FaxInfo = new Header(OrderTherapyOverviewFaxInfo, hasMargin: true, LabelTypeStyle.Font4, LabelTypeViewStyle.Orange);
+            FaxInfo = new Header(OrderTherapyOverviewFaxInfo, translate: true, LabelTypeStyle.Font4, LabelTypeViewStyle.Orange);
 
-            HomeAgencyHeader = new Header(OrderTherapyOverviewHomeHealthAgencyHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            HomeAgencyFacilityName = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityName, multiLine: false);
-            HomeAgencyFacilityPhoneNumber = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityPhoneNumber, multiLine: false);
-            HomeAgencyFacilityAddress1 = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityAddress1, multiLine: false);
-            HomeAgencyFacilityAddress2 = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityAddress2, multiLine: false);
-            HomeAgencyFacilityCityStateZip = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityCity, multiLine: false);
+            HomeAgencyHeader = new Header(OrderTherapyOverviewHomeHealthAgencyHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            HomeAgencyFacilityName = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityName, withLink: false);
+            HomeAgencyFacilityPhoneNumber = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityPhoneNumber, withLink: false);
+            HomeAgencyFacilityAddress1 = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityAddress1, withLink: false);
+            HomeAgencyFacilityAddress2 = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityAddress2, withLink: false);
+            HomeAgencyFacilityCityStateZip = new FieldView(OrderTherapyOverviewHomeHealthAgencyFacilityCity, withLink: false);
 
-            DeliveryHeader = new Header(OrderTherapyOverviewDeliveryAddressHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
-            DeliverySiteType = new FieldView(OrderTherapyOverviewDeliverySiteType, multiLine: false) { HiddenTopSeparator = true };
-            DeliveryFacilityName = new FieldView(OrderTherapyOverviewDeliveryFacilityName, multiLine: false);
-            DeliveryAttentionToName = new FieldView(OrderTherapyOverviewDeliveryAttentionToName, multiLine: false);
-            RequestorPhoneNumber = new FieldView(OrderTherapyOverviewDeliveryRequestorPhoneNumber, multiLine: false);
-            DeliveryAddress1 = new FieldView(OrderTherapyOverviewDeliveryAddress1, multiLine: false);
-            DeliveryAddress2 = new FieldView(OrderTherapyOverviewDeliveryAddress2, multiLine: false);
-            DeliveryCity = new FieldView(OrderTherapyOverviewDeliveryCity, multiLine: false);
+            DeliveryHeader = new Header(OrderTherapyOverviewDeliveryAddressHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            DeliverySiteType = new FieldView(OrderTherapyOverviewDeliverySiteType, withLink: false) { HiddenTopSeparator = true };
+            DeliveryFacilityName = new FieldView(OrderTherapyOverviewDeliveryFacilityName, withLink: false);
+            DeliveryAttentionToName = new FieldView(OrderTherapyOverviewDeliveryAttentionToName, withLink: false);
+            RequestorPhoneNumber = new FieldView(OrderTherapyOverviewDeliveryRequestorPhoneNumber, withLink: false);
+            DeliveryAddress1 = new FieldView(OrderTherapyOverviewDeliveryAddress1, withLink: false);
+            DeliveryAddress2 = new FieldView(OrderTherapyOverviewDeliveryAddress2, withLink: false);
+            DeliveryCity = new FieldView(OrderTherapyOverviewDeliveryCity, withLink: false);
 
-            DeliveryNotesHeader = new Header(OrderTherapyOverviewDeliveryNotesHeader, hasMargin: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
+            DeliveryNotesHeader = new Header(OrderTherapyOverviewDeliveryNotesHeader, translate: true, LabelTypeStyle.Body1, LabelTypeViewStyle.DarkGray);
             // This uses the notes header key with its caption hidden, so the notes text appears
             // under the section header without a field caption.
-            DeliveryNotes = new FieldView(OrderTherapyOverviewDeliveryNotesHeader, multiLine: false) { HiddenTopSeparator = true, HiddenCaption = true };
+            DeliveryNotes = new FieldView(OrderTherapyOverviewDeliveryNotesHeader, withLink: false) { HiddenTopSeparator = true, HiddenCaption = true };
             DeliveryNotesHeader.BindingContext = DeliveryNotes;
             // With the FieldView as BindingContext and IsVisible as the path, the notes header
             // mirrors the visibility of the DeliveryNotes field. The page never sets this header's

@@ -4,7 +4,7 @@ using beldeLin.Controls;
 using beldeLin.Utilities.AppSettings;
 using System.Collections.Generic;
 using beldeLin.Languages;
-using beldeLin.Styles.IonStyles;
+using static beldeLin.Styles.IonStyles;
 using System.Threading.Tasks;
 using System.Net.Http;
 using System.Linq;
@@ -13,6 +13,7 @@ using belroRel.WebServices;
 using beldeLin.Controls.iOnHealingDataEntities;
 using belroRel.Views.OrderSearch;
 using belroRel.Views;
+using Order = beldeLin.Controls.iOnHealingDataEntities.Order;
 
 namespace belroRel
 {

@@ -5,7 +5,6 @@ using Xamarin.Forms;
 using beldeLin.Controls;
 using FreshMvvm;
 using beldeLin.Utilities.AppSettings;
-using IONPDF;
 
 namespace belroRel
 {
@@ -135,8 +134,8 @@ namespace belroRel
 
             // Both onboarding scenarios open non-modally; only the IsModal value in their input
             // differs.
-            Scenarios.Add(new PageScenario(typeof(OnboardingViewModel), "Modal", inputModal, isModal: false));
-            Scenarios.Add(new PageScenario(typeof(OnboardingViewModel), "Non-Modal", inputNotModal, isModal: false));
+            Scenarios.Add(new PageScenario(typeof(OnboardingViewModel), "Modal", inputModal, modal: false));
+            Scenarios.Add(new PageScenario(typeof(OnboardingViewModel), "Non-Modal", inputNotModal, modal: false));
         }
 
         private static void SetupPDFScenarios()
@@ -148,7 +147,7 @@ namespace belroRel
             };
 
             // The PDF title doubles as the scenario name.
-            Scenarios.Add(new PageScenario(typeof(PDFViewerViewModel), pdfViewerInput1.Title, pdfViewerInput1, isModal: false));
+            Scenarios.Add(new PageScenario(typeof(PDFViewerViewModel), pdfViewerInput1.Title, pdfViewerInput1, modal: false));
         }
 
     }

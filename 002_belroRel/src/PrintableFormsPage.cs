@@ -352,15 +352,15 @@ namespace belroRel
                 foreach (var f in printableFormFiles)
                 {
                     //Create the object with the id as automation id
-                    var printableFormItem = new PrintableFormItem(fileName: f.FileName, 
-                        fileDescription: f.FileDescription, 
-                        fileDescriptionExtd: f.FileDescriptionExtd, 
-                        mailHeight: 0, 
-                        mailWidth: 0, 
-                        bkgImageName: "PrintableOrder.png", 
-                        menuImageName: "MenuOptions.png",
-                        parentPage: this, 
-                        printableFormEachItem: f)
+                    var printableFormItem = new PrintableFormItem(header: f.FileName, 
+                        description: f.FileDescription, 
+                        descriptionExtd: f.FileDescriptionExtd, 
+                        segmentHeight: 0, 
+                        segmentWidth: 0, 
+                        logoSource: "PrintableOrder.png", 
+                        naviImageSource: "MenuOptions.png",
+                        callerPage: this, 
+                        _printableFormEachItem: f)
                     {
                         AutomationId = "formItem" + printableFormFiles.IndexOf(f).ToString()
                     };

@@ -4,7 +4,6 @@ using System.Linq;
 using Xamarin.Forms;
 using beldeLin.Controls;
 using beldeLin.Styles;
-using belroRel.Resources;
 using beldeLin.Languages;
 using Xamarin.Essentials;
 using System.Net.Http;
@@ -12,6 +11,7 @@ using HtmlAgilityPack;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Utilities.AppSettings;
 using FreshMvvm;
+using Size = Xamarin.Forms.Size;
 
 namespace belroRel
 {

@@ -1,6 +1,6 @@
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;

@@ -1,7 +1,6 @@
 using Xamarin.Forms;
 using beldeLin.Controls;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Enumerations;
 using System.Collections.Generic;
 using beldeLin.Controls.iOnHealingDataEntities;
 using System.Linq;

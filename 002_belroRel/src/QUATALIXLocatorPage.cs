@@ -13,7 +13,8 @@ using belroRel.WebServices;
 using Newtonsoft.Json;
 using SignaturePad.Forms;
 using beldeLin.Controls.iOnHealingDataEntities;
-using belroRel.ProviderPages;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
+using Size = Xamarin.Forms.Size;
 
 namespace belroRel
 {

@@ -14,12 +14,11 @@ using beldeLin.Languages;
 using beldeLin.Controls.Views;
 using beldeLin.Utilities.AppSettings;
 using SignaturePad.Forms;
-using beldeLin.Controls.Utilities;
 
 namespace belroRel
 {
     // Rating comments page
-    public class RatingCommentsPage : lanlaLioBasePage
+    public class RatingCommentsPage : iOnHEALINGBasePage
     {
         const string RatingCommentsHeader = "RatingCommentsHeader";
         const string RatingCommentsSubHeader = "RatingCommentsSubHeader";
@@ -301,7 +300,7 @@ namespace belroRel
 
 
     // Rating Page
-    public class RatingPage : lanlaLioBasePage
+    public class RatingPage : iOnHEALINGBasePage
     {
         const string RatingHeader = "RatingHeader";
         const string RatingSubHeader = "RatingSubHeader";
@@ -670,7 +669,7 @@ namespace belroRel
 
 
     // Shortcut Tasks
-    public class ShortcutTaskPage : lanlaLioBasePage
+    public class ShortcutTaskPage : iOnHEALINGBasePage
     {
         string ShortCut;
 

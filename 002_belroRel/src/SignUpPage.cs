@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using beldeLin.Connectivity;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Helpers.PasswordStorage;
@@ -10,8 +9,6 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
-using belroRel.OfflineRepository;
-using belroRel.ViewModel;
 using belroRel.Views;
 using belroRel.WebServices;
 using Microsoft.Extensions.Caching.Memory;
@@ -21,7 +18,8 @@ using Plugin.Permissions.Abstractions;
 using Plugin.Settings;
 using Xamarin.Forms;
 using Xamarin.Essentials;
-using beldeLin.Controls.NFCScanner;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
+using Controls = beldeLin.Controls;
 
 namespace belroRel
 {

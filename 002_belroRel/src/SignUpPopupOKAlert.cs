@@ -1,6 +1,5 @@
 using beldeLin.Controls;
 using beldeLin.Languages;
-using beldeLin.Models;
 using beldeLin.Styles;
 using System;
 using Xamarin.Forms;

@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using beldeLin.Cmd.Forms;
 using beldeLin.Controls;
 using beldeLin.Languages;
 using beldeLin.Styles;
-using beldeLin.Utilities.Log;
 
 using beldeLin.Controls.Views;
 

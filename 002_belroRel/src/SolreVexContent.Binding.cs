@@ -1,9 +1,7 @@
 using beldeLin.Controls;
-using belroRel.Models.ClassBoundAPI;
 using belroRel.Services;
 using Xamarin.Essentials;
 using Xamarin.Forms;
-using static belroRel.Services.Logs;
 
 namespace belroRel
 {

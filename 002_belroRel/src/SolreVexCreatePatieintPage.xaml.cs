@@ -3,22 +3,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using Xamarin.Forms;
-using beldeLin.Connections.Bridge;
-using beldeLin.Connections.iOnHealingWebEntities;
-using beldeLin.Connections.iOnIdentityServerWebEntities;
-using beldeLin.Connections.iOnImaging2WebEntities;
-using beldeLin.Connections.iOnOrderWebEntities;
-using beldeLin.Connections.iOnPatientWebEntities;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.iOnOrdersData;
-using beldeLin.Controls.iOnPatientDB;
 using beldeLin.Languages;
-using beldeLin.PopUp;
 using beldeLin.Styles;
-using beldeLin.Utilities.Constants;
 using beldeLin.Utilities.ScanBot;
-using beldeLin.Utilities.Sql;
 using belroRel.ListViewModels;
 using Syncfusion.SfRotator.XForms;
 using Syncfusion.SfRangeSlider.XForms;
@@ -27,7 +16,6 @@ using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 using Device = Xamarin.Forms.Device;
 using ContentView = Xamarin.Forms.ContentView;
-using iOSKeyboardHelper = beldeLin.Utilities.iOSKeyboardHelper;
 
 namespace belroRel
 {

@@ -9,6 +9,7 @@ using beldeLin.Utilities.AppSettings;
 using belroRel.WebServices;
 using belroRel.Views;
 using System.Diagnostics;
+using Controls = beldeLin.Controls;
 
 namespace belroRel
 {

@@ -7,14 +7,10 @@ using Syncfusion.SfRangeSlider.XForms;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using HtmlLabel.XForms;
 using beldeLin;
-using beldeLin.Adapters;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
-using beldeLin.Models;
-using beldeLin.Premium.beldeLin;
 using beldeLin.Styles;
 using Rg.Plugins.Popup.Services;
 namespace belroRel
@@ -100,9 +96,9 @@ namespace belroRel
             // Same gating as the discontinuation date: the reason is asked for only on the "No"
             // answer.
             this.DCReason.BindingContext = this.VacInUsePicker;
-            this.DCReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(this.NoText)));
+            this.DCReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(NoText)));
          
-            this.MWPWoundDimensionsHeader = new Header(this.SolreVexCreateAssessmentWoundDimensionsHeader, true, LabelTypeStyle.StandardSubheader, LabelTypeViewStyle.Plain);
+            this.MWPWoundDimensionsHeader = new Header(SolreVexCreateAssessmentWoundDimensionsHeader, true, LabelTypeStyle.StandardSubheader, LabelTypeViewStyle.Plain);
             this.MWPWoundDimensionsHeader.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
         
             // The header is a plain Label with an info icon, not the Header control, so the icon

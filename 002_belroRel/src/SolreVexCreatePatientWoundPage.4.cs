@@ -1,11 +1,7 @@
 using System.Collections.Generic;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.HelperClasses;
 using beldeLin.Languages;
-using beldeLin.Operations;
-using beldeLin.Resources.Resx;
-using beldeLin.Resources.Styles;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 namespace belroRel

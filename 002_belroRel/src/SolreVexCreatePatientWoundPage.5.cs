@@ -3,22 +3,11 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using beldeLin.Controls;
 using FreshMvvm;
-using Syncfusion.Pdf;
-using beldeLin.Shared.Controls.Svg;
 using Plugin.Settings;
 using Plugin.Media;
 using beldeLin.Languages;
-using beldeLin.CustomRenderer;
-using belroRel.Entities;
-using beldeLin.Results;
-using beldeLin.Standard.Utilities;
-using beldeLin.Standard.Interface;
-using beldeLin.Entities;
-using beldeLin.Standard.Result;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using beldeLin.Services.OfflineLogger;
-using IMenuBar = beldeLin.CustomRenderer.IMenuBar;
 
 namespace belroRel
 {

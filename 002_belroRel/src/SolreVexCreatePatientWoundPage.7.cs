@@ -2,23 +2,13 @@ using FreshMvvm;
 using beldeLin.Controls;
 using beldeLin.Controls.Helpers;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.iOnHealingResultEntities;
-using beldeLin.Controls.iOnHealingWebDataEntities;
-using belroRel.Controls;
 using belroRel.Helpers;
-using belroRel.Helpers.Enums;
-using belroRel.Model.Contracts;
-using belroRel.Model.Contracts.Wound;
-using belroRel.Pages.Common;
-using belroRel.ViewModels;
 using System;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Languages = beldeLin.Languages.Internationalization;
 using System.Linq;
-using beldeLin.Controls.Models;
-using belroRel.Controls.PopUps;
 
 namespace belroRel
 {

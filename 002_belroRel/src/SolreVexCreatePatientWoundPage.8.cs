@@ -9,11 +9,8 @@ using Xamarin.Forms;
 using System.Net.Http;
 using HtmlAgilityPack;
 using beldeLin.Languages;
-using static belroRel.TitleCaseStringExtension;
 using Newtonsoft.Json;
 using System.Threading.Tasks;
-using ScanbotSDK.Xamarin.Forms;
-using belroRel.LocalDataService;
 using belroRel.WebServices;
 using static Xamarin.Forms.Internals.Profile;
 
@@ -408,7 +405,7 @@ namespace belroRel
                 webservice.CreateMulePatientWound(req_string2, new Command<MuleSubmitAssessmentRequest>(async assessmentRequest =>
                 {
                     await this.WaitDismiss();
-                    string messageUpdate = string.IsNullOrEmpty(InfoText) ? SolreVexCreateNewWoundUpdateSuccess : InfoText.GetReliableText();
+                    string messageUpdate = string.IsNullOrEmpty(InfoText) ? SolreVexCreateNewWoundUpdateSuccess : GetReliableText(InfoText);
                     DisplayOKAlert("ThankYou", messageUpdate, SolreVexCreateNewWoundUpdateSuccessOK);
                     IsProcessingOff();
                     if (CycleDateFrom != null && CycleDateTo != null)

@@ -14,9 +14,12 @@ using beldeLin.Controls.Views;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Connectivity;
-using beldeLin.WidgetShortcutSettings.AppSettingsWidgetAppShortcuts;
+using beldeLin.WidgetShortcutSettings;
 using belroRel.WebServices;
+using SelectionMode = Syncfusion.ListView.XForms.SelectionMode;
+using SwipeStartedEventArgs = Syncfusion.ListView.XForms.SwipeStartedEventArgs;
+using SwipeEndedEventArgs = Syncfusion.ListView.XForms.SwipeEndedEventArgs;
+using SwipeDirection = Syncfusion.ListView.XForms.SwipeDirection;
 
 
 namespace belroRel

@@ -5,10 +5,8 @@ using System.Net.Http;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Styles;
-using belroRel.Utilities;
 using belroRel.WebServices;
 using Xamarin.Forms;
-using beldeLin.Controls.Behaviors;
 using FreshMvvm;
 using beldeLin.Languages;
 
@@ -307,7 +305,7 @@ namespace belroRel
 
             if (!beldeLin.Utilities.AppSettings.AppSettings.TimedOut)
             {
-                SetColorTheme(App.MasterPage.Detail, IonColors.BarColor, ThemeColor);
+                SetColorTheme((NavigationPage)App.MasterPage.Detail, IonColors.BarColor, ThemeColor);
 
                 // Only the first appearance fetches from the service; later appearances re-render
                 // from session state. A timed-out session skips both theming and loading.

@@ -9,8 +9,6 @@ using HtmlAgilityPack;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Languages;
-using beldeLin.Logging;
-using beldeLin.Models.Request;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
 using belroRel.ListViewModels;
@@ -296,7 +294,7 @@ namespace belroRel
 			InformationHeaderLayout.Children.Add (InfoSectionImage);
 			InformationHeaderLayout.Children.Add (InfoLabel);
 
-			AssessmentDueHeader = new Header(WoundAssessmentDueHeader, true, headerStyle: LabelTypeStyle.SemiBoldStyle, viewStyle: LabelTypeViewStyle.LabelWithDesc);
+			AssessmentDueHeader = new Header(WoundAssessmentDueHeader, true, typeStyle: LabelTypeStyle.SemiBoldStyle, typeViewStyle: LabelTypeViewStyle.LabelWithDesc);
             AssessmentDueHeader.IsVisible = false;
 
             AssessmentLblText = new Label() {
@@ -351,7 +349,7 @@ namespace belroRel
                             }
             );
             AssessmentDueOverviewHeaderFrame.IsVisible = false;
-			MeasurementsHeader = new Header(WoundOverviewWoundMeasurementsHeader, true, headerStyle: LabelTypeStyle.SemiBoldStyle, viewStyle: LabelTypeViewStyle.LabelWithDesc);
+			MeasurementsHeader = new Header(WoundOverviewWoundMeasurementsHeader, true, typeStyle: LabelTypeStyle.SemiBoldStyle, typeViewStyle: LabelTypeViewStyle.LabelWithDesc);
 			Measurements = new LinearChart
 			{
 				chartTitleText = Internationalization.Translate(SolreVexWoundOverviewWoundMeasurementsChartTitle),
@@ -365,7 +363,7 @@ namespace belroRel
 			};
             Measurements.LChart.Legend.IsVisible = false; 
 
-			WoundGalleryHeader = new Header (SolreVexWoundOverviewWoundImageGalleryHeader, true, headerStyle: LabelTypeStyle.SemiBoldStyle, viewStyle: LabelTypeViewStyle.LabelWithDesc);
+			WoundGalleryHeader = new Header (SolreVexWoundOverviewWoundImageGalleryHeader, true, typeStyle: LabelTypeStyle.SemiBoldStyle, typeViewStyle: LabelTypeViewStyle.LabelWithDesc);
 			WoundGallery = new ImageGallery(){  SetThemeColor = ThemeColor, withImageIndicators=false, withcurrentImageTitle=true, HeightRequest=300,IsVisible=true
 			};
             // The gallery header follows the gallery's IsVisible through a one-way binding.
@@ -422,7 +420,7 @@ namespace belroRel
             overlay.Children.Add(stackLayoutIndicator);
             overlay.Children.Add(WoundGallery);
 
-            AssessmentsListHeader = new Header (SolreVexWoundOverviewAssessmentsListHeader, true, headerStyle: LabelTypeStyle.SemiBoldStyle, viewStyle: LabelTypeViewStyle.LabelWithDesc);
+            AssessmentsListHeader = new Header (SolreVexWoundOverviewAssessmentsListHeader, true, typeStyle: LabelTypeStyle.SemiBoldStyle, typeViewStyle: LabelTypeViewStyle.LabelWithDesc);
 			WoundAssessments = new CustomListView() {
 				VerticalOptions = LayoutOptions.FillAndExpand,
 				ThemeColor = ThemeColor,

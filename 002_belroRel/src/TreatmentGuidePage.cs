@@ -10,8 +10,9 @@ using beldeLin.Helpers;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
-using FormsTraceSource = beldeLin.Diagnostics.FormsTraceSource;
 using Xamarin.Forms;
+using Size = Xamarin.Forms.Size;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 namespace belroRel
 {

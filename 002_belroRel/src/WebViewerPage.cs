@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using System.Net.Http;
-using beldeLin.Accessability;
 using beldeLin.Controls;
 
 using beldeLin.Controls.iOnHealingDataEntities;

@@ -34,9 +34,11 @@ namespace beldeLin.Controls
 
         /// <summary>
         /// EntryMaskedDate takes priority over CalendarDate; the list form is used only when both
-        /// are false.
+        /// are false. The forms' other date options (minToday to UseExtendedYearsMonts) leave
+        /// the choices as MinimumDate and MaximumDate give them.
         /// </summary>
-        public AdvancedDatePickerField(string fieldId, PickerFieldTypeStyle typeStyle, PickerFieldTypeStyle typeErrorStyle, PickerFieldTypeViewStyle typeViewStyle, DateTime MinimumDate, DateTime MaximumDate, string _dateFormat, bool withCaption = true, bool CalendarDate = true, bool _OrderDescendent = false, bool EntryMaskedDate = false)
+        public AdvancedDatePickerField(string fieldId, PickerFieldTypeStyle typeStyle, PickerFieldTypeStyle typeErrorStyle, PickerFieldTypeViewStyle typeViewStyle, DateTime MinimumDate, DateTime MaximumDate, string _dateFormat, bool withCaption = true, bool CalendarDate = true, bool _OrderDescendent = false, bool EntryMaskedDate = false,
+            bool minToday = false, bool futureAllowed = true, bool showPastFutureDialog = false, bool acceptEmpty = false, bool showFullDateOptions = true, bool createTodayDateButton = false, bool createNoDateButton = false, bool createTodayDate2Days = false, bool UseExtendedYearsMonts = false)
         {
             OrderDescendent = _OrderDescendent;
             dateFormat = _dateFormat;

@@ -66,6 +66,15 @@ namespace beldeLin.Controls
                     LabelTypeStyle.HeaderStyle,
                     LabelTypeViewStyle.HeaderViewStyle);
         }
+        public Header(string objectId, Boolean translate, LabelTypeStyle typeStyle)
+        {
+            Init(
+                    objectId,
+                    translate,
+                    typeStyle,
+                    typeStyle,
+                    LabelTypeViewStyle.HeaderViewStyle);
+        }
         public Header(string objectId, Boolean translate, LabelTypeStyle typeStyle, LabelTypeViewStyle typeViewStyle)
         {
             Init(
@@ -75,7 +84,7 @@ namespace beldeLin.Controls
                     typeStyle,
                     typeViewStyle);
         }
-        public Header(string objectId, Boolean translate, LabelTypeStyle typeStyle, LabelTypeStyle typeStyleError, LabelTypeViewStyle typeViewStyle)
+        public Header(string objectId, Boolean translate, LabelTypeStyle typeStyle, LabelTypeStyle typeStyleError, LabelTypeViewStyle typeViewStyle = LabelTypeViewStyle.HeaderViewStyle)
         {
             Init(
                     objectId,

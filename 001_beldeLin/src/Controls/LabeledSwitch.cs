@@ -67,6 +67,11 @@ namespace beldeLin.Controls
             setFormattedText();
         }
 
+        public LabeledSwitch(string fieldId)
+            : this(fieldId, SwitchLabelTypeStyle.SwitchOnLabelStyle, SwitchLabelTypeStyle.SwitchOffLabelStyle, SwitchLabelTypeStyle.SwitchErrorLabelStyle)
+        {
+        }
+
         public LabeledSwitch(string fieldId, SwitchLabelTypeStyle labelOnTypeStyle, SwitchLabelTypeStyle labelOffTypeStyle, SwitchLabelTypeStyle labelErrorTypeStyle)
         {
             NonLinkedFieldId = fieldId;

@@ -36,6 +36,11 @@ namespace beldeLin.Controls
 		/// The sub-label styles default to the small On, Off and Error styles. Use the other
 		/// constructor to choose them yourself.
 		/// </summary>
+		public RadioButtonGroup()
+			: this(beldeLin.Styles.RadioButtonLabelTypeStyle.RadioButtonOnLabelStyle, beldeLin.Styles.RadioButtonLabelTypeStyle.RadioButtonOffLabelStyle, beldeLin.Styles.RadioButtonLabelTypeStyle.RadioButtonErrorLabelStyle)
+		{
+		}
+
 		public RadioButtonGroup(beldeLin.Styles.RadioButtonLabelTypeStyle labelOnTypeStyle, beldeLin.Styles.RadioButtonLabelTypeStyle labelOffTypeStyle, beldeLin.Styles.RadioButtonLabelTypeStyle labelErrorTypeStyle)
 		{
 			LabelOnTypeStyle = labelOnTypeStyle;

@@ -42,6 +42,19 @@ namespace beldeLin.Controls
             Init(fieldId, typeStyle, typeStyle,  typeViewStyle, withCaption, false, "", "", "");
         }
 
+        /// <summary>
+        /// One style for the normal and the error state. TextChanged is raised either way.
+        /// </summary>
+        public TextEntryField(string fieldId, EntryFieldTypeStyle entryFieldType, bool isChangeEvent)
+        {
+            Init(fieldId, entryFieldType, entryFieldType, EntryFieldTypeViewStyle.FieldEntryViewStyle, true, false, "", "", "");
+        }
+
+        public TextEntryField(string fieldId, EntryFieldTypeStyle typeStyle, EntryFieldTypeStyle typeErrorStyle)
+        {
+            Init(fieldId, typeStyle, typeErrorStyle, EntryFieldTypeViewStyle.FieldEntryViewStyle, true, false, "", "", "");
+        }
+
         public TextEntryField(string fieldId, EntryFieldTypeStyle typeStyle, EntryFieldTypeStyle typeErrorStyle, EntryFieldTypeViewStyle typeViewStyle, bool withCaption = true, bool withAccessory = false, string captionID = "", string accesoryImage = "", string accesoryText = "")
         {
             Init(fieldId, typeStyle, typeErrorStyle, typeViewStyle, withCaption, withAccessory, captionID, accesoryImage, accesoryText);

@@ -5,6 +5,14 @@ namespace beldeLin.Styles
     public static partial class IonStyles
     {
         /// <summary>
+        /// The picker container kind of an assessment form cell.
+        /// </summary>
+        public static class PickerFieldTypeViewStyles
+        {
+            public static PickerFieldTypeViewStyle PickerFieldStyle = PickerFieldTypeViewStyle.PickerFieldViewStyle;
+        }
+
+        /// <summary>
         /// Each style is created once, when this class is first touched, and the same instance is
         /// shared by every label that uses it. The fields are public and not readonly, so
         /// reassigning one changes what later lookups get. Setters added to a shared instance after
@@ -12,6 +20,13 @@ namespace beldeLin.Styles
         /// </summary>
         public static class SwitchLabelTypeStyles
         {
+            /// <summary>
+            /// The on, off and error label kinds of a switch in an assessment form cell.
+            /// </summary>
+            public static SwitchLabelTypeStyle CellLabelledSwitchStyle = SwitchLabelTypeStyle.SwitchOnLabelStyle;
+            public static SwitchLabelTypeStyle SwitchStyle = SwitchLabelTypeStyle.SwitchOffLabelStyle;
+            public static SwitchLabelTypeStyle SwitchViewStyle = SwitchLabelTypeStyle.SwitchErrorLabelStyle;
+
             /// <summary>
             /// Full-size (16) "on" label. It differs from the small variant only in font size, and
             /// from the off and error variants only in text colour. Keep the colour, background,
@@ -279,6 +294,12 @@ namespace beldeLin.Styles
         /// </summary>
         public static class PickerFieldTypeStyles
         {
+            /// <summary>
+            /// The normal and error picker kinds of an assessment form cell.
+            /// </summary>
+            public static PickerFieldTypeStyle CellPickerStyle = PickerFieldTypeStyle.PickerFieldStyle;
+            public static PickerFieldTypeStyle CellPickerButtonStyle = PickerFieldTypeStyle.PickerFieldErrorStyle;
+
             /// <summary>
             /// Normal picker. The height request is 40 on all three platforms, so a change to the
             /// per-platform values would be the only reason to keep OnPlatform here.

@@ -449,6 +449,11 @@ namespace beldeLin.Styles
         public static class EntryFieldTypeViewStyles
         {
             /// <summary>
+            /// The container kind of an assessment form cell.
+            /// </summary>
+            public static EntryFieldTypeViewStyle FieldStyle = EntryFieldTypeViewStyle.FieldEntryViewStyle;
+
+            /// <summary>
             /// Dark container. Its background is the same negative color the negative caption
             /// styles use, so caption and field read as one surface.
             /// </summary>

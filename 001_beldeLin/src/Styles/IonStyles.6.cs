@@ -12,6 +12,14 @@ namespace beldeLin.Styles
     {
         public static class EntryFieldTypeStyles 
         {
+            /// <summary>
+            /// The normal and error entry and editor kinds of an assessment form cell.
+            /// </summary>
+            public static EntryFieldTypeStyle CellFieldStyle = EntryFieldTypeStyle.FieldEntryStyle;
+            public static EntryFieldTypeStyle FieldStyle = EntryFieldTypeStyle.FieldEntryErrorStyle;
+            public static EntryFieldTypeStyle CellEditorStyle = EntryFieldTypeStyle.FieldEditorStyle;
+            public static EntryFieldTypeStyle FieldMultiEntryStyle = EntryFieldTypeStyle.FieldEditorErrorStyle;
+
             #region Entry Final
             /// <summary>
             /// The let field entry search style.

@@ -7,32 +7,21 @@ using Xamarin.Forms;
 using FreshMvvm;
 
 using System.Linq;
-using beldeLin.Models;
 using belroRel.WebServices;
-using beldeLin.ViewModels;
-using beldeLin.Internals;
-using beldeLin.Exceptions;
-using beldeLin.Services;
 using beldeLin.Languages;
-using beldeLin.Models.Helpers;
-using beldeLin.Controls.Extensions;
-using beldeLin.Configs;
 using beldeLin.Controls;
-using beldeLin.ServiceRequests;
 using beldeLin.Helpers.ImageResizer;
 
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
-using beldeLin.Helpers.CommandHelpers;
-using beldeLin.PageModels;
 using beldeLin.Styles;
 using beldeLin.Controls.Views;
 using belroRel.Chat.Templates;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Logging;
 using System.Net.Http;
 
 namespace belroRel.Chat
@@ -405,7 +394,7 @@ namespace belroRel.Chat
             if(collection.Count > 0)
             {
                 var msg = collection[collection.Count - 1];
-                listVewMessage.ScrollTo(msg,ScrollToPosition.End, false);
+                listVewMessage.ScrollTo(msg,Xamarin.Forms.ScrollToPosition.End, false);
             }
             return true;
         }
@@ -445,7 +434,7 @@ namespace belroRel.Chat
 
                 if (App.SessionState.Pictures == null)
                 {
-                    App.SessionState.Pictures = new List<beldeLin.Controls.lanlaLioDataEntities.BasePhoto>();
+                    App.SessionState.Pictures = new List<beldeLin.Controls.iOnHealingDataEntities.BasePhoto>();
                 }
 
                 if (BaseMediaBytes != null)
@@ -460,7 +449,7 @@ namespace belroRel.Chat
                     }
                     else
                     {
-                        hasResponse = await AddOfflineMedia(new beldeLin.Controls.lanlaLioDataEntities.BasePhoto()
+                        hasResponse = await AddOfflineMedia(new beldeLin.Controls.iOnHealingDataEntities.BasePhoto()
                         {
                             ByteArray = BaseMediaBytes,
                             CreatedOnDATE = DateTime.Now
@@ -472,7 +461,7 @@ namespace belroRel.Chat
                     // restores.
                     if (hasResponse)
                     {
-                        App.SessionState.Pictures.Add(new beldeLin.Controls.lanlaLioDataEntities.BasePhoto() { ByteArray = BaseMediaBytes, CreatedOnDATE = DateTime.Now });
+                        App.SessionState.Pictures.Add(new beldeLin.Controls.iOnHealingDataEntities.BasePhoto() { ByteArray = BaseMediaBytes, CreatedOnDATE = DateTime.Now });
                         this.photoCount ++;
                     }
                 }
@@ -606,7 +595,7 @@ namespace belroRel.Chat
         /// Adds a photo row built from stored bytes. The attachment size comes from the resizer and
         /// is used for the row's width and height.
         /// </summary>
-        private async Task<bool> AddOfflineMedia(beldeLin.Controls.lanlaLioDataEntities.BasePhoto thumbNailImageBytes)
+        private async Task<bool> AddOfflineMedia(beldeLin.Controls.iOnHealingDataEntities.BasePhoto thumbNailImageBytes)
         {
             Message message = new Message();
 
@@ -674,17 +663,17 @@ namespace belroRel.Chat
                     message.Text = messageEntry.Text;
 
                     request =  await service.SubmitConsultMessage(App.SessionState.Session.SessionID, consultationId, messageEntry.Text,
-                                                        success : new Command<bool>(async success => {
+                                                        successCommand : new Command<bool>(async success => {
                                                             await WaitDismiss();
                                                         }),
-                                                        notFound : new Command<bool>(async failure => {
+                                                        failureCommand : new Command<bool>(async failure => {
                                                             await WaitDismiss();
                                                         }),
-                                                        failure : new Command<HttpResponseMessage>(async httpResponse => {
+                                                        httpResponseCommand : new Command<HttpResponseMessage>(async httpResponse => {
                                                             await WaitDismiss(); 
                                                             await HandleConnectivityError(httpResponse);
                                                         }),
-                                                        exception : new Command<string>(async exception => {
+                                                        exceptionCommand : new Command<string>(async exception => {
                                                             await WaitDismiss();
                                                         }));
 
@@ -708,17 +697,17 @@ namespace belroRel.Chat
 
                     //submit proof on server
                     photoResponse = await service.SubmitConsultPhoto(App.SessionState.Session.SessionID, consultationId, 1, 1, photos, 1,
-                                                                                success : new Command<ConsultationPhoto>(async success => {
+                                                                                successCommand : new Command<ConsultationPhoto>(async success => {
                                                                                     await WaitDismiss();
                                                                                 }),
-                                                                                notFound : new Command<bool>(async failure => {
+                                                                                failureCommand : new Command<bool>(async failure => {
                                                                                     await WaitDismiss();
                                                                                 }),
-                                                                                failure : new Command<HttpResponseMessage>(async httpResponse => {
+                                                                                httpResponseCommand : new Command<HttpResponseMessage>(async httpResponse => {
                                                                                     await WaitDismiss(); 
                                                                                     await HandleConnectivityError(httpResponse);
                                                                                 }),
-                                                                                exception : new Command<string>(async exception => {
+                                                                                exceptionCommand : new Command<string>(async exception => {
                                                                                     await WaitDismiss();
                                                                                 }));
 

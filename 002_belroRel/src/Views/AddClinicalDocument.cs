@@ -10,9 +10,7 @@ using beldeLin.Controls.Views;
 using beldeLin.Controls;
 using beldeLin.Utilities.ScanBot;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Interface;
 using beldeLin.Utilities.AppId;
-using beldeLin.Caching;
 
 namespace belroRel.Views
 {

@@ -15,6 +15,7 @@ using System.Net.Http;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using static beldeLin.Styles.IonStyles;
+using RadioButtonGroup = beldeLin.Controls.RadioButtonGroup;
 
 #endregion
 

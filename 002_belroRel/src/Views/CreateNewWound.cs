@@ -440,16 +440,16 @@ namespace belroRel.Views
                     // matches no case and does nothing.
                     case "1":
                     case "0":
-                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, TherapyStatus: "1"));
+                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, null, "1"));
                         break;
                     case "4":
-                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, TherapyStatus: "4"));
+                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, null, "4"));
                         break;
                     case "2":
-                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, TherapyStatus: "2"));
+                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, null, "2"));
                         break;
                     case "3":
-                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, TherapyStatus: "3"));
+                        Navigation.PushAsync(new SolreVexCreatePatientWoundPage(patientItem, assessments, null, "3"));
                         break;
                 }
 

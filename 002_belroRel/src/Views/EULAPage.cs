@@ -7,7 +7,6 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Logging;
 using belroRel.CustomControls;
 using belroRel.Helpers;
 using LabelHtml.Forms.Plugin.Abstractions;

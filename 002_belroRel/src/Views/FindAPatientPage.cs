@@ -4,13 +4,14 @@ using System.Threading.Tasks;
 using beldeLin;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
-using beldeLin.Controls.Validators;
+using static beldeLin.Controls.Validators;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using belroRel.Views.OrderSearch;
 using belroRel.WebServices;
 using Newtonsoft.Json;
 using Xamarin.Forms;
+using Order = belroRel.Views.OrderSearch.Order;
 
 namespace belroRel.Views
 {

@@ -7,13 +7,14 @@ using System.Threading.Tasks;
 using beldeLin.Controls;
 using beldeLin.Controls.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
+using beldeLin.Controls.lanlaLioDataEntities;
 using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities.AppId;
 using beldeLin.Utilities.AppSettings;
 using belroRel.WebServices;
 using Xamarin.Forms;
-using MobilePatientInfo = beldeLin.Controls.iOnHealingDataEntities.PatientInfo;
+using AppId = beldeLin.Utilities.AppId;
 
 namespace belroRel.Views
 {
@@ -132,7 +133,7 @@ namespace belroRel.Views
                 }
             }
 
-            PatientHeader = new EntityInfoHeader(NewWoundPatientHeader, "SolreVexPatientInvertedCellOff.png", " ", showFilterSortButtons: true, showInfoButton: false) { ThemeColor = ThemeColor };
+            PatientHeader = new EntityInfoHeader(NewWoundPatientHeader, "SolreVexPatientInvertedCellOff.png", " ", isMainImageToLeft: true, isClosedOrder: false) { ThemeColor = ThemeColor };
             PatientHeader.Padding = new Thickness(0, 0, 10, 0);
             WoundLabelHeader = new beldeLin.Controls.InfoHeader(AssessmentHeader, "InformationHelp.png") { BackgroundColor = IonColors.OutcomesThemeBackgroundColor };
             // The help header height depends on device idiom, platform and phone model, so the

@@ -1,5 +1,4 @@
 using FreshMvvm;
-using Syncfusion.XForms.TextInputLayout;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,8 +7,6 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using beldeLin.Access;
-using beldeLin.Caching;
 using beldeLin.Controls;
 using beldeLin.Controls.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
@@ -17,7 +14,6 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 using beldeLin.Utilities;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Utilities.Base64;
 
 using belroRel.Views.OrderSearch;
 using belroRel.WebServices;

@@ -340,7 +340,7 @@ namespace belroRel.Views
                     break;
 
                 case "iOS":
-                    bool IsDeviceiPhoneX = DependencyService.Get<IDeviceData>().GetDeviceExactname();
+                    var IsDeviceiPhoneX = DependencyService.Get<IDeviceData>().GetDeviceExactname();
                     NavHeight = DependencyService.Get<IDeviceData>().GetNavigationBarHeightValue();
                     BackImage.WidthRequest = 30;
                     BackImage.HeightRequest = 30;

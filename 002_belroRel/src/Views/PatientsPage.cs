@@ -19,6 +19,7 @@ using beldeLin.Languages;
 using beldeLin.Styles;
 
 using beldeLin.Controls.iOnHealingDataEntities;
+using Order = belroRel.Views.OrderSearch.Order;
 
 namespace belroRel.Views
 {

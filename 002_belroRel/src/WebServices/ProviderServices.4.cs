@@ -8,8 +8,8 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
 using Xamarin.Forms;
-using belroRel.ViewModels;
 using beldeLin.Controls.lanlaLioDataEntities;
+using beldeLin.Controls.iOnHealingDataEntities;
 
 namespace belroRel.WebServices
 {

@@ -1,6 +1,3 @@
-using belroRel.HttpWebInterfaces;
-using belroRel.Models;
-using belroRel.PageModels;
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -22,7 +19,7 @@ namespace belroRel.WebServices
     /// methods report their outcome only through the commands they are given. The OrderResponse
     /// they return is always a new, empty instance.
     /// </summary>
-    public class ProviderServices
+    public partial class ProviderServices
     {
 
         /// <summary>

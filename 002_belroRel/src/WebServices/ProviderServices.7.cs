@@ -8,11 +8,9 @@ using System.Net.Http.Headers;
 using System.Text;
 using System.Threading.Tasks;
 using beldeLin.Controls.iOnHealingDataEntities;
-using belroRel.Utilities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
-using static beldeLin.Controls.iOnHealingDataEntities.GetProductsResponse;
 using belroRel.Views.OrderSearch;
 
 namespace belroRel.WebServices

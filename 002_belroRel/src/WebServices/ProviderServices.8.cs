@@ -5,16 +5,13 @@ using System.Net.Http;
 using System.Text;
 using beldeLin.Controls;
 using beldeLin.Controls.iOnHealingDataEntities;
+using beldeLin.Controls.lanlaLioDataEntities;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using belroRel.Models;
 using Syncfusion.SfPdfViewer.XForms;
 using Rg.Plugins.Popup.Extensions;
-using static beldeLin.Controls.Constants.ApplicationConstants;
-using beldeLin.Controls.Utility;
 using System.Threading.Tasks;
 using System.Linq;
-using beldeLin.Controls.Constants;
 using Xamarin.Forms;
 using Xamarin.Essentials;
 

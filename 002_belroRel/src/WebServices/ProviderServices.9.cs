@@ -15,7 +15,6 @@ using Newtonsoft.Json.Linq;
 using HtmlAgilityPack;
 
 using System.Linq;
-using System.Web.Services;
 using System.Text;
 using Plugin.Settings;
 

@@ -16,9 +16,13 @@ namespace FreshMvvm
 
         public static Page ResolvePageModel<T>(object initData) where T : FreshBasePageModel
         {
-            T pageModel = FreshIOC.Container.Resolve<T>();
+            return ResolvePageModel(typeof(T), initData);
+        }
 
-            Type modelType = typeof(T);
+        public static Page ResolvePageModel(Type modelType, object initData)
+        {
+            var pageModel = (FreshBasePageModel)FreshIOC.Build(modelType);
+
             string pageTypeName = modelType.FullName.Replace("PageModel", "Page").Replace("ViewModel", "Page");
             Type pageType = modelType.Assembly.GetType(pageTypeName);
             if (pageType == null)

@@ -734,7 +734,7 @@ namespace beldeLin.Controls.Views
         /// from an earlier spinner. The push is sent to the main thread so this can be called from
         /// background work.
         /// </summary>
-        public void WaitShow(string Message)
+        public void WaitShow(string Message = null)
         {
             Settings.WaitDismissed = false;
             if (WaitPage == null)
@@ -1373,7 +1373,7 @@ namespace beldeLin.Controls.Views
         /// The ThemeColor parameter hides the field of the same name, so the popup uses the passed
         /// colour and the page's theme is left unchanged.
         /// </summary>
-        public async void DisplayOKAlertWithoutTitle(string alert, Color ThemeColor, bool withClosing = false)
+        public async Task DisplayOKAlertWithoutTitle(string alert, Color ThemeColor, bool withClosing = false)
         {
             Settings.OKAlertDismissed = false;
             Device.BeginInvokeOnMainThread(() =>

@@ -10,9 +10,6 @@ using beldeLin.Styles;
 using beldeLin.Utilities.AppSettings;
 using beldeLin.Languages;
 using System.Linq;
-using beldeLin.Utilities.HTTPCommunication;
-using beldeLin.Utilities.Misc;
-using beldeLin.Utilities.JsonConverter;
 
 namespace belroRel.Views.OrderSearch
 {

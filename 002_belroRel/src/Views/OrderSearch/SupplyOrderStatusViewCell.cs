@@ -1,14 +1,9 @@
 using System;
 using beldeLin.Controls;
-using beldeLin.Data;
-using beldeLin.Effects;
 using beldeLin.Styles;
 using Xamarin.Forms;
 using beldeLin.Languages;
 using belroRel.Helpers;
-using belroRel.Managers;
-using belroRel.Models;
-using belroRel.ViewModels.Login;
 
 namespace belroRel.Views.OrderSearch
 {

@@ -14,8 +14,6 @@ using Xamarin.Essentials;
 
 using Syncfusion.SfPdfViewer.XForms;
 using System.Net.Http;
-using static belroRel.Constants.DocumentsDetails;
-using belroRel.UserControls;
 
 namespace belroRel.Pages.PDF.PDFViewerProducts
 {
