@@ -17,6 +17,12 @@ namespace Rg.Plugins.Popup.Services
         // The popups on screen, the topmost last.
         public static IReadOnlyList<PopupPage> PopupStack { get; } = new ReadOnlyCollection<PopupPage>(stack);
 
+        // Device hook: a new start of the app begins with no popups.
+        public static void DeviceReset()
+        {
+            stack.Clear();
+        }
+
         public static Task PushAsync(PopupPage page, bool animate = true)
         {
             return Device.InvokeOnMainThreadAsync(() =>

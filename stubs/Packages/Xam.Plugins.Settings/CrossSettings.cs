@@ -1,6 +1,7 @@
 // Stand-in for Xam.Plugins.Settings (CrossSettings): the platform's settings store.
 // Here the values live in a JSON file, settings.json in the app data folder (BELROREL_DATA_DIR),
-// read once on first use and written on every change; a missing key gives the default.
+// read once on first use and written on every change; a missing key gives the default. A new
+// data folder (a fresh start of the device) gets its own store.
 using System;
 using System.Globalization;
 using System.IO;
@@ -12,27 +13,42 @@ namespace Plugin.Settings
 {
     public static class CrossSettings
     {
-        private static readonly Lazy<ISettings> current = new Lazy<ISettings>(() => new JsonFileSettings());
+        private static JsonFileSettings current;
 
         public static ISettings Current
         {
-            get { return current.Value; }
+            get
+            {
+                string filePath = JsonFileSettings.FilePath();
+                JsonFileSettings settings = current;
+                if (settings == null || settings.filePath != filePath)
+                {
+                    settings = new JsonFileSettings(filePath);
+                    current = settings;
+                }
+                return settings;
+            }
         }
 
         private class JsonFileSettings : ISettings
         {
             private readonly object gate = new object();
-            private readonly string filePath;
+            internal readonly string filePath;
             private JObject values;
 
-            public JsonFileSettings()
+            public JsonFileSettings(string filePath)
+            {
+                this.filePath = filePath;
+            }
+
+            internal static string FilePath()
             {
                 string dataDir = Environment.GetEnvironmentVariable("BELROREL_DATA_DIR");
                 if (string.IsNullOrEmpty(dataDir))
                 {
                     dataDir = Path.Combine(Path.GetTempPath(), "belroRel-data");
                 }
-                filePath = Path.Combine(dataDir, "settings.json");
+                return Path.Combine(dataDir, "settings.json");
             }
 
             public string GetValueOrDefault(string key, string defaultValue)

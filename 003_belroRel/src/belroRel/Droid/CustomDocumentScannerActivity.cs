@@ -714,7 +714,7 @@ namespace belroRel.Droid
                     // saved page closes the screen.
                     if (Model.PhotoCount >= Model.MaxPhotoLimit)
                     {
-                        Model.Close(HasData: true);
+                        Model.Close(addPhotosFromSession: true);
                         return;
                     }
 
@@ -739,7 +739,7 @@ namespace belroRel.Droid
                     return;
                 }
 
-                Model.Close(HasData: true);
+                Model.Close(addPhotosFromSession: true);
             }
             catch (Exception e)
             {

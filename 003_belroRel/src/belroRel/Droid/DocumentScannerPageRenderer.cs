@@ -3,11 +3,13 @@ using Android.Content;
 using Android.Views;
 using Net.Doo.Snap.Camera;
 using Net.Doo.Snap.UI;
+using Net.Doo.Snap.Lib.Detector;
 using Plugin.CurrentActivity;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using View = Android.Views.View;
 
+[assembly: ExportRenderer(typeof(belroRel.DocumentScannerPage), typeof(belroRel.Droid.DocumentScannerPageRenderer))]
 namespace belroRel.Droid
 {
     /// <summary>

@@ -11,6 +11,7 @@ using Net.Doo.Snap.Lib.Detector;
 using LFrameLayout = Android.Widget.FrameLayout;
 using Color = Xamarin.Forms.Color;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(belroRel.DocumentScannerPreviewControl), typeof(belroRel.Droid.DocumentScannerPreviewControlRenderer))]
 namespace belroRel.Droid
 {
     public class DocumentScannerPreviewControlRenderer : ViewRenderer<DocumentScannerPreviewControl, ScanbotCameraView>,

@@ -9,10 +9,8 @@ using Android.OS;
 using Android.Content;
 using Android.Content.Res;
 using beldeLin.Utilities.AppSettings;
-using beldeLin.Backdoors;
 using static Android.Provider.Settings;
 using XamSvg.XamForms.Droid;
-using Notifications;
 using Android.Runtime;
 using System.Collections.Generic;
 using Android.Preferences;
@@ -25,7 +23,6 @@ using beldeLin.Controls.Services;
 using beldeLin.Controls.Droid.Services;
 using Rg.Plugins.Popup.Services;
 using beldeLin.Controls;
-using beldeLin.Utilities.ImageHelper;
 
 namespace belroRel.Droid
 {

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Android.App;
 using Android.Content.Res;
-using Android.Database;
 using Android.Graphics;
 using Android.OS;
 using Android.Provider;
@@ -11,7 +10,6 @@ using Android.Views;
 using Android.Widget;
 using Java.IO;
 using Net.Doo.Snap.Util.Bitmap;
-using Net.Doo.Snap.Util.Exif;
 using Net.Doo.Snap.Util;
 
 namespace belroRel.Droid

@@ -4,13 +4,12 @@ using System.Drawing;
 using Android.App;
 using Android.Content;
 using Android.OS;
-using Com.Shockwave.Pdfium.Util;
 using beldeLin.Controls;
-using beldeLin.Document.Base;
 using beldeLin.Utilities.ScanBot;
 using Java.IO;
 using Xamarin.Forms;
 
+[assembly: Dependency(typeof(belroRel.Droid.ScanBot_Droid))]
 namespace belroRel.Droid
 {
     /// <summary>

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using AButton = Android.Widget.Button;
 
-[assembly: ExportRenderer(typeof(belroRel.Views.CustomButton), typeof(belroRel.Droid.Renderers.CustomButtonRenderer))]
+[assembly: ExportRenderer(typeof(belroRel.CustomControls.CustomButton), typeof(belroRel.Droid.Renderers.CustomButtonRenderer))]
 namespace belroRel.Droid.Renderers
 {
     /// <summary>

@@ -14,6 +14,7 @@ using Java.IO;
 using Xamarin.Forms;
 using Environment = Android.OS.Environment;
 
+[assembly: Dependency(typeof(belroRel.Droid.Renderers.SaveAndroid))]
 namespace belroRel.Droid.Renderers
 {
     /// <summary>

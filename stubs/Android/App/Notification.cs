@@ -1,0 +1,206 @@
+// Stand-in for Mono.Android's notifications (Android.App.Notification, NotificationManager,
+// NotificationFlags, NotificationImportance, NotificationChannel, PendingIntent,
+// PendingIntentFlags): a message in the phone's notification shade that opens the app when
+// tapped. Here posting one tells the device, which prints it; the device's notification command
+// taps the latest one, which sends its pending intent.
+using System;
+using System.Collections.Generic;
+using Android.Content;
+using AndroidStandIn;
+
+namespace Android.App
+{
+    [Flags]
+    public enum NotificationFlags
+    {
+        ShowLights = 1,
+        OngoingEvent = 2,
+        Insistent = 4,
+        OnlyAlertOnce = 8,
+        AutoCancel = 16,
+        NoClear = 32,
+        ForegroundService = 64
+    }
+
+    [Flags]
+    public enum PendingIntentFlags
+    {
+        OneShot = 1073741824,
+        NoCreate = 536870912,
+        CancelCurrent = 268435456,
+        UpdateCurrent = 134217728,
+        Immutable = 67108864,
+        Mutable = 33554432
+    }
+
+    public enum NotificationImportance
+    {
+        None = 0,
+        Min = 1,
+        Low = 2,
+        Default = 3,
+        High = 4,
+        Max = 5
+    }
+
+    public class PendingIntent : Java.Lang.Object
+    {
+        PendingIntent(Intent intent)
+        {
+            Intent = intent;
+        }
+
+        internal Intent Intent { get; private set; }
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags)
+        {
+            var copy = new Intent(intent);
+            copy.AddFlags(ActivityFlags.NewTask);
+            return new PendingIntent(copy);
+        }
+
+        public void Send()
+        {
+            ActivityStack.Start(AppBaseContext.Instance, Intent, -1);
+        }
+    }
+
+    public class Notification : Java.Lang.Object
+    {
+        public Notification()
+        {
+        }
+
+        [Obsolete("deprecated")]
+        public Notification(int icon, string tickerText)
+        {
+            Icon = icon;
+            TickerText = tickerText;
+        }
+
+        public NotificationFlags Flags { get; set; }
+
+        public int Icon { get; set; }
+
+        public string TickerText { get; set; }
+
+        internal string Title { get; set; }
+
+        internal string Text { get; set; }
+
+        public PendingIntent ContentIntent { get; set; }
+
+        // Fills the title, text and tap action (removed from Android's API 23, kept here).
+        public void SetLatestEventInfo(Context context, string contentTitle, string contentText, PendingIntent contentIntent)
+        {
+            Title = contentTitle;
+            Text = contentText;
+            ContentIntent = contentIntent;
+        }
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+            Importance = importance;
+        }
+
+        public string Id { get; private set; }
+
+        public string Name { get; private set; }
+
+        public NotificationImportance Importance { get; private set; }
+
+        public string Description { get; set; }
+    }
+
+    public class NotificationManager : Java.Lang.Object
+    {
+        static NotificationManager instance;
+        readonly Dictionary<int, Notification> active = new Dictionary<int, Notification>();
+        readonly List<NotificationChannel> channels = new List<NotificationChannel>();
+        int latest = -1;
+
+        internal static NotificationManager Instance
+        {
+            get { return instance ?? (instance = new NotificationManager()); }
+        }
+
+        internal static void Reset()
+        {
+            instance = null;
+        }
+
+        public bool AreNotificationsEnabled()
+        {
+            return Phone.NotificationsEnabled;
+        }
+
+        public void CreateNotificationChannel(NotificationChannel channel)
+        {
+            channels.RemoveAll(c => c.Id == channel.Id);
+            channels.Add(channel);
+        }
+
+        // Posts the notification, unless the person turned the app's notifications off.
+        public void Notify(int id, Notification notification)
+        {
+            if (!Phone.NotificationsEnabled)
+            {
+                return;
+            }
+            lock (active)
+            {
+                active[id] = notification;
+                latest = id;
+            }
+            DeviceOutbox.Add("notification: \"" + DeviceText.OneLine(notification.Title ?? notification.TickerText) + "\" " + "\"" + DeviceText.OneLine(notification.Text) + "\"");
+        }
+
+        public void Cancel(int id)
+        {
+            lock (active)
+            {
+                active.Remove(id);
+            }
+        }
+
+        public void CancelAll()
+        {
+            lock (active)
+            {
+                active.Clear();
+            }
+        }
+
+        // Device hook: the person taps the latest notification. Returns false when there is none.
+        public static bool DeviceTapLatest()
+        {
+            NotificationManager manager = instance;
+            if (manager == null)
+            {
+                return false;
+            }
+            Notification notification;
+            lock (manager.active)
+            {
+                if (!manager.active.TryGetValue(manager.latest, out notification))
+                {
+                    return false;
+                }
+                if ((notification.Flags & NotificationFlags.AutoCancel) != 0)
+                {
+                    manager.active.Remove(manager.latest);
+                }
+            }
+            if (notification.ContentIntent != null)
+            {
+                notification.ContentIntent.Send();
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,432 @@
+// Stand-in for Mono.Android's Android.Content.Intent, ActivityFlags and ComponentName: a request
+// to start an activity, either a class of the app (explicit) or an action for whatever app
+// handles it (implicit), with its data URI, MIME type, flags and extras.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.OS;
+
+namespace Android.Content
+{
+    [Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 1,
+        GrantWriteUriPermission = 2,
+        ClearTask = 32768,
+        NoAnimation = 65536,
+        ReorderToFront = 131072,
+        NewDocument = 524288,
+        ExcludeFromRecents = 8388608,
+        ClearTop = 67108864,
+        MultipleTask = 134217728,
+        NewTask = 268435456,
+        SingleTop = 536870912,
+        NoHistory = 1073741824
+    }
+
+    public sealed class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string pkg, string cls)
+        {
+            PackageName = pkg;
+            ClassName = cls;
+        }
+
+        public ComponentName(Context pkg, Type cls) : this(pkg == null ? null : pkg.PackageName, cls.FullName)
+        {
+            Type = cls;
+        }
+
+        public string PackageName { get; private set; }
+
+        public string ClassName { get; private set; }
+
+        internal Type Type { get; private set; }
+
+        public string FlattenToString()
+        {
+            return PackageName + "/" + ClassName;
+        }
+
+        public override string ToString()
+        {
+            return "ComponentInfo{" + FlattenToString() + "}";
+        }
+    }
+
+    public class Intent : Java.Lang.Object, IParcelable
+    {
+        public const string ActionCall = "android.intent.action.CALL";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string ActionCreateDocument = "android.intent.action.CREATE_DOCUMENT";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionEdit = "android.intent.action.EDIT";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string ActionInsert = "android.intent.action.INSERT";
+        public const string ActionMain = "android.intent.action.MAIN";
+        public const string ActionOpenDocument = "android.intent.action.OPEN_DOCUMENT";
+        public const string ActionPick = "android.intent.action.PICK";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionView = "android.intent.action.VIEW";
+
+        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
+        public const string CategoryOpenable = "android.intent.category.OPENABLE";
+
+        public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
+        public const string ExtraBcc = "android.intent.extra.BCC";
+        public const string ExtraCc = "android.intent.extra.CC";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraHtmlText = "android.intent.extra.HTML_TEXT";
+        public const string ExtraIntent = "android.intent.extra.INTENT";
+        public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
+        public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraText = "android.intent.extra.TEXT";
+        public const string ExtraTitle = "android.intent.extra.TITLE";
+
+        readonly List<string> categories = new List<string>();
+        Bundle extras;
+
+        public Intent()
+        {
+        }
+
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
+        public Intent(string action, Android.Net.Uri uri)
+        {
+            Action = action;
+            Data = uri;
+        }
+
+        public Intent(Context packageContext, Type type)
+        {
+            Component = new ComponentName(packageContext, type);
+        }
+
+        public Intent(string action, Android.Net.Uri uri, Context packageContext, Type type) : this(packageContext, type)
+        {
+            Action = action;
+            Data = uri;
+        }
+
+        public Intent(Intent o)
+        {
+            Action = o.Action;
+            Data = o.Data;
+            Type = o.Type;
+            Component = o.Component;
+            Flags = o.Flags;
+            Package = o.Package;
+            ClipData = o.ClipData;
+            categories.AddRange(o.categories);
+            if (o.extras != null)
+            {
+                extras = new Bundle(o.extras);
+            }
+        }
+
+        public string Action { get; set; }
+
+        public Android.Net.Uri Data { get; set; }
+
+        public string Type { get; set; }
+
+        public ComponentName Component { get; set; }
+
+        public ActivityFlags Flags { get; set; }
+
+        public string Package { get; set; }
+
+        public ClipData ClipData { get; set; }
+
+        public ICollection<string> Categories
+        {
+            get { return categories.Count == 0 ? null : new List<string>(categories); }
+        }
+
+        // The extras, or null when none was put.
+        public Bundle Extras
+        {
+            get { return extras == null ? null : new Bundle(extras); }
+        }
+
+        public string DataString
+        {
+            get { return Data == null ? null : Data.ToString(); }
+        }
+
+        public Intent SetAction(string action)
+        {
+            Action = action;
+            return this;
+        }
+
+        public Intent SetData(Android.Net.Uri data)
+        {
+            Data = data;
+            Type = null;
+            return this;
+        }
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            Data = null;
+            return this;
+        }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
+
+        public Intent AddCategory(string category)
+        {
+            if (!categories.Contains(category))
+            {
+                categories.Add(category);
+            }
+            return this;
+        }
+
+        public bool HasCategory(string category)
+        {
+            return categories.Contains(category);
+        }
+
+        public Intent SetClass(Context packageContext, Type cls)
+        {
+            Component = new ComponentName(packageContext, cls);
+            return this;
+        }
+
+        public Intent SetComponent(ComponentName component)
+        {
+            Component = component;
+            return this;
+        }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
+            return this;
+        }
+
+        Bundle Writable
+        {
+            get { return extras ?? (extras = new Bundle()); }
+        }
+
+        public Intent PutExtra(string name, string value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, int value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, long value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, bool value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, double value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, float value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, string[] value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, IParcelable value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, Bundle value)
+        {
+            Writable.PutRaw(name, value);
+            return this;
+        }
+
+        public Intent PutExtra(string name, Java.Lang.ICharSequence value)
+        {
+            Writable.PutRaw(name, value == null ? null : value.ToString());
+            return this;
+        }
+
+        public Intent PutExtras(Bundle bundle)
+        {
+            Writable.PutAll(bundle);
+            return this;
+        }
+
+        public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value)
+        {
+            Writable.PutRaw(name, value == null ? null : new List<IParcelable>(value));
+            return this;
+        }
+
+        public Intent PutStringArrayListExtra(string name, IList<string> value)
+        {
+            Writable.PutRaw(name, value == null ? null : new List<string>(value));
+            return this;
+        }
+
+        public void RemoveExtra(string name)
+        {
+            extras?.Remove(name);
+        }
+
+        public bool HasExtra(string name)
+        {
+            return extras != null && extras.ContainsKey(name);
+        }
+
+        public string GetStringExtra(string name)
+        {
+            return extras == null ? null : extras.GetString(name);
+        }
+
+        public int GetIntExtra(string name, int defaultValue)
+        {
+            return extras == null ? defaultValue : extras.GetInt(name, defaultValue);
+        }
+
+        public long GetLongExtra(string name, long defaultValue)
+        {
+            return extras == null ? defaultValue : extras.GetLong(name, defaultValue);
+        }
+
+        public bool GetBooleanExtra(string name, bool defaultValue)
+        {
+            return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
+        }
+
+        public string[] GetStringArrayExtra(string name)
+        {
+            return extras == null ? null : extras.GetStringArray(name);
+        }
+
+        public Java.Lang.Object GetParcelableExtra(string name)
+        {
+            return extras == null ? null : extras.GetParcelable(name);
+        }
+
+        public IList<IParcelable> GetParcelableArrayListExtra(string name)
+        {
+            return extras == null ? null : extras.GetRaw(name) as IList<IParcelable>;
+        }
+
+        public IList<string> GetStringArrayListExtra(string name)
+        {
+            return extras == null ? null : extras.GetRaw(name) as IList<string>;
+        }
+
+        public Bundle GetBundleExtra(string name)
+        {
+            return extras == null ? null : extras.GetBundle(name);
+        }
+
+        internal object GetExtraRaw(string name)
+        {
+            return extras == null ? null : extras.GetRaw(name);
+        }
+
+        public static Intent CreateChooser(Intent target, string title)
+        {
+            var chooser = new Intent(ActionChooser);
+            chooser.PutExtra(ExtraIntent, target);
+            if (title != null)
+            {
+                chooser.PutExtra(ExtraTitle, title);
+            }
+            chooser.Flags = target.Flags & (ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission);
+            return chooser;
+        }
+
+        public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title)
+        {
+            return CreateChooser(target, title == null ? null : title.ToString());
+        }
+
+        public override string ToString()
+        {
+            var parts = new List<string>();
+            if (Action != null)
+            {
+                parts.Add("act=" + Action);
+            }
+            if (categories.Count > 0)
+            {
+                parts.Add("cat=[" + string.Join(",", categories) + "]");
+            }
+            if (Data != null)
+            {
+                parts.Add("dat=" + Data);
+            }
+            if (Type != null)
+            {
+                parts.Add("typ=" + Type);
+            }
+            if (Flags != 0)
+            {
+                parts.Add("flg=0x" + ((int)Flags).ToString("x"));
+            }
+            if (Component != null)
+            {
+                parts.Add("cmp=" + Component.FlattenToString());
+            }
+            if (extras != null && !extras.IsEmpty)
+            {
+                parts.Add("(has extras)");
+            }
+            return "Intent { " + string.Join(" ", parts) + " }";
+        }
+    }
+}

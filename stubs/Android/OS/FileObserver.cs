@@ -1,0 +1,117 @@
+// Stand-in for Mono.Android's Android.OS.FileObserver and FileObserverEvents: watches a folder
+// and reports changes to its files. Here a FileSystemWatcher on the folder; OnEvent is called on
+// a background thread with the file's name, as on Android. An exception thrown by OnEvent is
+// reported to the device instead of ending the app.
+using System;
+using System.IO;
+using AndroidStandIn;
+
+namespace Android.OS
+{
+    [Flags]
+    public enum FileObserverEvents
+    {
+        Access = 1,
+        Modify = 2,
+        Attrib = 4,
+        CloseWrite = 8,
+        CloseNowrite = 16,
+        Open = 32,
+        MovedFrom = 64,
+        MovedTo = 128,
+        Create = 256,
+        Delete = 512,
+        DeleteSelf = 1024,
+        MoveSelf = 2048,
+        AllEvents = 4095
+    }
+
+    public abstract class FileObserver : Java.Lang.Object
+    {
+        readonly string path;
+        readonly FileObserverEvents mask;
+        readonly object gate = new object();
+        FileSystemWatcher watcher;
+
+        protected FileObserver(string path) : this(path, FileObserverEvents.AllEvents)
+        {
+        }
+
+        protected FileObserver(string path, FileObserverEvents mask)
+        {
+            this.path = path;
+            this.mask = mask;
+        }
+
+        protected FileObserver(Java.IO.File file, FileObserverEvents mask) : this(file.Path, mask)
+        {
+        }
+
+        public abstract void OnEvent(FileObserverEvents e, string path);
+
+        // Starts watching; a folder that does not exist yet is not watched, as on Android.
+        public virtual void StartWatching()
+        {
+            lock (gate)
+            {
+                if (watcher != null || !Directory.Exists(path))
+                {
+                    return;
+                }
+                watcher = new FileSystemWatcher(path)
+                {
+                    IncludeSubdirectories = false,
+                    NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName | NotifyFilters.LastWrite | NotifyFilters.Size | NotifyFilters.Attributes
+                };
+                watcher.Created += (s, e) =>
+                {
+                    Raise(FileObserverEvents.Create, e.Name);
+                    // A file copied or written in one go is complete once it appears.
+                    Raise(FileObserverEvents.CloseWrite, e.Name);
+                };
+                watcher.Changed += (s, e) => Raise(FileObserverEvents.Modify, e.Name);
+                watcher.Deleted += (s, e) => Raise(FileObserverEvents.Delete, e.Name);
+                watcher.Renamed += (s, e) =>
+                {
+                    Raise(FileObserverEvents.MovedFrom, e.OldName);
+                    Raise(FileObserverEvents.MovedTo, e.Name);
+                };
+                watcher.EnableRaisingEvents = true;
+            }
+        }
+
+        public virtual void StopWatching()
+        {
+            lock (gate)
+            {
+                if (watcher != null)
+                {
+                    watcher.EnableRaisingEvents = false;
+                    watcher.Dispose();
+                    watcher = null;
+                }
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            StopWatching();
+        }
+
+        void Raise(FileObserverEvents e, string name)
+        {
+            if ((mask & e) == 0)
+            {
+                return;
+            }
+            try
+            {
+                OnEvent(e, name);
+            }
+            catch (Exception ex)
+            {
+                DeviceOutbox.Add(DeviceErrors.Describe(ex));
+            }
+        }
+    }
+}

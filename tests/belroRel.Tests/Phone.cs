@@ -1,0 +1,84 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using belroRel.Server;
+using Device;
+using Microsoft.AspNetCore.Builder;
+using Xunit;
+
+namespace belroRel.Tests
+{
+    /// <summary>
+    /// The backend stand-in on a free loopback port and the app on the device core, driven with
+    /// the commands a person types. Elements are found by the text the screen shows for them.
+    /// </summary>
+    sealed class Phone : IDisposable
+    {
+        readonly WebApplication server;
+        readonly DeviceCore device = new DeviceCore();
+        public string Text { get; private set; }
+        public string DataDir { get; }
+
+        public Phone(string idiom = "phone", string link = null, string dataDir = null, string environment = null, string picturesDir = null)
+        {
+            var started = BackendServer.StartAsync().GetAwaiter().GetResult();
+            server = started.app;
+            DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
+            Text = device.Start(new DeviceOptions { DataDir = DataDir, Idiom = idiom, Link = link, ServerPort = started.port, Environment = environment, PicturesDir = picturesDir });
+        }
+
+        public string Send(string command)
+        {
+            Text = device.Send(command);
+            return Text;
+        }
+
+        /// <summary>The number of the first element on screen whose line contains the text.</summary>
+        public int Number(string text)
+        {
+            var line = Text.Split('\n').Select(l => Regex.Match(l, @"^\s*(\d+) (.*)$")).FirstOrDefault(m => m.Success && m.Groups[2].Value.Contains(text));
+            Assert.True(line != null, "no \"" + text + "\" on the screen:\n" + Text);
+            return int.Parse(line.Groups[1].Value);
+        }
+
+        public string Tap(string text) => Send("tap " + Number(text));
+
+        public string Type(string field, string text) => Send("type " + Number("entry \"" + field + "\"") + " " + text);
+
+        public string Pick(string picker, int index) => Send("pick " + Number("picker \"" + picker + "\"") + " " + index);
+
+        public void Shows(string text) => Assert.True(Text.Contains(text), "no \"" + text + "\" on the screen:\n" + Text);
+
+        /// <summary>Signs a provider up through the sign-up and verification pages.</summary>
+        public void SignUp(string email, string password)
+        {
+            Tap("button \"SIGN UP\"");
+            Type("First Name", "Jane");
+            Type("Last Name", "Doe");
+            Pick("License Type", 2);
+            Type("Email Address", email);
+            Type("Phone Number", "5551234567");
+            Type("Mobile Phone Number", "5559876543");
+            Type("Facility Name", "Main Street Clinic");
+            Tap("[Wound Care Clinic]");
+            Type("Address Line 1", "1 Main Street");
+            Type("ZIP Code", "10001");
+            Tap("[New York, NY]");
+            Type("Password", password);
+            Type("Confirm Password", password);
+            Tap("button \"SIGN UP\"");
+            Tap("EMAIL TO");
+            Tap("button \"SEND CODE\"");
+            Tap("button \"ENTER CODE\"");
+            Type("Enter Verification Code", BackendServer.LastVerificationCode(email));
+            Tap("button \"SUBMIT\"");
+        }
+
+        public void Dispose()
+        {
+            device.Dispose();
+            server.StopAsync().GetAwaiter().GetResult();
+        }
+    }
+}
