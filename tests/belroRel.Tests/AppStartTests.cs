@@ -22,5 +22,16 @@ namespace belroRel.Tests
                 phone.Shows("== LoginPage ==");
             }
         }
+
+        [Fact]
+        public void ANewProviderSignsUpLogsInAndReachesHome()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("start@example.com");
+                phone.Shows("HomePage");
+                phone.Shows("label \"Orders\"");
+            }
+        }
     }
 }

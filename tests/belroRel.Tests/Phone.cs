@@ -56,7 +56,7 @@ namespace belroRel.Tests
             Tap("button \"SIGN UP\"");
             Type("First Name", "Jane");
             Type("Last Name", "Doe");
-            Pick("License Type", 2);
+            Tap("[Nurse Practitioner]");
             Type("Email Address", email);
             Type("Phone Number", "5551234567");
             Type("Mobile Phone Number", "5559876543");
@@ -73,6 +73,32 @@ namespace belroRel.Tests
             Tap("button \"ENTER CODE\"");
             Type("Enter Verification Code", BackendServer.LastVerificationCode(email));
             Tap("button \"SUBMIT\"");
+        }
+
+        /// <summary>
+        /// Logs in from the login page; a new provider accepts the licence and closes the tour,
+        /// and the home page shows (with the menu open on a tablet).
+        /// </summary>
+        public void LogIn(string password)
+        {
+            Type("Password", password);
+            Tap("image GoArrow.png");
+            if (Text.Contains("EULAPage"))
+            {
+                Send("scroll " + Number("web page"));
+                Tap("button \"ACCEPT\"");
+            }
+            if (Text.Contains("OnboardingPage"))
+                Tap("icon-close.svg");
+            if (Text.Contains("popup PopupOKAlert"))
+                Tap("button \"OK\"");
+        }
+
+        /// <summary>Signs a new provider up and logs in: the home page shows.</summary>
+        public void SignUpAndLogIn(string email, string password = "secret123")
+        {
+            SignUp(email, password);
+            LogIn(password);
         }
 
         public void Dispose()
