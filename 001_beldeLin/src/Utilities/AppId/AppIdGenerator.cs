@@ -40,7 +40,9 @@ namespace beldeLin.Utilities.AppId
         iPhone11pro = 8,
         [StringValue("iPhone13,2")]
         iPhone12pro = 9,
+        [StringValue("DEBUG")]
         DEBUG = 10,
+        [StringValue("Plus")]
         PhonePlus = 11
     }
 }
