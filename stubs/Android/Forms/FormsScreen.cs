@@ -264,8 +264,8 @@ namespace AndroidStandIn
         }
 
         // Elements get their focus requests answered, as the platform's views do (a picker, date
-        // picker or time picker that gets the focus opens its dialog), and scroll views get their
-        // scroll requests carried out.
+        // picker or time picker that gets the focus opens its dialog), scroll views get their
+        // scroll requests carried out, and navigation pages show their new page at once.
         static void Hook(Element element)
         {
             var visual = element as VisualElement;
@@ -285,6 +285,20 @@ namespace AndroidStandIn
             {
                 ((IScrollViewController)scroll).ScrollToRequested += OnScrollToRequested;
             }
+            var navigationPage = visual as NavigationPage;
+            if (navigationPage != null)
+            {
+                navigationPage.Pushed += OnNavigated;
+                navigationPage.Popped += OnNavigated;
+                navigationPage.PoppedToRoot += OnNavigated;
+            }
+        }
+
+        // A navigation page's new page comes on screen (and appears) before its push or pop
+        // completes, as the platform's page transition shows it before the navigation task ends.
+        static void OnNavigated(object sender, NavigationEventArgs e)
+        {
+            Frame();
         }
 
         static void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)

@@ -186,6 +186,8 @@ namespace belroRel.Droid
             var app = new App();
             // Lets shared Forms code open the native scanner activity.
             app.StartDocumentScannerFromPlatform = StartDocumentScanner;
+            // With the scanner in place, the forms offer scanning in place of plain photos.
+            AppSettings.AllowDocScanning = true;
             LoadApplication(app);
 
             global::Com.Adobe.Marketing.Mobile.ACPCore.Application = (this.Application);
