@@ -4,7 +4,8 @@
 // camera permission denied), report it on the main thread and run the preview; OnPause releases
 // the camera. TakePicture, while the preview runs, shoots the picture in front of the camera
 // (see DevicePictures) and hands its JPEG bytes to each picture callback on a background thread,
-// as a phone camera does. Flash and focus mode are kept; the device's screen shows whether the
+// as a phone camera does; the shot counts as work in flight until the app starts the preview
+// again or releases the camera, as a phone's preview stays stopped after a shot until then. Flash and focus mode are kept; the device's screen shows whether the
 // preview runs and the flash is on.
 using System;
 using System.Collections.Generic;
@@ -41,6 +42,7 @@ namespace Net.Doo.Snap.Camera
         private bool previewRunning;
         private int previewStarts;
         private bool takingPicture;
+        private bool shotAwaitingPreview;
         private bool flash;
         private bool continuousFocus;
 
@@ -124,10 +126,12 @@ namespace Net.Doo.Snap.Camera
                 previewRunning = false;
                 cameraOpen = false;
             }
+            EndShot();
         }
 
         public void StartPreview()
         {
+            EndShot();
             if (!OpenCamera())
             {
                 return;
@@ -192,22 +196,43 @@ namespace Net.Doo.Snap.Camera
             PendingWork.Begin();
             Task.Run(() =>
             {
+                bool delivered = false;
                 try
                 {
-                    Shoot(callbacks);
+                    Shoot(callbacks, out delivered);
                 }
                 finally
                 {
-                    PendingWork.End();
+                    if (!delivered)
+                    {
+                        PendingWork.End();
+                    }
                 }
             });
         }
 
         /// <summary>
-        /// Takes the picture in front of the camera and hands it to the callbacks; then the
-        /// camera sees the next picture.
+        /// The app is done with the last shot: it started the preview again or released the camera.
         /// </summary>
-        private void Shoot(IPictureCallback[] callbacks)
+        private void EndShot()
+        {
+            lock (gate)
+            {
+                if (!shotAwaitingPreview)
+                {
+                    return;
+                }
+                shotAwaitingPreview = false;
+            }
+            PendingWork.End();
+        }
+
+        /// <summary>
+        /// Takes the picture in front of the camera and hands it to the callbacks; then the
+        /// camera sees the next picture. Delivered: a picture was handed on, and the shot ends
+        /// with EndShot.
+        /// </summary>
+        private void Shoot(IPictureCallback[] callbacks, out bool delivered)
         {
             byte[] jpeg;
             try
@@ -221,8 +246,13 @@ namespace Net.Doo.Snap.Camera
                 jpeg = null;
             }
 
+            delivered = jpeg != null;
             if (jpeg != null)
             {
+                lock (gate)
+                {
+                    shotAwaitingPreview = true;
+                }
                 foreach (IPictureCallback callback in callbacks)
                 {
                     try
