@@ -25,10 +25,32 @@ namespace belroRel.Tests
     /// folder in turn: two white pages on a dark table, whose pages the scanner cuts out as
     /// 400x600 and 480x700 pictures (a PDF page is the size of its picture).
     /// </summary>
-    public class ScanningJobsTests
+    public class ScanningJobsTests : IDisposable
     {
         static readonly Size FirstPage = new Size(400, 600);
         static readonly Size SecondPage = new Size(480, 700);
+
+        /// <summary>
+        /// The app's shared HTTP clients are static and keep the address of the server they were
+        /// made for, while the device starts the app again in this process for each phone (each
+        /// with its own server): they are dropped before and after each test, so that the app
+        /// makes them anew for the server of the phone that runs.
+        /// </summary>
+        public ScanningJobsTests()
+        {
+            ForgetHttpClients();
+        }
+
+        public void Dispose()
+        {
+            ForgetHttpClients();
+        }
+
+        static void ForgetHttpClients()
+        {
+            foreach (string client in new[] { "_client", "_androidClient" })
+                typeof(belroRel.WebServices.WSClient).GetField(client, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
 
         [Fact]
         public void ScanTwoPagesMoveOneDeleteOneAndTheOrderGetsAPdfOfTheRemainingPage()
@@ -123,16 +145,9 @@ namespace belroRel.Tests
             }
         }
 
-        /// <summary>
-        /// A phone with the two pages in its picture folder. The app's shared HTTP clients are
-        /// static and keep the address of the server they were made for; the device starts the
-        /// app again in this process, so they are dropped first and the app makes them anew for
-        /// this phone's server.
-        /// </summary>
+        /// <summary>A phone with the two pages in its picture folder.</summary>
         static Phone NewPhone()
         {
-            foreach (string client in new[] { "_client", "_androidClient" })
-                typeof(belroRel.WebServices.WSClient).GetField(client, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             return new Phone(picturesDir: Pictures());
         }
 
