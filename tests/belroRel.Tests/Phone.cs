@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net.Http;
 using System.Text.RegularExpressions;
 using belroRel.Server;
 using Device;
@@ -10,23 +11,30 @@ using Xunit;
 namespace belroRel.Tests
 {
     /// <summary>
-    /// The backend stand-in on a free loopback port and the app on the device core, driven with
-    /// the commands a person types. Elements are found by the text the screen shows for them.
+    /// The app on the device core, driven with the commands a person types, against the backend
+    /// stand-in, which runs once for the whole test run on a free loopback port (the app keeps its
+    /// HTTP clients for the life of the process). Elements are found by the text the screen shows
+    /// for them.
     /// </summary>
     sealed class Phone : IDisposable
     {
-        readonly WebApplication server;
+        static readonly Lazy<(WebApplication app, int port)> backend = new Lazy<(WebApplication, int)>(() => BackendServer.StartAsync().GetAwaiter().GetResult());
         readonly DeviceCore device = new DeviceCore();
         public string Text { get; private set; }
         public string DataDir { get; }
 
         public Phone(string idiom = "phone", string link = null, string dataDir = null, string environment = null, string picturesDir = null)
         {
-            var started = BackendServer.StartAsync().GetAwaiter().GetResult();
-            server = started.app;
+            var started = backend.Value;
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
             Text = device.Start(new DeviceOptions { DataDir = DataDir, Idiom = idiom, Link = link, ServerPort = started.port, Environment = environment, PicturesDir = picturesDir });
         }
+
+        /// <summary>The backend stand-in the phones of this test run reach.</summary>
+        public static WebApplication Server => backend.Value.app;
+
+        /// <summary>A client of the backend stand-in, for what a test sets up or reads back over HTTP.</summary>
+        public static HttpClient Http() => new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + backend.Value.port + "/") };
 
         public string Send(string command)
         {
@@ -104,7 +112,6 @@ namespace belroRel.Tests
         public void Dispose()
         {
             device.Dispose();
-            server.StopAsync().GetAwaiter().GetResult();
         }
     }
 }

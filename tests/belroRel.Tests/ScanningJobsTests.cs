@@ -3,13 +3,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.Json;
 using System.Text.RegularExpressions;
 using belroRel.Server;
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
 using Microsoft.Extensions.DependencyInjection;
 using PdfSharp.Pdf;
 using PdfSharp.Pdf.IO;
@@ -25,32 +21,10 @@ namespace belroRel.Tests
     /// folder in turn: two white pages on a dark table, whose pages the scanner cuts out as
     /// 400x600 and 480x700 pictures (a PDF page is the size of its picture).
     /// </summary>
-    public class ScanningJobsTests : IDisposable
+    public class ScanningJobsTests
     {
         static readonly Size FirstPage = new Size(400, 600);
         static readonly Size SecondPage = new Size(480, 700);
-
-        /// <summary>
-        /// The app's shared HTTP clients are static and keep the address of the server they were
-        /// made for, while the device starts the app again in this process for each phone (each
-        /// with its own server): they are dropped before and after each test, so that the app
-        /// makes them anew for the server of the phone that runs.
-        /// </summary>
-        public ScanningJobsTests()
-        {
-            ForgetHttpClients();
-        }
-
-        public void Dispose()
-        {
-            ForgetHttpClients();
-        }
-
-        static void ForgetHttpClients()
-        {
-            foreach (string client in new[] { "_client", "_androidClient" })
-                typeof(belroRel.WebServices.WSClient).GetField(client, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
 
         [Fact]
         public void ScanTwoPagesMoveOneDeleteOneAndTheOrderGetsAPdfOfTheRemainingPage()
@@ -78,7 +52,7 @@ namespace belroRel.Tests
 
                 // The first page moved behind the second, and the second (now in front) was
                 // deleted: the order holds a PDF of the first page alone.
-                var store = Server(phone).Services.GetRequiredService<Store>();
+                var store = Phone.Server.Services.GetRequiredService<Store>();
                 byte[] pdf;
                 lock (store.Gate)
                 {
@@ -159,7 +133,7 @@ namespace belroRel.Tests
         static string OpenScanner(Phone phone, string email)
         {
             phone.SignUpAndLogIn(email);
-            string ron = PlaceOrderAsColleague(phone, "Bo", "Kim", "1960-05-06");
+            string ron = PlaceOrderAsColleague("colleague-" + email, "Bo", "Kim", "1960-05-06");
             phone.Tap("label \"Orders\"");
             phone.Tap("button \"FIND A PATIENT\"");
             phone.Type("Date of Birth (MM/DD/YYYY)", "05/06/1960");
@@ -193,24 +167,17 @@ namespace belroRel.Tests
                 .Select(m => int.Parse(m.Groups[1].Value)).ToList();
         }
 
-        static WebApplication Server(Phone phone)
-        {
-            return (WebApplication)typeof(Phone).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone);
-        }
-
         /// <summary>
         /// A colleague signs up and places a therapy order for the patient; gives its rental
         /// order number.
         /// </summary>
-        static string PlaceOrderAsColleague(Phone phone, string first, string last, string dob)
+        static string PlaceOrderAsColleague(string colleague, string first, string last, string dob)
         {
-            var app = Server(phone);
-            string address = app.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-            using (var http = new HttpClient { BaseAddress = new Uri(address + "/") })
+            using (var http = Phone.Http())
             {
                 var signUp = http.PostAsync("api/providers.json", new FormUrlEncodedContent(new Dictionary<string, string>
                 {
-                    { "EmailAddress", "colleague@example.com" }, { "Password", "secret123" }, { "FirstName", "Max" }, { "LastName", "Roe" }
+                    { "EmailAddress", colleague }, { "Password", "secret123" }, { "FirstName", "Max" }, { "LastName", "Roe" }
                 })).Result;
                 string session = JsonDocument.Parse(signUp.Content.ReadAsStringAsync().Result).RootElement
                     .GetProperty("Response").GetProperty("Session").GetProperty("SessionID").GetString();
