@@ -75,7 +75,7 @@ namespace belroRel.Tests
             var yesNo = LookupUtils.GetLookUps(LookupCategory.YesNoSelect);
             var options = yesNo.GetPickerOptionsFromLookUps();
             Assert.Equal(new[] { "", "Yes", "No" }, options.ConvertAll(o => o.Description));
-            Assert.Equal("1", options[1].Value);
+            Assert.Equal("Yes", options[1].Value);
             Assert.Empty(new List<LookupItem>().GetPickerOptionsFromLookUps());
 
             var cities = new List<City> { new City { CityName = "Austin", StateCode = "TX" } };

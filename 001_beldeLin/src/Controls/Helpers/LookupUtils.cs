@@ -15,8 +15,8 @@ namespace beldeLin.Controls.Helpers
     }
 
     /// <summary>
-    /// Option lists that ship with the app, by lookup group number. Values are the 1-based
-    /// position of each option, as strings.
+    /// Option lists that ship with the app, by lookup group number. Values are the option texts,
+    /// which the pages compare with "Yes" and "No".
     /// </summary>
     public static class LookupUtils
     {
@@ -53,7 +53,7 @@ namespace beldeLin.Controls.Helpers
             return descriptions.Select((description, index) => new LookupItem
             {
                 LookupType = category.ToString(),
-                LookupValue = (index + 1).ToString(),
+                LookupValue = description,
                 LookupDescription = description,
                 LookupSort = (index + 1).ToString()
             }).ToList();
