@@ -250,6 +250,9 @@ namespace beldeLin.Styles
 				case ButtonTypeStyle.ColoredButtonStyle:
 					return ButtonTypeStyles.ColoredButtonStyle;
 				case ButtonTypeStyle.FramedImageButtonStyle:
+				case ButtonTypeStyle.ButtonPopupStyle:
+				case ButtonTypeStyle.B5:
+				case ButtonTypeStyle.Cancel:
 					return ButtonTypeStyles.FramedImageButtonStyle;
 				case ButtonTypeStyle.TextCommandStyle:
 					return ButtonTypeStyles.TextCommandStyle;
