@@ -57,9 +57,13 @@ namespace belroRel.Droid.Helpers
             }
         }
 
+        /// <summary>
+        /// The file's content, or null when there is no such file (no document was scanned).
+        /// </summary>
         public byte[] GetBytes(string filePath)
         {
-            return File.ReadAllBytes(FullPath(filePath));
+            string path = FullPath(filePath);
+            return File.Exists(path) ? File.ReadAllBytes(path) : null;
         }
 
         /// <summary>
