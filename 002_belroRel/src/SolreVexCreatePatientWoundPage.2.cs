@@ -81,7 +81,7 @@ namespace belroRel
             // soon as the therapy-in-use answer changes. The converter compares the picker's Value
             // with NoText.
             DCDateField.BindingContext = VacInUsePicker;
-            DCDateField.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(NoText)));
+            DCDateField.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(NoText)));
             DCReason = new TextPickerField(CreateAssessmentDischaregReason,
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
@@ -96,7 +96,7 @@ namespace belroRel
             // Same gating as the discontinuation date: the reason is asked for only on the "No"
             // answer.
             this.DCReason.BindingContext = this.VacInUsePicker;
-            this.DCReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(NoText)));
+            this.DCReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(NoText)));
          
             this.MWPWoundDimensionsHeader = new Header(SolreVexCreateAssessmentWoundDimensionsHeader, true, LabelTypeStyle.StandardSubheader, LabelTypeViewStyle.Plain);
             this.MWPWoundDimensionsHeader.Margin = new Thickness(0.0, 0.0, 0.0, 0.0);
@@ -160,7 +160,7 @@ namespace belroRel
             // on the dimensions picker matching YesText, not on VacInUsePicker. That picker's own
             // frame is gated on the "No" answer through MWPNoStackLayout.
             MWPMeasurementDate.BindingContext = MWPWoundDimensionPicker;
-            MWPMeasurementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPMeasurementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // Input is held to 0.1–99.0 cm with one decimal in "00.0" form. For example, 5 shows
             // as 05.0 and 0.05 falls below the minimum.
             MWPWoundLength = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundLength,
@@ -185,7 +185,7 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             MWPWoundLength.BindingContext = MWPWoundDimensionPicker;
-            MWPWoundLength.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPWoundLength.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPWoundWidth = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundWidth,
                 SolreVexCreateAssessmentWoundWidthCaption,
                 "centimeter",
@@ -208,7 +208,7 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             MWPWoundWidth.BindingContext = MWPWoundDimensionPicker;
-            MWPWoundWidth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPWoundWidth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // Depth uses ReturnKey.Done because it is the last field the user types in. Volume
             // after it is not editable.
             MWPWoundDepth = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundDepth,
@@ -233,7 +233,7 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             MWPWoundDepth.BindingContext = MWPWoundDimensionPicker;
-            MWPWoundDepth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPWoundDepth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // Volume is disabled, so it is shown as a derived value rather than typed. Its wider
             // "########.###" format and 0 to 99999999 range allow much larger results than the 99
             // cm inputs. It starts hidden, but the binding below then sets visibility from the
@@ -263,7 +263,7 @@ namespace belroRel
             // produced.
             MWPWoundVolume.fieldUnit.myLabel.Text = Internationalization.Translate("centimeter") + cubic;
             MWPWoundVolume.BindingContext = MWPWoundDimensionPicker;
-            MWPWoundVolume.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPWoundVolume.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPWoundDimensionsFrame = new ContentFrame(new List<View>()
       {
         MWPWoundDimensionPicker,
@@ -285,7 +285,7 @@ namespace belroRel
             // uses YesText, so at most one branch shows. If no answer is given, neither branch
             // shows.
             MWPNoStackLayout.BindingContext = VacInUsePicker;
-            MWPNoStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(NoText)));
+            MWPNoStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(NoText)));
             var tapGestureRecognizer = new TapGestureRecognizer();
             tapGestureRecognizer.NumberOfTapsRequired = 1;
             // InfoText is checked again at tap time, so the alert never shows empty text even if
@@ -493,7 +493,7 @@ namespace belroRel
             // The hold date and reason show only when the holds-and-hospitalisations picker
             // matches YesText.
             MWPHoldDate.BindingContext = HoldsAndHospitilizationsPicker;
-            MWPHoldDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPHoldDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPHoldReason = new TextPickerField(CreateAssessmentHoldReason,
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
@@ -506,7 +506,7 @@ namespace belroRel
                 KeyboardAccesoryThemeColor = ThemeColor
             };
             MWPHoldReason.BindingContext = HoldsAndHospitilizationsPicker;
-            MWPHoldReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPHoldReason.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             ContentFrame HoldsAndHospitalizationsFrame = new ContentFrame(new List<View>() {
           HoldsAndHospitilizationsPicker,
           MWPHoldDate,
@@ -518,13 +518,13 @@ namespace belroRel
             // Clearing a higher answer hides everything under it.
             ResumptionDetailsHeader = new Header(ResumptionDetailHeader, true, LabelTypeStyle.StandardSubheader, LabelTypeViewStyle.Plain);
             ResumptionDetailsHeader.BindingContext = HoldsAndHospitilizationsPicker;
-            ResumptionDetailsHeader.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            ResumptionDetailsHeader.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionPicker = new RightTextPickerField(Internationalization.Translate(TherapyResumptionPickerText),
             PickerFieldTypeStyle.Full,
             PickerFieldTypeStyle.Modal,
             PickerFieldTypeViewStyle.None,true) {HiddenTopSeparator=true, withPrev = true, withNext = true, withDone = true, withPlaceHolder = true, KeyboardAccesoryThemeColor= ThemeColor };
             TherapyResumptionPicker.BindingContext = HoldsAndHospitilizationsPicker;
-            TherapyResumptionPicker.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionPicker.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionMeasurementDate = new AdvancedDatePickerField(ResumptionDateHeader,
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
@@ -543,13 +543,13 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             TherapyResumptionMeasurementDate.BindingContext = TherapyResumptionPicker;
-            TherapyResumptionMeasurementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionMeasurementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionQuestion = new RightTextPickerField("Were measurements taken at resumption?",
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
                 PickerFieldTypeViewStyle.None, true) { HiddenTopSeparator=false, withPrev = true, withNext = true, withDone = true, withPlaceHolder = true, KeyboardAccesoryThemeColor=ThemeColor };
             TherapyResumptionQuestion.BindingContext = TherapyResumptionPicker;
-            TherapyResumptionQuestion.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionQuestion.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionWoundLength = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundLength,
        SolreVexCreateAssessmentWoundLengthCaption,
        "centimeter",
@@ -574,7 +574,7 @@ namespace belroRel
             // Resumption measurements depend on TherapyResumptionQuestion, not directly on
             // TherapyResumptionPicker. Both answers must be Yes for them to show.
             TherapyResumptionWoundLength.BindingContext = TherapyResumptionQuestion;
-            TherapyResumptionWoundLength.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionWoundLength.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionWoundWidth = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundWidth,
                 SolreVexCreateAssessmentWoundWidthCaption,
                 "centimeter",
@@ -597,7 +597,7 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             TherapyResumptionWoundWidth.BindingContext = TherapyResumptionQuestion;
-            TherapyResumptionWoundWidth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionWoundWidth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionWoundDepth = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundDepth,
                 SolreVexCreateAssessmentWoundDepthCaption,
                 "centimeter",
@@ -620,7 +620,7 @@ namespace belroRel
               KeyboardAccesoryThemeColor=ThemeColor
             };
             TherapyResumptionWoundDepth.BindingContext = TherapyResumptionQuestion;
-            TherapyResumptionWoundDepth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionWoundDepth.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             TherapyResumptionWoundVolume = new TextEntryFieldWithUnits(SolreVexCreateAssessmentWoundVolumeCaption,
               SolreVexCreateAssessmentWoundVolumeCaption,
               "cubiccentimeter",
@@ -642,7 +642,7 @@ namespace belroRel
             };
             TherapyResumptionWoundVolume.fieldUnit.myLabel.Text = Internationalization.Translate("centimeter") + cubic;
             TherapyResumptionWoundVolume.BindingContext = TherapyResumptionQuestion;
-            TherapyResumptionWoundVolume.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            TherapyResumptionWoundVolume.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // The frame has its own visibility binding, so the white card and its margins
             // disappear with its content instead of leaving an empty box.
             Frame frameResumption = new Frame()
@@ -669,19 +669,19 @@ namespace belroRel
                     }
             };
             frameResumption.BindingContext = HoldsAndHospitilizationsPicker;
-            frameResumption.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            frameResumption.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // The debridement section hangs off the resumption answer, not off the holds answer.
             // It also inherits the holds gating, because the resumption picker is hidden unless
             // holds is Yes.
             MWPDebridementHeader = new Header(SolreVexCreateAssessmentDebridementHeader, true, LabelTypeStyle.StandardSubheader, LabelTypeViewStyle.Plain);
             MWPDebridementHeader.BindingContext = TherapyResumptionPicker;
-            MWPDebridementHeader.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPDebridementHeader.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPDebrided = new LabeledSwitch(SolreVexCreateAssessmentDebridement,
                 SwitchLabelTypeStyle.Large,
                 SwitchLabelTypeStyle.Right,
                 SwitchLabelTypeStyle.Regular) {HiddenTopSeparator=true, SetThemeColor = ThemeColor};                                                          
             MWPDebrided.BindingContext = TherapyResumptionPicker;
-            MWPDebrided.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPDebrided.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPDebridementDate = new AdvancedDatePickerField(SolreVexCreateAssessmentDebridementDate,
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
@@ -702,7 +702,7 @@ namespace belroRel
             // Bound to the switch's Value with no converter, so the date shows exactly when the
             // switch is on. This relies on that Value being a bool.
             MWPDebridementDate.BindingContext = MWPDebrided;
-            MWPDebridementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, null));
+            MWPDebridementDate.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, null));
             MWPDebridementType = new TextPickerField(SolreVexCreateAssessmentDebridementType,
                 PickerFieldTypeStyle.Full,
                 PickerFieldTypeStyle.Modal,
@@ -716,7 +716,7 @@ namespace belroRel
             };
              // Same switch-driven visibility as the debridement date.
              MWPDebridementType.BindingContext = MWPDebrided;
-            MWPDebridementType.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, null));
+            MWPDebridementType.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, null));
             StackLayout debridementStackLayout = new StackLayout()
             {
                 BackgroundColor = Color.White,
@@ -740,9 +740,9 @@ namespace belroRel
             // Both the frame and its inner stack are bound to the same answer, so either one alone
             // is enough to hide the section.
             frame4Debridement.BindingContext = TherapyResumptionPicker;
-            frame4Debridement.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            frame4Debridement.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             debridementStackLayout.BindingContext = TherapyResumptionPicker;
-            debridementStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            debridementStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             MWPYesStackLayout = new StackLayout
             {
                 Children = {
@@ -760,7 +760,7 @@ namespace belroRel
             // The "Yes" branch mirrors line 247 with YesText. Together they keep the two branches
             // exclusive on VacInUsePicker.
             MWPYesStackLayout.BindingContext = VacInUsePicker;
-            MWPYesStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.TwoWay, new IsLookupTypeConverter(YesText)));
+            MWPYesStackLayout.SetBinding(VisualElement.IsVisibleProperty, new Binding("Value", BindingMode.OneWay, new IsLookupTypeConverter(YesText)));
             // These run only after every control above exists. Running them earlier would leave
             // the referenced fields null.
             SetCommonControls();

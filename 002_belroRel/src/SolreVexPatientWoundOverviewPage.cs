@@ -830,7 +830,7 @@ namespace belroRel
             ((ListView)sender).SelectedItem = null; 
 
 			var _TherapyStatus = ((CellItem)e.SelectedItem).TherapyStatus;
-			Navigation.PushAsync(new SolreVexPatientWoundAssessmentOverviewPage (assessments, patientInfo, _item.EntityId, WoundName, WoundType, assessedondate, "1", WoundTypeCode, WoundTypeCodeText), true);
+			Navigation.PushAsync(new SolreVexPatientWoundAssessmentOverviewPage (assessments, patientInfo, _item.EntityId, WoundName, WoundType, assessedondate, _TherapyStatus, WoundTypeCode, WoundTypeCodeText), true);
 		}
 
         private void OnAssessmentDueItemSelected(object sender, SelectedItemChangedEventArgs e)
