@@ -141,6 +141,11 @@ namespace belroRel.Server
         public List<int> ImageKeys { get; } = new List<int>();
         public byte[] Signature { get; set; }
         public byte[] Pdf { get; set; }
+        /// <summary>
+        /// Sent to the order system and not yet joined by the app backend's record of the same
+        /// assessment (which the app sends next, with the photo files, signature and PDF).
+        /// </summary>
+        public bool AwaitingBackendRecord { get; set; }
     }
 
     public sealed class WoundRecord

@@ -61,7 +61,8 @@ namespace belroRel.Server
                     {
                         Submitted = DateTime.Now,
                         Data = Assessment(store.NewWoundAssessmentId(), submitted),
-                        CoveredDay = Wire.ParseDate(submitted.cycleDateRangeFrom) ?? Wire.ParseDate(submitted.waEvaluationDate) ?? DateTime.Today
+                        CoveredDay = Wire.ParseDate(submitted.cycleDateRangeFrom) ?? Wire.ParseDate(submitted.waEvaluationDate) ?? DateTime.Today,
+                        AwaitingBackendRecord = true
                     };
                     if (!string.IsNullOrEmpty(submitted.signature))
                     {
@@ -249,7 +250,9 @@ namespace belroRel.Server
             });
 
             // A36: a wound assessment kept by the app's backend, with photos, signature and PDF;
-            // a discontinuation date discharges the wound.
+            // a discontinuation date discharges the wound. For a wound of a rental order it joins
+            // the assessment just sent to the order system, if any; without a known rental order
+            // it is the assessment of a patient not in the system (a new patient and wound).
             app.MapPost("/api/WoundAssessment", async (HttpRequest request) =>
             {
                 var form = await RequestForm.ReadAsync(request);
@@ -260,33 +263,43 @@ namespace belroRel.Server
                         return Wire.Unauthorized();
                     string ron = (form["PatientRentalOrderNo"] ?? "").Trim();
                     var order = store.RentalOrder(ron);
-                    if (order == null || !OrderEndpoints.CanSee(store, account, order))
+                    if (order != null && !OrderEndpoints.CanSee(store, account, order))
                         return Wire.Refused("No such rental order.");
+                    var dob = Wire.ParseDate(form["PatientDOB"]);
+                    if (order == null && (string.IsNullOrWhiteSpace(form["PatientFirstName"]) || string.IsNullOrWhiteSpace(form["PatientLastName"]) || !dob.HasValue))
+                        return Wire.Refused("The patient's name and date of birth are required.");
                     int woundId = AccountEndpoints.ToInt(form["WoundID"] ?? form["SolreVexWoundId"]);
-                    var wound = store.Wounds.FirstOrDefault(w => w.Ron == ron && w.WoundID == woundId);
+                    var wound = store.Wounds.FirstOrDefault(w => order != null && w.Ron == ron && w.WoundID == woundId);
                     var data = store.Data;
                     if (wound == null)
                     {
-                        wound = new WoundRecord { WoundID = store.NewWoundId(), Ron = ron, PatientID = order.PatientID, Created = DateTime.Now };
+                        int patientId = order != null ? order.PatientID : store.FindOrAddPatient(form["PatientFirstName"].Trim(), form["PatientLastName"].Trim(), dob.Value).PatientID;
+                        wound = new WoundRecord { WoundID = store.NewWoundId(), Ron = ron, PatientID = patientId, Created = DateTime.Now };
                         store.Wounds.Add(wound);
                     }
                     if (!string.IsNullOrEmpty(form["WoundType"]))
-                        wound.TypeDescription = data.LookupDescription("WOUND_TYPE_THERAPY", form["WoundType"]);
+                        wound.TypeDescription = data.LookupDescription(order != null ? "WOUND_TYPE_THERAPY" : "WOUND_TYPE", form["WoundType"]);
                     if (!string.IsNullOrEmpty(form["WoundLocation"]))
-                        wound.LocationDescription = data.LookupDescription("WOUND_LOCATION_THERAPY", form["WoundLocation"]);
+                        wound.LocationDescription = data.LookupDescription(order != null ? "WOUND_LOCATION_THERAPY" : "WOUND_LOCATION", form["WoundLocation"]);
                     wound.Orientation = form["WoundOrientation"] ?? wound.Orientation;
                     wound.Direction = form["WoundDirection"] ?? wound.Direction;
-                    var assessment = new WoundAssessmentRecord
+                    var assessment = wound.Assessments.LastOrDefault(a => a.AwaitingBackendRecord);
+                    if (assessment == null)
                     {
-                        Submitted = DateTime.Now,
-                        Data = Assessment(store.NewWoundAssessmentId(), form, account),
-                        CoveredDay = Wire.ParseDate(form["WoundMeasurementDate"]) ?? DateTime.Today,
-                        Signature = form.Files("SignatureDocumentID").FirstOrDefault(),
-                        Pdf = form.Files("PDFDocumentID").FirstOrDefault()
-                    };
-                    foreach (var photo in form.NumberedPhotos())
-                        assessment.ImageKeys.Add(store.SaveImage(photo));
-                    wound.Assessments.Add(assessment);
+                        assessment = new WoundAssessmentRecord
+                        {
+                            Submitted = DateTime.Now,
+                            Data = Assessment(store.NewWoundAssessmentId(), form, account),
+                            CoveredDay = Wire.ParseDate(form["WoundMeasurementDate"]) ?? DateTime.Today
+                        };
+                        wound.Assessments.Add(assessment);
+                    }
+                    assessment.AwaitingBackendRecord = false;
+                    assessment.Signature = form.Files("SignatureDocumentID").FirstOrDefault() ?? assessment.Signature;
+                    assessment.Pdf = form.Files("PDFDocumentID").FirstOrDefault() ?? assessment.Pdf;
+                    if (assessment.ImageKeys.Count == 0)
+                        foreach (var photo in form.NumberedPhotos())
+                            assessment.ImageKeys.Add(store.SaveImage(photo));
                     if (!string.IsNullOrWhiteSpace(form["DiscontinuationDate"]))
                     {
                         wound.DischargedOn = Wire.ParseDate(form["DiscontinuationDate"]) ?? DateTime.Now;
@@ -388,7 +401,7 @@ namespace belroRel.Server
                 waWoundTunLocation = s.waWoundTunLocation,
                 waWoundTun2Length = s.waWoundTun2Length,
                 waWoundTun2Location = s.waWoundTun2Location,
-                waTherapyStatus = s.waTherapyStatus,
+                waTherapyStatus = s.waTherapyStatus ?? TherapyStatus(s.isTherapyInuse, s.isVactherapyOnhold, s.isVactherapyResumed),
                 waTherapyResumptionDate = s.waTherapyResumptionDate,
                 waTherpyReasonForResume = s.waTherpyReasonForResume,
                 waTherapyDiscontinueDate = s.waTherapyDiscontinueDate,
@@ -453,6 +466,7 @@ namespace belroRel.Server
                 waEscharWoundApp = form["WoundBlackEschar"],
                 waWoundexuDateVolume = form["WoundExudateAmount"],
                 waExuDateApp = form["WoundExudateAppearance"],
+                waTherapyStatus = TherapyStatus(form["isTherapyInuse"], form["isVactherapyOnhold"], form["isVactherapyResumed"]),
                 waTherapyDateOfHold = form["HoldDate"],
                 waTherapyReasonForHold = form["HoldReason"],
                 waTherapyResumptionDate = form["ResumeDate"],
@@ -482,6 +496,24 @@ namespace belroRel.Server
                 isVactherapyResumed = form["isVactherapyResumed"],
                 comorbidities = string.IsNullOrEmpty(form["Comorbidities"]) ? new List<string>() : form["Comorbidities"].Split(',').Select(c => c.Trim()).ToList()
             };
+        }
+
+        /// <summary>
+        /// The therapy status the order system records for a wound assessment from its answers
+        /// (Y/N from the order system call, True/False from the app's backend call): 3 the therapy
+        /// unit is no longer in use (discontinued), 2 resumed after a hold, 4 on hold, else 1.
+        /// </summary>
+        static string TherapyStatus(string inUse, string onHold, string resumed)
+        {
+            Func<string, bool> yes = answer => answer == "Y" || string.Equals(answer, "True", StringComparison.OrdinalIgnoreCase);
+            Func<string, bool> no = answer => answer == "N" || string.Equals(answer, "False", StringComparison.OrdinalIgnoreCase);
+            if (no(inUse))
+                return Discontinue;
+            if (yes(resumed))
+                return "2";
+            if (yes(onHold))
+                return "4";
+            return "1";
         }
 
         static SolreVexPatientWound PatientWound(WoundRecord wound, WoundAssessmentRecord last)
