@@ -4,13 +4,10 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using beldeLin.Controls.iOnHealingDataEntities;
 using belroRel.Server;
-using belroRel.WebServices;
-using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -27,29 +24,9 @@ namespace belroRel.Tests
     /// information for two wounds and in therapy, is set up through the server as the order
     /// system would hold it.
     /// </summary>
-    public class WoundsJobsTests : IDisposable
+    public class WoundsJobsTests
     {
         const string PatientDob = "03/15/1950";
-
-        /// <summary>
-        /// Each phone's app starts as in a new process. The app keeps its web clients in static
-        /// fields, built for the backend of the first phone that a test process started.
-        /// </summary>
-        public WoundsJobsTests()
-        {
-            ForgetWebClients();
-        }
-
-        public void Dispose()
-        {
-            ForgetWebClients();
-        }
-
-        static void ForgetWebClients()
-        {
-            WSClient.Client = null;
-            typeof(WSClient).GetField("_androidClient", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
 
         [Fact]
         public void J16ReviewsAPatientsWoundsAndAssessments()
@@ -57,7 +34,7 @@ namespace belroRel.Tests
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("review.wounds@example.com");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 string ron = backend.PlaceTherapyOrder("review.wounds@example.com", 8);
                 var wounds = backend.Wounds(ron);
                 byte[] photo = Picture(200, 60, 60);
@@ -94,7 +71,7 @@ namespace belroRel.Tests
             using (var phone = new Phone(picturesDir: pictures))
             {
                 phone.SignUpAndLogIn("assess.wound@example.com");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 string ron = backend.PlaceTherapyOrder("assess.wound@example.com", 0);
                 int woundId = backend.Wounds(ron)[0];
 
@@ -166,7 +143,7 @@ namespace belroRel.Tests
                 phone.Tap("button \"OK\"");
                 phone.Shows("== Manage Outcomes (PatientsPage)");
 
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 lock (backend.Store.Gate)
                 {
                     var patient = backend.Store.Patients.Single(p => p.LastName == "Hopper" && p.DOB == new DateTime(1960, 1, 2));
@@ -186,7 +163,7 @@ namespace belroRel.Tests
             {
                 phone.SignUpAndLogIn("therapy.status@example.com");
                 phone.Shows("== Manage Outcomes (AssessmentsPage)");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 string ron = backend.PlaceTherapyOrder("therapy.status@example.com", 0, "SN1001");
 
                 phone.Tap("label \"Discontinue Therapy\"");
@@ -225,7 +202,7 @@ namespace belroRel.Tests
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("discharge.wound@example.com");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 string ron = backend.PlaceTherapyOrder("discharge.wound@example.com", 0);
                 int woundId = backend.Wounds(ron)[1];
 
@@ -259,7 +236,7 @@ namespace belroRel.Tests
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("wound.programs@example.com");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 backend.PlaceTherapyOrder("wound.programs@example.com", 0);
                 lock (backend.Store.Gate)
                     backend.Store.Data.Settings.AssessmentProgramCode = "MWP";
@@ -302,7 +279,7 @@ namespace belroRel.Tests
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("due.cycles@example.com");
-                var backend = new Backend(phone);
+                var backend = new Backend();
                 string ron = backend.PlaceTherapyOrder("due.cycles@example.com", 15);
                 var wounds = backend.Wounds(ron);
                 backend.OrderSystemAssessment(ron, wounds[0], DateTime.Today.AddDays(-8), null);
@@ -324,7 +301,7 @@ namespace belroRel.Tests
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("required.answers@example.com");
-                new Backend(phone).PlaceTherapyOrder("required.answers@example.com", 0);
+                new Backend().PlaceTherapyOrder("required.answers@example.com", 0);
                 OpenWounds(phone, 2);
                 NewAssessment(phone);
 
@@ -427,11 +404,10 @@ namespace belroRel.Tests
             public Store Store { get; }
             public HttpClient Http { get; }
 
-            public Backend(Phone phone)
+            public Backend()
             {
-                var server = (WebApplication)typeof(Phone).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone);
-                Store = server.Services.GetRequiredService<Store>();
-                Http = new HttpClient { BaseAddress = new Uri(server.Urls.First() + "/") };
+                Store = Phone.Server.Services.GetRequiredService<Store>();
+                Http = Phone.Http();
             }
 
             /// <summary>The session the provider's app logged in with.</summary>
