@@ -1,7 +1,8 @@
 // The device's screen: what the phone shows after a command, as numbered lines. The topmost
 // popup page, else a native activity over the Forms one (its views), else the Forms modal page
 // or main page down to the page shown (a flyout page's flyout when presented, else its detail;
-// a navigation or tabbed page's current page); each visible element in tree order, numbered;
+// both, the flyout first, when a tablet shows them side by side; a navigation or tabbed page's
+// current page); each visible element in tree order, numbered;
 // and a dialog over the screen with its choices. Each number is a target the commands act on.
 using System;
 using System.Collections;
@@ -105,6 +106,7 @@ namespace Device
                 return;
             }
             var chain = new List<Page> { top };
+            var beside = new List<Page>();
             TabbedPage tabs = null;
             Page leaf = top;
             while (true)
@@ -114,7 +116,12 @@ namespace Device
                 var tabbed = leaf as TabbedPage;
                 var multi = leaf as IPageContainer<Page>;
                 Page next;
-                if (flyout != null)
+                if (flyout != null && flyout.ShouldShowSplitMode)
+                {
+                    beside.Add(flyout.Flyout);
+                    next = flyout.Detail;
+                }
+                else if (flyout != null)
                 {
                     next = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
                 }
@@ -153,9 +160,13 @@ namespace Device
                 header += " (busy)";
             }
             builder.Plain(header + " ==");
-            if (chain.OfType<FlyoutPage>().Any(f => f.IsPresented))
+            if (chain.OfType<FlyoutPage>().Any(f => f.IsPresented && !f.ShouldShowSplitMode))
             {
                 builder.Plain("(menu open)");
+            }
+            if (beside.Count > 0)
+            {
+                builder.Plain("(menu beside)");
             }
             if (tabs != null)
             {
@@ -172,6 +183,10 @@ namespace Device
                     string text = string.IsNullOrEmpty(item.Text) ? FormsScreen.DescribeSource(item.IconImageSource) ?? "(icon)" : item.Text;
                     builder.Add(new Target { ToolbarItem = item }, "toolbar \"" + text + "\"" + (item.IsEnabled ? " [tap]" : " (disabled)"), 0);
                 }
+            }
+            foreach (Page menu in beside)
+            {
+                Walk(menu, builder, 0);
             }
             Walk(leaf, builder, 0);
         }
