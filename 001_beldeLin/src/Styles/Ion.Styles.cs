@@ -250,6 +250,7 @@ namespace beldeLin.Styles
 				case ButtonTypeStyle.ColoredButtonStyle:
 					return ButtonTypeStyles.ColoredButtonStyle;
 				case ButtonTypeStyle.FramedImageButtonStyle:
+				case ButtonTypeStyle.ButtonPopupStyle:
 					return ButtonTypeStyles.FramedImageButtonStyle;
 				case ButtonTypeStyle.TextCommandStyle:
 					return ButtonTypeStyles.TextCommandStyle;

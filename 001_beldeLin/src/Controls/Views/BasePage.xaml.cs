@@ -783,8 +783,7 @@ namespace beldeLin.Controls.Views
         }
 
         /// <summary>
-        /// Pops modally or from the stack according to modalType. Any other modalType closes
-        /// nothing.
+        /// Pops modally when modalType is Modal, else from the stack.
         /// </summary>
         public void ClosePage()
         {
@@ -792,7 +791,7 @@ namespace beldeLin.Controls.Views
             {
                 CloseModalThis();
             }
-            else if (modalType == ModalType.NonModal)
+            else
             {
                 CloseThis();
             }
