@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
 
@@ -11,6 +12,10 @@ namespace belroRel.Droid.Helpers
     public class PhotosObserver : FileObserver
     {
         const string ScreenshotsFolder = "Pictures/Screenshots";
+
+        // Registered observers are kept here, so they keep watching however the caller holds
+        // them (an observer nothing refers to is collected and stops watching).
+        static readonly List<PhotosObserver> registered = new List<PhotosObserver>();
 
         public event EventHandler DataUpdated;
 
@@ -32,6 +37,7 @@ namespace belroRel.Droid.Helpers
         public PhotosObserver Register()
         {
             StartWatching();
+            registered.Add(this);
             return this;
         }
 
