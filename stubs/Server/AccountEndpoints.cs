@@ -82,8 +82,8 @@ namespace belroRel.Server
                     profile.PhoneNo = form["PhoneNo"];
                     profile.MobilePhoneNo = form["MobilePhoneNo"];
                     profile.LicenseType = ToInt(form["LicenseType"]);
-                    profile.LicenseTypeName = store.Data.LookupDescription("LICENSE_TYPE", form["LicenseType"]);
                     profile.AdditionalLicenseTypeOrJobRole = form["AdditionalLicenseTypeOrJobRole"];
+                    profile.LicenseTypeName = LicenseTypeName(store, form["LicenseType"], profile.AdditionalLicenseTypeOrJobRole);
                     profile.ProviderNPI = form["ProviderNPI"];
                     profile.CompanyType = ToInt(form["FacilityType"]);
                     profile.CompanyAddressLine1 = form["CompanyAddressLine1"];
@@ -268,12 +268,12 @@ namespace belroRel.Server
                     if (!string.IsNullOrWhiteSpace(form["EmailAddress"]))
                         profile.EmailAddress = form["EmailAddress"].Trim();
                     profile.PhoneNo = form["PhoneNo"] ?? profile.PhoneNo;
+                    profile.AdditionalLicenseTypeOrJobRole = form["AdditionalLicenseTypeOrJobRole"] ?? profile.AdditionalLicenseTypeOrJobRole;
                     if (form["LicenseType"] != null)
                     {
                         profile.LicenseType = ToInt(form["LicenseType"]);
-                        profile.LicenseTypeName = store.Data.LookupDescription("LICENSE_TYPE", form["LicenseType"]);
+                        profile.LicenseTypeName = LicenseTypeName(store, form["LicenseType"], profile.AdditionalLicenseTypeOrJobRole);
                     }
-                    profile.AdditionalLicenseTypeOrJobRole = form["AdditionalLicenseTypeOrJobRole"] ?? profile.AdditionalLicenseTypeOrJobRole;
                     profile.ProviderNPI = form["ProviderNPI"] ?? profile.ProviderNPI;
                     profile.CompanyAddressLine1 = form["CompanyAddressLine1"] ?? profile.CompanyAddressLine1;
                     profile.CompanyAddressLine2 = form["CompanyAddressLine2"] ?? profile.CompanyAddressLine2;
@@ -397,6 +397,16 @@ namespace belroRel.Server
                 || !string.Equals((email ?? "").Trim(), account.Profile.EmailAddress, StringComparison.OrdinalIgnoreCase))
                 return null;
             return account;
+        }
+
+        /// <summary>
+        /// The licence type's name; the "Other" licence is named "Other - " and the provider's own
+        /// text, which the app's forms read back after those eight characters.
+        /// </summary>
+        static string LicenseTypeName(Store store, string licenseType, string additional)
+        {
+            string name = store.Data.LookupDescription("LICENSE_TYPE", licenseType);
+            return name == "Other" ? name + " - " + additional : name;
         }
 
         static OneTimeCode NewCode(Store store)
