@@ -17,15 +17,27 @@ namespace belroRel.Tests
     /// out; the idle logout, privacy cover and screenshot warning; then the rules they rest on.
     /// Menu jobs run on a tablet, where the menu shows beside the page.
     /// </summary>
-    public class AccountJobsTests
+    public class AccountJobsTests : IDisposable
     {
         const string Password = "secret123";
 
         public AccountJobsTests()
         {
-            // Each test starts the app again in this process, where a phone starts a new process:
-            // the shared HTTP client (bound to an earlier test's server) and the main page of an
-            // earlier run are let go.
+            ForgetEarlierRun();
+        }
+
+        public void Dispose()
+        {
+            ForgetEarlierRun();
+        }
+
+        /// <summary>
+        /// Each test starts the app again in this process, where a phone starts a new process: the
+        /// shared HTTP client (bound to the server of the run before) and the main page of that
+        /// run are let go, before and after each test.
+        /// </summary>
+        static void ForgetEarlierRun()
+        {
             WSClient.Client = null;
             App.MasterPage = null;
         }
