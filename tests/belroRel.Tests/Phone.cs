@@ -26,6 +26,9 @@ namespace belroRel.Tests
         public Phone(string idiom = "phone", string link = null, string dataDir = null, string environment = null, string picturesDir = null)
         {
             var started = backend.Value;
+            // A new phone starts the app as a new process does, without the main page of an
+            // earlier run in this one.
+            belroRel.App.MasterPage = null;
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
             Text = device.Start(new DeviceOptions { DataDir = DataDir, Idiom = idiom, Link = link, ServerPort = started.port, Environment = environment, PicturesDir = picturesDir });
         }
