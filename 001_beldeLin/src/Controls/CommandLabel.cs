@@ -44,6 +44,7 @@ namespace beldeLin.Controls
             // title "Photos" and subtitle "Optional". Parts after the second are ignored.
             switch (commandType)
             {
+                case CommandLabelType.Vertical:
                 case CommandLabelType.FullLayout:
                     GetFullLayout(fieldId);
                     break;
