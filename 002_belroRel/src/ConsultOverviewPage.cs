@@ -304,7 +304,7 @@ namespace belroRel
                     }
                     // The field is hidden when no flag equals "1", so an empty row never shows
                     // under the wound details.
-                    OtherConditions.IsVisible = !string.IsNullOrEmpty(OtherConditions.Value);
+                    OtherConditions.IsVisible = conditions.Count > 0;
                     // An exudate amount of "1" shows the amount name alone; any other amount
                     // appends the appearance, e.g. amount "Moderate" and appearance "Serous" give
                     // "Moderate - Serous".

@@ -197,6 +197,24 @@ namespace belroRel.Server
                 }
             });
 
+            // Not an app call: the wound care specialist closes a consult from their own desk
+            // (form ConsultationID); the app then shows its thread read-only.
+            app.MapPost("/desk/consultations/close", async (HttpRequest request) =>
+            {
+                var form = await RequestForm.ReadAsync(request);
+                lock (store.Gate)
+                {
+                    string id = (form["ConsultationID"] ?? "").Trim();
+                    var record = store.Consults.FirstOrDefault(c => c.Consult.ConsultationID == id);
+                    if (record == null)
+                        return Results.NotFound();
+                    record.Consult.Status = "0";
+                    record.Consult.StatusName = "Closed";
+                    record.Consult.ModifiedOn = Wire.IsoDate(DateTime.Now);
+                    return Results.Ok();
+                }
+            });
+
             // A18: a connect (information) request, with the options ticked.
             app.MapPost("/api/informationrequests", async (HttpRequest request) =>
             {

@@ -24,15 +24,16 @@ namespace beldeLin.Controls
     {
 
       // iOS binds the plain Image and Android binds the cached image, so each platform fills only
-      // its own image view.
+      // its own image view. The icons only read EntityType (one way): the converters give back an
+      // empty string, which would clear the row's EntityType that the tap handler reads.
       if (Device.RuntimePlatform == "iOS")
       {
-        image.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellImageConverter(true), null));
+        image.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(true), null));
       }
 
       if (Device.RuntimePlatform == "Android")
       {
-        image.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellImageConverter(true), null));
+        image.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(true), null));
       }
 
       // image and imageOff bind the same flag, one through a negating converter, so exactly one of
@@ -41,12 +42,12 @@ namespace beldeLin.Controls
 
       if (Device.RuntimePlatform == "iOS")
       {
-        imageOff.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellImageConverter(false), null));
+        imageOff.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(false), null));
       }
 
       if (Device.RuntimePlatform == "Android")
       {
-        imageOff.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellImageConverter(false), null));
+        imageOff.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellImageConverter(false), null));
       }
 
       imageOff.SetBinding(VisualElement.IsVisibleProperty, new Binding("OpenIndicator", BindingMode.TwoWay, new NegateBooleanConverter(), null));
@@ -61,11 +62,11 @@ namespace beldeLin.Controls
 
       if (Device.RuntimePlatform == "iOS")
       {
-        accesory.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellAccesoryImageConverter(true), null));
+        accesory.image.SetBinding(Image.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellAccesoryImageConverter(true), null));
       }
       if (Device.RuntimePlatform == "Android")
       {
-        accesory.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.TwoWay, new CellAccesoryImageConverter(true), null));
+        accesory.cimage.SetBinding(CachedImage.SourceProperty, new Binding("EntityType", BindingMode.OneWay, new CellAccesoryImageConverter(true), null));
       }
 
       accesory.SetBinding(VisualElement.IsVisibleProperty, "OpenIndicator");

@@ -249,6 +249,7 @@ namespace beldeLin.Styles
 					return ButtonTypeStyles.ColoredButtonPairStyle;
 				case ButtonTypeStyle.ColoredButtonStyle:
 					return ButtonTypeStyles.ColoredButtonStyle;
+				case ButtonTypeStyle.B5:
 				case ButtonTypeStyle.FramedImageButtonStyle:
 					return ButtonTypeStyles.FramedImageButtonStyle;
 				case ButtonTypeStyle.TextCommandStyle:
