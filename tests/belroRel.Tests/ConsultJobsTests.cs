@@ -19,13 +19,18 @@ namespace belroRel.Tests
     /// Connect and Consult: a wound consult with photos, its overview and chat, a request for a
     /// representative's contact, and the notifications reminder; then the rules these rest on.
     /// </summary>
-    public class ConsultJobsTests
+    public class ConsultJobsTests : IDisposable
     {
         public ConsultJobsTests()
         {
             // Each test starts the app again in this process, where a phone starts a new process:
             // the shared HTTP client (bound to an earlier test's server) and the main page of an
-            // earlier run are let go.
+            // earlier run are let go, before the test and after it.
+            Dispose();
+        }
+
+        public void Dispose()
+        {
             WSClient.Client = null;
             App.MasterPage = null;
         }
