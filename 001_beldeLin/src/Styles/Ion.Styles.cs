@@ -249,6 +249,7 @@ namespace beldeLin.Styles
 					return ButtonTypeStyles.ColoredButtonPairStyle;
 				case ButtonTypeStyle.ColoredButtonStyle:
 					return ButtonTypeStyles.ColoredButtonStyle;
+				case ButtonTypeStyle.B5:
 				case ButtonTypeStyle.FramedImageButtonStyle:
 				case ButtonTypeStyle.ButtonPopupStyle:
 				case ButtonTypeStyle.B5:
