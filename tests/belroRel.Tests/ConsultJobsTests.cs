@@ -3,11 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Reflection;
 using System.Text.RegularExpressions;
 using beldeLin.Utilities.AppSettings;
-using belroRel.WebServices;
-using Device;
 using Newtonsoft.Json.Linq;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
@@ -19,22 +16,8 @@ namespace belroRel.Tests
     /// Connect and Consult: a wound consult with photos, its overview and chat, a request for a
     /// representative's contact, and the notifications reminder; then the rules these rest on.
     /// </summary>
-    public class ConsultJobsTests : IDisposable
+    public class ConsultJobsTests
     {
-        public ConsultJobsTests()
-        {
-            // Each test starts the app again in this process, where a phone starts a new process:
-            // the shared HTTP client (bound to an earlier test's server) and the main page of an
-            // earlier run are let go, before the test and after it.
-            Dispose();
-        }
-
-        public void Dispose()
-        {
-            WSClient.Client = null;
-            App.MasterPage = null;
-        }
-
         [Fact]
         public void J20_AConsultIsSentWithItsPhotosAndNotesAndListed()
         {
@@ -139,14 +122,18 @@ namespace belroRel.Tests
         [Fact]
         public void TheConnectAndConsultPageRemindsOfNotificationsWhenTheyAreOff()
         {
+            string data;
             using (var phone = new Phone())
             {
                 phone.SignUpAndLogIn("reminder@example.com");
                 phone.Tap("label \"Connect and Consult\"");
                 Assert.DoesNotContain("PUSH NOTIFICATION REMINDER", phone.Text);
+                data = phone.DataDir;
+            }
 
-                // The person turns the app's notifications off and starts the app again.
-                RestartWithNotificationsOff(phone);
+            // The person turns the app's notifications off and starts the app again.
+            using (var phone = new Phone(dataDir: data, notificationsOff: true))
+            {
                 phone.LogIn("secret123");
                 phone.Tap("label \"Connect and Consult\"");
                 phone.Shows("PUSH NOTIFICATION REMINDER");
@@ -303,25 +290,12 @@ namespace belroRel.Tests
         /// <summary>Posts to the server the phone's app talks to.</summary>
         static string Post(string path, HttpContent content)
         {
-            using (var http = new HttpClient())
+            using (var http = Phone.Http())
             {
-                var response = http.PostAsync("http://127.0.0.1:" + Environment.GetEnvironmentVariable("BELROREL_SERVER_PORT") + "/" + path, content).GetAwaiter().GetResult();
+                var response = http.PostAsync(path, content).GetAwaiter().GetResult();
                 response.EnsureSuccessStatusCode();
                 return response.Content.ReadAsStringAsync().GetAwaiter().GetResult();
             }
-        }
-
-        /// <summary>
-        /// Starts the phone's app again on the same data folder and server, with the app's
-        /// notifications turned off (Phone keeps its device to itself).
-        /// </summary>
-        static void RestartWithNotificationsOff(Phone phone)
-        {
-            var device = (DeviceCore)typeof(Phone).GetField("device", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone);
-            int port = int.Parse(Environment.GetEnvironmentVariable("BELROREL_SERVER_PORT"));
-            device.Stop();
-            device.Start(new DeviceOptions { DataDir = phone.DataDir, ServerPort = port, NotificationsOff = true });
-            phone.Send("screen");
         }
 
         /// <summary>A picture folder holding this many small JPEG pictures.</summary>

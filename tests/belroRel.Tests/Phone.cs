@@ -23,14 +23,14 @@ namespace belroRel.Tests
         public string Text { get; private set; }
         public string DataDir { get; }
 
-        public Phone(string idiom = "phone", string link = null, string dataDir = null, string environment = null, string picturesDir = null)
+        public Phone(string idiom = "phone", string link = null, string dataDir = null, string environment = null, string picturesDir = null, bool notificationsOff = false)
         {
             var started = backend.Value;
             // A new phone starts the app as a new process does, without the main page of an
             // earlier run in this one.
             belroRel.App.MasterPage = null;
             DataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
-            Text = device.Start(new DeviceOptions { DataDir = DataDir, Idiom = idiom, Link = link, ServerPort = started.port, Environment = environment, PicturesDir = picturesDir });
+            Text = device.Start(new DeviceOptions { DataDir = DataDir, Idiom = idiom, Link = link, ServerPort = started.port, Environment = environment, PicturesDir = picturesDir, NotificationsOff = notificationsOff });
         }
 
         /// <summary>The backend stand-in the phones of this test run reach.</summary>

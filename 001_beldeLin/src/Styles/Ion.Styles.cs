@@ -249,7 +249,6 @@ namespace beldeLin.Styles
 					return ButtonTypeStyles.ColoredButtonPairStyle;
 				case ButtonTypeStyle.ColoredButtonStyle:
 					return ButtonTypeStyles.ColoredButtonStyle;
-				case ButtonTypeStyle.B5:
 				case ButtonTypeStyle.FramedImageButtonStyle:
 				case ButtonTypeStyle.ButtonPopupStyle:
 				case ButtonTypeStyle.B5:
