@@ -34,7 +34,7 @@ namespace belroRel
 					APIPdfBaseUrl = server + "pdf/",
 					APIWoundImagesBaseUrl = server + "woundimages/",
 					APIClinicalDocumentBaseUrl = server + "clinicaldocuments/",
-					WTGUrl = server + "wtg/",
+					WTGUrl = server + "wtg",
 					clientId = "belroRel",
 					clientSecret = "belroRel-" + environment,
 					AndroidGCMKey = "belroRel",

@@ -512,7 +512,7 @@ namespace belroRel
                     case "products":
                         App.SessionState.Shortcut = string.Empty;
 
-                        await App.MasterPage.Detail.Navigation.PushAsync(new ProductsPage(ProductsPageType.Products));
+                        await App.MasterPage.Detail.Navigation.PushAsync(new ProductsPage(ProductsPageType.ProductsGuide));
 
                         App.MasterPage.ThisIsPresented = false;
                         break;

@@ -44,8 +44,9 @@ namespace belroRel
             set
             {
                 // Skips the change notification when the value is the same, so bindings to
-                // ThisIsPresented are notified only when the menu actually opens or closes.
-                if (ThisIsPresented == value)
+                // ThisIsPresented are notified only when the menu actually opens or closes. A menu
+                // split beside the detail (a tablet) stays shown and cannot be closed.
+                if (ThisIsPresented == value || ShouldShowSplitMode)
                 {
                     return;
                 }

@@ -87,7 +87,7 @@ namespace belroRel {
 			};
 			VendorHours = new FieldView(QUATALIXDistributorDetailVendorHours, false)
 				{ HiddenTopSeparator = false };
-			Web = new FieldView(QUATALIXDistributorDetailWeb)
+			Web = new FieldView(QUATALIXDistributorDetailWeb, true)
 			{
 				SetTextColor = ThemeColor,
 				linkType = FieldView.LinkType.WebLabel

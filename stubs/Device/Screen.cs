@@ -106,6 +106,7 @@ namespace Device
             }
             var chain = new List<Page> { top };
             TabbedPage tabs = null;
+            Page beside = null;
             Page leaf = top;
             while (true)
             {
@@ -116,7 +117,12 @@ namespace Device
                 Page next;
                 if (flyout != null)
                 {
-                    next = flyout.IsPresented ? flyout.Flyout : flyout.Detail;
+                    // A flyout page split on a tablet shows its flyout beside the detail.
+                    if (flyout.IsPresented && flyout.ShouldShowSplitMode)
+                    {
+                        beside = flyout.Flyout;
+                    }
+                    next = flyout.IsPresented && beside == null ? flyout.Flyout : flyout.Detail;
                 }
                 else if (navigation != null)
                 {
@@ -172,6 +178,10 @@ namespace Device
                     string text = string.IsNullOrEmpty(item.Text) ? FormsScreen.DescribeSource(item.IconImageSource) ?? "(icon)" : item.Text;
                     builder.Add(new Target { ToolbarItem = item }, "toolbar \"" + text + "\"" + (item.IsEnabled ? " [tap]" : " (disabled)"), 0);
                 }
+            }
+            if (beside != null)
+            {
+                Walk(beside, builder, 0);
             }
             Walk(leaf, builder, 0);
         }
@@ -233,7 +243,7 @@ namespace Device
             {
                 Walk(child, builder, childLevel);
             }
-            if (line == null && builder.Count == before && visual != null && Actions.HasOwnTap(visual))
+            if (line == null && builder.Count == before && visual != null && (Actions.HasOwnTap(visual) || FormsScreen.NativeTapTargetFor(visual) != null))
             {
                 builder.Add(new Target { Element = element }, "tap area [tap]", level);
             }

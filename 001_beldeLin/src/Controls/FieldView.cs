@@ -270,6 +270,7 @@ namespace beldeLin.Controls
                         }
                         break;
                     case LinkType.Web:
+                    case LinkType.WebLabel:
                         LinkClicked();
                         break;
                 }

@@ -380,14 +380,14 @@ namespace beldeLin.Controls
 
         /// <summary>
         /// Reports 0 until the first tap so the initial snap centres the first card; afterwards it
-        /// returns the raw child index.
+        /// returns the selected card's option index.
         /// </summary>
         public int GetSelectionIndexAndroid()
         {
             if (firstLoad)
                 return 0;
             else
-                return selected;
+                return GetSelectionIndex();
         }
 
         public event EventHandler<EventArgs> IndexChanged;
@@ -447,8 +447,8 @@ namespace beldeLin.Controls
                                 IndexSelectedTapped();
                                 return;
                             }
-                            // Here selected is set to the option index i, not the child index.
-                            selected = i;
+                            // The tapped card's child index.
+                            selected = i + BufferCount;
                             DecelerationEnded(null, null);
                         }
                     }

@@ -198,6 +198,7 @@ namespace Android.App
             }
             if (notification.ContentIntent != null)
             {
+                ActivityStack.LeaveBackground();
                 notification.ContentIntent.Send();
             }
             return true;

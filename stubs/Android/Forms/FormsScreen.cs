@@ -574,8 +574,10 @@ namespace AndroidStandIn
             if (flyout != null)
             {
                 var controller = (IFlyoutPageController)flyout;
-                controller.DetailBounds = screen;
-                controller.FlyoutBounds = new Rectangle(0, 0, Math.Min(screen.Width - 56, 320), screen.Height);
+                double flyoutWidth = Math.Min(screen.Width - 56, 320);
+                // A flyout split on a tablet has the detail beside it.
+                controller.DetailBounds = flyout.ShouldShowSplitMode ? new Rectangle(flyoutWidth, 0, screen.Width - flyoutWidth, screen.Height) : screen;
+                controller.FlyoutBounds = new Rectangle(0, 0, flyoutWidth, screen.Height);
             }
             Safely(() =>
             {

@@ -299,6 +299,12 @@ namespace AndroidStandIn
             }
         }
 
+        // A tapped notification: the activity it starts comes to the foreground with the app.
+        internal static void LeaveBackground()
+        {
+            InBackground = false;
+        }
+
         // The device's resume: the top activity restarts, starts and resumes.
         public static void BringToForeground()
         {
