@@ -136,6 +136,7 @@ namespace Device
             double height = options.HeightDp ?? (options.IsTablet ? 1280 : 740);
             float density = options.Density ?? (options.IsTablet ? 2f : 3f);
             AppProcess.Reset();
+            HttpRequests.Watch();
             Phone.Configure(data, pictures, width, height, density, options.IsTablet, !options.NotificationsOff);
 
             log = TextWriter.Synchronized(new StreamWriter(options.LogFile ?? Path.Combine(data, "logcat.txt"), true) { AutoFlush = true });
