@@ -248,7 +248,7 @@ namespace Device
             {
                 Walk(child, builder, childLevel);
             }
-            if (line == null && builder.Count == before && visual != null && Actions.HasOwnTap(visual))
+            if (line == null && builder.Count == before && visual != null && (Actions.HasOwnTap(visual) || FormsScreen.NativeTapTargetFor(visual) != null))
             {
                 builder.Add(new Target { Element = element }, "tap area [tap]", level);
             }
