@@ -45,6 +45,7 @@ namespace beldeLin.Controls
             switch (commandType)
             {
                 case CommandLabelType.FullLayout:
+                case CommandLabelType.SmallIcon:
                     GetFullLayout(fieldId);
                     break;
                 case CommandLabelType.IconsOnly:
@@ -54,7 +55,11 @@ namespace beldeLin.Controls
                     GetLayoutWithLableOnly(fieldId);
                     break;
                 case CommandLabelType.LabelWithAccessory:
+                case CommandLabelType.BlueCarretWithText:
                     GetLayoutWithLabelAndAccessoryOnly(fieldId, accessoryImage);
+                    break;
+                case CommandLabelType.FullDescriptionWithAccessoryImage:
+                    GetLayoutWithImageLabelAccessory(fieldId, accessoryImage);
                     break;
                 case CommandLabelType.ImageLabelAccessory:
                     // This layout starts with an empty accessory source. Set it afterwards through

@@ -57,9 +57,13 @@ namespace belroRel.Droid.Helpers
             }
         }
 
+        /// <summary>
+        /// Null when there is no such file (no scanned pages made a PDF), as the callers expect.
+        /// </summary>
         public byte[] GetBytes(string filePath)
         {
-            return File.ReadAllBytes(FullPath(filePath));
+            string path = FullPath(filePath);
+            return File.Exists(path) ? File.ReadAllBytes(path) : null;
         }
 
         /// <summary>

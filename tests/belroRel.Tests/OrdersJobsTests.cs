@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using beldeLin.Controls;
+using belroRel;
+using Newtonsoft.Json.Linq;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
+using Xamarin.Forms;
+using Xunit;
+
+namespace belroRel.Tests
+{
+    /// <summary>
+    /// The order jobs: the patient list, therapy and supply orders, order tracking, clinical
+    /// information and clinical documents, run on the device as a person runs them.
+    /// </summary>
+    public class OrdersJobsTests
+    {
+        static readonly string Tomorrow = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void J1_OrderTherapyForANewPatient()
+        {
+            using (var phone = new Phone(picturesDir: Pictures()))
+            {
+                phone.SignUpAndLogIn("j1@example.com");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Order Therapy\"");
+                FillTherapyOrder(phone, "Ann", "Smith");
+                phone.Tap("button \"SEND ORDER\"");
+                Settle(phone, phone.Tap("button \"SEND NOW\""));
+                phone.Shows("Your therapy order has been sent.");
+                phone.Tap("button \"OK\"");
+                phone.Shows("(PatientsPage)");
+
+                var order = Orders().Single();
+                Assert.Equal("Smith", (string)order["CustomerLastName"]);
+                Assert.Equal("Rockville", (string)order["CustomerCity"]);
+                Assert.Equal("MD", (string)order["ShippingStateCode"]);
+                Assert.Equal("1", (string)order["PrescriptionMethod"]);
+            }
+        }
+
+        /// <summary>
+        /// Lets the time pass while the app's wait spinner turns: the app sends its request after
+        /// a short delay and closes the spinner on timers.
+        /// </summary>
+        static string Settle(Phone phone, string screen)
+        {
+            for (int i = 0; i < 30 && screen.Contains("popup PopupSpinner"); i++)
+                screen = phone.Send("wait 1");
+            return screen;
+        }
+
+        /// <summary>A folder of two pictures the camera and the gallery give.</summary>
+        static string Pictures()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            using (var page = new Image<Rgba32>(400, 300, new Rgba32(200, 220, 255)))
+                page.SaveAsPng(Path.Combine(folder, "page1.png"));
+            using (var page = new Image<Rgba32>(400, 300, new Rgba32(255, 220, 200)))
+                page.SaveAsPng(Path.Combine(folder, "page2.png"));
+            return folder;
+        }
+
+        /// <summary>
+        /// Fills the therapy order form: a patient in a ZIP code of two cities, Medicare, a photo
+        /// of the prescription and its prescriber, delivery to the patient's home address.
+        /// </summary>
+        static void FillTherapyOrder(Phone phone, string first, string last)
+        {
+            phone.Type("Patient First Name", first);
+            phone.Type("Patient Last Name", last);
+            phone.Send("type 1 1950-03-04");
+            phone.Tap("[OK]");
+            phone.Type("Patient Phone Number", "5552223333");
+            phone.Type("Address Line 1", "5 Elm Street");
+            phone.Type("ZIP Code", "20852");
+            phone.Tap("[Rockville, MD]");
+            phone.Pick("Insurance Type", 1);
+            phone.Tap("label \"Therapy Start Date\" [tap]");
+            phone.Send("type 1 " + Tomorrow);
+            phone.Tap("[OK]");
+            phone.Pick("Therapy Duration", 1);
+            phone.Pick("Primary Dressing", 1);
+            phone.Pick("Dressing Size", 2);
+            phone.Tap("label \"Attach a copy\"");
+            phone.Tap("label \"Attach photos");
+            phone.Tap("label \"Take a Photo\"");
+            phone.Type("Prescriber First Name", "Paul");
+            phone.Type("Prescriber Last Name", "Grey");
+            phone.Type("Prescriber NPI", "1234567893");
+            phone.Tap("[Home]");
+            phone.Send("toggle " + (phone.Number("Deliver to the patient's address") + 1));
+        }
+
+        /// <summary>The provider's orders on the server, newest first.</summary>
+        static List<JObject> Orders(string ron = null)
+        {
+            var fields = new Dictionary<string, string> { { "key", App.SessionState.Session.SessionID } };
+            if (ron != null)
+                fields["RentalOrderNo"] = ron;
+            using (var http = new HttpClient())
+            {
+                string body = http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "orders/get.json", new FormUrlEncodedContent(fields)).Result.Content.ReadAsStringAsync().Result;
+                var list = JObject.Parse(body)["Orders"]["Order"] as JArray;
+                return list == null ? new List<JObject>() : list.Cast<JObject>().ToList();
+            }
+        }
+    }
+}
