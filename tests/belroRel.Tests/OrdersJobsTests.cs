@@ -45,6 +45,41 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J2_OrderTherapyWithClinicalInformation()
+        {
+            using (var phone = new Phone(picturesDir: Pictures()))
+            {
+                phone.SignUpAndLogIn("j2@example.com");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Order Therapy\"");
+                FillTherapyOrder(phone, "Bob", "Stone");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Tap("button \"ADD CLINICAL INFORMATION\"");
+                phone.Shows("(CreateOrderTherapyPageClinicalInfo)");
+                FillClinicalInformation(phone);
+
+                // Eschar on the wound stops the order with its alert, and nothing is sent.
+                phone.Send("type " + (phone.Number("label \"Bright red tissue\"") + 3) + " 60");
+                phone.Send("type " + (phone.Number("label \"Black eschar\"") + 3) + " 40");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Shows("Eschar Present");
+                phone.Tap("button \"OK\"");
+                Assert.Empty(Orders());
+
+                phone.Send("type " + (phone.Number("label \"Black eschar\"") + 3) + " 0");
+                phone.Send("type " + (phone.Number("label \"Bright red tissue\"") + 3) + " 100");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Shows("Please confirm that the information in this order is correct");
+                Settle(phone, phone.Tap("button \"OK\""));
+                phone.Shows("Your therapy order has been sent.");
+
+                var order = Orders().Single();
+                Assert.Equal("Stone", (string)order["CustomerLastName"]);
+                Assert.Equal("Sacral area", (string)order["WoundLocationWritten"]);
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -97,6 +132,46 @@ namespace belroRel.Tests
             phone.Type("Prescriber NPI", "1234567893");
             phone.Tap("[Home]");
             phone.Send("toggle " + (phone.Number("Deliver to the patient's address") + 1));
+        }
+
+        /// <summary>Answers a yes/no question of the clinical information form (1 yes, 2 no).</summary>
+        static void Answer(Phone phone, string question, int answer)
+        {
+            phone.Send("pick " + (phone.Number("label \"" + question) + 1) + " " + answer);
+        }
+
+        /// <summary>
+        /// Fills the clinical information of one wound: a stage 3 pressure ulcer on the sacrum,
+        /// measured today, all bright red tissue, no eschar, undermining or tunneling.
+        /// </summary>
+        static void FillClinicalInformation(Phone phone)
+        {
+            Answer(phone, "Has the patient had negative pressure wound therapy before?", 2);
+            Answer(phone, "Is the patient's nutritional status compromised?", 2);
+            Answer(phone, "Is osteomyelitis present in the wound?", 2);
+            Answer(phone, "Is the wound the result of an accident?", 2);
+            phone.Pick("Primary Wound Type", 4);
+            Answer(phone, "Is the patient turned and positioned regularly?", 1);
+            Answer(phone, "Is pressure relieved at the ulcer location?", 1);
+            Answer(phone, "Is moisture and incontinence being managed?", 1);
+            Answer(phone, "Has the ulcer been present for more than 30 days?", 1);
+            phone.Send("type " + (phone.Number("label \"Wound Age\"") + 1) + " 3");
+            phone.Pick("Wound Location", 1);
+            phone.Type("Wound location as written in the prescription", "Sacral area");
+            Answer(phone, "Is eschar present?", 2);
+            phone.Send("pick " + (phone.Number("label \"DEBRIDEMENT\"") + 2) + " 2");
+            Answer(phone, "Have serial debridements been performed?", 2);
+            phone.Pick("Wound Measurement Date", 1);
+            phone.Send("type " + (phone.Number("label \"LENGTH\"") + 1) + " 4");
+            phone.Send("type " + (phone.Number("label \"WIDTH\"") + 1) + " 3");
+            phone.Send("type " + (phone.Number("label \"DEPTH\"") + 1) + " 1");
+            phone.Send("type " + (phone.Number("label \"Bright red tissue\"") + 3) + " 100");
+            phone.Pick("Exudate Amount", 3);
+            phone.Pick("Exudate Appearance", 1);
+            Answer(phone, "Is the wound full thickness?", 1);
+            Answer(phone, "Is bone exposed?", 2);
+            Answer(phone, "Is there undermining?", 2);
+            Answer(phone, "Is there tunneling?", 2);
         }
 
         /// <summary>The provider's orders on the server, newest first.</summary>
