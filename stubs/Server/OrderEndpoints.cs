@@ -350,8 +350,9 @@ namespace belroRel.Server
             order.VacUnitName = data.LookupDescription("VAC_THERAPY_UNIT_XF", order.VacUnit);
             order.ReplenishmentPeriodName = data.LookupDescription("THERAPY_REPLENISHMENT_PERIOD_XF", order.ReplenishmentPeriod);
             order.ReplenishmentOptionName = data.LookupDescription("THERAPY_REPLENISHMENT_OPTION", order.ReplenishmentOption);
-            order.InventoryDressingKitsName = data.LookupDescription("INVENTORY_DRESSINGKITS", order.InventoryDressingKits);
-            order.InventoryCanistersName = data.LookupDescription("INVENTORY_CANISTERS", order.InventoryCanisters);
+            // The app sends the inventory band one below its lookup value (None is lookup 1, sent 0).
+            order.InventoryDressingKitsName = data.LookupDescription("INVENTORY_DRESSINGKITS", NextValue(order.InventoryDressingKits));
+            order.InventoryCanistersName = data.LookupDescription("INVENTORY_CANISTERS", NextValue(order.InventoryCanisters));
             order.ResupplyJustificationName = data.LookupDescription("RESUPPLY_JUSTIFICATIONS", Convert.ToString(order.ResupplyJustification, CultureInfo.InvariantCulture));
             order.HCPLicenseTypeName = data.LookupDescription("LICENSE_TYPE", Convert.ToString(order.HCPLicenseType, CultureInfo.InvariantCulture));
             order.HCPFacilityTypeName = data.LookupDescription("COMPANY_TYPE", Convert.ToString(order.HCPFacilityType, CultureInfo.InvariantCulture));
@@ -363,6 +364,12 @@ namespace belroRel.Server
             store.Orders.Add(record);
             OrderProgress.Refresh(store, record);
             return Wire.Json(new { OrderID = order.OrderID });
+        }
+
+        static string NextValue(string value)
+        {
+            int number;
+            return int.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out number) ? (number + 1).ToString(CultureInfo.InvariantCulture) : value;
         }
 
         /// <summary>The names the order lists show, and who placed the order.</summary>

@@ -80,6 +80,42 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J3_OrderSuppliesForAListedPatient()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j3@example.com");
+                string ron = PlaceTherapyOrder("Cara", "Lane");
+                AddToMyList(ron, "Cara", "Lane");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Lane, Cara\"");
+                phone.Tap("button \"CREATE SUPPLY ORDER\"");
+                phone.Shows("label \"5 Elm Street\"");
+                phone.Send("toggle " + (phone.Number("label \"Dressings\"") + 1));
+                phone.Pick("Dressing Type", 1);
+                phone.Pick("Dressing Size", 2);
+                phone.Send("type " + (phone.Number("label \"Dressings quantity\"") + 3) + " 2");
+                phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 1");
+                phone.Send("type " + (phone.Number("label \"Dressing change frequency\"") + 3) + " 3");
+                phone.Pick("Resupply Justification", 1);
+                phone.Tap("button \"SEND ORDER\"");
+                Assert.True(!phone.Text.Contains("Missing Information"), string.Join(", ", Errors()));
+                phone.Tap("button \"OK\"");
+                Settle(phone, phone.Text);
+                phone.Shows("Thank You");
+                phone.Tap("button \"OK\"");
+                phone.Shows("(PatientOverViewPage)");
+                phone.Shows("label \"Supply order\"");
+                phone.Shows("label \"Initiated by:  Doe, Jane\"");
+
+                var supply = Orders().First(o => (string)o["OrderType"] == "2");
+                Assert.Equal(ron, (string)supply["CustomerRentalOrderNo"]);
+                Assert.Equal("2", (string)supply["MainDressingQuantity"]);
+                Assert.Equal("None", (string)supply["InventoryDressingKitsName"]);
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -172,6 +208,87 @@ namespace belroRel.Tests
             Answer(phone, "Is bone exposed?", 2);
             Answer(phone, "Is there undermining?", 2);
             Answer(phone, "Is there tunneling?", 2);
+        }
+
+        /// <summary>
+        /// A therapy order the provider placed, straight on the server: a patient of 5 Elm
+        /// Street, Rockville, MD 20852, born 1950-03-04. Gives its rental order number.
+        /// </summary>
+        static string PlaceTherapyOrder(string first, string last)
+        {
+            var fields = new Dictionary<string, string>
+            {
+                { "key", App.SessionState.Session.SessionID }, { "CustomerFirstName", first }, { "CustomerLastName", last },
+                { "CustomerDOB", "1950-03-04" }, { "CustomerPhoneNo", "5552223333" }, { "CustomerAddressLine1", "5 Elm Street" },
+                { "CustomerCity", "Rockville" }, { "CustomerStateCode", "MD" }, { "CustomerPostalCode", "20852" },
+                { "ShippingAddressLine1", "5 Elm Street" }, { "ShippingCity", "Rockville" }, { "ShippingStateCode", "MD" },
+                { "ShippingPostalCode", "20852" }, { "InsuranceProviderType", "1" }, { "TherapyDuration", "1" }, { "PrescriptionMethod", "3" }
+            };
+            var form = new MultipartFormDataContent();
+            foreach (var field in fields)
+                form.Add(new StringContent(field.Value), field.Key);
+            using (var http = new HttpClient())
+            {
+                string body = http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "orders", form).Result.Content.ReadAsStringAsync().Result;
+                return (string)JObject.Parse(body)["CustomerRentalOrderNo"];
+            }
+        }
+
+        /// <summary>Adds the patient of a rental order to the provider's list, straight on the server.</summary>
+        static void AddToMyList(string ron, string first, string last)
+        {
+            var fields = new Dictionary<string, string>
+            {
+                { "key", App.SessionState.Session.SessionID }, { "PatientFirstName", first }, { "PatientLastName", last },
+                { "PatientDOB", "03/04/1950" }, { "RONumber", ron }
+            };
+            using (var http = new HttpClient())
+                Assert.True(http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "patient", new FormUrlEncodedContent(fields)).Result.IsSuccessStatusCode);
+        }
+
+        /// <summary>The page on the screen, under its popups.</summary>
+        static Page Shown()
+        {
+            Page page = Application.Current.MainPage.Navigation.ModalStack.LastOrDefault() ?? Application.Current.MainPage;
+            while (true)
+            {
+                if (page is FlyoutPage)
+                    page = ((FlyoutPage)page).Detail;
+                else if (page is NavigationPage)
+                    page = ((NavigationPage)page).CurrentPage;
+                else
+                    return page;
+            }
+        }
+
+        /// <summary>The fields of the page on the screen that show as in error (red).</summary>
+        static List<string> Errors()
+        {
+            var errors = new List<string>();
+            var pending = new Stack<Element>();
+            pending.Push(Shown());
+            while (pending.Count > 0)
+            {
+                var element = pending.Pop();
+                if (element is VisualElement && !((VisualElement)element).IsVisible)
+                    continue;
+                var flag = element.GetType().GetProperty("inError", typeof(bool));
+                if (flag != null && (bool)flag.GetValue(element))
+                    errors.Add(element.GetType().Name + " " + string.Join("/", Descendants(element).OfType<Label>().Select(l => l.Text)) + " " + string.Join("/", Descendants(element).OfType<Entry>().Select(l => l.Text)));
+                foreach (var child in ((IElementController)element).LogicalChildren)
+                    pending.Push(child);
+            }
+            return errors;
+        }
+
+        static IEnumerable<Element> Descendants(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                yield return child;
+                foreach (var below in Descendants(child))
+                    yield return below;
+            }
         }
 
         /// <summary>The provider's orders on the server, newest first.</summary>
