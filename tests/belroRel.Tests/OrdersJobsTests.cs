@@ -92,13 +92,7 @@ namespace belroRel.Tests
                 phone.Tap("label \"Lane, Cara\"");
                 phone.Tap("button \"CREATE SUPPLY ORDER\"");
                 phone.Shows("label \"5 Elm Street\"");
-                phone.Send("toggle " + (phone.Number("label \"Dressings\"") + 1));
-                phone.Pick("Dressing Type", 1);
-                phone.Pick("Dressing Size", 2);
-                phone.Send("type " + (phone.Number("label \"Dressings quantity\"") + 3) + " 2");
-                phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 1");
-                phone.Send("type " + (phone.Number("label \"Dressing change frequency\"") + 3) + " 3");
-                phone.Pick("Resupply Justification", 1);
+                FillSupplies(phone);
                 phone.Tap("button \"SEND ORDER\"");
                 Assert.True(!phone.Text.Contains("Missing Information"), string.Join(", ", Errors()));
                 phone.Tap("button \"OK\"");
@@ -113,6 +107,44 @@ namespace belroRel.Tests
                 Assert.Equal(ron, (string)supply["CustomerRentalOrderNo"]);
                 Assert.Equal("2", (string)supply["MainDressingQuantity"]);
                 Assert.Equal("None", (string)supply["InventoryDressingKitsName"]);
+            }
+        }
+
+        [Fact]
+        public void J4_OrderSuppliesForAnUnknownPatient()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j4@example.com");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Type("Date of Birth (MM/DD/YYYY)", "01/02/1960");
+                phone.Type("Rental Order Number", "12345678");
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("PATIENT NOT FOUND");
+                phone.Tap("button \"SUBMIT MANUAL SUPPLY ORDER\"");
+                phone.Shows("(CreateOrderDisposablesPage)");
+                phone.Type("Patient First Name", "Dan");
+                phone.Type("Patient Last Name", "Moss");
+                phone.Send("type 1 1960-01-02");
+                phone.Tap("[OK]");
+                phone.Type("Address Line 1", "9 Oak Road");
+                phone.Type("ZIP Code", "10001");
+                phone.Tap("[New York, NY]");
+                phone.Type("Rental Order Number", "12345678");
+                phone.Tap("label \"Portable therapy unit\"");
+                FillSupplies(phone);
+                phone.Tap("button \"SEND ORDER\"");
+                Assert.True(!phone.Text.Contains("Missing Information"), string.Join(", ", Errors()));
+                Settle(phone, phone.Tap("button \"OK\""));
+                phone.Shows("Thank You");
+                phone.Tap("button \"OK\"");
+                phone.Shows("(PatientsPage)");
+
+                var supply = Orders().Single();
+                Assert.Equal("Moss", (string)supply["CustomerLastName"]);
+                Assert.Equal("New York", (string)supply["CustomerCity"]);
+                Assert.Equal("1", (string)supply["IsNonLinked"]);
             }
         }
 
@@ -208,6 +240,21 @@ namespace belroRel.Tests
             Answer(phone, "Is bone exposed?", 2);
             Answer(phone, "Is there undermining?", 2);
             Answer(phone, "Is there tunneling?", 2);
+        }
+
+        /// <summary>
+        /// Fills the supplies of a supply order: two medium foam dressing kits, none on hand,
+        /// changed three times a week, out of supplies.
+        /// </summary>
+        static void FillSupplies(Phone phone)
+        {
+            phone.Send("toggle " + (phone.Number("label \"Dressings\"") + 1));
+            phone.Pick("Dressing Type", 1);
+            phone.Pick("Dressing Size", 2);
+            phone.Send("type " + (phone.Number("label \"Dressings quantity\"") + 3) + " 2");
+            phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 1");
+            phone.Send("type " + (phone.Number("label \"Dressing change frequency\"") + 3) + " 3");
+            phone.Pick("Resupply Justification", 1);
         }
 
         /// <summary>
