@@ -148,6 +148,31 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J5_FindAPatientAndAddToMyList()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j5@example.com");
+                PlaceTherapyOrder("Eve", "Hart");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("Enter the rental order number and date of birth, or the last name, date of birth and ZIP code.");
+                phone.Tap("button \"OK\"");
+
+                phone.Type("Last Name", "Hart");
+                phone.Send("type " + (phone.Number("entry \"Last Name\"") + 2) + " 03/04/1950");
+                phone.Type("ZIP Code", "20852");
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("PATIENT FOUND");
+                phone.Tap("button \"ADD PATIENT AND CONTINUE\"");
+                phone.Shows("(PatientsPage)");
+                phone.Shows("label \"Hart, Eve\"");
+                Assert.Equal(new[] { "Hart" }, MyList().Select(p => (string)p["PatientLastName"]));
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -335,6 +360,20 @@ namespace belroRel.Tests
                 yield return child;
                 foreach (var below in Descendants(child))
                     yield return below;
+            }
+        }
+
+        /// <summary>The provider's patient list on the server.</summary>
+        static List<JObject> MyList()
+        {
+            using (var http = new HttpClient())
+            {
+                var request = new HttpRequestMessage(HttpMethod.Post, EnvironmentHelper.Configuration.APIProviderServiceBaseUrl + "Provider/RetrievePatient");
+                request.Headers.Add("Key", App.SessionState.Session.SessionID);
+                request.Headers.Add("Page", "0");
+                request.Headers.Add("Size", "10");
+                var rows = JObject.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["Data"] as JArray;
+                return rows == null ? new List<JObject>() : rows.Cast<JObject>().ToList();
             }
         }
 
