@@ -173,6 +173,27 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J6_OpenAFoundPatientWithoutAdding()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j6@example.com");
+                string ron = PlaceTherapyOrder("Finn", "Reed");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Type("Date of Birth (MM/DD/YYYY)", "03/04/1950");
+                phone.Type("Rental Order Number", ron);
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Tap("button \"DO NOT ADD PATIENT AND CONTINUE\"");
+                phone.Shows("(PatientOverViewPage)");
+                phone.Shows("label \"Reed, Finn\"");
+                phone.Shows("DOB: 03/04/1950\\nRO# " + ron + "\\nSTATUS: Received");
+                phone.Shows("button \"CREATE SUPPLY ORDER\"");
+                Assert.Empty(MyList());
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
