@@ -194,6 +194,34 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J7_RemoveAPatientFromMyList()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j7@example.com");
+                string ron = PlaceTherapyOrder("Gil", "Ford");
+                AddToMyList(ron, "Gil", "Ford");
+                AddToMyList("", "Hal", "North");
+                phone.Tap("label \"Orders\"");
+                phone.Send("swipe " + phone.Number("label \"Ford, Gil\""));
+                phone.Tap("tap area");
+                phone.Shows("Do you want to remove this patient from your list?");
+                Settle(phone, phone.Tap("button \"OK\""));
+                Assert.DoesNotContain("Ford, Gil", phone.Text);
+                phone.Shows("label \"North, Hal\"");
+                Assert.Equal(new[] { "North" }, MyList().Select(p => (string)p["PatientLastName"]));
+
+                // A patient with no rental order number stays, and support is a call away.
+                phone.Send("swipe " + phone.Number("label \"North, Hal\""));
+                phone.Tap("tap area");
+                phone.Shows("This patient has no rental order number and cannot be removed");
+                phone.Tap("button \"CALL SUPPORT\"");
+                phone.Shows("> open: VIEW tel:");
+                phone.Shows("label \"North, Hal\"");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
