@@ -7,6 +7,7 @@
 //     Delivered, Therapy;
 //   supply orders: Received, Release to Ship, Out for Delivery, Delivered;
 //   resupplies on a rental order: PENDING, RELEASED, SHIPPED, DELIVERED.
+// A rental order placed with no prescription attached reports a delay for it.
 // A rental order is Closed once its therapy is discontinued or the patient discharged (an
 // assessment that says so). Once in Therapy, each open wound of the order is due for an
 // assessment in every cycle of AssessmentCycleDays days from the therapy date that has no
@@ -143,9 +144,34 @@ namespace belroRel.Server
                 homecareAddressline1 = order.HCPDressingStreetAddress1,
                 homecareAddressline2 = order.HCPDressingStreetAddress2,
                 homecareCityStateZIPCode = CityStateZip(order.HCPDressingCity, order.HCPDressingState, order.HCPDressingZipCode),
-                StatusDelayReasons = new List<StatusDelayReasonList>()
+                StatusDelayReasons = DelayReasons(record)
             };
             return new OrderStatusAnswer { OrderStatus = new OrderStatusBody { Order = answer } };
+        }
+
+        /// <summary>
+        /// The delays of a rental order: one placed with no prescription attached (no photo, no
+        /// PDF) waited for the prescription from the day it was received.
+        /// </summary>
+        static List<StatusDelayReasonList> DelayReasons(OrderRecord record)
+        {
+            var reasons = new List<StatusDelayReasonList>();
+            if (record.Photos.Count == 0 && record.Prescription == null)
+                reasons.Add(new StatusDelayReasonList
+                {
+                    StatusDelayReason = new List<StatusDelayReasonItem>
+                    {
+                        new StatusDelayReasonItem
+                        {
+                            StatusName = TherapyStages[0],
+                            DelayReason = "Prescription not received",
+                            DelayDate = Wire.IsoDate(record.Created),
+                            DelayType = "Documentation",
+                            DelayDetail = "The order waits for the prescriber's signed prescription."
+                        }
+                    }
+                });
+            return reasons;
         }
 
         static string CityStateZip(string city, string state, string zip)

@@ -4,8 +4,12 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using beldeLin.Controls;
 using belroRel;
+using belroRel.Server;
+using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
 using SixLabors.ImageSharp;
 using SixLabors.ImageSharp.PixelFormats;
@@ -222,6 +226,43 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J8_TrackATherapyOrder()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j8@example.com");
+                string ron = PlaceTherapyOrder("Ida", "Cole");
+                AddToMyList(ron, "Ida", "Cole");
+                Age(phone, ron, 1);
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Cole, Ida\"");
+                phone.Tap("label \"Cole, Ida\"");
+                phone.Shows("(OrderTrackingPage)");
+                phone.Shows("label \"Patient Name: Ida Cole\"");
+                phone.Shows("label \"Rental Order: " + ron + "\"");
+                phone.Shows("label \"DELAY REASON(S)\"");
+                phone.Shows("label \"Prescription not received\"");
+                phone.Shows("label \"Order support desk\"");
+                phone.Shows("label \"Dana Whitfield\"");
+                phone.Send("tap " + (phone.Number("label \"Received\"") + 1));
+                phone.Shows("The order has been received and is being reviewed.");
+                phone.Tap("button \"OK\"");
+
+                // Out for delivery: the package can be tracked, the delay is behind it.
+                Age(phone, ron, 2);
+                phone.Send("back");
+                phone.Send("back");
+                phone.Tap("label \"Cole, Ida\"");
+                phone.Tap("label \"Cole, Ida\"");
+                Assert.DoesNotContain("DELAY REASON(S)", phone.Text);
+                phone.Shows("label \"Track Package:\"");
+                phone.Send("tap " + (phone.Number("label \"Track Package:\"") + 1));
+                phone.Shows("(WebViewerPage)");
+                phone.Shows("/tracking/TRK");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -423,6 +464,21 @@ namespace belroRel.Tests
                 request.Headers.Add("Size", "10");
                 var rows = JObject.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["Data"] as JArray;
                 return rows == null ? new List<JObject>() : rows.Cast<JObject>().ToList();
+            }
+        }
+
+        /// <summary>
+        /// Lets the stages of a rental order pass on the phone's server, as the time the order
+        /// system takes to move an order on (OrderStageSeconds each).
+        /// </summary>
+        static void Age(Phone phone, string ron, int stages)
+        {
+            var server = (WebApplication)typeof(Phone).GetField("server", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(phone);
+            var store = server.Services.GetRequiredService<Store>();
+            lock (store.Gate)
+            {
+                var order = store.RentalOrder(ron);
+                order.Created = order.Created.AddSeconds(-stages * store.Data.Settings.OrderStageSeconds - 1);
             }
         }
 
