@@ -263,6 +263,39 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J9_FindAnOrderByNumberAndDateOfBirth()
+        {
+            using (var phone = new Phone(link: "belrorel://open/placeorders"))
+            {
+                phone.SignUpAndLogIn("j9@example.com");
+                string ron = PlaceTherapyOrder("Jo", "Wade");
+                phone.Tap("button \"FIND AN ORDER\"");
+                phone.Tap("button \"FIND");
+                phone.Shows("Please complete the fields marked in red.");
+                phone.Tap("button \"OK\"");
+                Assert.Contains(Errors(), e => e.StartsWith("TextEntryField Order Number"));
+
+                phone.Type("Order Number", "4000000");
+                phone.Type("Patient Date of Birth (MM/DD/YYYY)", "03/04/1950");
+                phone.Tap("button \"FIND ORDER\"");
+                phone.Shows("Please complete the fields marked in red.");
+                phone.Tap("button \"OK\"");
+                Assert.Equal(new[] { "TextEntryField Order Number 4000000" }, Errors().Where(e => e.StartsWith("Text")));
+
+                phone.Type("Order Number", "12345678");
+                phone.Tap("button \"FIND ORDER\"");
+                phone.Shows("label \"No Orders\"");
+                phone.Tap("button \"OK\"");
+
+                phone.Type("Order Number", ron);
+                phone.Tap("button \"FIND ORDER\"");
+                phone.Shows("(OrderTrackingPage)");
+                phone.Shows("label \"Patient Name: Jo Wade\"");
+                phone.Shows("label \"Rental Order: " + ron + "\"");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
