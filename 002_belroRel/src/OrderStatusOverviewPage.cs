@@ -327,7 +327,7 @@ namespace belroRel
             {
                 var helper = ex.Message + "\n" + ex.StackTrace;
             }
-            CSREmail = new FieldView(OrderTherapyOverviewRentalCSREmail, true);
+            CSREmail = new FieldView(OrderTherapyOverviewRentalCSREmail, true) { linkType = FieldView.LinkType.Email };
 
             SRHeader = new Header(OrderTherapyOverviewRentalSRHeader, true, LabelTypeStyle.Header2, LabelTypeViewStyle.Header);
             SRName = new FieldView(OrderTherapyOverviewRentalSRName) { HiddenTopSeparator = true };
@@ -810,6 +810,7 @@ namespace belroRel
             CSRName.Value = MuleSoftOrder.CSRName;
             CSRPhone.Value = MuleSoftOrder.CSRPhone;
             CSREmail.Value = MuleSoftOrder.CSREmail;
+            CSREmail.link = MuleSoftOrder.CSREmail;
 
             // The CSR section depends only on the name. Phone and email alone do not make it
             // visible.

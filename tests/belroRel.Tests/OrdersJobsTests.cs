@@ -296,6 +296,26 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J10_ReviewATherapyOrdersDetails()
+        {
+            using (var phone = new Phone())
+            {
+                string ron = OpenTracking(phone, "j10@example.com", "Kim", "Bell", 3);
+                phone.Tap("label \"V.A.C.® Therapy Order\"");
+                phone.Shows("(OrderStatusOverviewPage)");
+                Assert.Equal(phone.Number("label \"Status\"") + 1, phone.Number("label \"Out for Delivery\""));
+                phone.Shows("label \"Kim Bell\"");
+                phone.Shows("label \"Main Street Clinic\"");
+                phone.Shows("label \"Up to 30 days\"");
+                phone.Tap("label \"orders@support.example\"");
+                phone.Shows("> open: VIEW mailto:orders@support.example");
+                phone.Send("tap " + (phone.Number("label \"Courier\"") + 2));
+                phone.Shows("(WebViewerPage)");
+                phone.Shows("tracking?number=TRK");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -403,6 +423,23 @@ namespace belroRel.Tests
             phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 1");
             phone.Send("type " + (phone.Number("label \"Dressing change frequency\"") + 3) + " 3");
             phone.Pick("Resupply Justification", 1);
+        }
+
+        /// <summary>
+        /// Signs a provider up, places a therapy order with a patient on the provider's list, lets
+        /// the order move on some stages, and opens its tracking page from the patient overview.
+        /// </summary>
+        static string OpenTracking(Phone phone, string email, string first, string last, int stages)
+        {
+            phone.SignUpAndLogIn(email);
+            string ron = PlaceTherapyOrder(first, last);
+            AddToMyList(ron, first, last);
+            Age(phone, ron, stages);
+            phone.Tap("label \"Orders\"");
+            phone.Tap("label \"" + last + ", " + first + "\"");
+            phone.Tap("label \"" + last + ", " + first + "\"");
+            phone.Shows("(OrderTrackingPage)");
+            return ron;
         }
 
         /// <summary>

@@ -250,7 +250,8 @@ namespace beldeLin.Controls
         }
 
         /// <summary>
-        /// Email and Web only raise OnLinkClicked for the host to handle; Phone dials directly.
+        /// Email and web links (Web, URL, WebPage) only raise OnLinkClicked for the host to handle;
+        /// Phone dials directly.
         /// </summary>
         public void OnTapped(object sender, EventArgs e)
         {
@@ -270,6 +271,8 @@ namespace beldeLin.Controls
                         }
                         break;
                     case LinkType.Web:
+                    case LinkType.URL:
+                    case LinkType.WebPage:
                         LinkClicked();
                         break;
                 }
