@@ -34,6 +34,7 @@ namespace belroRel.Server
         const int OutForDelivery = 3;
         const int Delivered = 4;
         const int Therapy = 5;
+        const int Shipped = 2;
 
         public static int Stage(Store store, DateTime created, int stageCount)
         {
@@ -210,6 +211,7 @@ namespace belroRel.Server
                     pendingStatusDesc = stage == 0 ? "Awaiting review" : null,
                     ordType = "SUP",
                     deliveredDate = stage == ResupplyStages.Length - 1 ? Wire.IsoDate(StageDate(store, resupply.Created, stage)) : null,
+                    ropTrackingnumber = stage >= Shipped ? "TRK" + resupply.Ropn : null,
                     resupplyJust_Spl_Instr = request.addlNotes,
                     rentalOrderAccessory = (request.items ?? new List<Item>()).Select(i => new RentalOrderAccessory
                     {
@@ -231,7 +233,8 @@ namespace belroRel.Server
                             roprequestorLastname = request.providerInfo != null ? request.providerInfo.lastname : null,
                             roprequestorFacilityname = request.providerInfo != null ? request.providerInfo.facilityName : null,
                             roprequestorPhonenumber = request.providerInfo != null ? request.providerInfo.phoneNo : null,
-                            orderedDate = Wire.IsoDate(resupply.Created)
+                            orderedDate = Wire.IsoDate(resupply.Created),
+                            shippedDate = stage >= Shipped ? Wire.IsoDate(StageDate(store, resupply.Created, Shipped)) : null
                         }
                     }
                 });
@@ -269,7 +272,11 @@ namespace belroRel.Server
             if (sub != null)
                 return sub.ProductName;
             var product = store.Data.FindProduct(itemId);
-            return product != null ? product.ProductName : itemId;
+            if (product != null)
+                return product.ProductName;
+            // A canister's lookup description ends with its item code: "Name (Code)".
+            var canister = store.Data.Lookups.FirstOrDefault(l => l.LookupType == "VAC_THERAPY_UNIT_CANISTER_XF" && l.LookupDescription.EndsWith("(" + itemId + ")", StringComparison.Ordinal));
+            return canister != null ? canister.LookupDescription.Substring(0, canister.LookupDescription.LastIndexOf('(')).Trim() : itemId;
         }
 
         /// <summary>

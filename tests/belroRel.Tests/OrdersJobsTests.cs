@@ -316,6 +316,30 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J11_TrackASupplyOrder()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j11@example.com");
+                string ron = PlaceTherapyOrder("Lee", "Park");
+                AddToMyList(ron, "Lee", "Park");
+                PlaceResupply(ron, "D100-2", "3");
+                Age(phone, ron, 2);
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Park, Lee\"");
+                phone.Tap("label \"Supply order\"");
+                phone.Shows("(SuppliesOrderTrackingPage)");
+                Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Ordered\"") - 1));
+                Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Shipped\"") - 1));
+                Assert.Equal("image notickmark.png", Line(phone, phone.Number("label \"Delivered\"") - 1));
+                phone.Shows("label \"Foam dressing Medium - 3\"");
+                phone.Shows("label \"Lee Park\"");
+                phone.Tap("label \"TRK");
+                phone.Shows("(WebViewerPage)");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -537,6 +561,31 @@ namespace belroRel.Tests
             }
         }
 
+        /// <summary>What the screen shows at a number, without its markers.</summary>
+        static string Line(Phone phone, int number)
+        {
+            string line = phone.Text.Split('\n').Select(l => l.Trim()).First(l => l.StartsWith(number + " "));
+            return line.Substring(line.IndexOf(' ') + 1).Replace(" [tap]", "");
+        }
+
+        /// <summary>A resupply of one item on a rental order, through the order system.</summary>
+        static void PlaceResupply(string ron, string itemId, string quantity)
+        {
+            using (var http = new HttpClient())
+            {
+                var request = new HttpRequestMessage(HttpMethod.Post, EnvironmentHelper.Configuration.MuleSoftBaseUrl + "SubmitReSupplyOrder");
+                request.Content = new StringContent(new JObject
+                {
+                    ["ron"] = ron,
+                    ["items"] = new JArray { new JObject { ["itemId"] = itemId, ["qty"] = quantity, ["remaingQty"] = "0" } },
+                    ["addlNotes"] = "Out of Supplies"
+                }.ToString(), System.Text.Encoding.UTF8, "application/json");
+                request.Content.Headers.Add("client-id", EnvironmentHelper.Configuration.clientId);
+                request.Content.Headers.Add("client-secret", EnvironmentHelper.Configuration.clientSecret);
+                Assert.True(http.SendAsync(request).Result.IsSuccessStatusCode);
+            }
+        }
+
         /// <summary>
         /// Lets the stages of a rental order pass on the phone's server, as the time the order
         /// system takes to move an order on (OrderStageSeconds each).
@@ -549,6 +598,8 @@ namespace belroRel.Tests
             {
                 var order = store.RentalOrder(ron);
                 order.Created = order.Created.AddSeconds(-stages * store.Data.Settings.OrderStageSeconds - 1);
+                foreach (var resupply in order.Resupplies)
+                    resupply.Created = resupply.Created.AddSeconds(-stages * store.Data.Settings.OrderStageSeconds - 1);
             }
         }
 
