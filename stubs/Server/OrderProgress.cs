@@ -351,9 +351,9 @@ namespace belroRel.Server
             }
             info.clinicalData = new List<ClinicalData> { data };
             var wounds = store.Wounds.Where(w => w.Ron == order.Ron).OrderBy(w => w.WoundID).ToList();
-            info.wound1data = new List<Wounddata> { ClinicalWound(clinical, false, wounds.Count > 0 ? wounds[0].WoundID : 0) };
+            info.wound1data = new List<Wounddata> { Named(store, ClinicalWound(clinical, false, wounds.Count > 0 ? wounds[0].WoundID : 0)) };
             if (!string.IsNullOrEmpty(Value(clinical, "SecondaryWoundType")))
-                info.wound2data = new List<Wounddata> { ClinicalWound(clinical, true, wounds.Count > 1 ? wounds[1].WoundID : 0) };
+                info.wound2data = new List<Wounddata> { Named(store, ClinicalWound(clinical, true, wounds.Count > 1 ? wounds[1].WoundID : 0)) };
             return new ClinicalInfoResponse { ClinicalInformation = info };
         }
 
@@ -364,6 +364,16 @@ namespace belroRel.Server
             { "VENUSSTATISULCERBANDAGEAPPLIED", "VenousStatisUlcerBandagesApplied" },
             { "VENUSSTATISELEVATIONENCORAGED", "VenousStatisElevationEncouraged" }
         };
+
+        /// <summary>The order system names a wound's type, location and exudate, as the lookups describe the form's codes.</summary>
+        static Wounddata Named(Store store, Wounddata wound)
+        {
+            wound.WOUNDTYPE = store.Data.LookupDescription("WOUND_TYPE_THERAPY", wound.WOUNDTYPE);
+            wound.WOUNDLOCATION = store.Data.LookupDescription("WOUND_LOCATION_THERAPY", wound.WOUNDLOCATION);
+            wound.WOUNDEXUDATEAMOUNT = store.Data.LookupDescription("WOUND_EXUDATE_AMOUNT_TYPE", wound.WOUNDEXUDATEAMOUNT);
+            wound.WOUNDEXUDATEAPPEARANCE = store.Data.LookupDescription("WOUND_EXUDATE_APPEARANCE_TYPE_XF", wound.WOUNDEXUDATEAPPEARANCE);
+            return wound;
+        }
 
         static Wounddata ClinicalWound(Dictionary<string, string> clinical, bool secondary, int woundId)
         {

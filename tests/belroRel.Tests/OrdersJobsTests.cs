@@ -340,6 +340,26 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J12_ViewAnOrdersClinicalInformation()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j12@example.com");
+                string ron = PlaceTherapyOrder("Max", "Dean");
+                AddClinicalInformation(ron);
+                AddToMyList(ron, "Max", "Dean");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Dean, Max\"");
+                phone.Tap("label \"Dean, Max\"");
+                phone.Tap("label \"Clinical Information\"");
+                phone.Shows("(ClinicalInfoOverviewPages)");
+                Assert.Equal("label \"Pressure ulcer, stage 3\"", Line(phone, phone.Number("label \"Patient's Wound Type\"") + 1));
+                Assert.Equal("label \"Sacrum / coccyx\"", Line(phone, phone.Number("label \"Wound Location\"") + 1));
+                Assert.Equal("label \"4 x 3 x 1 cm\"", Line(phone, phone.Number("label \"Measurements (L x W x D)\"") + 1));
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -488,6 +508,22 @@ namespace belroRel.Tests
                 string body = http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "orders", form).Result.Content.ReadAsStringAsync().Result;
                 return (string)JObject.Parse(body)["CustomerRentalOrderNo"];
             }
+        }
+
+        /// <summary>
+        /// Clinical information for a rental order, straight on the server: a stage 3 pressure
+        /// ulcer on the sacrum, 4 x 3 x 1 cm.
+        /// </summary>
+        static void AddClinicalInformation(string ron)
+        {
+            var fields = new Dictionary<string, string>
+            {
+                { "key", App.SessionState.Session.SessionID }, { "OrderID", (string)Orders().First(o => (string)o["CustomerRentalOrderNo"] == ron)["OrderID"] },
+                { "PrimaryWoundType", "17" }, { "WoundLocation", "1" }, { "WoundLocationWritten", "Sacral area" },
+                { "WoundLength", "4" }, { "WoundWidth", "3" }, { "WoundDepth", "1" }, { "IsNutritionCompromised", "2" }
+            };
+            using (var http = new HttpClient())
+                Assert.True(http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "clinicalInformation", new FormUrlEncodedContent(fields)).Result.IsSuccessStatusCode);
         }
 
         /// <summary>Adds the patient of a rental order to the provider's list, straight on the server.</summary>
