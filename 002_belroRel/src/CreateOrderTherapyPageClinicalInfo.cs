@@ -1194,7 +1194,7 @@ namespace belroRel
                                             }
 
                                             
-                                            DisplayOKAlert("ThankYou", CreateOrderTherapySuccess);
+                                            DisplayOKAlert("ThankYou", CreateOrderTherapySuccess, true);
                                             IsProcessingOff();
                                         }
                                     ),
@@ -1273,7 +1273,7 @@ namespace belroRel
                                             // Not awaited. The PDF save runs in the background,
                                             // and its result does not affect the success alert.
                                             SendPdfToDotnet(patientInfo.RONumber, patientInfo.OrderID);
-                                            DisplayOKAlert("ThankYou", CreateOrderTherapySuccess);
+                                            DisplayOKAlert("ThankYou", CreateOrderTherapySuccess, true);
                                             IsProcessingOff();
                                         }
                                     ),

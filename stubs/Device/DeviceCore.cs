@@ -154,6 +154,7 @@ namespace Device
             };
 
             Assembly app = LoadApp(options.AppAssembly);
+            ForgetHttpClients();
             AppResources.Load(app);
             Type launch = app.GetType(options.LaunchActivity);
             if (launch == null)
@@ -202,6 +203,39 @@ namespace Device
                 }
             }
             return app;
+        }
+
+        // A phone starts the app in a new process, where the app has made no HTTP client yet: the
+        // clients an earlier start kept in static fields (set to its server's address) are
+        // forgotten, in the assemblies built on Xamarin.Forms.
+        static void ForgetHttpClients()
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.IsDynamic || !assembly.GetReferencedAssemblies().Any(r => r.Name == "Xamarin.Forms.Core"))
+                {
+                    continue;
+                }
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type type in types.Where(t => !t.ContainsGenericParameters))
+                {
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        if (field.FieldType == typeof(System.Net.Http.HttpClient) && !field.IsInitOnly && !field.IsLiteral)
+                        {
+                            field.SetValue(null, null);
+                        }
+                    }
+                }
+            }
         }
 
         // Carries out one command and returns what the phone shows afterwards (or a one-line

@@ -409,6 +409,8 @@ namespace belroRel.Server
                 clinical[name] = form[name];
             }
             record.Clinical = clinical;
+            foreach (var row in store.PatientRows.Where(r => r.Info.RONumber == record.Ron))
+                row.Info.IsClinicalInfoExist = "1";
             Wire.Bind(form, record.Order);
             var data = store.Data;
             var wounds = store.Wounds.Where(w => w.Ron == record.Ron).OrderBy(w => w.WoundID).ToList();

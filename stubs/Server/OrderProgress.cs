@@ -133,7 +133,8 @@ namespace belroRel.Server
                 Accessories = string.Join(", ", new[] { order.MainDressingName, order.AdditionalDressingName }.Where(n => !string.IsNullOrEmpty(n))),
                 LengthofTherapy = store.Data.LookupDescription("THERAPY_DURATION", order.TherapyDuration),
                 NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(order.DeliveryDueDate.Value) : null,
-                orderEntrySource = "Mobile",
+                // Orders here are placed through the app, whose entry source code is IOH.
+                orderEntrySource = "IOH",
                 patientEmailAddress = order.CustomerEmail,
                 deliverySiteType = store.Data.LookupDescription("SITE_TYPE", order.ShippingAddressType),
                 deliveryFacilityname = order.ShippingShipToName,

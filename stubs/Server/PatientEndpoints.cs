@@ -100,7 +100,7 @@ namespace belroRel.Server
                     info.RemovedDate = null;
                     info.ProviderEmail = account.Profile.EmailAddress;
                     info.UserEmail = form["EmailId"] ?? account.Profile.EmailAddress;
-                    info.IsClinicalInfoExist = order != null && order.Clinical != null ? "1" : "0";
+                    info.IsClinicalInfoExist = order != null && order.Clinical != null ? "1" : null;
                     info.ModifiedOn = now;
                     info.address = order != null ? Addresses(order.Order).First() : new Address { type = "Home", postalCode = form["PatientZipCode"] ?? "" };
                     return Wire.Json(new AddPatientInfoResp

@@ -360,6 +360,37 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void J13_AddClinicalInformationToAnOrderPlacedInTheApp()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("j13@example.com");
+                string ron = PlaceTherapyOrder("Ned", "Shaw");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Type("Date of Birth (MM/DD/YYYY)", "03/04/1950");
+                phone.Type("Rental Order Number", ron);
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Tap("button \"ADD PATIENT AND CONTINUE\"");
+                phone.Tap("label \"Shaw, Ned\"");
+                phone.Tap("label \"Shaw, Ned\"");
+                Assert.DoesNotContain("label \"Clinical Information\"", phone.Text);
+                phone.Tap("label \"Add Clinical Information\"");
+                phone.Shows("(CreateOrderTherapyPageClinicalInfo)");
+                FillClinicalInformation(phone);
+                phone.Tap("button \"SEND");
+                phone.Shows("Please confirm that the information in this order is correct");
+                Settle(phone, phone.Tap("button \"OK\""));
+                phone.Shows("label \"Thank You\"");
+                phone.Tap("button \"OK\"");
+                phone.Shows("(OrderTrackingPage)");
+                phone.Shows("label \"Clinical Information\"");
+                Assert.DoesNotContain("Add Clinical Information", phone.Text);
+                Assert.Equal("Sacral area", (string)Orders().Single()["WoundLocationWritten"]);
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
