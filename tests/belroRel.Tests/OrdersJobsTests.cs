@@ -392,6 +392,31 @@ namespace belroRel.Tests
         }
 
         /// <summary>
+        /// The photograph part of adding clinical documents (document scanning is off, so the
+        /// page takes photos): the uploads follow the scanner's done, which the scanning issue
+        /// brings.
+        /// </summary>
+        [Fact]
+        public void J14_AddClinicalDocumentsToAnOrder()
+        {
+            using (var phone = new Phone(picturesDir: Pictures()))
+            {
+                OpenTracking(phone, "j14@example.com", "Ola", "Hunt", 0);
+                phone.Tap("label \"Add Clinical Documents\"");
+                phone.Shows("(AddClinicalDocument)");
+                phone.Shows("button \"SCAN DOCUMENT\" (disabled)");
+                phone.Pick("Document Type", 2);
+                phone.Shows("label \"Wound assessment notes\"");
+                Assert.Equal(2, App.SessionState.docType);
+                phone.Tap("button \"SCAN DOCUMENT\"");
+                phone.Tap("label \"Take a Photo\"");
+                phone.Tap("button \"SCAN DOCUMENT\"");
+                phone.Tap("label \"Choose from Gallery\"");
+                Assert.Equal(2, App.SessionState.Pictures.Count);
+            }
+        }
+
+        /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
         /// </summary>

@@ -40,6 +40,7 @@ namespace beldeLin.Utilities.AppId
         iPhone11pro = 8,
         [StringValue("iPhone13,2")]
         iPhone12pro = 9,
+        [StringValue("DEBUG")]
         DEBUG = 10,
         PhonePlus = 11
     }
