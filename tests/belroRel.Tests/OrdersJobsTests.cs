@@ -416,6 +416,75 @@ namespace belroRel.Tests
             }
         }
 
+        // The rules the jobs rest on.
+
+        [Fact]
+        public void TherapyOrderFormMarksMissingFieldsScrollsToTheFirstAndLooksUpCities()
+        {
+            using (var phone = new Phone(picturesDir: Pictures()))
+            {
+                phone.SignUpAndLogIn("rules-therapy@example.com");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Order Therapy\"");
+
+                // A ZIP code of one city fills the city; one of two offers both; an unknown one none.
+                phone.Type("ZIP Code", "10001");
+                Assert.Contains("picker \"City\" = \"New York, NY\"", phone.Text);
+                if (phone.Text.Contains("-- picker: City --"))
+                    phone.Send("back");
+                phone.Type("ZIP Code", "20852");
+                phone.Shows("-- picker: City --");
+                phone.Shows("[Rockville, MD]");
+                phone.Shows("[North Bethesda, MD]");
+                phone.Send("back");
+                phone.Type("ZIP Code", "99999");
+                Assert.Contains("picker \"City\" = (none) []", phone.Text);
+                if (phone.Text.Contains("-- picker: City --"))
+                    phone.Send("back");
+
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Shows("Please complete the fields marked in red before you send the order.");
+                phone.Tap("button \"OK\"");
+                var errors = Errors();
+                Assert.Contains(errors, e => e.StartsWith("TextEntryField Patient First Name"));
+                Assert.Contains(errors, e => e.StartsWith("TextEntryField ZIP Code 99999"));
+                Assert.Contains(errors, e => e.StartsWith("TextPickerField Insurance Type"));
+                double top = ScrollY();
+
+                // With the patient filled in, the first field in error is further down, and the
+                // page scrolls to it.
+                phone.Type("Patient First Name", "Ann");
+                phone.Type("Patient Last Name", "Smith");
+                phone.Send("type 1 1950-03-04");
+                phone.Tap("[OK]");
+                phone.Type("Patient Phone Number", "5552223333");
+                phone.Type("Address Line 1", "5 Elm Street");
+                phone.Type("ZIP Code", "10001");
+                if (phone.Text.Contains("-- picker: City --"))
+                    phone.Send("back");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Tap("button \"OK\"");
+                errors = Errors();
+                Assert.DoesNotContain(errors, e => e.Contains("Patient") || e.Contains("ZIP Code"));
+                Assert.Contains(errors, e => e.StartsWith("TextPickerField Insurance Type"));
+                Assert.True(ScrollY() > top);
+
+                // A prescription sent as a copy needs a photo of it and the prescriber; by fax
+                // the prescriber is optional.
+                phone.Tap("label \"Attach a copy\"");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Tap("button \"OK\"");
+                errors = Errors();
+                Assert.Contains(errors, e => e.StartsWith("CommandLabel Attach photos"));
+                Assert.Contains(errors, e => e.StartsWith("TextEntryField Prescriber First Name"));
+                phone.Tap("label \"Fax\"");
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Tap("button \"OK\"");
+                errors = Errors();
+                Assert.DoesNotContain(errors, e => e.StartsWith("CommandLabel") || e.Contains("Prescriber"));
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -627,6 +696,12 @@ namespace belroRel.Tests
                     pending.Push(child);
             }
             return errors;
+        }
+
+        /// <summary>How far the page on the screen is scrolled down.</summary>
+        static double ScrollY()
+        {
+            return ((ScrollView)Descendants(Shown()).First(e => e is ScrollView)).ScrollY;
         }
 
         static IEnumerable<Element> Descendants(Element element)
