@@ -485,6 +485,25 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void TheTrackingTimelineTicksTheStagesTheStatusFlagsReached()
+        {
+            using (var phone = new Phone())
+            {
+                OpenTracking(phone, "rules-timeline@example.com", "Pat", "Gray", 0);
+                Assert.Equal(new[] { true, false, false, false, false, false }, Ticks(phone));
+                phone.Shows("button image warningicon.png");
+
+                Age(phone, (string)Orders().Single()["CustomerRentalOrderNo"], 5);
+                phone.Send("back");
+                phone.Send("back");
+                phone.Tap("label \"Gray, Pat\"");
+                phone.Tap("label \"Gray, Pat\"");
+                Assert.Equal(new[] { true, true, true, true, true, true }, Ticks(phone));
+                Assert.DoesNotContain("warningicon.png", phone.Text);
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
@@ -726,6 +745,13 @@ namespace belroRel.Tests
                 var rows = JObject.Parse(http.SendAsync(request).Result.Content.ReadAsStringAsync().Result)["Data"] as JArray;
                 return rows == null ? new List<JObject>() : rows.Cast<JObject>().ToList();
             }
+        }
+
+        /// <summary>Whether each stage of the tracking timeline, Received to Therapy, is ticked.</summary>
+        static bool[] Ticks(Phone phone)
+        {
+            return new[] { "Received", "Benefits Verified", "Release to Ship", "Out for Delivery", "Delivered", "Therapy" }
+                .Select(stage => Line(phone, phone.Number("label \"" + stage + "\"") - 1).Contains("order_status_tick")).ToArray();
         }
 
         /// <summary>What the screen shows at a number, without its markers.</summary>
