@@ -504,6 +504,59 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void FindAPatientOutcomes()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("rules-find@example.com");
+                PlaceTherapyOrder("Quinn", "Ray");
+                PlaceTherapyOrder("Quinn", "Ray");
+                string ron = PlaceTherapyOrder("Sam", "Lowe");
+                AddToMyList(ron, "Sam", "Lowe");
+                phone.Tap("label \"Orders\"");
+
+                // Two rental orders of the patient: more than one patient found.
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Type("Last Name", "Ray");
+                phone.Send("type " + (phone.Number("entry \"Last Name\"") + 2) + " 03/04/1950");
+                phone.Type("ZIP Code", "20852");
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("MULTIPLE PATIENTS FOUND");
+                phone.Send("back");
+
+                // A patient already on the list opens without being added again.
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Type("Date of Birth (MM/DD/YYYY)", "03/04/1950");
+                phone.Type("Rental Order Number", ron);
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("This patient is already in your patient list.");
+                phone.Tap("button \"CONTINUE\"");
+                phone.Shows("(PatientOverViewPage)");
+                phone.Shows("label \"Lowe, Sam\"");
+                phone.Send("back");
+
+                // Searches that find no one count against the day's limit; past it the search
+                // is locked.
+                phone.Type("Date of Birth (MM/DD/YYYY)", "01/02/1960");
+                phone.Type("Rental Order Number", "12345678");
+                for (int i = 1; i < 5; i++)
+                {
+                    phone.Tap("button \"SEARCH FOR PATIENT\"");
+                    phone.Shows("PATIENT NOT FOUND");
+                    phone.Tap("button \"SEARCH AGAIN\"");
+                }
+                phone.Tap("button \"SEARCH FOR PATIENT\"");
+                phone.Shows("Patient search is not available right now.");
+                phone.Tap("button \"OK\"");
+                phone.Shows("(PatientsPage)");
+                phone.Tap("button \"FIND A PATIENT\"");
+                phone.Shows("Patient search is not available right now.");
+                phone.Tap("button");
+                phone.Shows("(PatientsPage)");
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
