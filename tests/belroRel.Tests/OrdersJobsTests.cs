@@ -557,6 +557,36 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void SupplyOrderFormNeedsASupplyWithItsQuantity()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("rules-supply@example.com");
+                string ron = PlaceTherapyOrder("Tia", "Moon");
+                AddToMyList(ron, "Tia", "Moon");
+                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Moon, Tia\"");
+                phone.Tap("button \"CREATE SUPPLY ORDER\"");
+                phone.Pick("Resupply Justification", 1);
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Shows("Please complete the fields marked in red before you send the supply order.");
+                phone.Tap("button \"OK\"");
+                Assert.Equal(new[] { "Header SUPPLIES " }, Errors());
+
+                // Dressings need their quantity and the stock on hand.
+                phone.Send("toggle " + (phone.Number("label \"Dressings\"") + 1));
+                phone.Pick("Dressing Type", 1);
+                phone.Pick("Dressing Size", 2);
+                phone.Tap("button \"SEND ORDER\"");
+                phone.Tap("button \"OK\"");
+                var errors = Errors();
+                Assert.DoesNotContain(errors, e => e.StartsWith("Header"));
+                Assert.Contains(errors, e => e.StartsWith("SliderWithUnits Dressings quantity"));
+                Assert.Contains(errors, e => e.StartsWith("SliderWithUnits Dressing kits on hand"));
+            }
+        }
+
         /// <summary>
         /// Lets the time pass while the app's wait spinner turns: the app sends its request after
         /// a short delay and closes the spinner on timers.
