@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
-using beldeLin.Controls;
 using belroRel;
 using belroRel.Server;
 using Microsoft.AspNetCore.Builder;
@@ -24,7 +23,7 @@ namespace belroRel.Tests
     /// </summary>
     public class OrdersJobsTests
     {
-        static readonly string Tomorrow = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+        static readonly string StartDate = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         [Fact]
         public void J1_OrderTherapyForANewPatient()
@@ -626,7 +625,7 @@ namespace belroRel.Tests
             phone.Tap("[Rockville, MD]");
             phone.Pick("Insurance Type", 1);
             phone.Tap("label \"Therapy Start Date\" [tap]");
-            phone.Send("type 1 " + Tomorrow);
+            phone.Send("type 1 " + StartDate);
             phone.Tap("[OK]");
             phone.Pick("Therapy Duration", 1);
             phone.Pick("Primary Dressing", 1);
