@@ -132,7 +132,7 @@ namespace belroRel.Server
                 RequestorFacility = provider != null ? provider.FacilityName : null,
                 Accessories = string.Join(", ", new[] { order.MainDressingName, order.AdditionalDressingName }.Where(n => !string.IsNullOrEmpty(n))),
                 LengthofTherapy = store.Data.LookupDescription("THERAPY_DURATION", order.TherapyDuration),
-                NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(order.DeliveryDueDate.Value) : null,
+                NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(NeededBy(order)) : null,
                 // Orders here are placed through the app, whose entry source code is IOH.
                 orderEntrySource = "IOH",
                 patientEmailAddress = order.CustomerEmail,
@@ -174,6 +174,15 @@ namespace belroRel.Server
                     }
                 });
             return reasons;
+        }
+
+        /// <summary>The delivery day at the need-by time the form gave ("h:mm tt").</summary>
+        static DateTime NeededBy(Order order)
+        {
+            DateTime time;
+            return DateTime.TryParseExact(order.NeedByTime ?? "", "h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out time)
+                ? order.DeliveryDueDate.Value.Date + time.TimeOfDay
+                : order.DeliveryDueDate.Value;
         }
 
         static string CityStateZip(string city, string state, string zip)

@@ -307,6 +307,7 @@ namespace belroRel.Tests
                 phone.Shows("label \"Kim Bell\"");
                 phone.Shows("label \"Main Street Clinic\"");
                 phone.Shows("label \"Up to 30 days\"");
+                Assert.Equal("label \"2:30 PM\"", Line(phone, phone.Number("label \"Needed By\"") + 1));
                 phone.Tap("label \"orders@support.example\"");
                 phone.Shows("> open: VIEW mailto:orders@support.example");
                 phone.Send("tap " + (phone.Number("label \"Courier\"") + 2));
@@ -724,7 +725,8 @@ namespace belroRel.Tests
                 { "CustomerDOB", "1950-03-04" }, { "CustomerPhoneNo", "5552223333" }, { "CustomerAddressLine1", "5 Elm Street" },
                 { "CustomerCity", "Rockville" }, { "CustomerStateCode", "MD" }, { "CustomerPostalCode", "20852" },
                 { "ShippingAddressLine1", "5 Elm Street" }, { "ShippingCity", "Rockville" }, { "ShippingStateCode", "MD" },
-                { "ShippingPostalCode", "20852" }, { "InsuranceProviderType", "1" }, { "TherapyDuration", "1" }, { "PrescriptionMethod", "3" }
+                { "ShippingPostalCode", "20852" }, { "InsuranceProviderType", "1" }, { "TherapyDuration", "1" }, { "PrescriptionMethod", "3" },
+                { "DeliveryDueDate", StartDate }, { "NeedByTime", "2:30 PM" }
             };
             var form = new MultipartFormDataContent();
             foreach (var field in fields)
