@@ -7,6 +7,7 @@
 //     Delivered, Therapy;
 //   supply orders: Received, Release to Ship, Out for Delivery, Delivered;
 //   resupplies on a rental order: PENDING, RELEASED, SHIPPED, DELIVERED.
+// A rental order placed with no prescription attached reports a delay for it.
 // A rental order is Closed once its therapy is discontinued or the patient discharged (an
 // assessment that says so). Once in Therapy, each open wound of the order is due for an
 // assessment in every cycle of AssessmentCycleDays days from the therapy date that has no
@@ -33,6 +34,7 @@ namespace belroRel.Server
         const int OutForDelivery = 3;
         const int Delivered = 4;
         const int Therapy = 5;
+        const int Shipped = 2;
 
         public static int Stage(Store store, DateTime created, int stageCount)
         {
@@ -130,8 +132,9 @@ namespace belroRel.Server
                 RequestorFacility = provider != null ? provider.FacilityName : null,
                 Accessories = string.Join(", ", new[] { order.MainDressingName, order.AdditionalDressingName }.Where(n => !string.IsNullOrEmpty(n))),
                 LengthofTherapy = store.Data.LookupDescription("THERAPY_DURATION", order.TherapyDuration),
-                NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(order.DeliveryDueDate.Value) : null,
-                orderEntrySource = "Mobile",
+                NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(NeededBy(order)) : null,
+                // Orders here are placed through the app, whose entry source code is IOH.
+                orderEntrySource = "IOH",
                 patientEmailAddress = order.CustomerEmail,
                 deliverySiteType = store.Data.LookupDescription("SITE_TYPE", order.ShippingAddressType),
                 deliveryFacilityname = order.ShippingShipToName,
@@ -143,9 +146,43 @@ namespace belroRel.Server
                 homecareAddressline1 = order.HCPDressingStreetAddress1,
                 homecareAddressline2 = order.HCPDressingStreetAddress2,
                 homecareCityStateZIPCode = CityStateZip(order.HCPDressingCity, order.HCPDressingState, order.HCPDressingZipCode),
-                StatusDelayReasons = new List<StatusDelayReasonList>()
+                StatusDelayReasons = DelayReasons(record)
             };
             return new OrderStatusAnswer { OrderStatus = new OrderStatusBody { Order = answer } };
+        }
+
+        /// <summary>
+        /// The delays of a rental order: one placed with no prescription attached (no photo, no
+        /// PDF) waited for the prescription from the day it was received.
+        /// </summary>
+        static List<StatusDelayReasonList> DelayReasons(OrderRecord record)
+        {
+            var reasons = new List<StatusDelayReasonList>();
+            if (record.Photos.Count == 0 && record.Prescription == null)
+                reasons.Add(new StatusDelayReasonList
+                {
+                    StatusDelayReason = new List<StatusDelayReasonItem>
+                    {
+                        new StatusDelayReasonItem
+                        {
+                            StatusName = TherapyStages[0],
+                            DelayReason = "Prescription not received",
+                            DelayDate = Wire.IsoDate(record.Created),
+                            DelayType = "Documentation",
+                            DelayDetail = "The order waits for the prescriber's signed prescription."
+                        }
+                    }
+                });
+            return reasons;
+        }
+
+        /// <summary>The delivery day at the need-by time the form gave ("h:mm tt").</summary>
+        static DateTime NeededBy(Order order)
+        {
+            DateTime time;
+            return DateTime.TryParseExact(order.NeedByTime ?? "", "h:mm tt", CultureInfo.InvariantCulture, DateTimeStyles.None, out time)
+                ? order.DeliveryDueDate.Value.Date + time.TimeOfDay
+                : order.DeliveryDueDate.Value;
         }
 
         static string CityStateZip(string city, string state, string zip)
@@ -184,6 +221,7 @@ namespace belroRel.Server
                     pendingStatusDesc = stage == 0 ? "Awaiting review" : null,
                     ordType = "SUP",
                     deliveredDate = stage == ResupplyStages.Length - 1 ? Wire.IsoDate(StageDate(store, resupply.Created, stage)) : null,
+                    ropTrackingnumber = stage >= Shipped ? "TRK" + resupply.Ropn : null,
                     resupplyJust_Spl_Instr = request.addlNotes,
                     rentalOrderAccessory = (request.items ?? new List<Item>()).Select(i => new RentalOrderAccessory
                     {
@@ -205,7 +243,8 @@ namespace belroRel.Server
                             roprequestorLastname = request.providerInfo != null ? request.providerInfo.lastname : null,
                             roprequestorFacilityname = request.providerInfo != null ? request.providerInfo.facilityName : null,
                             roprequestorPhonenumber = request.providerInfo != null ? request.providerInfo.phoneNo : null,
-                            orderedDate = Wire.IsoDate(resupply.Created)
+                            orderedDate = Wire.IsoDate(resupply.Created),
+                            shippedDate = stage >= Shipped ? Wire.IsoDate(StageDate(store, resupply.Created, Shipped)) : null
                         }
                     }
                 });
@@ -243,7 +282,11 @@ namespace belroRel.Server
             if (sub != null)
                 return sub.ProductName;
             var product = store.Data.FindProduct(itemId);
-            return product != null ? product.ProductName : itemId;
+            if (product != null)
+                return product.ProductName;
+            // A canister's lookup description ends with its item code: "Name (Code)".
+            var canister = store.Data.Lookups.FirstOrDefault(l => l.LookupType == "VAC_THERAPY_UNIT_CANISTER_XF" && l.LookupDescription.EndsWith("(" + itemId + ")", StringComparison.Ordinal));
+            return canister != null ? canister.LookupDescription.Substring(0, canister.LookupDescription.LastIndexOf('(')).Trim() : itemId;
         }
 
         /// <summary>
@@ -318,9 +361,9 @@ namespace belroRel.Server
             }
             info.clinicalData = new List<ClinicalData> { data };
             var wounds = store.Wounds.Where(w => w.Ron == order.Ron).OrderBy(w => w.WoundID).ToList();
-            info.wound1data = new List<Wounddata> { ClinicalWound(clinical, false, wounds.Count > 0 ? wounds[0].WoundID : 0) };
+            info.wound1data = new List<Wounddata> { Named(store, ClinicalWound(clinical, false, wounds.Count > 0 ? wounds[0].WoundID : 0)) };
             if (!string.IsNullOrEmpty(Value(clinical, "SecondaryWoundType")))
-                info.wound2data = new List<Wounddata> { ClinicalWound(clinical, true, wounds.Count > 1 ? wounds[1].WoundID : 0) };
+                info.wound2data = new List<Wounddata> { Named(store, ClinicalWound(clinical, true, wounds.Count > 1 ? wounds[1].WoundID : 0)) };
             return new ClinicalInfoResponse { ClinicalInformation = info };
         }
 
@@ -331,6 +374,16 @@ namespace belroRel.Server
             { "VENUSSTATISULCERBANDAGEAPPLIED", "VenousStatisUlcerBandagesApplied" },
             { "VENUSSTATISELEVATIONENCORAGED", "VenousStatisElevationEncouraged" }
         };
+
+        /// <summary>The order system names a wound's type, location and exudate, as the lookups describe the form's codes.</summary>
+        static Wounddata Named(Store store, Wounddata wound)
+        {
+            wound.WOUNDTYPE = store.Data.LookupDescription("WOUND_TYPE_THERAPY", wound.WOUNDTYPE);
+            wound.WOUNDLOCATION = store.Data.LookupDescription("WOUND_LOCATION_THERAPY", wound.WOUNDLOCATION);
+            wound.WOUNDEXUDATEAMOUNT = store.Data.LookupDescription("WOUND_EXUDATE_AMOUNT_TYPE", wound.WOUNDEXUDATEAMOUNT);
+            wound.WOUNDEXUDATEAPPEARANCE = store.Data.LookupDescription("WOUND_EXUDATE_APPEARANCE_TYPE_XF", wound.WOUNDEXUDATEAPPEARANCE);
+            return wound;
+        }
 
         static Wounddata ClinicalWound(Dictionary<string, string> clinical, bool secondary, int woundId)
         {
