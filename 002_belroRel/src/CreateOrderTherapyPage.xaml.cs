@@ -40,7 +40,7 @@ namespace belroRel
                 DeliveryZIPExists = (zips.Count > 0);
                 if (DeliveryZIPExists)
                 {
-                    DeliveryCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    DeliveryCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     // A single match is chosen automatically in the form "City, ST", for example
                     // "Springfield, IL". With several matches, the user picks one unless a
                     // one-shot flag below fills it in.
@@ -106,7 +106,7 @@ namespace belroRel
                 RequestorFaciltiyZIPExists = (zips.Count > 0);
                 if (RequestorFaciltiyZIPExists)
                 {
-                    RequesterFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    RequesterFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     if (zips.Count == 1)
                     {
                         RequesterFacilityCity.Value = zips[0].CityName + ", " + zips[0].StateCode;
@@ -141,7 +141,7 @@ namespace belroRel
                 ReadyCareDeliveryZIPExists = (zips.Count > 0);
                 if (ReadyCareDeliveryZIPExists)
                 {
-                    ReadyCareDeliveryCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    ReadyCareDeliveryCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     if (zips.Count == 1)
                     {
                         ReadyCareDeliveryCity.Value = zips[0].CityName + ", " + zips[0].StateCode;
@@ -186,7 +186,7 @@ namespace belroRel
                 HomeAgencyZIPExists = (zips.Count > 0);
                 if (HomeAgencyZIPExists)
                 {
-                    HomeAgencyFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    HomeAgencyFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     if (zips.Count == 1)
                     {
                         HomeAgencyFacilityCity.Value = zips[0].CityName + ", " + zips[0].StateCode;
@@ -220,7 +220,7 @@ namespace belroRel
                 PatientZIPExists = (zips.Count > 0);
                 if (PatientZIPExists)
                 {
-                    PatientCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    PatientCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     if (zips.Count == 1)
                     {
                         PatientCity.Value = zips[0].CityName + ", " + zips[0].StateCode;
@@ -250,7 +250,7 @@ namespace belroRel
                 TransitionFromFacilityZIPExists = (zips.Count > 0);
                 if (TransitionFromFacilityZIPExists)
                 {
-                    TransitionFromFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips, true, true));
+                    TransitionFromFacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(zips));
                     if (zips.Count == 1)
                     {
                         TransitionFromFacilityCity.Value = zips[0].CityName + ", " + zips[0].StateCode;

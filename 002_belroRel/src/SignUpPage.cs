@@ -1048,7 +1048,7 @@ PickerFieldTypeViewStyle.DefaultCentered, true)
 
             if (FacilityZIPExists)
             {
-                FacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(results, true, true));
+                FacilityCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(results));
 
                 // A single match is chosen for the user in "City, ST" form, which is the format
                 // submit later splits. Several matches leave the choice to the picker.

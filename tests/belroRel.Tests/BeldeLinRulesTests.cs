@@ -79,8 +79,8 @@ namespace belroRel.Tests
             Assert.Empty(new List<LookupItem>().GetPickerOptionsFromLookUps());
 
             var cities = new List<City> { new City { CityName = "Austin", StateCode = "TX" } };
-            Assert.Equal("Austin", cities.GetPickerOptionsFromPostalCode(false)[0].Value);
-            Assert.Equal("Austin, TX", cities.GetPickerOptionsFromPostalCode(false, true)[0].Value);
+            Assert.Equal("Austin", cities.GetPickerOptionsFromPostalCode(false, false)[0].Value);
+            Assert.Equal("Austin, TX", cities.GetPickerOptionsFromPostalCode(false)[0].Value);
         }
     }
 }

@@ -44,6 +44,9 @@ namespace belroRel.Tests
                 Assert.Equal("Rockville", (string)order["CustomerCity"]);
                 Assert.Equal("MD", (string)order["ShippingStateCode"]);
                 Assert.Equal("1", (string)order["PrescriptionMethod"]);
+                var store = Phone.Server.Services.GetRequiredService<Store>();
+                lock (store.Gate)
+                    Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(store.RentalOrder((string)order["CustomerRentalOrderNo"]).Prescription, 0, 4));
             }
         }
 
@@ -390,31 +393,6 @@ namespace belroRel.Tests
             }
         }
 
-        /// <summary>
-        /// The photograph part of adding clinical documents (document scanning is off, so the
-        /// page takes photos): the uploads follow the scanner's done, which the scanning issue
-        /// brings.
-        /// </summary>
-        [Fact]
-        public void J14_AddClinicalDocumentsToAnOrder()
-        {
-            using (var phone = new Phone(picturesDir: Pictures()))
-            {
-                OpenTracking(phone, "j14@example.com", "Ola", "Hunt", 0);
-                phone.Tap("label \"Add Clinical Documents\"");
-                phone.Shows("(AddClinicalDocument)");
-                phone.Shows("button \"SCAN DOCUMENT\" (disabled)");
-                phone.Pick("Document Type", 2);
-                phone.Shows("label \"Wound assessment notes\"");
-                Assert.Equal(2, App.SessionState.docType);
-                phone.Tap("button \"SCAN DOCUMENT\"");
-                phone.Tap("label \"Take a Photo\"");
-                phone.Tap("button \"SCAN DOCUMENT\"");
-                phone.Tap("label \"Choose from Gallery\"");
-                Assert.Equal(2, App.SessionState.Pictures.Count);
-            }
-        }
-
         // The rules the jobs rest on.
 
         [Fact]
@@ -474,7 +452,7 @@ namespace belroRel.Tests
                 phone.Tap("button \"SEND ORDER\"");
                 phone.Tap("button \"OK\"");
                 errors = Errors();
-                Assert.Contains(errors, e => e.StartsWith("CommandLabel Attach photos"));
+                Assert.Contains(errors, e => e.StartsWith("CommandLabel Scan documents"));
                 Assert.Contains(errors, e => e.StartsWith("TextEntryField Prescriber First Name"));
                 phone.Tap("label \"Fax\"");
                 phone.Tap("button \"SEND ORDER\"");
@@ -610,7 +588,7 @@ namespace belroRel.Tests
         }
 
         /// <summary>
-        /// Fills the therapy order form: a patient in a ZIP code of two cities, Medicare, a photo
+        /// Fills the therapy order form: a patient in a ZIP code of two cities, Medicare, a scan
         /// of the prescription and its prescriber, delivery to the patient's home address.
         /// </summary>
         static void FillTherapyOrder(Phone phone, string first, string last)
@@ -631,8 +609,10 @@ namespace belroRel.Tests
             phone.Pick("Primary Dressing", 1);
             phone.Pick("Dressing Size", 2);
             phone.Tap("label \"Attach a copy\"");
-            phone.Tap("label \"Attach photos");
-            phone.Tap("label \"Take a Photo\"");
+            phone.Tap("label \"Scan documents");
+            phone.Tap("icon [tap]");
+            phone.Tap("button \"1 Pages >\"");
+            phone.Tap("button \"Done\"");
             phone.Type("Prescriber First Name", "Paul");
             phone.Type("Prescriber Last Name", "Grey");
             phone.Type("Prescriber NPI", "1234567893");

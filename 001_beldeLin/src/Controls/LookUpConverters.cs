@@ -14,7 +14,7 @@ namespace beldeLin.Controls
         /// An empty list gives an empty result with no blank entry, so callers cannot assume the
         /// first item is blank. A null list throws.
         /// </summary>
-        public static List<PickerOption> GetPickerOptionsFromPostalCode(this List<City> cities, bool withEmptyTop = true, bool withState = false)
+        public static List<PickerOption> GetPickerOptionsFromPostalCode(this List<City> cities, bool withEmptyTop = true, bool withState = true)
         {
             List<PickerOption> pickeroptions = new List<PickerOption>();
             if (cities.Count > 0)
