@@ -444,7 +444,8 @@ namespace belroRel.Tests
                 errors = Errors();
                 Assert.DoesNotContain(errors, e => e.Contains("Patient") || e.Contains("ZIP Code"));
                 Assert.Contains(errors, e => e.StartsWith("TextPickerField Insurance Type"));
-                Assert.True(ScrollY() > top);
+                phone.Send("wait 1");
+                Assert.True(ScrollY() > top, "scrolled to " + ScrollY() + ", first to " + top + "; in error: " + string.Join(" | ", errors));
 
                 // A prescription sent as a copy needs a photo of it and the prescriber; by fax
                 // the prescriber is optional.
