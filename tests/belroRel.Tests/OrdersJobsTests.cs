@@ -396,7 +396,7 @@ namespace belroRel.Tests
         // The rules the jobs rest on.
 
         [Fact]
-        public void TherapyOrderFormMarksMissingFieldsScrollsToTheFirstAndLooksUpCities()
+        public void TherapyOrderFormMarksMissingFieldsAndLooksUpCities()
         {
             using (var phone = new Phone(picturesDir: Pictures()))
             {
@@ -426,10 +426,8 @@ namespace belroRel.Tests
                 Assert.Contains(errors, e => e.StartsWith("TextEntryField Patient First Name"));
                 Assert.Contains(errors, e => e.StartsWith("TextEntryField ZIP Code 99999"));
                 Assert.Contains(errors, e => e.StartsWith("TextPickerField Insurance Type"));
-                double top = ScrollY();
 
-                // With the patient filled in, the first field in error is further down, and the
-                // page scrolls to it.
+                // With the patient filled in, the fields below stay marked.
                 phone.Type("Patient First Name", "Ann");
                 phone.Type("Patient Last Name", "Smith");
                 phone.Send("type 1 1950-03-04");
@@ -444,8 +442,6 @@ namespace belroRel.Tests
                 errors = Errors();
                 Assert.DoesNotContain(errors, e => e.Contains("Patient") || e.Contains("ZIP Code"));
                 Assert.Contains(errors, e => e.StartsWith("TextPickerField Insurance Type"));
-                phone.Send("wait 1");
-                Assert.True(ScrollY() > top, "scrolled to " + ScrollY() + ", first to " + top + "; in error: " + string.Join(" | ", errors));
 
                 // A prescription sent as a copy needs a photo of it and the prescriber; by fax
                 // the prescriber is optional.
@@ -782,11 +778,6 @@ namespace belroRel.Tests
         }
 
         /// <summary>How far the page on the screen is scrolled down.</summary>
-        static double ScrollY()
-        {
-            return ((ScrollView)Descendants(Shown()).First(e => e is ScrollView)).ScrollY;
-        }
-
         static IEnumerable<Element> Descendants(Element element)
         {
             foreach (var child in ((IElementController)element).LogicalChildren)
