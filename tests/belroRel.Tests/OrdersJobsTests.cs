@@ -185,6 +185,7 @@ namespace belroRel.Tests
             {
                 phone.SignUpAndLogIn("j6@example.com");
                 string ron = PlaceTherapyOrder("Finn", "Reed");
+                Age(phone, ron, 1);
                 phone.Tap("label \"Orders\"");
                 phone.Tap("button \"FIND A PATIENT\"");
                 phone.Type("Date of Birth (MM/DD/YYYY)", "03/04/1950");
@@ -193,7 +194,7 @@ namespace belroRel.Tests
                 phone.Tap("button \"DO NOT ADD PATIENT AND CONTINUE\"");
                 phone.Shows("(PatientOverViewPage)");
                 phone.Shows("label \"Reed, Finn\"");
-                phone.Shows("DOB: 03/04/1950\\nRO# " + ron + "\\nSTATUS: Received");
+                phone.Shows("DOB: 03/04/1950\\nRO# " + ron + "\\nSTATUS: Benefits Verified");
                 phone.Shows("button \"CREATE SUPPLY ORDER\"");
                 Assert.Empty(MyList());
             }
@@ -238,6 +239,7 @@ namespace belroRel.Tests
                 Age(phone, ron, 1);
                 phone.Tap("label \"Orders\"");
                 phone.Tap("label \"Cole, Ida\"");
+                Assert.Equal("Benefits Verified", (string)MyList().Single()["OrderStatus"]);
                 phone.Tap("label \"Cole, Ida\"");
                 phone.Shows("(OrderTrackingPage)");
                 phone.Shows("label \"Patient Name: Ida Cole\"");

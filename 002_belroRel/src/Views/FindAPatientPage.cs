@@ -1289,51 +1289,51 @@ namespace belroRel.Views
                                           {
                                               Order order = orderStatusResponse.OrderStatus.Order;
                                               orderEntrySource = order.orderEntrySource;
-                                              // Order matters: a closed order wins over every
-                                              // flag, and after that the earliest matching stage
-                                              // wins, even if later stage flags are also "Y". When
-                                              // no flag matches, OrderStatus and the dates keep
-                                              // their values from the previous lookup.
-                                              if (order.StatusCode != null && order.StatusCode.Equals("CLO"))
-                                              {
-                                                  OrderStatus = STATUS_CLOSED_DISPLAY_TEXT;
-                                                  OrderStatusDate = order.OrderClosedDate;
-                                                  OrderCreationDate = order.ReceiveDate;
-                                              }
-                                              else if (order.ReceivedFlag != null && order.ReceivedFlag.Equals("Y"))
+                                              // Order matters: each later stage flagged "Y"
+                                              // overwrites an earlier one, so the furthest stage
+                                              // wins, and a closed order, checked last, wins over
+                                              // every flag. When no flag matches, OrderStatus and
+                                              // the dates keep their values from the previous lookup.
+                                              if (order.ReceivedFlag != null && order.ReceivedFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_RECEIVED_DISPLAY_TEXT;
                                                   OrderStatusDate = order.ReceiveDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
-                                              else if (order.ValidatedFlag != null && order.ValidatedFlag.Equals("Y"))
+                                              if (order.ValidatedFlag != null && order.ValidatedFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_BENIFITS_VERIFIED_DISPLAY_TEXT;
                                                   OrderStatusDate = order.BenefitsComplDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
-                                              else if (order.ReleaseToShipFlag != null && order.ReleaseToShipFlag.Equals("Y"))
+                                              if (order.ReleaseToShipFlag != null && order.ReleaseToShipFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_RELEASE_TO_SHIP_DISPLAY_TEXT;
                                                   OrderStatusDate = order.ReleaseDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
-                                              else if (order.outForDeliveryFlag != null && order.outForDeliveryFlag.Equals("Y"))
+                                              if (order.outForDeliveryFlag != null && order.outForDeliveryFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_OUT_FOR_DELIVERY_DISPLAY_TEXT;
                                                   OrderStatusDate = order.outDeliveryDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
-                                              else if (order.DeliveredFlag != null && order.DeliveredFlag.Equals("Y"))
+                                              if (order.DeliveredFlag != null && order.DeliveredFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_DELIVERED_DISPLAY_TEXT;
                                                   OrderStatusDate = order.DeliveredDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
-                                              else if (order.TherapyFlag != null && order.TherapyFlag.Equals("Y"))
+                                              if (order.TherapyFlag != null && order.TherapyFlag.Equals("Y"))
                                               {
                                                   OrderStatus = STATUS_THERAPY_DISPLAY_TEXT;
                                                   OrderStatusDate = order.TherapyDate;
+                                                  OrderCreationDate = order.ReceiveDate;
+                                              }
+                                              if (order.StatusCode != null && order.StatusCode.Equals("CLO"))
+                                              {
+                                                  OrderStatus = STATUS_CLOSED_DISPLAY_TEXT;
+                                                  OrderStatusDate = order.OrderClosedDate;
                                                   OrderCreationDate = order.ReceiveDate;
                                               }
     

@@ -694,8 +694,8 @@ namespace belroRel.Views
                         OrderSearch.Order currentOrder = orderStatusResponse.OrderStatus.Order;
                         var orderstatuscode = currentOrder.orderEntrySource;
 
-                        // A CLO status code overrides every flag. Otherwise the first Y flag wins,
-                        // in the order Received, Benefits Verified, Release to Ship, Out for
+                        // A CLO status code overrides every flag. Otherwise the furthest Y flag
+                        // wins, in the order Received, Benefits Verified, Release to Ship, Out for
                         // Delivery, Delivered, Therapy. With no flag set, the status and date stay
                         // empty.
                         if (currentOrder.StatusCode != null && currentOrder.StatusCode.Equals("CLO"))
@@ -712,31 +712,31 @@ namespace belroRel.Views
                                 OrderStatusDate = currentOrder.ReceiveDate;
                                 var deliveryDate = currentOrder.ReceiveDate;
                             }
-                            else if (currentOrder.ValidatedFlag != null && currentOrder.ValidatedFlag.Equals("Y"))
+                            if (currentOrder.ValidatedFlag != null && currentOrder.ValidatedFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_BENIFITS_VERIFIED_DISPLAY_TEXT;
                                 OrderStatusDate = currentOrder.BenefitsComplDate;
                                 var deliveryDate = currentOrder.ReceiveDate;
                             }
-                            else if (currentOrder.ReleaseToShipFlag != null && currentOrder.ReleaseToShipFlag.Equals("Y"))
+                            if (currentOrder.ReleaseToShipFlag != null && currentOrder.ReleaseToShipFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_RELEASE_TO_SHIP_DISPLAY_TEXT;
                                 OrderStatusDate = currentOrder.ReleaseDate;
                                 var deliveryDate = currentOrder.ReceiveDate;
                             }
-                            else if (currentOrder.outForDeliveryFlag != null && currentOrder.outForDeliveryFlag.Equals("Y"))
+                            if (currentOrder.outForDeliveryFlag != null && currentOrder.outForDeliveryFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_OUT_FOR_DELIVERY_DISPLAY_TEXT;
                                 OrderStatusDate = currentOrder.outDeliveryDate;
                                 var deliveryDate = currentOrder.ReceiveDate;
                             }
-                            else if (currentOrder.DeliveredFlag != null && currentOrder.DeliveredFlag.Equals("Y"))
+                            if (currentOrder.DeliveredFlag != null && currentOrder.DeliveredFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_DELIVERED_DISPLAY_TEXT;
                                 OrderStatusDate = currentOrder.DeliveredDate;
                                 var deliveryDate = currentOrder.ReceiveDate;
                             }
-                            else if (currentOrder.TherapyFlag != null && currentOrder.TherapyFlag.Equals("Y"))
+                            if (currentOrder.TherapyFlag != null && currentOrder.TherapyFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_THERAPY_DISPLAY_TEXT;
                                 OrderStatusDate = currentOrder.TherapyDate;
@@ -812,10 +812,9 @@ namespace belroRel.Views
                           var orderstatuscode = currentOrder.orderEntrySource;
                           string statusDesc = "";
                           string OrderStatusDate = "";
-                            // Unlike the first load, these are independent ifs, not else-ifs. The
-                            // last Y flag in the order Received to Therapy wins, CLO is not
-                            // checked, and the status shown can differ from the one the initial
-                            // load reported.
+                            // As in the first load, the last Y flag in the order Received to
+                            // Therapy wins. CLO is not checked here, so for a closed order the
+                            // status can differ from the one the initial load reported.
                             if (currentOrder.ReceivedFlag != null && currentOrder.ReceivedFlag.Equals("Y"))
                             {
                                 statusDesc = STATUS_RECEIVED_DISPLAY_TEXT;
