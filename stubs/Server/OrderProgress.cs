@@ -130,7 +130,9 @@ namespace belroRel.Server
                 RequestorLastName = provider != null ? provider.Profile.LastName : null,
                 RequestorPhone = provider != null ? provider.Profile.PhoneNo : null,
                 RequestorFacility = provider != null ? provider.FacilityName : null,
-                Accessories = string.Join(", ", new[] { order.MainDressingName, order.AdditionalDressingName }.Where(n => !string.IsNullOrEmpty(n))),
+                // The supplies by position, separated by ';': canisters (none on a therapy
+                // order), dressing kits, additional supplies.
+                Accessories = string.Join(";", "", order.MainDressingName, order.AdditionalDressingName).TrimEnd(';'),
                 LengthofTherapy = store.Data.LookupDescription("THERAPY_DURATION", order.TherapyDuration),
                 NeededBy = order.DeliveryDueDate.HasValue ? Wire.IsoDate(NeededBy(order)) : null,
                 // Orders here are placed through the app, whose entry source code is IOH.

@@ -311,6 +311,7 @@ namespace belroRel.Tests
                 phone.Shows("label \"Kim Bell\"");
                 phone.Shows("label \"Main Street Clinic\"");
                 phone.Shows("label \"Up to 30 days\"");
+                phone.Shows("label \"Foam dressing kit, Large\"");
                 Assert.Equal("label \"2:30 PM\"", Line(phone, phone.Number("label \"Needed By\"") + 1));
                 phone.Tap("label \"orders@support.example\"");
                 phone.Shows("> open: VIEW mailto:orders@support.example");
@@ -704,7 +705,7 @@ namespace belroRel.Tests
                 { "CustomerCity", "Rockville" }, { "CustomerStateCode", "MD" }, { "CustomerPostalCode", "20852" },
                 { "ShippingAddressLine1", "5 Elm Street" }, { "ShippingCity", "Rockville" }, { "ShippingStateCode", "MD" },
                 { "ShippingPostalCode", "20852" }, { "InsuranceProviderType", "1" }, { "TherapyDuration", "1" }, { "PrescriptionMethod", "3" },
-                { "DeliveryDueDate", StartDate }, { "NeedByTime", "2:30 PM" }
+                { "DeliveryDueDate", StartDate }, { "NeedByTime", "2:30 PM" }, { "MainProductID", "D100" }, { "MainProductSizeID", "D100-3" }
             };
             var form = new MultipartFormDataContent();
             foreach (var field in fields)
