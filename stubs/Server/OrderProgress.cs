@@ -400,8 +400,9 @@ namespace belroRel.Server
                     continue;
                 if (secondary)
                     key = key == "PrimaryWoundType" ? "SecondaryWoundType" : "SecondaryWound" + (key.StartsWith("Wound", StringComparison.Ordinal) ? key.Substring(5) : key);
+                // A blank answer is no value, as the order system's numeric fields give it.
                 string value = Value(clinical, key);
-                if (value != null)
+                if (!string.IsNullOrEmpty(value))
                     SetLenient(wound, property, value);
             }
             return wound;

@@ -393,6 +393,10 @@ namespace belroRel.Tests
                 phone.Shows("label \"Clinical Information\"");
                 Assert.DoesNotContain("Add Clinical Information", phone.Text);
                 Assert.Equal("Sacral area", (string)Orders().Single()["WoundLocationWritten"]);
+                phone.Send("back");
+                phone.Tap("label \"Shaw, Ned\"");
+                phone.Tap("label \"Clinical Information\"");
+                Assert.Equal("label \"Pressure ulcer, stage 3\"", Line(phone, phone.Number("label \"Patient's Wound Type\"") + 1));
             }
         }
 
