@@ -98,6 +98,9 @@ namespace belroRel.Tests
                 phone.Tap("button \"CREATE SUPPLY ORDER\"");
                 phone.Shows("label \"5 Elm Street\"");
                 FillSupplies(phone);
+                phone.Send("toggle " + (phone.Number("label \"Canisters\"") + 1));
+                phone.Send("type " + (phone.Number("label \"Canisters quantity\"") + 3) + " 1");
+                phone.Send("type " + (phone.Number("label \"Canisters on hand\"") + 3) + " 1");
                 phone.Tap("button \"SEND ORDER\"");
                 Assert.True(!phone.Text.Contains("Missing Information"), string.Join(", ", Errors()));
                 phone.Tap("button \"OK\"");
@@ -112,6 +115,9 @@ namespace belroRel.Tests
                 Assert.Equal(ron, (string)supply["CustomerRentalOrderNo"]);
                 Assert.Equal("2", (string)supply["MainDressingQuantity"]);
                 Assert.Equal("None", (string)supply["InventoryDressingKitsName"]);
+                var store = Phone.Server.Services.GetRequiredService<Store>();
+                lock (store.Gate)
+                    Assert.Equal(new[] { "D100-2", "C100" }, store.RentalOrder(ron).Resupplies.Single().Request.items.Select(i => i.itemId));
             }
         }
 
@@ -338,7 +344,7 @@ namespace belroRel.Tests
                 Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Ordered\"") - 1));
                 Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Shipped\"") - 1));
                 Assert.Equal("image notickmark.png", Line(phone, phone.Number("label \"Delivered\"") - 1));
-                phone.Shows("label \"Foam dressing Medium - 3\"");
+                phone.Shows("label \"Foam dressing kit - Medium - 3\"");
                 phone.Shows("label \"Lee Park\"");
                 phone.Tap("label \"TRK");
                 phone.Shows("(WebViewerPage)");
