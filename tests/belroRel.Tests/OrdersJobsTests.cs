@@ -32,6 +32,7 @@ namespace belroRel.Tests
                 phone.SignUpAndLogIn("j1@example.com");
                 phone.Tap("label \"Orders\"");
                 phone.Tap("label \"Order Therapy\"");
+                phone.Shows("picker \"Delivery Site Type\" = \"Wound Care Clinic\"");
                 FillTherapyOrder(phone, "Ann", "Smith");
                 phone.Tap("button \"SEND ORDER\"");
                 Settle(phone, phone.Tap("button \"SEND NOW\""));
