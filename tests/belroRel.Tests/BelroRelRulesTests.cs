@@ -24,7 +24,7 @@ namespace belroRel.Tests
         [Fact]
         public void LookupGroupsAndDeliveryTimes()
         {
-            Assert.Equal(new[] { "Left", "Right" }, LookupUtils.GetLookUps(eLookUpType.LEFT_RIGHT).ConvertAll(l => l.LookupDescription));
+            Assert.Equal(new[] { "Yes", "No" }, LookupUtils.GetLookUps(eLookUpType.LEFT_RIGHT).ConvertAll(l => l.LookupDescription));
             Assert.Empty(LookupUtils.GetLookUps(99));
             var times = new System.Collections.Generic.List<string>(LookupUtils._timeValues);
             Assert.Equal("", times[0]);

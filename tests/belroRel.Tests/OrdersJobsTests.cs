@@ -63,6 +63,8 @@ namespace belroRel.Tests
                 phone.Tap("button \"SEND ORDER\"");
                 phone.Tap("button \"ADD CLINICAL INFORMATION\"");
                 phone.Shows("(CreateOrderTherapyPageClinicalInfo)");
+                Answer(phone, "Is the wound the result of an accident?", 1);
+                phone.Shows("label \"Motor vehicle accident\"");
                 FillClinicalInformation(phone);
 
                 // Eschar on the wound stops the order with its alert, and nothing is sent.

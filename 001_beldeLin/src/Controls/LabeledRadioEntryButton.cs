@@ -128,8 +128,8 @@ namespace beldeLin.Controls
                 Margin = new Thickness(0)
             };
 
-            // The picker is always filled with the left/right lookups, even when this button is
-            // not a picker.
+            // The picker is always filled with the LEFT_RIGHT lookups (yes and no), even when this
+            // button is not a picker.
             rightTextPickerField.SetPickerOptions(LookUpConverters.GetPickerOptionsFromLookUps(LookupUtils.GetLookUps(eLookUpType.LEFT_RIGHT), true));
 
             // The image is shown only when the id has a third part.

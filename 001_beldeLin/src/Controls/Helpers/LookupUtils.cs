@@ -6,7 +6,9 @@ namespace beldeLin.Controls.Helpers
 {
     public enum eLookUpType
     {
-        LEFT_RIGHT = 10
+        // The options of a radio row's own picker, whose one use, the diabetic-programme
+        // question, is answered yes or no.
+        LEFT_RIGHT = 2
     }
 
     public enum LookupCategory
@@ -24,14 +26,13 @@ namespace beldeLin.Controls.Helpers
         {
             { 1, new[] { "Dietary consult", "Protein supplements", "Vitamin and mineral supplements", "Blood glucose control", "Weight management" } },
             { 2, new[] { "Yes", "No" } },
-            { 3, new[] { "Yes", "No", "Unknown" } },
+            { 3, new[] { "Workers' compensation", "Motor vehicle accident", "Other accident" } },
             { 4, new[] { "Moist wound therapy", "Debridement", "Offloading", "Compression" } },
             { 5, new[] { "Saline or gauze dressings", "Hydrogel dressings", "Alginate or hydrocolloid dressings", "Absorptive dressings", "Debridement", "Compression therapy", "Other" } },
             { 6, new[] { "Excessive drainage", "Infection", "Poor circulation", "Patient unable to comply", "Other" } },
             { 7, new[] { "Diabetes", "Immobility", "Obesity", "Malnutrition", "Smoking", "Peripheral vascular disease", "Renal disease", "Cardiac disease", "Immunosuppression", "Anemia" } },
             { 8, new[] { "Antibiotic therapy", "Surgical debridement", "Hyperbaric oxygen therapy" } },
-            { 9, new[] { "Home", "Skilled nursing facility", "Long-term acute care hospital", "Inpatient rehabilitation facility", "Hospital" } },
-            { (int)eLookUpType.LEFT_RIGHT, new[] { "Left", "Right" } }
+            { 9, new[] { "Home", "Skilled nursing facility", "Long-term acute care hospital", "Inpatient rehabilitation facility", "Hospital" } }
         };
 
         /// <summary>
