@@ -32,6 +32,7 @@ namespace belroRel.Tests
                 phone.SignUpAndLogIn("j1@example.com");
                 phone.Tap("label \"Orders\"");
                 phone.Tap("label \"Order Therapy\"");
+                phone.Shows("picker \"Delivery Site Type\" = \"Wound Care Clinic\"");
                 FillTherapyOrder(phone, "Ann", "Smith");
                 phone.Tap("button \"SEND ORDER\"");
                 Settle(phone, phone.Tap("button \"SEND NOW\""));
@@ -62,6 +63,8 @@ namespace belroRel.Tests
                 phone.Tap("button \"SEND ORDER\"");
                 phone.Tap("button \"ADD CLINICAL INFORMATION\"");
                 phone.Shows("(CreateOrderTherapyPageClinicalInfo)");
+                Answer(phone, "Is the wound the result of an accident?", 1);
+                phone.Shows("label \"Motor vehicle accident\"");
                 FillClinicalInformation(phone);
 
                 // Eschar on the wound stops the order with its alert, and nothing is sent.
@@ -98,6 +101,9 @@ namespace belroRel.Tests
                 phone.Tap("button \"CREATE SUPPLY ORDER\"");
                 phone.Shows("label \"5 Elm Street\"");
                 FillSupplies(phone);
+                phone.Send("toggle " + (phone.Number("label \"Canisters\"") + 1));
+                phone.Send("type " + (phone.Number("label \"Canisters quantity\"") + 3) + " 1");
+                phone.Send("type " + (phone.Number("label \"Canisters on hand\"") + 3) + " 1");
                 phone.Tap("button \"SEND ORDER\"");
                 Assert.True(!phone.Text.Contains("Missing Information"), string.Join(", ", Errors()));
                 phone.Tap("button \"OK\"");
@@ -112,6 +118,9 @@ namespace belroRel.Tests
                 Assert.Equal(ron, (string)supply["CustomerRentalOrderNo"]);
                 Assert.Equal("2", (string)supply["MainDressingQuantity"]);
                 Assert.Equal("None", (string)supply["InventoryDressingKitsName"]);
+                var store = Phone.Server.Services.GetRequiredService<Store>();
+                lock (store.Gate)
+                    Assert.Equal(new[] { "D100-2", "C100" }, store.RentalOrder(ron).Resupplies.Single().Request.items.Select(i => i.itemId));
             }
         }
 
@@ -185,6 +194,7 @@ namespace belroRel.Tests
             {
                 phone.SignUpAndLogIn("j6@example.com");
                 string ron = PlaceTherapyOrder("Finn", "Reed");
+                Age(phone, ron, 1);
                 phone.Tap("label \"Orders\"");
                 phone.Tap("button \"FIND A PATIENT\"");
                 phone.Type("Date of Birth (MM/DD/YYYY)", "03/04/1950");
@@ -193,7 +203,7 @@ namespace belroRel.Tests
                 phone.Tap("button \"DO NOT ADD PATIENT AND CONTINUE\"");
                 phone.Shows("(PatientOverViewPage)");
                 phone.Shows("label \"Reed, Finn\"");
-                phone.Shows("DOB: 03/04/1950\\nRO# " + ron + "\\nSTATUS: Received");
+                phone.Shows("DOB: 03/04/1950\\nRO# " + ron + "\\nSTATUS: Benefits Verified");
                 phone.Shows("button \"CREATE SUPPLY ORDER\"");
                 Assert.Empty(MyList());
             }
@@ -238,6 +248,7 @@ namespace belroRel.Tests
                 Age(phone, ron, 1);
                 phone.Tap("label \"Orders\"");
                 phone.Tap("label \"Cole, Ida\"");
+                Assert.Equal("Benefits Verified", (string)MyList().Single()["OrderStatus"]);
                 phone.Tap("label \"Cole, Ida\"");
                 phone.Shows("(OrderTrackingPage)");
                 phone.Shows("label \"Patient Name: Ida Cole\"");
@@ -309,6 +320,7 @@ namespace belroRel.Tests
                 phone.Shows("label \"Kim Bell\"");
                 phone.Shows("label \"Main Street Clinic\"");
                 phone.Shows("label \"Up to 30 days\"");
+                phone.Shows("label \"Foam dressing kit, Large\"");
                 Assert.Equal("label \"2:30 PM\"", Line(phone, phone.Number("label \"Needed By\"") + 1));
                 phone.Tap("label \"orders@support.example\"");
                 phone.Shows("> open: VIEW mailto:orders@support.example");
@@ -335,7 +347,7 @@ namespace belroRel.Tests
                 Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Ordered\"") - 1));
                 Assert.Equal("image order_status_tick_purple.png", Line(phone, phone.Number("label \"Shipped\"") - 1));
                 Assert.Equal("image notickmark.png", Line(phone, phone.Number("label \"Delivered\"") - 1));
-                phone.Shows("label \"Foam dressing Medium - 3\"");
+                phone.Shows("label \"Foam dressing kit - Medium - 3\"");
                 phone.Shows("label \"Lee Park\"");
                 phone.Tap("label \"TRK");
                 phone.Shows("(WebViewerPage)");
@@ -390,6 +402,10 @@ namespace belroRel.Tests
                 phone.Shows("label \"Clinical Information\"");
                 Assert.DoesNotContain("Add Clinical Information", phone.Text);
                 Assert.Equal("Sacral area", (string)Orders().Single()["WoundLocationWritten"]);
+                phone.Send("back");
+                phone.Tap("label \"Shaw, Ned\"");
+                phone.Tap("label \"Clinical Information\"");
+                Assert.Equal("label \"Pressure ulcer, stage 3\"", Line(phone, phone.Number("label \"Patient's Wound Type\"") + 1));
             }
         }
 
@@ -702,7 +718,7 @@ namespace belroRel.Tests
                 { "CustomerCity", "Rockville" }, { "CustomerStateCode", "MD" }, { "CustomerPostalCode", "20852" },
                 { "ShippingAddressLine1", "5 Elm Street" }, { "ShippingCity", "Rockville" }, { "ShippingStateCode", "MD" },
                 { "ShippingPostalCode", "20852" }, { "InsuranceProviderType", "1" }, { "TherapyDuration", "1" }, { "PrescriptionMethod", "3" },
-                { "DeliveryDueDate", StartDate }, { "NeedByTime", "2:30 PM" }
+                { "DeliveryDueDate", StartDate }, { "NeedByTime", "2:30 PM" }, { "MainProductID", "D100" }, { "MainProductSizeID", "D100-3" }
             };
             var form = new MultipartFormDataContent();
             foreach (var field in fields)
