@@ -596,7 +596,7 @@ namespace belroRel
                     }
                     else
                     {
-                        if (VacInUsePicker.Description == beldeLin.Languages.Internationalization.Translate(YesText))
+                        if (VacInUsePicker.Description == beldeLin.Languages.Internationalization.Translate(NoText))
                         {
                             if (ScrollIfError(DCDateField))
                             {
@@ -994,7 +994,7 @@ namespace belroRel
                     }
                     else
                     {
-                        if (VacInUsePicker.Description == beldeLin.Languages.Internationalization.Translate(YesText))
+                        if (VacInUsePicker.Description == beldeLin.Languages.Internationalization.Translate(NoText))
                         {
                             if (ScrollIfError(DCDateField))
                             {
