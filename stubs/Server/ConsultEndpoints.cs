@@ -252,7 +252,7 @@ namespace belroRel.Server
                         ProviderID = account.Profile.ProviderID.ToString(CultureInfo.InvariantCulture),
                         ProviderDisplayName = account.Profile.LastName + ", " + account.Profile.FirstName,
                         ProviderEmailAddress = account.Profile.EmailAddress,
-                        ProviderPhoneNo = account.Profile.PhoneNo,
+                        ProviderPhoneNo = form["RequestorPhone"],
                         FirstName = form["RequestorFirstName"],
                         LastName = form["RequestorLastName"],
                         RequesterDisplayName = form["RequestorLastName"] + ", " + form["RequestorFirstName"],
