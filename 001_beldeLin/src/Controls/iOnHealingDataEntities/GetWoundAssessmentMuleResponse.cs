@@ -107,7 +107,8 @@ namespace beldeLin.Controls.iOnHealingDataEntities
         }
 
         /// <summary>
-        /// Double product. Any null dimension makes the result 0.0.
+        /// The decimal product as a double, so 4.3 x 2.1 x 1.2 gives 10.836 rather than the binary
+        /// product 10.835999999999999. Any null dimension makes the result 0.0.
         /// </summary>
         public double VolumeValue
         {
@@ -115,7 +116,7 @@ namespace beldeLin.Controls.iOnHealingDataEntities
             {
                 try
                 {
-                    return Convert.ToDouble(waWoundLength) * Convert.ToDouble(waWoundWidth) * Convert.ToDouble(waWoundDepth);
+                    return Convert.ToDouble(Convert.ToDecimal(waWoundLength) * Convert.ToDecimal(waWoundWidth) * Convert.ToDecimal(waWoundDepth));
                 }
                 catch
                 {
