@@ -94,6 +94,7 @@ namespace belroRel.Tests
                 phone.Tap("label \"Connect and Consult\"");
                 phone.Tap("label \"Connect\"");
                 phone.Shows("entry \"Email Address\" = \"connect.j22@example.com\"");
+                phone.Type("Phone Number", "5557778888");
                 phone.Type("ZIP Code", "60601");
                 phone.Tap("[Chicago, IL]");
                 phone.Send("toggle " + phone.Number("switch off"));
@@ -110,6 +111,7 @@ namespace belroRel.Tests
                 phone.Shows("ConnectOverviewPage");
                 phone.Shows("label \"Therapy unit trial\"");
                 phone.Shows("label \"Please bring samples\"");
+                phone.Shows("label \"(555) 777-8888\"");
                 Assert.DoesNotContain("[type]", phone.Text);
 
                 var request = (JObject)LogInOverHttp()["InformationRequests"]["InformationRequest"].Single();
@@ -228,8 +230,8 @@ namespace belroRel.Tests
         static void FillConsultForm(Phone phone)
         {
             // The patient names take one letter each.
-            phone.Type("Patient First Name", "Ann");
-            phone.Type("Patient Last Name", "Miller");
+            phone.Type("Patient First Initial", "Ann");
+            phone.Type("Patient Last Initial", "Miller");
             phone.Tap("[Pressure injury]");
             phone.Pick("Wound Location", 3);
             phone.Pick("Wound Age", 2);

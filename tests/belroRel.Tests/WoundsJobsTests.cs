@@ -80,9 +80,9 @@ namespace belroRel.Tests
                 phone.Tap("label \"Assessment due\"");
                 phone.Pick("PLEASE SELECT:", 1);
                 Date(phone, "label \"Wound Measurement Date\" [tap]", DateTime.Today);
-                phone.Type("Length", "4");
-                phone.Type("Width", "3");
-                phone.Type("Depth", "1");
+                phone.Type("Length", "4.3");
+                phone.Type("Width", "2.1");
+                phone.Type("Depth", "1.2");
                 phone.Send("type " + After(phone, "label \"Bright red tissue\"", "slider") + " 100");
                 phone.Pick("Exudate Amount", 3);
                 phone.Pick("Exudate Appearance", 1);
@@ -96,14 +96,14 @@ namespace belroRel.Tests
 
                 phone.Send("back");
                 phone.Shows("SolreVexPatientWoundOverviewPage");
-                phone.Shows("Wound Volume: 12cm³");
+                phone.Shows("Wound Volume: 10.836cm³");
                 Assert.DoesNotContain("ASSESSMENTS DUE", phone.Text);
                 phone.Send("back");
                 phone.Send("back");
                 phone.Shows("button \"MANAGE WOUND ASSESSMENTS (1)\"");
 
                 var stored = backend.WoundAssessments(ron).Wound.Single(w => w.waWoundID == woundId).assessments.Single();
-                Assert.Equal(4, stored.waWoundLength);
+                Assert.Equal(4.3, stored.waWoundLength);
                 Assert.Equal("Small", stored.waWoundexuDateVolume);
                 var images = backend.ImageList(backend.Session("assess.wound@example.com"), ron, woundId);
                 var key = images.Sequence.Single(s => s.SequenceID == stored.assessmentsId).BlobFiles.Single().ImageKey;
@@ -136,8 +136,11 @@ namespace belroRel.Tests
                 phone.Tap("[Diabetic foot ulcer]");
                 phone.Pick("PLEASE SELECT:", 2);
                 Date(phone, "label \"Discontinue Date\" [tap]", DateTime.Today.AddDays(-2));
-                phone.Pick("Discontinue Reason", 3);
                 phone.Send("pick " + After(phone, "Were wound measurements taken?", "picker") + " 2");
+                phone.Tap("button \"SIGN AND SUBMIT\"");
+                phone.Shows("Missing Information");
+                phone.Tap("button \"OK\"");
+                phone.Pick("Discontinue Reason", 3);
                 SignAndSend(phone);
                 phone.Shows("Thank You");
                 phone.Tap("button \"OK\"");
@@ -311,6 +314,7 @@ namespace belroRel.Tests
 
                 phone.Pick("PLEASE SELECT:", 2);
                 Date(phone, "label \"Discontinue Date\" [tap]", DateTime.Today);
+                phone.Send("pick " + After(phone, "Were wound measurements taken?", "picker") + " 2");
                 phone.Tap("button \"SIGN AND SUBMIT\"");
                 phone.Shows("Missing Information");
                 phone.Tap("button \"OK\"");
