@@ -34,7 +34,6 @@ namespace beldeLin.Controls
             ZipCode,
             ZIPCode,
             zipcode,
-            USZipCode,
             ZIPValidator,
             NPI,
             Password,
