@@ -6,7 +6,6 @@
 using Android.App;
 using Android.Content;
 using Android.Content.PM;
-using Android.Graphics;
 using Android.Util;
 using Android.Widget;
 using AndroidStandIn;
@@ -15,23 +14,8 @@ namespace AndroidX.CardView.Widget
 {
     public class CardView : FrameLayout
     {
-        public CardView(Context context) : base(context)
-        {
-        }
-
         public CardView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
-        }
-
-        public float Radius { get; set; }
-
-        public float CardElevation { get; set; }
-
-        public bool UseCompatPadding { get; set; }
-
-        public void SetCardBackgroundColor(Color color)
-        {
-            SetBackgroundColor(color);
         }
     }
 }
@@ -52,11 +36,6 @@ namespace AndroidX.Core.Content
         {
             return context.CheckSelfPermission(permission);
         }
-
-        public static Java.IO.File[] GetExternalFilesDirs(Context context, string type)
-        {
-            return new[] { context.GetExternalFilesDir(type) };
-        }
     }
 
     public class FileProvider : Java.Lang.Object
@@ -75,11 +54,6 @@ namespace AndroidX.Core.App
         public static void RequestPermissions(Activity activity, string[] permissions, int requestCode)
         {
             activity.RequestPermissions(permissions, requestCode);
-        }
-
-        public static bool ShouldShowRequestPermissionRationale(Activity activity, string permission)
-        {
-            return activity.ShouldShowRequestPermissionRationale(permission);
         }
     }
 
@@ -102,16 +76,6 @@ namespace AndroidX.Core.App
         {
             return Phone.NotificationsEnabled;
         }
-
-        public void Notify(int id, Notification notification)
-        {
-            ((NotificationManager)context.GetSystemService(Context.NotificationService)).Notify(id, notification);
-        }
-
-        public void Cancel(int id)
-        {
-            ((NotificationManager)context.GetSystemService(Context.NotificationService)).Cancel(id);
-        }
     }
 }
 
@@ -125,20 +89,9 @@ namespace AndroidX.AppCompat.App
 
         public bool IsShowing { get; private set; } = true;
 
-        public string Title { get; set; }
-
         public void Hide()
         {
             IsShowing = false;
-        }
-
-        public void Show()
-        {
-            IsShowing = true;
-        }
-
-        public void SetDisplayHomeAsUpEnabled(bool showHomeAsUp)
-        {
         }
     }
 

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Generic;
 using Android.Content;
-using Android.Util;
 using Android.Views;
 
 namespace AndroidX.RecyclerView.Widget
@@ -23,10 +22,6 @@ namespace AndroidX.RecyclerView.Widget
         int offset;
 
         public RecyclerView(Context context) : base(context)
-        {
-        }
-
-        public RecyclerView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -65,32 +60,15 @@ namespace AndroidX.RecyclerView.Widget
             return layoutManager;
         }
 
-        public bool HasFixedSize { get; set; }
-
-        public void SetHasFixedSize(bool hasFixedSize)
-        {
-            HasFixedSize = hasFixedSize;
-        }
-
         public virtual void ScrollToPosition(int position)
         {
             ScrollToPositionWithOffset(position, 0);
-        }
-
-        public void SmoothScrollToPosition(int position)
-        {
-            ScrollToPosition(position);
         }
 
         public int GetChildAdapterPosition(View child)
         {
             ViewHolder holder = GetChildViewHolder(child);
             return holder == null ? NoPosition : holders.IndexOf(holder);
-        }
-
-        public int GetChildLayoutPosition(View child)
-        {
-            return GetChildAdapterPosition(child);
         }
 
         public ViewHolder GetChildViewHolder(View child)
@@ -100,11 +78,6 @@ namespace AndroidX.RecyclerView.Widget
                 return null;
             }
             return holders.Find(h => h.ItemView == child);
-        }
-
-        public ViewHolder FindViewHolderForAdapterPosition(int position)
-        {
-            return position >= 0 && position < holders.Count ? holders[position] : null;
         }
 
         // The row under the point (in the list's coordinates), or null.
@@ -172,32 +145,6 @@ namespace AndroidX.RecyclerView.Widget
                     adapter.OnBindViewHolder(holder, i);
                 }
             }
-        }
-
-        internal int PositionOf(ViewHolder holder)
-        {
-            return holders.IndexOf(holder);
-        }
-
-        internal void DataSetChanged()
-        {
-            foreach (ViewHolder holder in holders)
-            {
-                holder.Bound = false;
-            }
-            RequestLayout();
-        }
-
-        internal void ItemChanged(int position, int count)
-        {
-            for (int i = position; i < position + count && i < holders.Count; i++)
-            {
-                if (i >= 0)
-                {
-                    holders[i].Bound = false;
-                }
-            }
-            RequestLayout();
         }
 
         internal void ItemMoved(int from, int to)
@@ -320,8 +267,6 @@ namespace AndroidX.RecyclerView.Widget
 
             public abstract int ItemCount { get; }
 
-            public bool HasStableIds { get; set; }
-
             public abstract ViewHolder OnCreateViewHolder(ViewGroup parent, int viewType);
 
             public abstract void OnBindViewHolder(ViewHolder holder, int position);
@@ -329,46 +274,6 @@ namespace AndroidX.RecyclerView.Widget
             public virtual int GetItemViewType(int position)
             {
                 return 0;
-            }
-
-            public virtual long GetItemId(int position)
-            {
-                return NoPosition;
-            }
-
-            public void NotifyDataSetChanged()
-            {
-                Observers.ForEach(o => o.DataSetChanged());
-            }
-
-            public void NotifyItemChanged(int position)
-            {
-                Observers.ForEach(o => o.ItemChanged(position, 1));
-            }
-
-            public void NotifyItemRangeChanged(int positionStart, int itemCount)
-            {
-                Observers.ForEach(o => o.ItemChanged(positionStart, itemCount));
-            }
-
-            public void NotifyItemInserted(int position)
-            {
-                Observers.ForEach(o => o.DataSetChanged());
-            }
-
-            public void NotifyItemRangeInserted(int positionStart, int itemCount)
-            {
-                Observers.ForEach(o => o.DataSetChanged());
-            }
-
-            public void NotifyItemRemoved(int position)
-            {
-                Observers.ForEach(o => o.DataSetChanged());
-            }
-
-            public void NotifyItemRangeRemoved(int positionStart, int itemCount)
-            {
-                Observers.ForEach(o => o.DataSetChanged());
             }
 
             public void NotifyItemMoved(int fromPosition, int toPosition)
@@ -391,26 +296,6 @@ namespace AndroidX.RecyclerView.Widget
             internal bool Bound { get; set; }
 
             internal RecyclerView Owner { get; set; }
-
-            public int AdapterPosition
-            {
-                get { return Owner == null ? NoPosition : Owner.PositionOf(this); }
-            }
-
-            public int LayoutPosition
-            {
-                get { return AdapterPosition; }
-            }
-
-            public int BindingAdapterPosition
-            {
-                get { return AdapterPosition; }
-            }
-
-            public int AbsoluteAdapterPosition
-            {
-                get { return AdapterPosition; }
-            }
         }
 
         public abstract class LayoutManager : Java.Lang.Object
@@ -421,7 +306,6 @@ namespace AndroidX.RecyclerView.Widget
 
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
-        public const int Horizontal = 0;
         public const int Vertical = 1;
 
         public LinearLayoutManager(Context context) : this(context, Vertical, false)
@@ -438,11 +322,6 @@ namespace AndroidX.RecyclerView.Widget
 
         public bool ReverseLayout { get; set; }
 
-        public int FindFirstVisibleItemPosition()
-        {
-            return Recycler == null ? RecyclerView.NoPosition : Recycler.FindVisible(true, false);
-        }
-
         public int FindFirstCompletelyVisibleItemPosition()
         {
             return Recycler == null ? RecyclerView.NoPosition : Recycler.FindVisible(true, true);
@@ -451,11 +330,6 @@ namespace AndroidX.RecyclerView.Widget
         public int FindLastVisibleItemPosition()
         {
             return Recycler == null ? RecyclerView.NoPosition : Recycler.FindVisible(false, false);
-        }
-
-        public int FindLastCompletelyVisibleItemPosition()
-        {
-            return Recycler == null ? RecyclerView.NoPosition : Recycler.FindVisible(false, true);
         }
 
         public void ScrollToPositionWithOffset(int position, int offset)
@@ -467,11 +341,6 @@ namespace AndroidX.RecyclerView.Widget
     public class GridLayoutManager : LinearLayoutManager
     {
         public GridLayoutManager(Context context, int spanCount) : base(context)
-        {
-            SpanCount = spanCount;
-        }
-
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout) : base(context, orientation, reverseLayout)
         {
             SpanCount = spanCount;
         }

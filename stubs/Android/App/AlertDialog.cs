@@ -11,9 +11,6 @@ namespace Android.Content
 {
     public interface IDialogInterface : Android.Runtime.IJavaObject
     {
-        void Cancel();
-
-        void Dismiss();
     }
 
     public class DialogClickEventArgs : EventArgs
@@ -46,8 +43,6 @@ namespace Android.App
         public Context Context { get; private set; }
 
         public bool IsShowing { get; private set; }
-
-        internal bool Cancelable { get; private set; } = true;
 
         public event EventHandler DismissEvent;
 
@@ -83,24 +78,6 @@ namespace Android.App
             CancelEvent?.Invoke(this, EventArgs.Empty);
             Dismiss();
         }
-
-        public void Hide()
-        {
-            Dismiss();
-        }
-
-        public void SetCancelable(bool flag)
-        {
-            Cancelable = flag;
-        }
-
-        public void SetCanceledOnTouchOutside(bool cancel)
-        {
-        }
-
-        public virtual void SetTitle(string title)
-        {
-        }
     }
 
     public class AlertDialog : Dialog
@@ -115,10 +92,6 @@ namespace Android.App
 
         public string Message { get; private set; }
 
-        internal string[] Items { get; private set; }
-
-        internal EventHandler<DialogClickEventArgs> ItemHandler { get; private set; }
-
         // The buttons in the order Android shows them: negative, neutral, positive.
         internal IList<Choice> Buttons
         {
@@ -131,16 +104,6 @@ namespace Android.App
                 }
                 return ordered;
             }
-        }
-
-        public override void SetTitle(string title)
-        {
-            Title = title;
-        }
-
-        public void SetMessage(string message)
-        {
-            Message = message;
         }
 
         public void SetButton(int whichButton, string text, EventHandler<DialogClickEventArgs> handler)
@@ -162,18 +125,6 @@ namespace Android.App
             }
         }
 
-        internal void ChooseItem(int index)
-        {
-            try
-            {
-                ItemHandler?.Invoke(this, new DialogClickEventArgs(index));
-            }
-            finally
-            {
-                Dismiss();
-            }
-        }
-
         internal sealed class Choice
         {
             public int Which;
@@ -186,25 +137,11 @@ namespace Android.App
             readonly Context context;
             string title;
             string message;
-            bool cancelable = true;
-            string[] items;
-            EventHandler<DialogClickEventArgs> itemHandler;
-            EventHandler cancelHandler;
-            EventHandler dismissHandler;
             readonly List<Choice> buttons = new List<Choice>();
 
             public Builder(Context context)
             {
                 this.context = context;
-            }
-
-            public Builder(Context context, int themeResId) : this(context)
-            {
-            }
-
-            public Context Context
-            {
-                get { return context; }
             }
 
             public Builder SetTitle(string title)
@@ -213,30 +150,10 @@ namespace Android.App
                 return this;
             }
 
-            public Builder SetTitle(int titleId)
-            {
-                return SetTitle(context.Resources.GetString(titleId));
-            }
-
-            public Builder SetTitle(Java.Lang.ICharSequence title)
-            {
-                return SetTitle(title == null ? null : title.ToString());
-            }
-
             public Builder SetMessage(string message)
             {
                 this.message = message;
                 return this;
-            }
-
-            public Builder SetMessage(int messageId)
-            {
-                return SetMessage(context.Resources.GetString(messageId));
-            }
-
-            public Builder SetMessage(Java.Lang.ICharSequence message)
-            {
-                return SetMessage(message == null ? null : message.ToString());
             }
 
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler)
@@ -244,49 +161,9 @@ namespace Android.App
                 return Button(DialogButtonType.Positive, text, handler);
             }
 
-            public Builder SetPositiveButton(int textId, EventHandler<DialogClickEventArgs> handler)
-            {
-                return Button(DialogButtonType.Positive, context.Resources.GetString(textId), handler);
-            }
-
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler)
             {
                 return Button(DialogButtonType.Negative, text, handler);
-            }
-
-            public Builder SetNegativeButton(int textId, EventHandler<DialogClickEventArgs> handler)
-            {
-                return Button(DialogButtonType.Negative, context.Resources.GetString(textId), handler);
-            }
-
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler)
-            {
-                return Button(DialogButtonType.Neutral, text, handler);
-            }
-
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler)
-            {
-                this.items = items;
-                itemHandler = handler;
-                return this;
-            }
-
-            public Builder SetCancelable(bool cancelable)
-            {
-                this.cancelable = cancelable;
-                return this;
-            }
-
-            public Builder SetOnCancelListener(EventHandler handler)
-            {
-                cancelHandler = handler;
-                return this;
-            }
-
-            public Builder SetOnDismissListener(EventHandler handler)
-            {
-                dismissHandler = handler;
-                return this;
             }
 
             Builder Button(DialogButtonType which, string text, EventHandler<DialogClickEventArgs> handler)
@@ -301,28 +178,10 @@ namespace Android.App
                 var dialog = new AlertDialog(context);
                 dialog.Title = title;
                 dialog.Message = message;
-                dialog.Items = items;
-                dialog.ItemHandler = itemHandler;
-                dialog.SetCancelable(cancelable);
                 foreach (Choice choice in buttons)
                 {
                     dialog.SetButton(choice.Which, choice.Text, choice.Handler);
                 }
-                if (cancelHandler != null)
-                {
-                    dialog.CancelEvent += cancelHandler;
-                }
-                if (dismissHandler != null)
-                {
-                    dialog.DismissEvent += dismissHandler;
-                }
-                return dialog;
-            }
-
-            public AlertDialog Show()
-            {
-                AlertDialog dialog = Create();
-                dialog.Show();
                 return dialog;
             }
         }

@@ -1,6 +1,5 @@
 // Stand-in for Mono.Android's notifications (Android.App.Notification, NotificationManager,
-// NotificationFlags, NotificationImportance, NotificationChannel, PendingIntent,
-// PendingIntentFlags): a message in the phone's notification shade that opens the app when
+// NotificationFlags, PendingIntent, PendingIntentFlags): a message in the phone's notification shade that opens the app when
 // tapped. Here posting one tells the device, which prints it; the device's notification command
 // taps the latest one, which sends its pending intent.
 using System;
@@ -13,34 +12,14 @@ namespace Android.App
     [Flags]
     public enum NotificationFlags
     {
-        ShowLights = 1,
-        OngoingEvent = 2,
-        Insistent = 4,
-        OnlyAlertOnce = 8,
-        AutoCancel = 16,
-        NoClear = 32,
-        ForegroundService = 64
+        AutoCancel = 16
     }
 
     [Flags]
     public enum PendingIntentFlags
     {
-        OneShot = 1073741824,
-        NoCreate = 536870912,
-        CancelCurrent = 268435456,
         UpdateCurrent = 134217728,
-        Immutable = 67108864,
-        Mutable = 33554432
-    }
-
-    public enum NotificationImportance
-    {
-        None = 0,
-        Min = 1,
-        Low = 2,
-        Default = 3,
-        High = 4,
-        Max = 5
+        Immutable = 67108864
     }
 
     public class PendingIntent : Java.Lang.Object
@@ -61,16 +40,12 @@ namespace Android.App
 
         public void Send()
         {
-            ActivityStack.Start(AppBaseContext.Instance, Intent, -1);
+            ActivityStack.Start(AppBaseContext.Instance, Intent);
         }
     }
 
     public class Notification : Java.Lang.Object
     {
-        public Notification()
-        {
-        }
-
         [Obsolete("deprecated")]
         public Notification(int icon, string tickerText)
         {
@@ -99,29 +74,10 @@ namespace Android.App
         }
     }
 
-    public class NotificationChannel : Java.Lang.Object
-    {
-        public NotificationChannel(string id, string name, NotificationImportance importance)
-        {
-            Id = id;
-            Name = name;
-            Importance = importance;
-        }
-
-        public string Id { get; private set; }
-
-        public string Name { get; private set; }
-
-        public NotificationImportance Importance { get; private set; }
-
-        public string Description { get; set; }
-    }
-
     public class NotificationManager : Java.Lang.Object
     {
         static NotificationManager instance;
         readonly Dictionary<int, Notification> active = new Dictionary<int, Notification>();
-        readonly List<NotificationChannel> channels = new List<NotificationChannel>();
         int latest = -1;
 
         internal static NotificationManager Instance
@@ -132,17 +88,6 @@ namespace Android.App
         internal static void Reset()
         {
             instance = null;
-        }
-
-        public bool AreNotificationsEnabled()
-        {
-            return Phone.NotificationsEnabled;
-        }
-
-        public void CreateNotificationChannel(NotificationChannel channel)
-        {
-            channels.RemoveAll(c => c.Id == channel.Id);
-            channels.Add(channel);
         }
 
         // Posts the notification, unless the person turned the app's notifications off.
@@ -158,22 +103,6 @@ namespace Android.App
                 latest = id;
             }
             DeviceOutbox.Add("notification: \"" + DeviceText.OneLine(notification.Title ?? notification.TickerText) + "\" " + "\"" + DeviceText.OneLine(notification.Text) + "\"");
-        }
-
-        public void Cancel(int id)
-        {
-            lock (active)
-            {
-                active.Remove(id);
-            }
-        }
-
-        public void CancelAll()
-        {
-            lock (active)
-            {
-                active.Clear();
-            }
         }
 
         // Device hook: the person taps the latest notification. Returns false when there is none.

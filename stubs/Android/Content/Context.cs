@@ -3,7 +3,6 @@
 // context answers from the same app-wide state (AndroidStandIn.AppBaseContext): resources from the
 // app assembly, folders under the app data folder, activities through the stand-in's activity
 // stack.
-using System.IO;
 using Android.Content.PM;
 using Android.Content.Res;
 using AndroidStandIn;
@@ -12,25 +11,14 @@ namespace Android.Content
 {
     public enum FileCreationMode
     {
-        Private = 0,
-        WorldReadable = 1,
-        WorldWriteable = 2,
-        MultiProcess = 4,
-        Append = 32768
+        Private = 0
     }
 
     public abstract class Context : Java.Lang.Object
     {
-        public const string ActivityService = "activity";
-        public const string AlarmService = "alarm";
-        public const string ClipboardService = "clipboard";
-        public const string ConnectivityService = "connectivity";
-        public const string DownloadService = "download";
-        public const string InputMethodService = "input_method";
         public const string LayoutInflaterService = "layout_inflater";
         public const string NotificationService = "notification";
         public const string PrintService = "print";
-        public const string WindowService = "window";
 
         protected Context()
         {
@@ -48,11 +36,7 @@ namespace Android.Content
 
         public abstract ContentResolver ContentResolver { get; }
 
-        public abstract Java.IO.File FilesDir { get; }
-
         public abstract Java.IO.File CacheDir { get; }
-
-        public abstract Java.IO.File ExternalCacheDir { get; }
 
         public abstract Java.IO.File GetExternalFilesDir(string type);
 
@@ -63,53 +47,17 @@ namespace Android.Content
         public abstract Java.Lang.Object GetSystemService(string name);
 
         public abstract Permission CheckSelfPermission(string permission);
-
-        public abstract Stream OpenFileInput(string name);
-
-        public abstract Stream OpenFileOutput(string name, FileCreationMode mode);
-
-        public string GetString(int resId)
-        {
-            return Resources.GetString(resId);
-        }
-
-        public string GetString(int resId, params Java.Lang.Object[] formatArgs)
-        {
-            return Resources.GetString(resId, formatArgs);
-        }
-
-        public void StartActivity(System.Type type)
-        {
-            StartActivity(new Intent(this, type));
-        }
     }
 
     public class ContextWrapper : Context
     {
-        Context baseContext;
-
-        public ContextWrapper(Context @base)
-        {
-            baseContext = @base;
-        }
-
         protected ContextWrapper()
         {
         }
 
         public virtual Context BaseContext
         {
-            get { return baseContext ?? AppBaseContext.Instance; }
-        }
-
-        protected virtual void AttachBaseContext(Context @base)
-        {
-            baseContext = @base;
-        }
-
-        internal void AttachBase(Context @base)
-        {
-            AttachBaseContext(@base);
+            get { return AppBaseContext.Instance; }
         }
 
         public override Context ApplicationContext
@@ -142,19 +90,9 @@ namespace Android.Content
             get { return BaseContext.ContentResolver; }
         }
 
-        public override Java.IO.File FilesDir
-        {
-            get { return BaseContext.FilesDir; }
-        }
-
         public override Java.IO.File CacheDir
         {
             get { return BaseContext.CacheDir; }
-        }
-
-        public override Java.IO.File ExternalCacheDir
-        {
-            get { return BaseContext.ExternalCacheDir; }
         }
 
         public override Java.IO.File GetExternalFilesDir(string type)
@@ -169,7 +107,7 @@ namespace Android.Content
 
         public override void StartActivity(Intent intent)
         {
-            ActivityStack.Start(this, intent, -1);
+            ActivityStack.Start(this, intent);
         }
 
         public override Java.Lang.Object GetSystemService(string name)
@@ -180,16 +118,6 @@ namespace Android.Content
         public override Permission CheckSelfPermission(string permission)
         {
             return BaseContext.CheckSelfPermission(permission);
-        }
-
-        public override Stream OpenFileInput(string name)
-        {
-            return BaseContext.OpenFileInput(name);
-        }
-
-        public override Stream OpenFileOutput(string name, FileCreationMode mode)
-        {
-            return BaseContext.OpenFileOutput(name, mode);
         }
     }
 }

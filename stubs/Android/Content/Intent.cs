@@ -13,16 +13,9 @@ namespace Android.Content
     {
         GrantReadUriPermission = 1,
         GrantWriteUriPermission = 2,
-        ClearTask = 32768,
-        NoAnimation = 65536,
-        ReorderToFront = 131072,
-        NewDocument = 524288,
-        ExcludeFromRecents = 8388608,
         ClearTop = 67108864,
-        MultipleTask = 134217728,
         NewTask = 268435456,
-        SingleTop = 536870912,
-        NoHistory = 1073741824
+        SingleTop = 536870912
     }
 
     public sealed class ComponentName : Java.Lang.Object
@@ -57,33 +50,16 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object, IParcelable
     {
-        public const string ActionCall = "android.intent.action.CALL";
         public const string ActionChooser = "android.intent.action.CHOOSER";
-        public const string ActionCreateDocument = "android.intent.action.CREATE_DOCUMENT";
-        public const string ActionDial = "android.intent.action.DIAL";
-        public const string ActionEdit = "android.intent.action.EDIT";
-        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
-        public const string ActionInsert = "android.intent.action.INSERT";
         public const string ActionMain = "android.intent.action.MAIN";
-        public const string ActionOpenDocument = "android.intent.action.OPEN_DOCUMENT";
-        public const string ActionPick = "android.intent.action.PICK";
         public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionSendMultiple = "android.intent.action.SEND_MULTIPLE";
-        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionView = "android.intent.action.VIEW";
-
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-        public const string CategoryDefault = "android.intent.category.DEFAULT";
         public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryOpenable = "android.intent.category.OPENABLE";
-
-        public const string ExtraAllowMultiple = "android.intent.extra.ALLOW_MULTIPLE";
         public const string ExtraBcc = "android.intent.extra.BCC";
         public const string ExtraCc = "android.intent.extra.CC";
         public const string ExtraEmail = "android.intent.extra.EMAIL";
         public const string ExtraHtmlText = "android.intent.extra.HTML_TEXT";
         public const string ExtraIntent = "android.intent.extra.INTENT";
-        public const string ExtraMimeTypes = "android.intent.extra.MIME_TYPES";
         public const string ExtraStream = "android.intent.extra.STREAM";
         public const string ExtraSubject = "android.intent.extra.SUBJECT";
         public const string ExtraText = "android.intent.extra.TEXT";
@@ -91,10 +67,6 @@ namespace Android.Content
 
         readonly List<string> categories = new List<string>();
         Bundle extras;
-
-        public Intent()
-        {
-        }
 
         public Intent(string action)
         {
@@ -110,12 +82,6 @@ namespace Android.Content
         public Intent(Context packageContext, Type type)
         {
             Component = new ComponentName(packageContext, type);
-        }
-
-        public Intent(string action, Android.Net.Uri uri, Context packageContext, Type type) : this(packageContext, type)
-        {
-            Action = action;
-            Data = uri;
         }
 
         public Intent(Intent o)
@@ -148,33 +114,10 @@ namespace Android.Content
 
         public ClipData ClipData { get; set; }
 
-        public ICollection<string> Categories
-        {
-            get { return categories.Count == 0 ? null : new List<string>(categories); }
-        }
-
         // The extras, or null when none was put.
         public Bundle Extras
         {
             get { return extras == null ? null : new Bundle(extras); }
-        }
-
-        public string DataString
-        {
-            get { return Data == null ? null : Data.ToString(); }
-        }
-
-        public Intent SetAction(string action)
-        {
-            Action = action;
-            return this;
-        }
-
-        public Intent SetData(Android.Net.Uri data)
-        {
-            Data = data;
-            Type = null;
-            return this;
         }
 
         public Intent SetType(string type)
@@ -212,29 +155,6 @@ namespace Android.Content
             return this;
         }
 
-        public bool HasCategory(string category)
-        {
-            return categories.Contains(category);
-        }
-
-        public Intent SetClass(Context packageContext, Type cls)
-        {
-            Component = new ComponentName(packageContext, cls);
-            return this;
-        }
-
-        public Intent SetComponent(ComponentName component)
-        {
-            Component = component;
-            return this;
-        }
-
-        public Intent SetPackage(string packageName)
-        {
-            Package = packageName;
-            return this;
-        }
-
         Bundle Writable
         {
             get { return extras ?? (extras = new Bundle()); }
@@ -252,30 +172,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent PutExtra(string name, long value)
-        {
-            Writable.PutRaw(name, value);
-            return this;
-        }
-
-        public Intent PutExtra(string name, bool value)
-        {
-            Writable.PutRaw(name, value);
-            return this;
-        }
-
-        public Intent PutExtra(string name, double value)
-        {
-            Writable.PutRaw(name, value);
-            return this;
-        }
-
-        public Intent PutExtra(string name, float value)
-        {
-            Writable.PutRaw(name, value);
-            return this;
-        }
-
         public Intent PutExtra(string name, string[] value)
         {
             Writable.PutRaw(name, value);
@@ -288,46 +184,6 @@ namespace Android.Content
             return this;
         }
 
-        public Intent PutExtra(string name, Bundle value)
-        {
-            Writable.PutRaw(name, value);
-            return this;
-        }
-
-        public Intent PutExtra(string name, Java.Lang.ICharSequence value)
-        {
-            Writable.PutRaw(name, value == null ? null : value.ToString());
-            return this;
-        }
-
-        public Intent PutExtras(Bundle bundle)
-        {
-            Writable.PutAll(bundle);
-            return this;
-        }
-
-        public Intent PutParcelableArrayListExtra(string name, IList<IParcelable> value)
-        {
-            Writable.PutRaw(name, value == null ? null : new List<IParcelable>(value));
-            return this;
-        }
-
-        public Intent PutStringArrayListExtra(string name, IList<string> value)
-        {
-            Writable.PutRaw(name, value == null ? null : new List<string>(value));
-            return this;
-        }
-
-        public void RemoveExtra(string name)
-        {
-            extras?.Remove(name);
-        }
-
-        public bool HasExtra(string name)
-        {
-            return extras != null && extras.ContainsKey(name);
-        }
-
         public string GetStringExtra(string name)
         {
             return extras == null ? null : extras.GetString(name);
@@ -336,41 +192,6 @@ namespace Android.Content
         public int GetIntExtra(string name, int defaultValue)
         {
             return extras == null ? defaultValue : extras.GetInt(name, defaultValue);
-        }
-
-        public long GetLongExtra(string name, long defaultValue)
-        {
-            return extras == null ? defaultValue : extras.GetLong(name, defaultValue);
-        }
-
-        public bool GetBooleanExtra(string name, bool defaultValue)
-        {
-            return extras == null ? defaultValue : extras.GetBoolean(name, defaultValue);
-        }
-
-        public string[] GetStringArrayExtra(string name)
-        {
-            return extras == null ? null : extras.GetStringArray(name);
-        }
-
-        public Java.Lang.Object GetParcelableExtra(string name)
-        {
-            return extras == null ? null : extras.GetParcelable(name);
-        }
-
-        public IList<IParcelable> GetParcelableArrayListExtra(string name)
-        {
-            return extras == null ? null : extras.GetRaw(name) as IList<IParcelable>;
-        }
-
-        public IList<string> GetStringArrayListExtra(string name)
-        {
-            return extras == null ? null : extras.GetRaw(name) as IList<string>;
-        }
-
-        public Bundle GetBundleExtra(string name)
-        {
-            return extras == null ? null : extras.GetBundle(name);
         }
 
         internal object GetExtraRaw(string name)
@@ -388,11 +209,6 @@ namespace Android.Content
             }
             chooser.Flags = target.Flags & (ActivityFlags.GrantReadUriPermission | ActivityFlags.GrantWriteUriPermission);
             return chooser;
-        }
-
-        public static Intent CreateChooser(Intent target, Java.Lang.ICharSequence title)
-        {
-            return CreateChooser(target, title == null ? null : title.ToString());
         }
 
         public override string ToString()

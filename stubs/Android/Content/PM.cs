@@ -15,56 +15,20 @@ namespace Android.Content.PM
     [Flags]
     public enum ConfigChanges
     {
-        Mcc = 1,
-        Mnc = 2,
-        Locale = 4,
-        Touchscreen = 8,
-        Keyboard = 16,
-        KeyboardHidden = 32,
-        Navigation = 64,
         Orientation = 128,
-        ScreenLayout = 256,
-        UiMode = 512,
-        ScreenSize = 1024,
-        SmallestScreenSize = 2048,
-        Density = 4096,
-        LayoutDirection = 8192,
-        FontScale = 1073741824
+        ScreenSize = 1024
     }
 
     public enum LaunchMode
     {
-        Multiple = 0,
-        SingleTop = 1,
-        SingleTask = 2,
-        SingleInstance = 3
+        SingleTop = 1
     }
 
     public enum ScreenOrientation
     {
         Unspecified = -1,
-        Landscape = 0,
         Portrait = 1,
-        User = 2,
-        Behind = 3,
-        Sensor = 4,
-        Nosensor = 5,
-        SensorLandscape = 6,
-        SensorPortrait = 7,
-        ReverseLandscape = 8,
-        ReversePortrait = 9,
-        FullSensor = 10,
-        UserLandscape = 11,
-        UserPortrait = 12,
-        FullUser = 13,
-        Locked = 14
-    }
-
-    [Flags]
-    public enum PackageInfoFlags
-    {
-        Activities = 1,
-        MetaData = 128
+        User = 2
     }
 
     public class PackageInfo : Java.Lang.Object
@@ -77,10 +41,6 @@ namespace Android.Content.PM
         public int VersionCode { get; set; }
 
         public long LongVersionCode { get; set; }
-
-        public long FirstInstallTime { get; set; }
-
-        public long LastUpdateTime { get; set; }
     }
 
     public class PackageManager : Java.Lang.Object
@@ -106,21 +66,6 @@ namespace Android.Content.PM
                 VersionCode = (int)AppResources.VersionCode,
                 LongVersionCode = AppResources.VersionCode
             };
-        }
-
-        public PackageInfo GetPackageInfo(string packageName, PackageInfoFlags flags)
-        {
-            return GetPackageInfo(packageName, (int)flags);
-        }
-
-        public Permission CheckPermission(string permName, string packageName)
-        {
-            return Permissions.Check(permName);
-        }
-
-        public bool HasSystemFeature(string name)
-        {
-            return true;
         }
 
         public class NameNotFoundException : Java.Lang.Exception

@@ -1,7 +1,7 @@
 // Stand-in for Mono.Android's Android.Content.ISharedPreferences and ISharedPreferencesEditor:
 // a named file of typed values the app keeps between starts. Here each name is a JSON file in
 // <data>/shared_prefs (<name>.json: {"key": {"type": "string|int|long|float|boolean|set",
-// "value": ...}}); an edit is written when committed or applied.
+// "value": ...}}); an edit is written when committed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,44 +15,16 @@ namespace Android.Content
     {
         IDictionary<string, object> All { get; }
 
-        bool Contains(string key);
-
         ISharedPreferencesEditor Edit();
 
-        bool GetBoolean(string key, bool defValue);
-
-        float GetFloat(string key, float defValue);
-
-        int GetInt(string key, int defValue);
-
-        long GetLong(string key, long defValue);
-
         string GetString(string key, string defValue);
-
-        ICollection<string> GetStringSet(string key, ICollection<string> defValues);
     }
 
     public interface ISharedPreferencesEditor : Android.Runtime.IJavaObject
     {
-        void Apply();
-
-        ISharedPreferencesEditor Clear();
-
         bool Commit();
 
-        ISharedPreferencesEditor PutBoolean(string key, bool value);
-
-        ISharedPreferencesEditor PutFloat(string key, float value);
-
-        ISharedPreferencesEditor PutInt(string key, int value);
-
-        ISharedPreferencesEditor PutLong(string key, long value);
-
         ISharedPreferencesEditor PutString(string key, string value);
-
-        ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values);
-
-        ISharedPreferencesEditor Remove(string key);
     }
 }
 
@@ -120,47 +92,14 @@ namespace AndroidStandIn
             }
         }
 
-        public bool Contains(string key)
-        {
-            lock (gate)
-            {
-                return Values.ContainsKey(key);
-            }
-        }
-
         public ISharedPreferencesEditor Edit()
         {
             return new Editor(this);
         }
 
-        public bool GetBoolean(string key, bool defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public float GetFloat(string key, float defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public int GetInt(string key, int defValue)
-        {
-            return Get(key, defValue);
-        }
-
-        public long GetLong(string key, long defValue)
-        {
-            return Get(key, defValue);
-        }
-
         public string GetString(string key, string defValue)
         {
             return Get(key, defValue);
-        }
-
-        public ICollection<string> GetStringSet(string key, ICollection<string> defValues)
-        {
-            return Get(key, defValues);
         }
 
         // A value of another type than asked throws, as Android's ClassCastException does.
@@ -318,11 +257,6 @@ namespace AndroidStandIn
                 this.file = file;
             }
 
-            public void Apply()
-            {
-                Commit();
-            }
-
             public bool Commit()
             {
                 file.Apply(changes, removals, clear);
@@ -332,40 +266,9 @@ namespace AndroidStandIn
                 return true;
             }
 
-            public ISharedPreferencesEditor Clear()
-            {
-                clear = true;
-                return this;
-            }
-
-            public ISharedPreferencesEditor PutBoolean(string key, bool value)
-            {
-                return Put(key, value);
-            }
-
-            public ISharedPreferencesEditor PutFloat(string key, float value)
-            {
-                return Put(key, value);
-            }
-
-            public ISharedPreferencesEditor PutInt(string key, int value)
-            {
-                return Put(key, value);
-            }
-
-            public ISharedPreferencesEditor PutLong(string key, long value)
-            {
-                return Put(key, value);
-            }
-
             public ISharedPreferencesEditor PutString(string key, string value)
             {
                 return value == null ? Remove(key) : Put(key, value);
-            }
-
-            public ISharedPreferencesEditor PutStringSet(string key, ICollection<string> values)
-            {
-                return values == null ? Remove(key) : Put(key, new List<string>(values));
             }
 
             public ISharedPreferencesEditor Remove(string key)

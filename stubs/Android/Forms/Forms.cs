@@ -20,10 +20,6 @@ namespace Xamarin.Forms
         public ExportRendererAttribute(Type handler, Type target) : base(handler, target)
         {
         }
-
-        public ExportRendererAttribute(Type handler, Type target, Type[] supportedVisuals) : base(handler, target, supportedVisuals)
-        {
-        }
     }
 
     public static class Forms

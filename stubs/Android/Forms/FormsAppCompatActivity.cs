@@ -136,7 +136,6 @@ namespace Xamarin.Forms.Platform.Android
 
         enum LifecycleState
         {
-            Uninitialized,
             OnCreate,
             OnStart,
             OnResume,

@@ -48,11 +48,6 @@ namespace AndroidStandIn
             get { return application; }
         }
 
-        public static Page MainPage
-        {
-            get { return mainPage; }
-        }
-
         public static IReadOnlyList<Page> ModalStack
         {
             get { return modals.ToList(); }

@@ -40,17 +40,11 @@ namespace Xamarin.Forms.Platform.Android
 
     public interface IVisualElementRenderer : IDisposable
     {
-        VisualElement Element { get; }
-
         AView View { get; }
 
         event EventHandler<VisualElementChangedEventArgs> ElementChanged;
 
-        SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint);
-
         void SetElement(VisualElement element);
-
-        void UpdateLayout();
     }
 
     // Whether a renderer only mirrors its element in a native control (the Forms button, image
@@ -74,11 +68,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         public TElement Element { get; private set; }
-
-        VisualElement IVisualElementRenderer.Element
-        {
-            get { return Element; }
-        }
 
         AView IVisualElementRenderer.View
         {
@@ -135,15 +124,6 @@ namespace Xamarin.Forms.Platform.Android
         }
 
         protected virtual void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
-        {
-        }
-
-        public virtual SizeRequest GetDesiredSize(int widthConstraint, int heightConstraint)
-        {
-            return new SizeRequest(new Size(MeasuredWidth, MeasuredHeight));
-        }
-
-        public void UpdateLayout()
         {
         }
 
@@ -206,10 +186,6 @@ namespace Xamarin.Forms.Platform.Android
 
     public abstract class ViewRenderer : ViewRenderer<View, AView>
     {
-        protected ViewRenderer(Context context) : base(context)
-        {
-        }
-
         [Obsolete("This constructor is obsolete as of version 2.5. Please use ViewRenderer(Context) instead.")]
         protected ViewRenderer()
         {
@@ -219,11 +195,6 @@ namespace Xamarin.Forms.Platform.Android
     public class PageRenderer : VisualElementRenderer<Page>
     {
         public PageRenderer(Context context) : base(context)
-        {
-        }
-
-        [Obsolete("This constructor is obsolete as of version 2.5. Please use PageRenderer(Context) instead.")]
-        public PageRenderer()
         {
         }
     }
@@ -240,11 +211,6 @@ namespace Xamarin.Forms.Platform.Android
     public class ButtonRenderer : ViewRenderer<Button, AButton>
     {
         public ButtonRenderer(Context context) : base(context)
-        {
-        }
-
-        [Obsolete("This constructor is obsolete as of version 2.5. Please use ButtonRenderer(Context) instead.")]
-        public ButtonRenderer()
         {
         }
 
@@ -299,11 +265,6 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        [Obsolete("This constructor is obsolete as of version 2.5. Please use ImageRenderer(Context) instead.")]
-        public ImageRenderer()
-        {
-        }
-
         internal override bool MirrorsElement
         {
             get { return true; }
@@ -352,11 +313,6 @@ namespace Xamarin.Forms.Platform.Android
         public const string AssetBaseUrl = "file:///android_asset/";
 
         public WebViewRenderer(Context context) : base(context)
-        {
-        }
-
-        [Obsolete("This constructor is obsolete as of version 2.5. Please use WebViewRenderer(Context) instead.")]
-        public WebViewRenderer()
         {
         }
 
@@ -441,16 +397,6 @@ namespace Xamarin.Forms.Platform.Android
         public static global::Android.Graphics.Color ToAndroid(this Color self)
         {
             return new global::Android.Graphics.Color(unchecked((byte)(byte.MaxValue * self.R)), unchecked((byte)(byte.MaxValue * self.G)), unchecked((byte)(byte.MaxValue * self.B)), unchecked((byte)(byte.MaxValue * self.A)));
-        }
-
-        public static global::Android.Graphics.Color ToAndroid(this Color self, Color defaultColor)
-        {
-            return self.IsDefault ? defaultColor.ToAndroid() : self.ToAndroid();
-        }
-
-        public static Color ToColor(this global::Android.Graphics.Color color)
-        {
-            return Color.FromUint((uint)color.ToArgb());
         }
     }
 }

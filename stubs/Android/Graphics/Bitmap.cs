@@ -1,5 +1,5 @@
-// Stand-in for Mono.Android's Android.Graphics.Bitmap (with Bitmap.Config and
-// Bitmap.CompressFormat) and BitmapFactory (with its Options): pictures in memory, decoded from
+// Stand-in for Mono.Android's Android.Graphics.Bitmap (with Bitmap.CompressFormat) and
+// BitmapFactory (with its Options): pictures in memory, decoded from
 // and compressed to JPEG or PNG, cropped, scaled and turned. Here a Bitmap holds a
 // SixLabors.ImageSharp Image<Rgba32>, which does the work; other stand-ins reach it through the
 // stand-in members Image and FromImage. As on Android, a picture that cannot be decoded gives
@@ -59,31 +59,6 @@ namespace Android.Graphics
             get { return height; }
         }
 
-        public bool IsRecycled
-        {
-            get { return image == null; }
-        }
-
-        public bool IsMutable
-        {
-            get { return true; }
-        }
-
-        public int ByteCount
-        {
-            get { return width * height * 4; }
-        }
-
-        public int RowBytes
-        {
-            get { return width * 4; }
-        }
-
-        public Config GetConfig()
-        {
-            return Config.Argb8888;
-        }
-
         public void Recycle()
         {
             if (image != null)
@@ -99,22 +74,6 @@ namespace Android.Graphics
             {
                 Recycle();
             }
-        }
-
-        public int GetPixel(int x, int y)
-        {
-            Rgba32 pixel = Image[x, y];
-            return pixel.A << 24 | pixel.R << 16 | pixel.G << 8 | pixel.B;
-        }
-
-        public void SetPixel(int x, int y, int color)
-        {
-            Image[x, y] = new Rgba32((byte)(color >> 16), (byte)(color >> 8), (byte)color, (byte)(color >> 24));
-        }
-
-        public Bitmap Copy(Config config, bool isMutable)
-        {
-            return new Bitmap(Image.Clone());
         }
 
         // Writes the picture to the stream as JPEG (at the quality, 0 to 100) or PNG.
@@ -133,30 +92,6 @@ namespace Android.Graphics
                 : new JpegEncoder { Quality = Math.Max(1, quality) };
             Image.Save(stream, encoder);
             return true;
-        }
-
-        public Task<bool> CompressAsync(CompressFormat format, int quality, Stream stream)
-        {
-            return Task.Run(() => Compress(format, quality, stream));
-        }
-
-        public static Bitmap CreateBitmap(int width, int height, Config config)
-        {
-            if (width <= 0 || height <= 0)
-            {
-                throw new Java.Lang.IllegalArgumentException("width and height must be > 0");
-            }
-            return new Bitmap(new Image<Rgba32>(width, height));
-        }
-
-        public static Bitmap CreateBitmap(Bitmap src)
-        {
-            return new Bitmap(src.Image.Clone());
-        }
-
-        public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height)
-        {
-            return CreateBitmap(source, x, y, width, height, null, false);
         }
 
         // The part (x, y, width, height) of the source, then transformed by the matrix's scale and
@@ -225,31 +160,10 @@ namespace Android.Graphics
             return new Bitmap(src.Image.Clone(c => c.Resize(dstWidth, dstHeight, sampler)));
         }
 
-        public sealed class Config : Java.Lang.Object
-        {
-            public static readonly Config Alpha8 = new Config("ALPHA_8");
-            public static readonly Config Rgb565 = new Config("RGB_565");
-            public static readonly Config Argb4444 = new Config("ARGB_4444");
-            public static readonly Config Argb8888 = new Config("ARGB_8888");
-
-            readonly string name;
-
-            Config(string name)
-            {
-                this.name = name;
-            }
-
-            public override string ToString()
-            {
-                return name;
-            }
-        }
-
         public sealed class CompressFormat : Java.Lang.Object
         {
             public static readonly CompressFormat Jpeg = new CompressFormat("JPEG");
             public static readonly CompressFormat Png = new CompressFormat("PNG");
-            public static readonly CompressFormat Webp = new CompressFormat("WEBP");
 
             readonly string name;
 
@@ -280,19 +194,9 @@ namespace Android.Graphics
             }
         }
 
-        public static Task<Bitmap> DecodeByteArrayAsync(byte[] data, int offset, int length)
-        {
-            return DecodeByteArrayAsync(data, offset, length, null);
-        }
-
         public static Task<Bitmap> DecodeByteArrayAsync(byte[] data, int offset, int length, Options opts)
         {
             return Task.Run(() => DecodeByteArray(data, offset, length, opts));
-        }
-
-        public static Bitmap DecodeFile(string pathName)
-        {
-            return DecodeFile(pathName, null);
         }
 
         public static Bitmap DecodeFile(string pathName, Options opts)
@@ -308,44 +212,6 @@ namespace Android.Graphics
                 return null;
             }
             using (Stream stream = File.OpenRead(pathName))
-            {
-                return Decode(stream, opts);
-            }
-        }
-
-        public static Task<Bitmap> DecodeFileAsync(string pathName)
-        {
-            return Task.Run(() => DecodeFile(pathName, null));
-        }
-
-        public static Task<Bitmap> DecodeFileAsync(string pathName, Options opts)
-        {
-            return Task.Run(() => DecodeFile(pathName, opts));
-        }
-
-        public static Bitmap DecodeStream(Stream stream)
-        {
-            return Decode(stream, null);
-        }
-
-        public static Bitmap DecodeStream(Stream stream, Rect outPadding, Options opts)
-        {
-            return Decode(stream, opts);
-        }
-
-        public static Task<Bitmap> DecodeStreamAsync(Stream stream)
-        {
-            return Task.Run(() => Decode(stream, null));
-        }
-
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id)
-        {
-            return DecodeResource(res, id, null);
-        }
-
-        public static Bitmap DecodeResource(Android.Content.Res.Resources res, int id, Options opts)
-        {
-            using (Stream stream = res.OpenRawResource(id))
             {
                 return Decode(stream, opts);
             }
@@ -412,16 +278,6 @@ namespace Android.Graphics
             public bool InJustDecodeBounds { get; set; }
 
             public int InSampleSize { get; set; }
-
-            public Bitmap.Config InPreferredConfig { get; set; }
-
-            public bool InMutable { get; set; }
-
-            public bool InScaled { get; set; } = true;
-
-            public int InDensity { get; set; }
-
-            public int InTargetDensity { get; set; }
 
             public int OutWidth { get; set; }
 

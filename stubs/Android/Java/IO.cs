@@ -11,10 +11,6 @@ namespace Java.IO
         public IOException(string message) : base(message)
         {
         }
-
-        public IOException(string message, System.Exception innerException) : base(message, innerException)
-        {
-        }
     }
 
     public class FileNotFoundException : IOException
@@ -26,8 +22,6 @@ namespace Java.IO
 
     public class File : Java.Lang.Object
     {
-        public static readonly string Separator = "/";
-
         readonly string path;
 
         public File(string pathname)
@@ -43,10 +37,6 @@ namespace Java.IO
         {
         }
 
-        public File(string parent, string child) : this(parent == null ? child : Join(parent, child))
-        {
-        }
-
         public string Path
         {
             get { return path; }
@@ -57,76 +47,9 @@ namespace Java.IO
             get { return System.IO.Path.GetFullPath(path); }
         }
 
-        public File AbsoluteFile
-        {
-            get { return new File(AbsolutePath); }
-        }
-
-        public string CanonicalPath
-        {
-            get { return System.IO.Path.GetFullPath(path); }
-        }
-
-        public string Name
-        {
-            get { return System.IO.Path.GetFileName(path.TrimEnd('/')); }
-        }
-
-        public string Parent
-        {
-            get
-            {
-                string parent = System.IO.Path.GetDirectoryName(path.TrimEnd('/'));
-                return string.IsNullOrEmpty(parent) ? null : parent;
-            }
-        }
-
-        public File ParentFile
-        {
-            get
-            {
-                string parent = Parent;
-                return parent == null ? null : new File(parent);
-            }
-        }
-
-        public bool IsDirectory
-        {
-            get { return Directory.Exists(path); }
-        }
-
-        public bool IsFile
-        {
-            get { return System.IO.File.Exists(path); }
-        }
-
         public bool Exists()
         {
             return System.IO.File.Exists(path) || Directory.Exists(path);
-        }
-
-        public bool CanRead()
-        {
-            return Exists();
-        }
-
-        public bool CanWrite()
-        {
-            return Exists();
-        }
-
-        public long Length()
-        {
-            return System.IO.File.Exists(path) ? new FileInfo(path).Length : 0;
-        }
-
-        public long LastModified()
-        {
-            if (!Exists())
-            {
-                return 0;
-            }
-            return new DateTimeOffset(System.IO.File.GetLastWriteTimeUtc(path)).ToUnixTimeMilliseconds();
         }
 
         // Deletes a file or an empty folder; false when there is nothing to delete or the folder
@@ -192,57 +115,6 @@ namespace Java.IO
             }
         }
 
-        public bool CreateNewFile()
-        {
-            if (Exists())
-            {
-                return false;
-            }
-            using (System.IO.File.Create(path))
-            {
-            }
-            return true;
-        }
-
-        public bool RenameTo(File dest)
-        {
-            try
-            {
-                if (System.IO.File.Exists(path))
-                {
-                    System.IO.File.Move(path, dest.Path);
-                    return true;
-                }
-                if (Directory.Exists(path))
-                {
-                    Directory.Move(path, dest.Path);
-                    return true;
-                }
-            }
-            catch (System.Exception)
-            {
-            }
-            return false;
-        }
-
-        public string[] List()
-        {
-            if (!Directory.Exists(path))
-            {
-                return null;
-            }
-            return Directory.GetFileSystemEntries(path).Select(System.IO.Path.GetFileName).ToArray();
-        }
-
-        public File[] ListFiles()
-        {
-            if (!Directory.Exists(path))
-            {
-                return null;
-            }
-            return Directory.GetFileSystemEntries(path).Select(p => new File(p)).ToArray();
-        }
-
         public override string ToString()
         {
             return path;
@@ -296,11 +168,6 @@ namespace Java.IO
         }
 
         internal Stream Stream { get; private set; }
-
-        public bool Valid()
-        {
-            return Stream != null && Stream.CanWrite;
-        }
     }
 
     public abstract class OutputStream : Java.Lang.Object
@@ -348,10 +215,6 @@ namespace Java.IO
         }
 
         public FileOutputStream(File file, bool append) : this(file == null ? null : file.Path, append)
-        {
-        }
-
-        public FileOutputStream(string name) : this(name, false)
         {
         }
 

@@ -10,74 +10,13 @@ namespace Android.Net
 {
     public abstract class Uri : Java.Lang.Object, Android.OS.IParcelable, IComparable<Uri>
     {
-        public static readonly Uri Empty = new StringUri(string.Empty);
-
         public abstract string Scheme { get; }
 
-        public abstract string EncodedSchemeSpecificPart { get; }
-
-        public abstract string EncodedAuthority { get; }
-
         public abstract string EncodedPath { get; }
-
-        public abstract string EncodedQuery { get; }
-
-        public abstract string EncodedFragment { get; }
-
-        public string SchemeSpecificPart
-        {
-            get { return Decode(EncodedSchemeSpecificPart); }
-        }
-
-        public string Authority
-        {
-            get { return Decode(EncodedAuthority); }
-        }
-
-        public string Host
-        {
-            get
-            {
-                string authority = EncodedAuthority;
-                if (authority == null)
-                {
-                    return null;
-                }
-                int at = authority.LastIndexOf('@');
-                string hostPort = at >= 0 ? authority.Substring(at + 1) : authority;
-                int colon = hostPort.LastIndexOf(':');
-                return Decode(colon >= 0 ? hostPort.Substring(0, colon) : hostPort);
-            }
-        }
-
-        public int Port
-        {
-            get
-            {
-                string authority = EncodedAuthority;
-                if (authority == null)
-                {
-                    return -1;
-                }
-                int colon = authority.LastIndexOf(':');
-                int port;
-                return colon >= 0 && int.TryParse(authority.Substring(colon + 1), out port) ? port : -1;
-            }
-        }
 
         public string Path
         {
             get { return Decode(EncodedPath); }
-        }
-
-        public string Query
-        {
-            get { return Decode(EncodedQuery); }
-        }
-
-        public string Fragment
-        {
-            get { return Decode(EncodedFragment); }
         }
 
         public IList<string> PathSegments
@@ -100,64 +39,6 @@ namespace Android.Net
                 IList<string> segments = PathSegments;
                 return segments.Count == 0 ? null : segments[segments.Count - 1];
             }
-        }
-
-        public bool IsAbsolute
-        {
-            get { return Scheme != null; }
-        }
-
-        public bool IsRelative
-        {
-            get { return Scheme == null; }
-        }
-
-        public bool IsOpaque
-        {
-            get { return Scheme != null && !EncodedSchemeSpecificPart.StartsWith("/", StringComparison.Ordinal); }
-        }
-
-        public bool IsHierarchical
-        {
-            get { return !IsOpaque; }
-        }
-
-        public ICollection<string> QueryParameterNames
-        {
-            get
-            {
-                var names = new List<string>();
-                foreach (string pair in QueryPairs())
-                {
-                    int equals = pair.IndexOf('=');
-                    string name = Decode(equals >= 0 ? pair.Substring(0, equals) : pair);
-                    if (!names.Contains(name))
-                    {
-                        names.Add(name);
-                    }
-                }
-                return names;
-            }
-        }
-
-        public string GetQueryParameter(string key)
-        {
-            foreach (string pair in QueryPairs())
-            {
-                int equals = pair.IndexOf('=');
-                string name = Decode(equals >= 0 ? pair.Substring(0, equals) : pair);
-                if (name == key)
-                {
-                    return equals >= 0 ? Decode(pair.Substring(equals + 1).Replace('+', ' ')) : string.Empty;
-                }
-            }
-            return null;
-        }
-
-        IEnumerable<string> QueryPairs()
-        {
-            string query = EncodedQuery;
-            return query == null ? Enumerable.Empty<string>() : query.Split('&').Where(p => p.Length > 0);
         }
 
         public int CompareTo(Uri other)
@@ -192,23 +73,6 @@ namespace Android.Net
                 throw new ArgumentNullException(nameof(file));
             }
             return new StringUri("file://" + Encode(file.AbsolutePath, "/"));
-        }
-
-        public static Uri FromParts(string scheme, string ssp, string fragment)
-        {
-            string text = scheme + ":" + Encode(ssp, "@:/") + (fragment == null ? string.Empty : "#" + Encode(fragment));
-            return new StringUri(text);
-        }
-
-        public static Uri WithAppendedPath(Uri baseUri, string pathSegment)
-        {
-            string text = baseUri.ToString();
-            return new StringUri(text.TrimEnd('/') + "/" + Encode(pathSegment));
-        }
-
-        public static string Encode(string s)
-        {
-            return Encode(s, null);
         }
 
         // Percent-encodes everything but letters, digits, "_-!.~'()*" and the allowed characters.
@@ -303,29 +167,9 @@ namespace Android.Net
                 get { return scheme; }
             }
 
-            public override string EncodedSchemeSpecificPart
-            {
-                get { return ssp; }
-            }
-
-            public override string EncodedAuthority
-            {
-                get { return authority; }
-            }
-
             public override string EncodedPath
             {
                 get { return path; }
-            }
-
-            public override string EncodedQuery
-            {
-                get { return query; }
-            }
-
-            public override string EncodedFragment
-            {
-                get { return fragment; }
             }
 
             public override string ToString()

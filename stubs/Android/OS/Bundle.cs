@@ -28,11 +28,6 @@ namespace Android.OS
             }
         }
 
-        public int Size()
-        {
-            return values.Count;
-        }
-
         public bool IsEmpty
         {
             get { return values.Count == 0; }
@@ -41,29 +36,6 @@ namespace Android.OS
         public ICollection<string> KeySet()
         {
             return new List<string>(values.Keys);
-        }
-
-        public bool ContainsKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
-        public void Remove(string key)
-        {
-            values.Remove(key);
-        }
-
-        public void Clear()
-        {
-            values.Clear();
-        }
-
-        public void PutAll(Bundle bundle)
-        {
-            foreach (KeyValuePair<string, object> pair in bundle.values)
-            {
-                values[pair.Key] = pair.Value;
-            }
         }
 
         // The value as a Java object (a string is wrapped in Java.Lang.String), or null.
@@ -90,114 +62,16 @@ namespace Android.OS
             values[key] = value;
         }
 
-        public void PutString(string key, string value)
-        {
-            values[key] = value;
-        }
-
-        public void PutInt(string key, int value)
-        {
-            values[key] = value;
-        }
-
-        public void PutLong(string key, long value)
-        {
-            values[key] = value;
-        }
-
-        public void PutBoolean(string key, bool value)
-        {
-            values[key] = value;
-        }
-
-        public void PutDouble(string key, double value)
-        {
-            values[key] = value;
-        }
-
-        public void PutFloat(string key, float value)
-        {
-            values[key] = value;
-        }
-
-        public void PutStringArray(string key, string[] value)
-        {
-            values[key] = value;
-        }
-
-        public void PutParcelable(string key, IParcelable value)
-        {
-            values[key] = value;
-        }
-
-        public void PutBundle(string key, Bundle value)
-        {
-            values[key] = value;
-        }
-
         public string GetString(string key)
         {
             object value = GetRaw(key);
             return value as string ?? (value is Java.Lang.String ? value.ToString() : null);
         }
 
-        public string GetString(string key, string defaultValue)
-        {
-            return GetString(key) ?? defaultValue;
-        }
-
-        public int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
         public int GetInt(string key, int defaultValue)
         {
             object value = GetRaw(key);
             return value is int ? (int)value : defaultValue;
-        }
-
-        public long GetLong(string key)
-        {
-            return GetLong(key, 0);
-        }
-
-        public long GetLong(string key, long defaultValue)
-        {
-            object value = GetRaw(key);
-            return value is long ? (long)value : value is int ? (int)value : defaultValue;
-        }
-
-        public bool GetBoolean(string key)
-        {
-            return GetBoolean(key, false);
-        }
-
-        public bool GetBoolean(string key, bool defaultValue)
-        {
-            object value = GetRaw(key);
-            return value is bool ? (bool)value : defaultValue;
-        }
-
-        public double GetDouble(string key)
-        {
-            object value = GetRaw(key);
-            return value is double ? (double)value : 0;
-        }
-
-        public string[] GetStringArray(string key)
-        {
-            return GetRaw(key) as string[];
-        }
-
-        public Java.Lang.Object GetParcelable(string key)
-        {
-            return GetRaw(key) as Java.Lang.Object;
-        }
-
-        public Bundle GetBundle(string key)
-        {
-            return GetRaw(key) as Bundle;
         }
 
         public override string ToString()

@@ -7,14 +7,7 @@ namespace Android.OS
 {
     public static class Environment
     {
-        public const string MediaMounted = "mounted";
-
-        public static readonly string DirectoryPictures = "Pictures";
         public static readonly string DirectoryDownloads = "Download";
-        public static readonly string DirectoryDocuments = "Documents";
-        public static readonly string DirectoryDcim = "DCIM";
-        public static readonly string DirectoryMovies = "Movies";
-        public static readonly string DirectoryMusic = "Music";
 
         public static Java.IO.File ExternalStorageDirectory
         {
@@ -25,29 +18,9 @@ namespace Android.OS
             }
         }
 
-        public static Java.IO.File DataDirectory
-        {
-            get { return new Java.IO.File(Phone.DataDir); }
-        }
-
         public static bool IsExternalStorageEmulated
         {
             get { return true; }
-        }
-
-        public static bool IsExternalStorageRemovable
-        {
-            get { return false; }
-        }
-
-        public static string ExternalStorageState
-        {
-            get { return MediaMounted; }
-        }
-
-        public static Java.IO.File GetExternalStoragePublicDirectory(string type)
-        {
-            return new Java.IO.File(Path.Combine(Phone.ExternalDir, type ?? string.Empty));
         }
     }
 }

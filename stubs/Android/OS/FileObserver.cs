@@ -11,19 +11,12 @@ namespace Android.OS
     [Flags]
     public enum FileObserverEvents
     {
-        Access = 1,
         Modify = 2,
-        Attrib = 4,
         CloseWrite = 8,
-        CloseNowrite = 16,
-        Open = 32,
         MovedFrom = 64,
         MovedTo = 128,
         Create = 256,
-        Delete = 512,
-        DeleteSelf = 1024,
-        MoveSelf = 2048,
-        AllEvents = 4095
+        Delete = 512
     }
 
     public abstract class FileObserver : Java.Lang.Object
@@ -33,18 +26,10 @@ namespace Android.OS
         readonly object gate = new object();
         FileSystemWatcher watcher;
 
-        protected FileObserver(string path) : this(path, FileObserverEvents.AllEvents)
-        {
-        }
-
         protected FileObserver(string path, FileObserverEvents mask)
         {
             this.path = path;
             this.mask = mask;
-        }
-
-        protected FileObserver(Java.IO.File file, FileObserverEvents mask) : this(file.Path, mask)
-        {
         }
 
         public abstract void OnEvent(FileObserverEvents e, string path);

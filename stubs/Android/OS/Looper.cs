@@ -35,59 +35,20 @@ namespace Android.OS
                 return main;
             }
         }
-
-        public bool IsCurrentThread
-        {
-            get { return MainLoop.IsMainThread && Loop == MainLoop.Current; }
-        }
-
-        public static Looper MyLooper()
-        {
-            return MainLoop.IsMainThread ? MainLooper : null;
-        }
     }
 
     public class Handler : Java.Lang.Object
     {
         readonly Looper looper;
 
-        public Handler() : this(Looper.MyLooper() ?? throw new Java.Lang.RuntimeException("Can't create handler inside thread that has not called Looper.prepare()"))
-        {
-        }
-
         public Handler(Looper looper)
         {
             this.looper = looper ?? throw new ArgumentNullException(nameof(looper));
         }
 
-        public Looper Looper
-        {
-            get { return looper; }
-        }
-
         public bool Post(Action action)
         {
             return looper.Loop.Post(action) != null;
-        }
-
-        public bool Post(Java.Lang.IRunnable r)
-        {
-            return Post(r.Run);
-        }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            return looper.Loop.PostDelayed(action, TimeSpan.FromMilliseconds(delayMillis)) != null;
-        }
-
-        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis)
-        {
-            return PostDelayed(r.Run, delayMillis);
-        }
-
-        public void RemoveCallbacks(Action action)
-        {
-            looper.Loop.RemoveAction(action);
         }
     }
 }

@@ -39,14 +39,5 @@ namespace Android.OS
         public bool IsCanceled { get; private set; }
 
         public event EventHandler CancelEvent;
-
-        public void Cancel()
-        {
-            if (!IsCanceled)
-            {
-                IsCanceled = true;
-                CancelEvent?.Invoke(this, EventArgs.Empty);
-            }
-        }
     }
 }

@@ -15,19 +15,8 @@ namespace Android.Print
     {
         public MediaSize Size { get; private set; }
 
-        public Margins MinMargins { get; private set; }
-
-        public ColorModeType ColorMode { get; private set; } = ColorModeType.Color;
-
-        public enum ColorModeType
-        {
-            Monochrome = 1,
-            Color = 2
-        }
-
         public sealed class MediaSize : Java.Lang.Object
         {
-            public static readonly MediaSize IsoA4 = new MediaSize("ISO_A4", 8268, 11693);
             public static readonly MediaSize NaLetter = new MediaSize("NA_LETTER", 8500, 11000);
 
             MediaSize(string id, int widthMils, int heightMils)
@@ -44,27 +33,6 @@ namespace Android.Print
             public int HeightMils { get; private set; }
         }
 
-        public sealed class Margins : Java.Lang.Object
-        {
-            public static readonly Margins NoMargins = new Margins(0, 0, 0, 0);
-
-            public Margins(int leftMils, int topMils, int rightMils, int bottomMils)
-            {
-                LeftMils = leftMils;
-                TopMils = topMils;
-                RightMils = rightMils;
-                BottomMils = bottomMils;
-            }
-
-            public int LeftMils { get; private set; }
-
-            public int TopMils { get; private set; }
-
-            public int RightMils { get; private set; }
-
-            public int BottomMils { get; private set; }
-        }
-
         public sealed class Builder : Java.Lang.Object
         {
             readonly PrintAttributes attributes = new PrintAttributes();
@@ -72,18 +40,6 @@ namespace Android.Print
             public Builder SetMediaSize(MediaSize mediaSize)
             {
                 attributes.Size = mediaSize;
-                return this;
-            }
-
-            public Builder SetMinMargins(Margins margins)
-            {
-                attributes.MinMargins = margins;
-                return this;
-            }
-
-            public Builder SetColorMode(ColorModeType colorMode)
-            {
-                attributes.ColorMode = colorMode;
                 return this;
             }
 
@@ -96,17 +52,12 @@ namespace Android.Print
 
     public enum PrintContentType
     {
-        Unknown = -1,
-        Document = 0,
-        Photo = 1
+        Document = 0
     }
 
     public sealed class PrintDocumentInfo : Java.Lang.Object
     {
         public const int ContentTypeUnknown = -1;
-        public const int ContentTypeDocument = 0;
-        public const int ContentTypePhoto = 1;
-        public const int PageCountUnknown = -1;
 
         PrintDocumentInfo(string name)
         {
@@ -114,8 +65,6 @@ namespace Android.Print
         }
 
         public string Name { get; private set; }
-
-        public int PageCount { get; private set; } = PageCountUnknown;
 
         public int ContentType { get; private set; } = ContentTypeUnknown;
 
@@ -132,21 +81,9 @@ namespace Android.Print
                 info = new PrintDocumentInfo(name);
             }
 
-            public Builder SetContentType(int type)
-            {
-                info.ContentType = type;
-                return this;
-            }
-
             public Builder SetContentType(PrintContentType type)
             {
                 info.ContentType = (int)type;
-                return this;
-            }
-
-            public Builder SetPageCount(int pageCount)
-            {
-                info.PageCount = pageCount;
                 return this;
             }
 
@@ -174,8 +111,6 @@ namespace Android.Print
 
     public abstract class PrintDocumentAdapter : Java.Lang.Object
     {
-        public const string ExtraPrintPreview = "EXTRA_PRINT_PREVIEW";
-
         public virtual void OnStart()
         {
         }
@@ -194,15 +129,6 @@ namespace Android.Print
             {
             }
 
-            public virtual void OnLayoutFailed(Java.Lang.ICharSequence error)
-            {
-            }
-
-            public void OnLayoutFailed(string error)
-            {
-                OnLayoutFailed(error == null ? null : new Java.Lang.String(error));
-            }
-
             public virtual void OnLayoutCancelled()
             {
             }
@@ -211,19 +137,6 @@ namespace Android.Print
         public abstract class WriteResultCallback : Java.Lang.Object
         {
             public virtual void OnWriteFinished(PageRange[] pages)
-            {
-            }
-
-            public virtual void OnWriteFailed(Java.Lang.ICharSequence error)
-            {
-            }
-
-            public void OnWriteFailed(string error)
-            {
-                OnWriteFailed(error == null ? null : new Java.Lang.String(error));
-            }
-
-            public virtual void OnWriteCancelled()
             {
             }
         }
@@ -372,11 +285,6 @@ namespace Android.Print
                     run.LayoutFinished(info);
                 }
 
-                public override void OnLayoutFailed(Java.Lang.ICharSequence error)
-                {
-                    run.Failed("layout", error == null ? null : error.ToString());
-                }
-
                 public override void OnLayoutCancelled()
                 {
                     run.Failed("layout", "cancelled");
@@ -395,16 +303,6 @@ namespace Android.Print
                 public override void OnWriteFinished(PageRange[] pages)
                 {
                     run.WriteFinished();
-                }
-
-                public override void OnWriteFailed(Java.Lang.ICharSequence error)
-                {
-                    run.Failed("write", error == null ? null : error.ToString());
-                }
-
-                public override void OnWriteCancelled()
-                {
-                    run.Failed("write", "cancelled");
                 }
             }
         }

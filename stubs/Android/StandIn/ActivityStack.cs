@@ -1,8 +1,7 @@
 // Stand-in plumbing (no public Android API): the app's task, the stack of its activities, as
 // Android's activity manager keeps it. Starting an activity of the app creates it on the main
 // thread and runs OnCreate, OnStart and OnResume, after pausing the one below (which stops once
-// the new one is resumed); finishing one pops it, hands its result to the activity that asked
-// for it and brings the one below back. An intent for another app (no component) goes to the
+// the new one is resumed); finishing one pops it and brings the one below back. An intent for another app (no component) goes to the
 // device (DeviceIntents). The device starts the launch activity, sends the app to the
 // background and back, and presses back through here.
 using System;
@@ -59,17 +58,16 @@ namespace AndroidStandIn
             intent.Component = new ComponentName(AppBaseContext.Instance, activityType);
             intent.AddFlags(ActivityFlags.NewTask);
             AppClosed = false;
-            StartExplicit(null, intent, activityType, -1);
+            StartExplicit(intent, activityType);
         }
 
-        internal static void Start(Context from, Intent intent, int requestCode)
+        internal static void Start(Context from, Intent intent)
         {
             if (intent == null)
             {
                 throw new ArgumentNullException(nameof(intent));
             }
-            Activity caller = from as Activity;
-            if (caller == null && (intent.Flags & ActivityFlags.NewTask) == 0)
+            if (!(from is Activity) && (intent.Flags & ActivityFlags.NewTask) == 0)
             {
                 throw new AndroidRuntimeException("Calling startActivity() from outside of an Activity context requires the FLAG_ACTIVITY_NEW_TASK flag. Is this really what you want?");
             }
@@ -79,11 +77,11 @@ namespace AndroidStandIn
             {
                 if (type == null)
                 {
-                    DeviceIntents.Handle(intent, caller, requestCode);
+                    DeviceIntents.Handle(intent);
                 }
                 else
                 {
-                    StartExplicit(caller, intent, type, requestCode);
+                    StartExplicit(intent, type);
                 }
             });
         }
@@ -118,7 +116,7 @@ namespace AndroidStandIn
             throw new ActivityNotFoundException("Unable to find explicit activity class {" + intent.Component.FlattenToString() + "}; have you declared this activity in your AndroidManifest.xml?");
         }
 
-        static void StartExplicit(Activity caller, Intent intent, Type type, int requestCode)
+        static void StartExplicit(Intent intent, Type type)
         {
             var attribute = type.GetCustomAttribute<ActivityAttribute>();
             bool singleTop = (intent.Flags & ActivityFlags.SingleTop) != 0 || (attribute != null && attribute.LaunchMode == LaunchMode.SingleTop);
@@ -159,11 +157,6 @@ namespace AndroidStandIn
                 return;
             }
             activity.Intent = intent;
-            if (requestCode >= 0 && caller != null)
-            {
-                activity.ResultTo = caller;
-                activity.RequestCode = requestCode;
-            }
 
             if (top != null && top.State == ActivityState.Resumed)
             {
@@ -177,7 +170,6 @@ namespace AndroidStandIn
                 // Finished in OnCreate: it is destroyed without starting.
                 stack.Remove(activity);
                 Step(activity.PerformDestroy);
-                DeliverResult(activity);
                 BringBack(Top);
                 return;
             }
@@ -235,7 +227,6 @@ namespace AndroidStandIn
                 Step(activity.PerformPause);
             }
             stack.RemoveAt(index);
-            DeliverResult(activity);
             if (wasTop && bringBackBelow)
             {
                 BringBack(Top);
@@ -249,15 +240,6 @@ namespace AndroidStandIn
             {
                 AppClosed = true;
                 DeviceOutbox.Add("the app was closed");
-            }
-        }
-
-        static void DeliverResult(Activity finished)
-        {
-            Activity caller = finished.ResultTo;
-            if (caller != null && stack.Contains(caller))
-            {
-                Step(() => caller.PerformActivityResult(finished.RequestCode, finished.ResultCode, finished.ResultData));
             }
         }
 
@@ -334,25 +316,6 @@ namespace AndroidStandIn
                 Permission[] results = asked.Select(Permissions.Check).ToArray();
                 activity.OnRequestPermissionsResult(requestCode, asked, results);
             });
-        }
-
-        // A result for an activity that asked another app for one (the gallery's pick).
-        internal static void DeliverExternalResult(Activity caller, int requestCode, Result resultCode, Intent data)
-        {
-            if (caller == null || requestCode < 0 || !stack.Contains(caller))
-            {
-                return;
-            }
-            bool wasResumed = caller.State == ActivityState.Resumed;
-            if (wasResumed)
-            {
-                Step(caller.PerformPause);
-            }
-            Step(() => caller.PerformActivityResult(requestCode, resultCode, data));
-            if (wasResumed && !InBackground)
-            {
-                Step(caller.PerformResume);
-            }
         }
 
         static void Post(Action action)

@@ -61,19 +61,9 @@ namespace AndroidStandIn
             get { return ContentResolver.Instance; }
         }
 
-        public override Java.IO.File FilesDir
-        {
-            get { return Folder(Phone.FilesDir); }
-        }
-
         public override Java.IO.File CacheDir
         {
             get { return Folder(Phone.CacheDir); }
-        }
-
-        public override Java.IO.File ExternalCacheDir
-        {
-            get { return Folder(Path.Combine(Phone.ExternalDir, "Android", "data", PackageName, "cache")); }
         }
 
         public override Java.IO.File GetExternalFilesDir(string type)
@@ -93,7 +83,7 @@ namespace AndroidStandIn
 
         public override void StartActivity(Intent intent)
         {
-            ActivityStack.Start(this, intent, -1);
+            ActivityStack.Start(this, intent);
         }
 
         public override Java.Lang.Object GetSystemService(string name)
@@ -114,23 +104,6 @@ namespace AndroidStandIn
         public override Permission CheckSelfPermission(string permission)
         {
             return Permissions.Check(permission);
-        }
-
-        public override Stream OpenFileInput(string name)
-        {
-            string path = Path.Combine(Phone.FilesDir, name);
-            if (!File.Exists(path))
-            {
-                throw new Java.IO.FileNotFoundException(path + ": open failed: ENOENT (No such file or directory)");
-            }
-            return File.OpenRead(path);
-        }
-
-        public override Stream OpenFileOutput(string name, FileCreationMode mode)
-        {
-            Directory.CreateDirectory(Phone.FilesDir);
-            string path = Path.Combine(Phone.FilesDir, name);
-            return new FileStream(path, (mode & FileCreationMode.Append) != 0 ? FileMode.Append : FileMode.Create, FileAccess.Write);
         }
 
         static Java.IO.File Folder(string path)

@@ -59,8 +59,6 @@ namespace AndroidStandIn
             FormsScreen.Reset();
             ViewTree.Reset();
             AppResources.Reset();
-            ContentUris.Reset();
-            DeviceIntents.Reset();
             DevicePush.Reset();
             DragSession.Cancel();
             SharedPreferencesFile.Reset();

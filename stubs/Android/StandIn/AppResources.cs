@@ -52,11 +52,6 @@ namespace AndroidStandIn
         static long versionCode;
         static int nextSyntheticId;
 
-        public static Assembly AppAssembly
-        {
-            get { return appAssembly; }
-        }
-
         internal static Resources Resources
         {
             get { return resources ?? (resources = new Resources()); }

@@ -1,8 +1,7 @@
 // Stand-in plumbing (no public Android API): what file a content URI stands for. The app's
 // FileProvider URIs (content://<authority>/<root name>/<path>) map through the roots of the
-// app's FileProvider paths resource (Resources/xml/*.xml whose root element is <paths>); the
-// gallery's URIs (content://media/external/images/media/<n>) map to the pictures the device gave
-// out; file URIs and plain paths are the file itself. Other stand-ins (the document scanner's
+// app's FileProvider paths resource (Resources/xml/*.xml whose root element is <paths>); file
+// URIs and plain paths are the file itself. Other stand-ins (the document scanner's
 // FileChooserUtils) resolve URIs through ResolveFile.
 using System;
 using System.Collections.Generic;
@@ -14,11 +13,6 @@ namespace AndroidStandIn
 {
     public static class ContentUris
     {
-        const string MediaPrefix = "content://media/external/images/media/";
-
-        static readonly object gate = new object();
-        static readonly List<string> media = new List<string>();
-
         // The file a URI stands for, or null when it stands for none.
         public static string ResolveFile(Android.Net.Uri uri)
         {
@@ -35,19 +29,6 @@ namespace AndroidStandIn
             {
                 return null;
             }
-            string text = uri.ToString();
-            if (text.StartsWith(MediaPrefix, StringComparison.Ordinal))
-            {
-                int index;
-                if (int.TryParse(text.Substring(MediaPrefix.Length), out index))
-                {
-                    lock (gate)
-                    {
-                        return index >= 1 && index <= media.Count ? media[index - 1] : null;
-                    }
-                }
-                return null;
-            }
             IList<string> segments = uri.PathSegments;
             if (segments.Count == 0)
             {
@@ -62,21 +43,6 @@ namespace AndroidStandIn
                 }
             }
             return null;
-        }
-
-        // The gallery's URI for a picture the device gives out.
-        public static Android.Net.Uri ForMedia(string path)
-        {
-            lock (gate)
-            {
-                int index = media.IndexOf(path);
-                if (index < 0)
-                {
-                    media.Add(path);
-                    index = media.Count - 1;
-                }
-                return Android.Net.Uri.Parse(MediaPrefix + (index + 1));
-            }
         }
 
         // The FileProvider URI of a file, through the root that holds it (the deepest one).
@@ -99,14 +65,6 @@ namespace AndroidStandIn
             string relative = full.Substring(best.Directory.TrimEnd('/').Length).TrimStart('/');
             string encoded = string.Join("/", relative.Split('/').Select(Uri.EscapeDataString));
             return Android.Net.Uri.Parse("content://" + authority + "/" + Uri.EscapeDataString(best.Name) + (encoded.Length > 0 ? "/" + encoded : string.Empty));
-        }
-
-        internal static void Reset()
-        {
-            lock (gate)
-            {
-                media.Clear();
-            }
         }
 
         static IEnumerable<Root> Roots()

@@ -148,13 +148,7 @@ namespace AndroidStandIn
                     {
                         return new List<string>();
                     }
-                    var choices = new List<string>();
-                    if (Alert.Items != null)
-                    {
-                        choices.AddRange(Alert.Items);
-                    }
-                    choices.AddRange(Alert.Buttons.Select(b => b.Text));
-                    return choices;
+                    return Alert.Buttons.Select(b => b.Text).ToList();
                 }
             }
 
@@ -165,21 +159,12 @@ namespace AndroidStandIn
                 {
                     return;
                 }
-                int items = alert.Items == null ? 0 : alert.Items.Length;
-                if (index < items)
-                {
-                    alert.ChooseItem(index);
-                    return;
-                }
-                alert.Choose(alert.Buttons[index - items]);
+                alert.Choose(alert.Buttons[index]);
             }
 
             public override void Back()
             {
-                if (Dialog.Cancelable)
-                {
-                    Dialog.Cancel();
-                }
+                Dialog.Cancel();
             }
         }
     }

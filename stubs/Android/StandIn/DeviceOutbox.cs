@@ -1,5 +1,5 @@
 // Stand-in plumbing (no Android API): what the app asked the phone to do outside itself (open a
-// link, send a mail, print, show a notification or a toast) and errors the app threw. The
+// link, send a mail, print, show a notification) and errors the app threw. The
 // stand-ins add one line for each; the device prints them after the command that caused them.
 using System.Collections.Generic;
 

@@ -18,11 +18,6 @@ namespace AndroidStandIn
             receiver = onMessage;
         }
 
-        public static bool HasReceiver
-        {
-            get { return receiver != null; }
-        }
-
         // The device's push: returns false when the app has not registered for pushes. An
         // exception the app's service throws is reported to the device.
         public static bool Deliver(Intent intent)

@@ -108,28 +108,6 @@ namespace AndroidStandIn
             }
         }
 
-        public bool Remove(object token)
-        {
-            var item = token as Item;
-            if (item == null)
-            {
-                return false;
-            }
-            lock (gate)
-            {
-                return items.Remove(item);
-            }
-        }
-
-        // Removes every queued action that is this delegate.
-        public void RemoveAction(Action action)
-        {
-            lock (gate)
-            {
-                items.RemoveWhere(i => i.Action == action);
-            }
-        }
-
         // Whether an action is running or due now; work waiting for a later time does not count.
         public bool HasWorkDue
         {

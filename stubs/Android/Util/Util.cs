@@ -12,8 +12,7 @@ namespace Android.Util
         Dip = 1,
         Sp = 2,
         Pt = 3,
-        In = 4,
-        Mm = 5
+        In = 4
     }
 
     public static class TypedValue
@@ -68,13 +67,6 @@ namespace Android.Util
 
     public interface IAttributeSet : Android.Runtime.IJavaObject
     {
-        int AttributeCount { get; }
-
-        string GetAttributeName(int index);
-
-        string GetAttributeValue(int index);
-
-        string GetAttributeValue(string namespaceUri, string name);
     }
 
     public static class Log
@@ -102,16 +94,6 @@ namespace Android.Util
         public static int Error(string tag, string msg)
         {
             return Write("E", tag, msg);
-        }
-
-        public static int Error(string tag, string msg, Exception tr)
-        {
-            return Write("E", tag, msg + "\n" + tr);
-        }
-
-        public static int Wtf(string tag, string msg)
-        {
-            return Write("F", tag, msg);
         }
 
         static int Write(string level, string tag, string msg)

@@ -29,19 +29,9 @@ namespace Android.Views
             this.context = context;
         }
 
-        public Context Context
-        {
-            get { return context; }
-        }
-
         public static LayoutInflater From(Context context)
         {
             return new LayoutInflater(context);
-        }
-
-        public View Inflate(int resource, ViewGroup root)
-        {
-            return Inflate(resource, root, root != null);
         }
 
         // The layout's top view; with attachToRoot it is added to root and root is returned.
@@ -93,8 +83,7 @@ namespace Android.Views
         View CreateView(XElement element)
         {
             Type type = ViewType(element.Name.LocalName);
-            var attributes = new XmlAttributes(element);
-            View view = Construct(type, attributes);
+            View view = Construct(type, new XmlAttributes());
             Apply(view, element);
             var group = view as ViewGroup;
             if (group != null)
@@ -441,36 +430,10 @@ namespace Android.Views
             }
         }
 
-        // A layout element's attributes, as the view constructors that take them see them.
+        // A layout element's attributes, as the view constructors that take them get them; no
+        // view here reads them.
         sealed class XmlAttributes : Java.Lang.Object, IAttributeSet
         {
-            readonly List<XAttribute> attributes;
-
-            public XmlAttributes(XElement element)
-            {
-                attributes = element.Attributes().Where(a => !a.IsNamespaceDeclaration).ToList();
-            }
-
-            public int AttributeCount
-            {
-                get { return attributes.Count; }
-            }
-
-            public string GetAttributeName(int index)
-            {
-                return attributes[index].Name.LocalName;
-            }
-
-            public string GetAttributeValue(int index)
-            {
-                return attributes[index].Value;
-            }
-
-            public string GetAttributeValue(string namespaceUri, string name)
-            {
-                XAttribute attribute = attributes.FirstOrDefault(a => a.Name.LocalName == name && (namespaceUri == null || a.Name.NamespaceName == namespaceUri));
-                return attribute == null ? null : attribute.Value;
-            }
         }
     }
 

@@ -8,55 +8,11 @@ namespace Android.Views
     public interface IMenu : Android.Runtime.IJavaObject
     {
         IMenuItem Add(string title);
-
-        IMenuItem Add(Java.Lang.ICharSequence title);
-
-        IMenuItem Add(int titleRes);
-
-        IMenuItem Add(int groupId, int itemId, int order, string title);
-
-        IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title);
-
-        IMenuItem FindItem(int id);
-
-        IMenuItem GetItem(int index);
-
-        int Size();
-
-        void Clear();
-
-        void RemoveItem(int id);
-
-        bool HasVisibleItems { get; }
     }
 
     public interface IMenuItem : Android.Runtime.IJavaObject
     {
-        int ItemId { get; }
-
-        int GroupId { get; }
-
-        int Order { get; }
-
         Java.Lang.ICharSequence TitleFormatted { get; }
-
-        bool IsVisible { get; }
-
-        bool IsEnabled { get; }
-
-        IMenuItem SetTitle(string title);
-
-        IMenuItem SetVisible(bool visible);
-
-        IMenuItem SetEnabled(bool enabled);
-    }
-
-    public static class IMenuItemExtensions
-    {
-        public static IMenuItem SetTitle(this IMenuItem item, Java.Lang.ICharSequence title)
-        {
-            return item.SetTitle(title == null ? null : title.ToString());
-        }
     }
 }
 
@@ -78,56 +34,11 @@ namespace AndroidStandIn
             return Add(0, 0, 0, title);
         }
 
-        public IMenuItem Add(Java.Lang.ICharSequence title)
-        {
-            return Add(0, 0, 0, title == null ? null : title.ToString());
-        }
-
-        public IMenuItem Add(int titleRes)
-        {
-            return Add(0, 0, 0, AppResources.Resources.GetString(titleRes));
-        }
-
         public IMenuItem Add(int groupId, int itemId, int order, string title)
         {
             var item = new MenuItem(groupId, itemId, order, title);
             items.Add(item);
             return item;
-        }
-
-        public IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title)
-        {
-            return Add(groupId, itemId, order, title == null ? null : title.ToString());
-        }
-
-        public IMenuItem FindItem(int id)
-        {
-            return items.FirstOrDefault(i => i.ItemId == id);
-        }
-
-        public IMenuItem GetItem(int index)
-        {
-            return items[index];
-        }
-
-        public int Size()
-        {
-            return items.Count;
-        }
-
-        public void Clear()
-        {
-            items.Clear();
-        }
-
-        public void RemoveItem(int id)
-        {
-            items.RemoveAll(i => i.ItemId == id);
-        }
-
-        public bool HasVisibleItems
-        {
-            get { return items.Any(i => i.IsVisible); }
         }
     }
 
@@ -159,24 +70,6 @@ namespace AndroidStandIn
         public bool IsVisible { get; private set; }
 
         public bool IsEnabled { get; private set; }
-
-        public IMenuItem SetTitle(string value)
-        {
-            title = value ?? string.Empty;
-            return this;
-        }
-
-        public IMenuItem SetVisible(bool visible)
-        {
-            IsVisible = visible;
-            return this;
-        }
-
-        public IMenuItem SetEnabled(bool enabled)
-        {
-            IsEnabled = enabled;
-            return this;
-        }
 
         public override string ToString()
         {

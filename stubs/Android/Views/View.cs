@@ -27,13 +27,11 @@ namespace Android.Views
         Location = 2,
         Drop = 3,
         Ended = 4,
-        Entered = 5,
-        Exited = 6
+        Entered = 5
     }
 
     public interface IViewParent : Android.Runtime.IJavaObject
     {
-        IViewParent Parent { get; }
     }
 
     public class View : Java.Lang.Object
@@ -42,11 +40,8 @@ namespace Android.Views
         bool enabled = true;
         int scrollX;
         int scrollY;
-        IOnClickListener clickListener;
         IOnLongClickListener longClickListener;
-        IOnDragListener dragListener;
         EventHandler click;
-        EventHandler<LongClickEventArgs> longClick;
         EventHandler<DragEventArgs> drag;
 
         public View(Context context)
@@ -58,10 +53,6 @@ namespace Android.Views
         {
         }
 
-        public View(Context context, IAttributeSet attrs, int defStyleAttr) : this(context)
-        {
-        }
-
         public Context Context { get; private set; }
 
         public virtual Resources Resources
@@ -70,8 +61,6 @@ namespace Android.Views
         }
 
         public virtual int Id { get; set; } = -1;
-
-        public Java.Lang.Object Tag { get; set; }
 
         public string ContentDescription { get; set; }
 
@@ -91,16 +80,7 @@ namespace Android.Views
 
         public bool LongClickable { get; set; }
 
-        public bool Focusable { get; set; }
-
         public virtual bool Selected { get; set; }
-
-        public float Alpha { get; set; } = 1f;
-
-        public IViewParent Parent
-        {
-            get { return ParentGroup; }
-        }
 
         internal ViewGroup ParentGroup { get; set; }
 
@@ -126,16 +106,6 @@ namespace Android.Views
         public int Width { get; private set; }
 
         public int Height { get; private set; }
-
-        public int Right
-        {
-            get { return Left + Width; }
-        }
-
-        public int Bottom
-        {
-            get { return Top + Height; }
-        }
 
         public int MeasuredWidth { get; private set; }
 
@@ -175,30 +145,14 @@ namespace Android.Views
             set { ScrollTo(value, scrollY); }
         }
 
-        public int ScrollY
-        {
-            get { return scrollY; }
-            set { ScrollTo(scrollX, value); }
-        }
-
         public bool IsAttachedToWindow { get; private set; }
 
         // The background colour set on the view, if any (stand-in member, for the device).
         internal Color? BackgroundColor { get; private set; }
 
-        public float GetX()
-        {
-            return X;
-        }
-
         public void SetX(float x)
         {
             X = x;
-        }
-
-        public float GetY()
-        {
-            return Y;
         }
 
         public void SetY(float y)
@@ -229,14 +183,6 @@ namespace Android.Views
             BackgroundColor = color;
         }
 
-        public void SetBackgroundResource(int resid)
-        {
-        }
-
-        public virtual void Invalidate()
-        {
-        }
-
         public virtual void RequestLayout()
         {
             ViewTree.RequestLayout(this);
@@ -254,13 +200,6 @@ namespace Android.Views
             return loop != null && loop.PostDelayed(action, TimeSpan.FromMilliseconds(delayMillis)) != null;
         }
 
-        public bool RemoveCallbacks(Action action)
-        {
-            MainLoop loop = MainLoop.Current;
-            loop?.RemoveAction(action);
-            return true;
-        }
-
         public event EventHandler Click
         {
             add
@@ -271,19 +210,6 @@ namespace Android.Views
             remove
             {
                 click -= value;
-            }
-        }
-
-        public event EventHandler<LongClickEventArgs> LongClick
-        {
-            add
-            {
-                longClick += value;
-                LongClickable = true;
-            }
-            remove
-            {
-                longClick -= value;
             }
         }
 
@@ -301,15 +227,6 @@ namespace Android.Views
 
         public event EventHandler<ScrollChangeEventArgs> ScrollChange;
 
-        public void SetOnClickListener(IOnClickListener l)
-        {
-            clickListener = l;
-            if (l != null)
-            {
-                Clickable = true;
-            }
-        }
-
         public void SetOnLongClickListener(IOnLongClickListener l)
         {
             longClickListener = l;
@@ -319,35 +236,25 @@ namespace Android.Views
             }
         }
 
-        public void SetOnDragListener(IOnDragListener l)
-        {
-            dragListener = l;
-        }
-
         // Whether a tap on the view does something (stand-in member, for the device).
         internal bool HasClickHandlers
         {
-            get { return click != null || clickListener != null; }
+            get { return click != null; }
         }
 
         internal bool HasLongClickHandlers
         {
-            get { return longClick != null || longClickListener != null; }
+            get { return longClickListener != null; }
         }
 
         internal bool HasDragHandlers
         {
-            get { return drag != null || dragListener != null; }
+            get { return drag != null; }
         }
 
         public virtual bool PerformClick()
         {
             bool handled = false;
-            if (clickListener != null)
-            {
-                clickListener.OnClick(this);
-                handled = true;
-            }
             if (click != null)
             {
                 click(this, EventArgs.Empty);
@@ -362,12 +269,6 @@ namespace Android.Views
             if (longClickListener != null)
             {
                 handled = longClickListener.OnLongClick(this);
-            }
-            if (longClick != null)
-            {
-                var args = new LongClickEventArgs(true);
-                longClick(this, args);
-                handled = handled || args.Handled;
             }
             return handled;
         }
@@ -392,10 +293,6 @@ namespace Android.Views
         public virtual bool OnDragEvent(DragEvent e)
         {
             bool handled = false;
-            if (dragListener != null)
-            {
-                handled = dragListener.OnDrag(this, e);
-            }
             if (drag != null)
             {
                 var args = new DragEventArgs(false, e);
@@ -416,11 +313,6 @@ namespace Android.Views
             scrollX = x;
             scrollY = y;
             OnScrollChanged(x, y, oldX, oldY);
-        }
-
-        public void ScrollBy(int x, int y)
-        {
-            ScrollTo(scrollX + x, scrollY + y);
         }
 
         protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt)
@@ -451,16 +343,6 @@ namespace Android.Views
         internal virtual View FindViewTraversal(int id)
         {
             return Id == id ? this : null;
-        }
-
-        public View FindViewWithTag(Java.Lang.Object tag)
-        {
-            return FindTagTraversal(tag);
-        }
-
-        internal virtual View FindTagTraversal(Java.Lang.Object tag)
-        {
-            return tag != null && tag.Equals(Tag) ? this : null;
         }
 
         protected virtual void OnAttachedToWindow()
@@ -547,43 +429,19 @@ namespace Android.Views
             return (int)Math.Round(dp * Phone.Density);
         }
 
-        public interface IOnClickListener : Android.Runtime.IJavaObject
-        {
-            void OnClick(View v);
-        }
-
         public interface IOnLongClickListener : Android.Runtime.IJavaObject
         {
             bool OnLongClick(View v);
         }
 
-        public interface IOnDragListener : Android.Runtime.IJavaObject
-        {
-            bool OnDrag(View v, DragEvent e);
-        }
-
         public class DragShadowBuilder : Java.Lang.Object
         {
-            public DragShadowBuilder()
-            {
-            }
-
             public DragShadowBuilder(View view)
             {
                 View = view;
             }
 
             public View View { get; private set; }
-        }
-
-        public class LongClickEventArgs : EventArgs
-        {
-            public LongClickEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
         }
 
         public class DragEventArgs : EventArgs

@@ -20,11 +20,6 @@ namespace Android.Views
         {
         }
 
-        IViewParent IViewParent.Parent
-        {
-            get { return ParentGroup; }
-        }
-
         public int ChildCount
         {
             get { return children.Count; }
@@ -50,19 +45,9 @@ namespace Android.Views
             AddView(child, -1, child.LayoutParameters);
         }
 
-        public virtual void AddView(View child, int index)
-        {
-            AddView(child, index, child.LayoutParameters);
-        }
-
         public virtual void AddView(View child, LayoutParams @params)
         {
             AddView(child, -1, @params);
-        }
-
-        public virtual void AddView(View child, int width, int height)
-        {
-            AddView(child, -1, new LayoutParams(width, height));
         }
 
         public virtual void AddView(View child, int index, LayoutParams @params)
@@ -157,24 +142,6 @@ namespace Android.Views
             return null;
         }
 
-        internal override View FindTagTraversal(Java.Lang.Object tag)
-        {
-            View found = base.FindTagTraversal(tag);
-            if (found != null)
-            {
-                return found;
-            }
-            foreach (View child in children)
-            {
-                found = child.FindTagTraversal(tag);
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return null;
-        }
-
         internal override void DispatchAttachedToWindow()
         {
             if (IsAttachedToWindow)
@@ -224,7 +191,6 @@ namespace Android.Views
 
         public class LayoutParams : Java.Lang.Object
         {
-            public const int FillParent = -1;
             public const int MatchParent = -1;
             public const int WrapContent = -2;
 
@@ -232,10 +198,6 @@ namespace Android.Views
             {
                 Width = width;
                 Height = height;
-            }
-
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height)
-            {
             }
 
             public int Width { get; set; }
@@ -247,26 +209,6 @@ namespace Android.Views
         {
             public MarginLayoutParams(int width, int height) : base(width, height)
             {
-            }
-
-            public MarginLayoutParams(LayoutParams source) : base(source)
-            {
-            }
-
-            public int LeftMargin { get; set; }
-
-            public int TopMargin { get; set; }
-
-            public int RightMargin { get; set; }
-
-            public int BottomMargin { get; set; }
-
-            public void SetMargins(int left, int top, int right, int bottom)
-            {
-                LeftMargin = left;
-                TopMargin = top;
-                RightMargin = right;
-                BottomMargin = bottom;
             }
         }
     }

@@ -1,8 +1,7 @@
-// Stand-in for Mono.Android's Android.Webkit.MimeTypeMap: file extensions and MIME types, both
-// ways, for the common document, picture and media types.
+// Stand-in for Mono.Android's Android.Webkit.MimeTypeMap: the MIME type of a file extension (and
+// the extension in a URL), for the common document, picture and media types.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 using System.Text.RegularExpressions;
 
 namespace Android.Webkit
@@ -60,25 +59,10 @@ namespace Android.Webkit
             return dot >= 0 ? fileName.Substring(dot + 1) : string.Empty;
         }
 
-        public bool HasExtension(string extension)
-        {
-            return extension != null && types.ContainsKey(extension.ToLowerInvariant());
-        }
-
-        public bool HasMimeType(string mimeType)
-        {
-            return mimeType != null && types.ContainsValue(mimeType);
-        }
-
         public string GetMimeTypeFromExtension(string extension)
         {
             string type;
             return extension != null && types.TryGetValue(extension.ToLowerInvariant(), out type) ? type : null;
-        }
-
-        public string GetExtensionFromMimeType(string mimeType)
-        {
-            return types.FirstOrDefault(p => p.Value == mimeType).Key;
         }
     }
 }

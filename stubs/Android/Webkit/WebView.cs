@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Webkit.WebView, WebSettings and WebViewClient: a view that
+// Stand-in for Mono.Android's Android.Webkit.WebView and WebViewClient: a view that
 // shows a web page. Here nothing is fetched or drawn: the view keeps the URL or HTML it was
 // given, reports the loading to its client, and estimates the page's height from its text so the
 // page can be scrolled; the device scrolls it to the bottom (DeviceScrollToBottom), which raises
@@ -7,47 +7,11 @@ using System;
 using System.Text.RegularExpressions;
 using Android.Content;
 using Android.Graphics;
-using Android.Util;
 using Android.Views;
 using AndroidStandIn;
 
 namespace Android.Webkit
 {
-    public class WebSettings : Java.Lang.Object
-    {
-        internal WebSettings()
-        {
-        }
-
-        public bool JavaScriptEnabled { get; set; }
-
-        public bool DomStorageEnabled { get; set; }
-
-        public bool BuiltInZoomControls { get; set; }
-
-        public bool DisplayZoomControls { get; set; } = true;
-
-        public bool LoadWithOverviewMode { get; set; }
-
-        public bool UseWideViewPort { get; set; }
-
-        public bool AllowFileAccess { get; set; } = true;
-
-        public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
-
-        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 13) AppleWebKit/537.36 (KHTML, like Gecko) Version/4.0 Chrome/110.0 Mobile Safari/537.36";
-
-        public int TextZoom { get; set; } = 100;
-
-        public void SetSupportZoom(bool support)
-        {
-        }
-
-        public void SetAppCacheEnabled(bool flag)
-        {
-        }
-    }
-
     public class WebViewClient : Java.Lang.Object
     {
         public virtual void OnPageStarted(WebView view, string url, Bitmap favicon)
@@ -57,39 +21,15 @@ namespace Android.Webkit
         public virtual void OnPageFinished(WebView view, string url)
         {
         }
-
-        [Obsolete("deprecated")]
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url)
-        {
-            return false;
-        }
-    }
-
-    public class WebChromeClient : Java.Lang.Object
-    {
-        public virtual void OnProgressChanged(WebView view, int newProgress)
-        {
-        }
     }
 
     public class WebView : ViewGroup
     {
-        readonly WebSettings settings = new WebSettings();
         WebViewClient client;
-        WebChromeClient chromeClient;
         string html;
 
         public WebView(Context context) : base(context)
         {
-        }
-
-        public WebView(Context context, IAttributeSet attrs) : base(context, attrs)
-        {
-        }
-
-        public WebSettings Settings
-        {
-            get { return settings; }
         }
 
         public string Url { get; private set; }
@@ -112,53 +52,16 @@ namespace Android.Webkit
             client = webViewClient;
         }
 
-        public void SetWebChromeClient(WebChromeClient webChromeClient)
-        {
-            chromeClient = webChromeClient;
-        }
-
         public virtual void LoadUrl(string url)
         {
             html = null;
             Load(url, null);
         }
 
-        public virtual void LoadData(string data, string mimeType, string encoding)
-        {
-            html = data;
-            Load("data:" + (mimeType ?? "text/html") + "," + Uri.EscapeDataString((data ?? string.Empty).Substring(0, Math.Min(40, (data ?? string.Empty).Length))), data);
-        }
-
         public virtual void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
         {
             html = data;
             Load(historyUrl ?? baseUrl ?? "about:blank", data);
-        }
-
-        public void Reload()
-        {
-            Load(Url, html);
-        }
-
-        public void StopLoading()
-        {
-        }
-
-        public bool CanGoBack()
-        {
-            return false;
-        }
-
-        public void GoBack()
-        {
-        }
-
-        public void EvaluateJavascript(string script, IValueCallback resultCallback)
-        {
-            if (resultCallback != null)
-            {
-                Post(() => resultCallback.OnReceiveValue(new Java.Lang.String("null")));
-            }
         }
 
         // Device hook: the person scrolls the page to its bottom.
@@ -189,7 +92,6 @@ namespace Android.Webkit
             {
                 client?.OnPageStarted(this, url, null);
                 Progress = 100;
-                chromeClient?.OnProgressChanged(this, 100);
                 client?.OnPageFinished(this, url);
             });
         }
@@ -221,10 +123,5 @@ namespace Android.Webkit
         {
             return text.Length <= length ? text : text.Substring(0, length) + "...";
         }
-    }
-
-    public interface IValueCallback : Android.Runtime.IJavaObject
-    {
-        void OnReceiveValue(Java.Lang.Object value);
     }
 }

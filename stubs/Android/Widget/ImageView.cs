@@ -1,12 +1,11 @@
 // Stand-in for Mono.Android's Android.Widget.ImageView and ImageButton: a view that shows a
-// picture (a bitmap, a URI or a drawable resource), optionally tinted. Here the picture is kept
-// and described for the device.
+// picture (a bitmap, a URI or, from a layout, a drawable), optionally tinted. Here the picture
+// is kept and described for the device.
 using System;
 using Android.Content;
 using Android.Graphics;
 using Android.Util;
 using Android.Views;
-using AndroidStandIn;
 
 namespace Android.Widget
 {
@@ -27,10 +26,6 @@ namespace Android.Widget
 
         public Color? ColorFilter { get; private set; }
 
-        internal ScaleType CurrentScaleType { get; private set; }
-
-        public bool AdjustViewBounds { get; set; }
-
         public virtual void SetImageBitmap(Bitmap bm)
         {
             Bitmap = bm;
@@ -45,14 +40,6 @@ namespace Android.Widget
             RequestLayout();
         }
 
-        public virtual void SetImageResource(int resId)
-        {
-            Bitmap = null;
-            var name = AppResources.GetName(resId);
-            Source = name == null ? "resource 0x" + resId.ToString("x") : "@" + name.Value.Key + "/" + name.Value.Value;
-            RequestLayout();
-        }
-
         internal void SetImageName(string source)
         {
             Bitmap = null;
@@ -62,50 +49,6 @@ namespace Android.Widget
         public void SetColorFilter(Color color)
         {
             ColorFilter = color;
-        }
-
-        public void ClearColorFilter()
-        {
-            ColorFilter = null;
-        }
-
-        public void SetScaleType(ScaleType scaleType)
-        {
-            CurrentScaleType = scaleType;
-        }
-
-        public ScaleType GetScaleType()
-        {
-            return CurrentScaleType ?? ScaleType.FitCenter;
-        }
-
-        public sealed class ScaleType : Java.Lang.Object
-        {
-            public static readonly ScaleType Matrix = new ScaleType("MATRIX");
-            public static readonly ScaleType FitXy = new ScaleType("FIT_XY");
-            public static readonly ScaleType FitStart = new ScaleType("FIT_START");
-            public static readonly ScaleType FitCenter = new ScaleType("FIT_CENTER");
-            public static readonly ScaleType FitEnd = new ScaleType("FIT_END");
-            public static readonly ScaleType Center = new ScaleType("CENTER");
-            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
-            public static readonly ScaleType CenterInside = new ScaleType("CENTER_INSIDE");
-
-            readonly string name;
-
-            ScaleType(string name)
-            {
-                this.name = name;
-            }
-
-            public override string ToString()
-            {
-                return name;
-            }
-        }
-
-        public void SetAdjustViewBounds(bool adjustViewBounds)
-        {
-            AdjustViewBounds = adjustViewBounds;
         }
 
         internal override void MeasureContent(int availableWidth, int availableHeight, out int width, out int height)

@@ -17,17 +17,8 @@ namespace Android.Widget
 
     public enum LayoutRules
     {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
         AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15
+        CenterInParent = 13
     }
 
     public class FrameLayout : ViewGroup
@@ -39,35 +30,15 @@ namespace Android.Widget
         public FrameLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
-
-        public new class LayoutParams : MarginLayoutParams
-        {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
-            public LayoutParams(int width, int height, GravityFlags gravity) : base(width, height)
-            {
-                Gravity = gravity;
-            }
-
-            public GravityFlags Gravity { get; set; }
-        }
     }
 
     public class LinearLayout : ViewGroup
     {
-        public LinearLayout(Context context) : base(context)
-        {
-        }
-
         public LinearLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
 
         public Orientation Orientation { get; set; } = Orientation.Horizontal;
-
-        public GravityFlags Gravity { get; set; }
 
         internal override void MeasureContent(int availableWidth, int availableHeight, out int width, out int height)
         {
@@ -115,27 +86,17 @@ namespace Android.Widget
 
         public new class LayoutParams : MarginLayoutParams
         {
-            public LayoutParams(int width, int height) : base(width, height)
-            {
-            }
-
             public LayoutParams(int width, int height, float weight) : base(width, height)
             {
                 Weight = weight;
             }
 
             public float Weight { get; set; }
-
-            public GravityFlags Gravity { get; set; }
         }
     }
 
     public class RelativeLayout : ViewGroup
     {
-        public RelativeLayout(Context context) : base(context)
-        {
-        }
-
         public RelativeLayout(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
@@ -167,16 +128,6 @@ namespace Android.Widget
             public void AddRule(LayoutRules verb)
             {
                 rules[verb] = -1;
-            }
-
-            public void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
-            public void RemoveRule(LayoutRules verb)
-            {
-                rules.Remove(verb);
             }
 
             internal bool HasRule(LayoutRules verb)

@@ -1,7 +1,6 @@
-// Stand-in for Mono.Android's Android.Widget.PopupMenu and Toast: a small menu shown next to a
-// view, and a short message at the bottom of the screen. Here Show puts the menu's items on the
-// device's screen over the activity, where the device taps one (MenuItemClick, then
-// DismissEvent) or closes it with back (DismissEvent); a toast is printed by the device.
+// Stand-in for Mono.Android's Android.Widget.PopupMenu: a small menu shown next to a view. Here
+// Show puts the menu's items on the device's screen over the activity, where the device taps
+// one (MenuItemClick, then DismissEvent) or closes it with back (DismissEvent).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -25,10 +24,6 @@ namespace Android.Widget
             this.anchor = anchor;
         }
 
-        public PopupMenu(Context context, View anchor, GravityFlags gravity) : this(context, anchor)
-        {
-        }
-
         public IMenu Menu
         {
             get { return menu; }
@@ -37,24 +32,6 @@ namespace Android.Widget
         public event EventHandler<MenuItemClickEventArgs> MenuItemClick;
 
         public event EventHandler<DismissEventArgs> DismissEvent;
-
-        public void Inflate(int menuRes)
-        {
-            var name = AppResources.GetName(menuRes);
-            System.Xml.Linq.XDocument document = name == null ? null : AppResources.LoadXml("Resources/menu/" + name.Value.Value + ".xml");
-            if (document == null || document.Root == null)
-            {
-                throw new Android.Content.Res.Resources.NotFoundException("Menu resource ID #0x" + menuRes.ToString("x"));
-            }
-            foreach (System.Xml.Linq.XElement item in document.Root.Elements().Where(e => e.Name.LocalName == "item"))
-            {
-                string id = (string)item.Attribute(AppResources.AndroidNs + "id");
-                var reference = AppResources.ParseReference(id);
-                int itemId = reference == null ? 0 : AppResources.GetOrMakeId(reference.Value.Value);
-                string title = AppResources.ResolveText((string)item.Attribute(AppResources.AndroidNs + "title") ?? string.Empty);
-                menu.Add(0, itemId, 0, title);
-            }
-        }
 
         public void Show()
         {
@@ -156,37 +133,6 @@ namespace Android.Widget
             }
 
             public PopupMenu Menu { get; private set; }
-        }
-    }
-
-    public enum ToastLength
-    {
-        Short = 0,
-        Long = 1
-    }
-
-    public class Toast : Java.Lang.Object
-    {
-        readonly string text;
-
-        Toast(string text)
-        {
-            this.text = text;
-        }
-
-        public static Toast MakeText(Context context, string text, ToastLength duration)
-        {
-            return new Toast(text);
-        }
-
-        public static Toast MakeText(Context context, int resId, ToastLength duration)
-        {
-            return new Toast(context.Resources.GetString(resId));
-        }
-
-        public void Show()
-        {
-            DeviceOutbox.Add("toast: \"" + DeviceText.OneLine(text) + "\"");
         }
     }
 }

@@ -34,12 +34,6 @@ namespace Android.Widget
             }
         }
 
-        public Java.Lang.ICharSequence TextFormatted
-        {
-            get { return new Java.Lang.String(text); }
-            set { Text = value == null ? null : value.ToString(); }
-        }
-
         public string Hint { get; set; }
 
         public Color CurrentTextColor { get; private set; } = Color.Black;
@@ -53,14 +47,7 @@ namespace Android.Widget
 
         public Typeface Typeface { get; set; }
 
-        public GravityFlags Gravity { get; set; }
-
         public int MaxLines { get; set; } = int.MaxValue;
-
-        public void SetText(string value, BufferType type)
-        {
-            Text = value;
-        }
 
         public void SetTextColor(Color color)
         {
@@ -71,26 +58,6 @@ namespace Android.Widget
         {
             textSizePx = TypedValue.ApplyDimension(unit, size, new DisplayMetrics());
             RequestLayout();
-        }
-
-        public void SetTypeface(Typeface tf)
-        {
-            Typeface = tf;
-        }
-
-        public void SetTypeface(Typeface tf, TypefaceStyle style)
-        {
-            Typeface = tf;
-        }
-
-        public void SetSingleLine(bool singleLine)
-        {
-            MaxLines = singleLine ? 1 : int.MaxValue;
-        }
-
-        public void SetMaxLines(int maxLines)
-        {
-            MaxLines = maxLines;
         }
 
         internal override void MeasureContent(int availableWidth, int availableHeight, out int width, out int height)
@@ -120,13 +87,6 @@ namespace Android.Widget
             }
             return string.IsNullOrEmpty(Hint) ? null : "text (hint \"" + DeviceText.OneLine(Hint) + "\")";
         }
-
-        public enum BufferType
-        {
-            Normal = 0,
-            Spannable = 1,
-            Editable = 2
-        }
     }
 
     public class Button : TextView
@@ -153,39 +113,13 @@ namespace Android.Widget
         public EditText(Context context) : base(context)
         {
             Clickable = true;
-            Focusable = true;
             SetMinimumHeight(Dp(48));
-        }
-
-        public EditText(Context context, IAttributeSet attrs) : this(context)
-        {
         }
 
         public override string DeviceDescription()
         {
             return "edit \"" + DeviceText.OneLine(Text) + "\"" + (string.IsNullOrEmpty(Hint) ? string.Empty : " (hint \"" + DeviceText.OneLine(Hint) + "\")");
         }
-    }
-}
-
-namespace Android.Views
-{
-    [Flags]
-    public enum GravityFlags
-    {
-        NoGravity = 0,
-        Left = 3,
-        Right = 5,
-        Top = 48,
-        Bottom = 80,
-        CenterVertical = 16,
-        CenterHorizontal = 1,
-        Center = 17,
-        Start = 8388611,
-        End = 8388613,
-        FillHorizontal = 7,
-        FillVertical = 112,
-        Fill = 119
     }
 }
 

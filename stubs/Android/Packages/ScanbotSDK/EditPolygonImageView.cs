@@ -19,10 +19,6 @@ namespace Net.Doo.Snap.UI
         private IList<Line2D> horizontalLines = new List<Line2D>();
         private IList<Line2D> verticalLines = new List<Line2D>();
 
-        public EditPolygonImageView(Context context) : base(context)
-        {
-        }
-
         public EditPolygonImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

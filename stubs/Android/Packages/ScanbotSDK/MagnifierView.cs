@@ -11,10 +11,6 @@ namespace Net.Doo.Snap.UI
     {
         private EditPolygonImageView editPolygonImageView;
 
-        public MagnifierView(Context context) : base(context)
-        {
-        }
-
         public MagnifierView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }

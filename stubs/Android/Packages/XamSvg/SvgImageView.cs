@@ -9,10 +9,6 @@ namespace XamSvg
 {
     public class SvgImageView : ImageView
     {
-        public SvgImageView(Context context) : base(context)
-        {
-        }
-
         public SvgImageView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
         }
