@@ -415,8 +415,9 @@ namespace belroRel.Server
         }
 
         /// <summary>
-        /// "Valid", "Invalid", or "LimitReached" once too many wrong codes were tried (the code is
-        /// then spent and a new one must be requested).
+        /// "Valid"; "Incorrect" for a wrong code; "Invalid" for an expired or missing one; or
+        /// "LimitReached" once too many wrong codes were tried (the code is then spent and a new
+        /// one must be requested).
         /// </summary>
         static string CheckCode(Store store, OneTimeCode code, string given)
         {
@@ -427,7 +428,7 @@ namespace belroRel.Server
             if ((given ?? "").Trim() == code.Code)
                 return "Valid";
             code.Failures++;
-            return code.Failures >= store.Data.Settings.VerificationAttemptLimit ? "LimitReached" : "Invalid";
+            return code.Failures >= store.Data.Settings.VerificationAttemptLimit ? "LimitReached" : "Incorrect";
         }
 
         internal static int ToInt(string text)

@@ -72,6 +72,15 @@ namespace belroRel.Tests
                 phone.Tap("button \"ENTER CODE\"");
                 string first = BackendServer.LastVerificationCode("newcode@example.com");
 
+                // A wrong code is refused as such until the attempts run out.
+                for (int attempt = 1; attempt <= 5; attempt++)
+                {
+                    phone.Type("Enter Verification Code", first == "000000" ? "111111" : "000000");
+                    phone.Tap("button \"SUBMIT\"");
+                    phone.Shows(attempt < 5 ? "label \"Invalid Code\"" : "label \"Too Many Attempts\"");
+                    phone.Tap("button \"OK\"");
+                }
+
                 phone.Tap("button \"Send me a new code\"");
                 phone.Shows("label \"Code Sent\"");
                 phone.Shows("newcode@example.com");

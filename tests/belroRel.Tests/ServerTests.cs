@@ -86,7 +86,7 @@ namespace belroRel.Tests
             string wrong = code == "000000" ? "111111" : "000000";
             var refused = await Verify(signup.Response.Profile.ProviderID, wrong);
             Assert.Equal("false", refused[0].IsVerified);
-            Assert.Equal("Invalid", refused[0].Type);
+            Assert.Equal("Incorrect", refused[0].Type);
             Assert.Equal("true", (await Verify(signup.Response.Profile.ProviderID, code))[0].IsVerified);
 
             var badLogin = await LogIn(link, "Wrong#123");
