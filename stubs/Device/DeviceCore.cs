@@ -436,13 +436,13 @@ namespace Device
                 case "tap":
                 {
                     Target target = TargetOf(words, 1);
-                    return () => Tap(target);
+                    return Touch(() => Tap(target));
                 }
                 case "type":
                 {
                     Target target = TargetOf(words, 1);
                     string text = TextAfter(line, 2);
-                    return () => TypeInto(target, text);
+                    return Touch(() => TypeInto(target, text));
                 }
                 case "pick":
                 {
@@ -452,7 +452,7 @@ namespace Device
                     {
                         throw new CommandException("pick N I (I counts from 0)");
                     }
-                    return () => PickIn(target, index);
+                    return Touch(() => PickIn(target, index));
                 }
                 case "toggle":
                 {
@@ -472,7 +472,7 @@ namespace Device
                 case "scroll":
                 {
                     Target target = TargetOf(words, 1);
-                    return () => ScrollIn(target);
+                    return Touch(() => ScrollIn(target));
                 }
                 case "refresh":
                 {
@@ -482,7 +482,7 @@ namespace Device
                 case "draw":
                 {
                     Target target = TargetOf(words, 1);
-                    return () => Actions.Draw(ElementOf(target));
+                    return Touch(() => Actions.Draw(ElementOf(target)));
                 }
                 case "swipe":
                 {
@@ -493,7 +493,7 @@ namespace Device
                         throw new CommandException("swipe N [ROW]");
                     }
                     int? chosen = words.Length == 3 ? row : (int?)null;
-                    return () => Actions.Swipe(ElementOf(target), chosen);
+                    return Touch(() => Actions.Swipe(ElementOf(target), chosen));
                 }
                 case "drag":
                 {
@@ -533,6 +533,36 @@ namespace Device
                 default:
                     throw new CommandException("unknown command '" + verb + "'");
             }
+        }
+
+        // The person's finger on the screen: the down and the up pass through the top activity,
+        // and the gesture is what the view under the finger does with the down. A target that
+        // cannot take the gesture leaves the touch to the activity, and its error comes after.
+        static Action Touch(Action gesture)
+        {
+            return () =>
+            {
+                CommandException refused = null;
+                ActivityStack.Touch(e =>
+                {
+                    if (e.Action == Android.Views.MotionEventActions.Down)
+                    {
+                        try
+                        {
+                            gesture();
+                        }
+                        catch (CommandException problem)
+                        {
+                            refused = problem;
+                        }
+                    }
+                    return refused == null;
+                });
+                if (refused != null)
+                {
+                    throw refused;
+                }
+            };
         }
 
         static string TextAfter(string line, int words)

@@ -136,6 +136,13 @@ namespace Android.App
         {
         }
 
+        // Every touch comes here first: the window's views get it, and when none of them takes
+        // it, OnTouchEvent does.
+        public virtual bool DispatchTouchEvent(MotionEvent e)
+        {
+            return Window.SuperDispatchTouchEvent(e) || OnTouchEvent(e);
+        }
+
         public virtual bool OnTouchEvent(MotionEvent e)
         {
             return false;

@@ -4,7 +4,7 @@
 // the new one is resumed); finishing one pops it, hands its result to the activity that asked
 // for it and brings the one below back. An intent for another app (no component) goes to the
 // device (DeviceIntents). The device starts the launch activity, sends the app to the
-// background and back, and presses back through here.
+// background and back, presses back and passes the person's touches through here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Util;
+using Android.Views;
 
 namespace AndroidStandIn
 {
@@ -314,6 +315,24 @@ namespace AndroidStandIn
             }
             InBackground = false;
             BringBack(Top);
+        }
+
+        // A touch of the person's on the top activity: the down and the up go through its
+        // DispatchTouchEvent, as Android dispatches them; views is what the views under the finger
+        // do with each event (true when one of them takes it).
+        public static void Touch(Func<MotionEvent, bool> views)
+        {
+            Activity top = Top;
+            top.Window.TouchedViews = views;
+            try
+            {
+                top.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+                top.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
+            }
+            finally
+            {
+                top.Window.TouchedViews = null;
+            }
         }
 
         // The hardware back button, as the top activity gets it.

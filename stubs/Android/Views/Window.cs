@@ -146,10 +146,20 @@ namespace Android.Views
         {
             return decor.FindViewById(id);
         }
+
+        // The views under the person's finger while the device plays a touch (stand-in member):
+        // what they do with each event, true when one of them takes it.
+        internal Func<MotionEvent, bool> TouchedViews { get; set; }
+
+        // Hands a touch to the window's views; true when one of them takes it.
+        public bool SuperDispatchTouchEvent(MotionEvent e)
+        {
+            return TouchedViews != null && TouchedViews(e);
+        }
     }
 
-    // A touch on the screen. The device plays taps as clicks, so the app only meets one when it
-    // makes one itself.
+    // A touch on the screen. The device passes each of the person's gestures, down and up,
+    // through the top activity (AndroidStandIn.ActivityStack.Touch).
     public sealed class MotionEvent : Java.Lang.Object
     {
         readonly float x;

@@ -274,10 +274,10 @@ namespace belroRel.Droid
         }
 
         /// <summary>
-        /// Every down, up or move touch updates LastInteraction in UTC; other actions return false
-        /// so they are not consumed.
+        /// Every down, up or move touch updates LastInteraction in UTC, whether or not a view
+        /// takes it; the touch then goes on to the views as usual.
         /// </summary>
-        public override bool OnTouchEvent(Android.Views.MotionEvent e)
+        public override bool DispatchTouchEvent(Android.Views.MotionEvent e)
         {
             var didTouch = false;
             var x = e.GetX();
@@ -302,7 +302,7 @@ namespace belroRel.Droid
             if (didTouch)
                 AppSettings.LastInteraction = System.DateTime.Now.ToUniversalTime();
 
-            return didTouch;
+            return base.DispatchTouchEvent(e);
         }
 
         public void DisplayAlert(string title, string message, string accept)
