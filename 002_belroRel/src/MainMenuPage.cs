@@ -307,7 +307,7 @@ namespace belroRel
 
 				AppSettings.LoggedIn = false;
 				AppSettings.LoggingIn = false;
-				Navigation.PopModalAsync(false);
+				Application.Current.MainPage = new LoginPage();
 				App.MasterPage = null;
 			}
 		}

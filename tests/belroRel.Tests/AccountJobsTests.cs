@@ -306,13 +306,22 @@ namespace belroRel.Tests
         {
             using (var phone = new Phone(idiom: "tablet"))
             {
+                // After the first sign-up the sign-up pages, the licence and the tour lie under home.
                 phone.SignUpAndLogIn("idle@example.com");
-                phone.Tap("label \"Sign Out\"");
+                AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-31);
+                phone.Send("wait 3");
+                phone.Shows("== LoginPage ==");
                 phone.LogIn(Password);
 
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-29);
                 phone.Send("wait 3");
                 phone.Shows("HomePage");
+
+                // A touch puts the timeout off.
+                AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-30).AddSeconds(2);
+                phone.Tap("label \"Orders\"");
+                phone.Send("wait 4");
+                phone.Shows("PatientsPage");
 
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-31);
                 phone.Send("wait 3");
