@@ -72,6 +72,15 @@ namespace belroRel.Tests
                 phone.Tap("button \"ENTER CODE\"");
                 string first = BackendServer.LastVerificationCode("newcode@example.com");
 
+                // A wrong code is refused as such until the attempts run out.
+                for (int attempt = 1; attempt <= 5; attempt++)
+                {
+                    phone.Type("Enter Verification Code", first == "000000" ? "111111" : "000000");
+                    phone.Tap("button \"SUBMIT\"");
+                    phone.Shows(attempt < 5 ? "label \"Invalid Code\"" : "label \"Too Many Attempts\"");
+                    phone.Tap("button \"OK\"");
+                }
+
                 phone.Tap("button \"Send me a new code\"");
                 phone.Shows("label \"Code Sent\"");
                 phone.Shows("newcode@example.com");
@@ -297,13 +306,22 @@ namespace belroRel.Tests
         {
             using (var phone = new Phone(idiom: "tablet"))
             {
+                // After the first sign-up the sign-up pages, the licence and the tour lie under home.
                 phone.SignUpAndLogIn("idle@example.com");
-                phone.Tap("label \"Sign Out\"");
+                AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-31);
+                phone.Send("wait 3");
+                phone.Shows("== LoginPage ==");
                 phone.LogIn(Password);
 
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-29);
                 phone.Send("wait 3");
                 phone.Shows("HomePage");
+
+                // A touch puts the timeout off.
+                AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-30).AddSeconds(2);
+                phone.Tap("label \"Orders\"");
+                phone.Send("wait 4");
+                phone.Shows("PatientsPage");
 
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-31);
                 phone.Send("wait 3");

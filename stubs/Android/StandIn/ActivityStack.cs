@@ -3,7 +3,7 @@
 // thread and runs OnCreate, OnStart and OnResume, after pausing the one below (which stops once
 // the new one is resumed); finishing one pops it and brings the one below back. An intent for another app (no component) goes to the
 // device (DeviceIntents). The device starts the launch activity, sends the app to the
-// background and back, and presses back through here.
+// background and back, presses back and passes the person's touches through here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,6 +12,7 @@ using Android.App;
 using Android.Content;
 using Android.Content.PM;
 using Android.Util;
+using Android.Views;
 
 namespace AndroidStandIn
 {
@@ -296,6 +297,24 @@ namespace AndroidStandIn
             }
             InBackground = false;
             BringBack(Top);
+        }
+
+        // A touch of the person's on the top activity: the down and the up go through its
+        // DispatchTouchEvent, as Android dispatches them; views is what the views under the finger
+        // do with each event (true when one of them takes it).
+        public static void Touch(Func<MotionEvent, bool> views)
+        {
+            Activity top = Top;
+            top.Window.TouchedViews = views;
+            try
+            {
+                top.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Down, 0, 0, 0));
+                top.DispatchTouchEvent(MotionEvent.Obtain(0, 0, MotionEventActions.Up, 0, 0, 0));
+            }
+            finally
+            {
+                top.Window.TouchedViews = null;
+            }
         }
 
         // The hardware back button, as the top activity gets it.

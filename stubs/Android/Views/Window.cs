@@ -2,6 +2,7 @@
 // enums WindowFeatures and MotionEventActions: an activity's window, whose decor view holds the
 // activity's content view. Here the decor view is a FrameLayout sized to the screen by the
 // device's layout pass.
+using System;
 using Android.Content;
 using Android.Widget;
 
@@ -55,10 +56,20 @@ namespace Android.Views
         {
             return true;
         }
+
+        // The views under the person's finger while the device plays a touch (stand-in member):
+        // what they do with each event, true when one of them takes it.
+        internal Func<MotionEvent, bool> TouchedViews { get; set; }
+
+        // Hands a touch to the window's views; true when one of them takes it.
+        public bool SuperDispatchTouchEvent(MotionEvent e)
+        {
+            return TouchedViews != null && TouchedViews(e);
+        }
     }
 
-    // A touch on the screen. The device plays taps as clicks, so the app only meets one when it
-    // makes one itself.
+    // A touch on the screen. The device passes each of the person's gestures, down and up,
+    // through the top activity (AndroidStandIn.ActivityStack.Touch).
     public sealed class MotionEvent : Java.Lang.Object
     {
         readonly float x;
