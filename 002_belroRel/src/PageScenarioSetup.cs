@@ -108,12 +108,12 @@ namespace belroRel
                 }
             };
             Scenarios.Add(ImportFromAndroidScenario);
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Nothing selected", ScannerInputNothingSelected));
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Multipage selected", ScannerInputMultiPageSelected));
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Light selected", ScannerInputLightModeSelected));
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Automatic Selected", ScannerInputAutomatchModeSelected));
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Multiple Photos Taken", ScannerInput10PhotosTaken));
-            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Almost Max Photos Taken", ScannerInput19PhotosTaken));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Nothing selected", ScannerInputNothingSelected, modal: true));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Multipage selected", ScannerInputMultiPageSelected, modal: true));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Light selected", ScannerInputLightModeSelected, modal: true));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Automatic Selected", ScannerInputAutomatchModeSelected, modal: true));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Multiple Photos Taken", ScannerInput10PhotosTaken, modal: true));
+            Scenarios.Add(new PageScenario(typeof(DocumentScannerViewModel), "Almost Max Photos Taken", ScannerInput19PhotosTaken, modal: true));
         }
 
 

@@ -15,7 +15,8 @@ namespace belroRel.Tests
                 phone.Tap("\"Multiple Photos Taken\"");
                 phone.Shows("DocumentScannerPage");
                 phone.Shows("button \"10 Pages >\"");
-                phone.Send("back");
+                phone.Tap("button \"Cancel\"");
+                phone.Shows("== Document Scanner (UnitTestScenariosPage)");
                 phone.Tap("\"Android\"");
                 phone.Shows("activity CustomDocumentScannerActivity");
                 phone.Send("back");
