@@ -1,7 +1,7 @@
 // Stand-in for the app's backend web services: content items (licence agreement, privacy
 // policy, privacy notice, text message terms, printable forms, wound program texts), the files
-// they link to, distributors and distributor contact requests, and the web pages the app opens
-// in a browser (therapy guide, shipment tracking).
+// they link to, documents of other hosts, distributors and distributor contact requests, and the
+// web pages the app opens in a browser (therapy guide, shipment tracking).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -44,7 +44,7 @@ namespace belroRel.Server
             });
 
             // The files content items and product links point at (PDF documents, web pages).
-            app.MapGet("/files/{**path}", (string path) =>
+            Func<string, IResult> serve = path =>
             {
                 string file = store.Data.FilePath(path);
                 if (file == null)
@@ -53,7 +53,11 @@ namespace belroRel.Server
                     : file.EndsWith(".html", StringComparison.OrdinalIgnoreCase) ? "text/html; charset=utf-8"
                     : "application/octet-stream";
                 return Results.File(File.ReadAllBytes(file), type);
-            });
+            };
+            app.MapGet("/files/{**path}", serve);
+            // A document of another host (a content server), at its own path: the phone's network
+            // hands the requests for other hosts to this server.
+            app.MapGet("/{**path}", serve);
 
             // A30: the active distributors.
             app.MapPost("/api/QUATALIXDistributors.json", async (HttpRequest request) =>

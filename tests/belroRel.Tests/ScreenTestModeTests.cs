@@ -31,7 +31,7 @@ namespace belroRel.Tests
                 phone.Tap("\"P DF Viewer\"");
                 phone.Tap("\"Clinical Guidelines\"");
                 phone.Shows("PDFViewerPage");
-                phone.Shows("-- alert: Error --");
+                phone.Shows("PDF document: page 1 of 1");
             }
         }
     }

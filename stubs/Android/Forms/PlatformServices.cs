@@ -22,7 +22,7 @@ namespace Xamarin.Forms.Platform.Android
 {
     internal sealed class AndroidPlatformServices : IPlatformServices
     {
-        static readonly HttpClient http = new HttpClient();
+        static readonly HttpClient http = new HttpClient(new global::Xamarin.Android.Net.AndroidClientHandler());
 
         public bool IsInvokeRequired
         {
