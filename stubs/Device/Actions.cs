@@ -211,7 +211,7 @@ namespace Device
                 {
                     throw new CommandException("the carousel has items 0 to " + (count - 1));
                 }
-                carousel.Position = index;
+                FormsScreen.MoveCarousel(carousel, index);
                 return;
             }
             if (Hooks.TakesPick(element))
@@ -349,7 +349,7 @@ namespace Device
                 int count = carousel.ItemsSource == null ? 0 : carousel.ItemsSource.Cast<object>().Count();
                 if (carousel.Position + 1 < count || carousel.Loop)
                 {
-                    carousel.Position = count == 0 ? 0 : (carousel.Position + 1) % count;
+                    FormsScreen.MoveCarousel(carousel, count == 0 ? 0 : (carousel.Position + 1) % count);
                 }
                 return;
             }

@@ -41,6 +41,8 @@ namespace belroRel.Tests
                 phone.Shows("DocScanReorderingPage");
                 phone.Send("drag " + Numbers(phone, "hold area")[0] + " " + Numbers(phone, "hold area")[1]);
                 phone.Tap("button \"OK\"");
+                phone.Send("swipe " + phone.Number("carousel"));
+                phone.Shows("label \"Page 2 of 2\"");
                 phone.Tap("label \"Delete\"");
                 phone.Shows("carousel 1 of 1");
 
@@ -50,15 +52,15 @@ namespace belroRel.Tests
                 phone.Tap("button \"OK\"");
                 phone.Shows("The clinical documents have been added successfully.");
 
-                // The first page moved behind the second, and the second (now in front) was
-                // deleted: the order holds a PDF of the first page alone.
+                // The first page moved behind the second, and the page shown (the first, now
+                // behind) was deleted: the order holds a PDF of the second page alone.
                 var store = Phone.Server.Services.GetRequiredService<Store>();
                 byte[] pdf;
                 lock (store.Gate)
                 {
                     pdf = store.RentalOrder(ron).Documents.Single().Content;
                 }
-                Assert.Equal(new[] { FirstPage }, PageSizes(pdf));
+                Assert.Equal(new[] { SecondPage }, PageSizes(pdf));
             }
         }
 

@@ -5,8 +5,8 @@
 // pages on screen (the top modal page or the main page, down through navigation, tabbed and
 // flyout pages, and the popup pages): marks their elements as rendered, makes the app's
 // registered renderers for elements that came on screen and disposes those of elements that
-// left, completes scroll requests, lays the pages out in the screen's size, and sends Appearing
-// and Disappearing to pages that came and went.
+// left, completes scroll requests, keeps carousels within their items, lays the pages out in the
+// screen's size, and sends Appearing and Disappearing to pages that came and went.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -265,7 +265,8 @@ namespace AndroidStandIn
 
         // Elements get their focus requests answered, as the platform's views do (a picker, date
         // picker or time picker that gets the focus opens its dialog), scroll views get their
-        // scroll requests carried out, and navigation pages show their new page at once.
+        // scroll requests carried out, carousels their new items, and navigation pages show their
+        // new page at once.
         static void Hook(Element element)
         {
             var visual = element as VisualElement;
@@ -284,6 +285,11 @@ namespace AndroidStandIn
             if (scroll != null)
             {
                 ((IScrollViewController)scroll).ScrollToRequested += OnScrollToRequested;
+            }
+            var carousel = visual as CarouselView;
+            if (carousel != null)
+            {
+                carousel.PropertyChanged += OnCarouselChanged;
             }
             var navigationPage = visual as NavigationPage;
             if (navigationPage != null)
@@ -405,6 +411,25 @@ namespace AndroidStandIn
             {
                 loop.Post(scrolled);
             }
+        }
+
+        // A carousel given new items keeps its position within them.
+        static void OnCarouselChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        {
+            if (e.PropertyName == ItemsView.ItemsSourceProperty.PropertyName)
+            {
+                MoveCarousel((CarouselView)sender, ((CarouselView)sender).Position);
+            }
+        }
+
+        // Moves a carousel to the item at the position (kept within its items), as the platform's
+        // carousel does: its Position, then its CurrentItem.
+        public static void MoveCarousel(CarouselView carousel, int position)
+        {
+            List<object> items = carousel.ItemsSource == null ? new List<object>() : carousel.ItemsSource.Cast<object>().ToList();
+            position = Math.Max(0, Math.Min(position, items.Count - 1));
+            ((IElementController)carousel).SetValueFromRenderer(CarouselView.PositionProperty, position);
+            ((IElementController)carousel).SetValueFromRenderer(CarouselView.CurrentItemProperty, items.Count == 0 ? null : items[position]);
         }
 
         // The device's scroll of a scroll view to its end.
