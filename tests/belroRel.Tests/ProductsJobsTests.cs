@@ -50,8 +50,7 @@ namespace belroRel.Tests
                 phone.Shows("label \"Foam dressing application guide\"");
                 Assert.DoesNotContain("Starting the therapy unit", phone.Text);
 
-                // A tap centres a category; a tap on the centred one lists its items.
-                phone.Tap("label \"Dressing application\"");
+                // A fresh page has the first category selected, as its list shows.
                 phone.Tap("label \"Foam dressing application guide\"");
                 phone.Shows("== Dressing application (PDFViewerProducts)");
                 phone.Shows("pdf viewer page 1 of 1");
@@ -66,6 +65,7 @@ namespace belroRel.Tests
                 Assert.Matches(@"web page http://127\.0\.0\.1:\d+/files/videos/applying-a-foam-dressing\.html", phone.Text);
 
                 phone.Send("back");
+                // A tap centres a category; a tap on the centred one lists its items.
                 phone.Tap("label \"Therapy units\"");
                 phone.Tap("label \"Therapy units\"");
                 phone.Shows("label \"Starting the therapy unit\"");

@@ -346,18 +346,20 @@ namespace beldeLin.Controls
                         selected = imageCount + BufferCount - 1;
                 }
 
-                double posX = 0;
-                if (Device.RuntimePlatform == "iOS")
-                    posX = ((GetSelectionIndex() + BufferCount) * (ItemWidth + ScrollExtaPad)) - ((Width - ItemWidth + ScrollExtaPad) / 2);
-                else
-                    posX = ((GetSelectionIndexAndroid() + BufferCount) * (ItemWidth + ScrollExtaPad)) - ((Width - ItemWidth + ScrollExtaPad) / 2);
-                double posY = StackScroll.Y;
-                posX = Math.Round(posX);
-                posY = Math.Round(posY);
                 Device.BeginInvokeOnMainThread(async () =>
                 {
                     // Short delay before scrolling, after the current scroll event has finished.
                     await Task.Delay(10);
+                    // The position is worked out only now: on Android a fresh page appears, and
+                    // RegisterEvents snaps, before the layout gives the control its Width.
+                    double posX = 0;
+                    if (Device.RuntimePlatform == "iOS")
+                        posX = ((GetSelectionIndex() + BufferCount) * (ItemWidth + ScrollExtaPad)) - ((Width - ItemWidth + ScrollExtaPad) / 2);
+                    else
+                        posX = ((GetSelectionIndexAndroid() + BufferCount) * (ItemWidth + ScrollExtaPad)) - ((Width - ItemWidth + ScrollExtaPad) / 2);
+                    double posY = StackScroll.Y;
+                    posX = Math.Round(posX);
+                    posY = Math.Round(posY);
                     await StackScroll.ScrollToAsync(posX, posY, true);
                 });
 
