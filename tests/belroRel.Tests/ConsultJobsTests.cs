@@ -6,8 +6,6 @@ using System.Net.Http;
 using System.Text.RegularExpressions;
 using beldeLin.Utilities.AppSettings;
 using Newtonsoft.Json.Linq;
-using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 
 namespace belroRel.Tests
@@ -21,7 +19,7 @@ namespace belroRel.Tests
         [Fact]
         public void J20_AConsultIsSentWithItsPhotosAndNotesAndListed()
         {
-            using (var phone = new Phone(picturesDir: Pictures(2)))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
                 phone.SignUpAndLogIn("consult.j20@example.com");
                 OpenConsultForm(phone);
@@ -59,7 +57,7 @@ namespace belroRel.Tests
         [Fact]
         public void J21_AConsultIsReadAndAMessageAndAPhotoAreSentInItsChat()
         {
-            using (var phone = new Phone(picturesDir: Pictures(1)))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(1)))
             {
                 phone.SignUpAndLogIn("consult.j21@example.com");
                 string id = SendConsult("Please look at the edges");
@@ -180,7 +178,7 @@ namespace belroRel.Tests
         [Fact]
         public void AConsultTakesAtMostFourPhotos()
         {
-            using (var phone = new Phone(picturesDir: Pictures(1)))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(1)))
             {
                 phone.SignUpAndLogIn("consult.photos@example.com");
                 OpenConsultForm(phone);
@@ -261,7 +259,7 @@ namespace belroRel.Tests
             };
             foreach (var field in fields)
                 form.Add(new StringContent(field.Value), field.Key);
-            form.Add(new ByteArrayContent(File.ReadAllBytes(Directory.GetFiles(Pictures(1))[0])), "Photo1", "Photo1.jpg");
+            form.Add(new ByteArrayContent(File.ReadAllBytes(Directory.GetFiles(Phone.Pictures(1))[0])), "Photo1", "Photo1.jpg");
             return (string)JObject.Parse(Post("api/consultations/InsertWithPhotos.json", form))["Consultation"]["ConsultationID"];
         }
 
@@ -301,22 +299,6 @@ namespace belroRel.Tests
         }
 
         /// <summary>A picture folder holding this many small JPEG pictures.</summary>
-        static string Pictures(int count)
-        {
-            string dir = Path.Combine(Path.GetTempPath(), "belroRel-tests", "pictures-" + count);
-            Directory.CreateDirectory(dir);
-            for (int i = 1; i <= count; i++)
-            {
-                string file = Path.Combine(dir, "wound" + i + ".jpg");
-                if (!File.Exists(file))
-                {
-                    using (var image = new Image<Rgb24>(64, 48, new Rgb24((byte)(60 * i), 90, 120)))
-                        image.SaveAsJpeg(file);
-                }
-            }
-            return dir;
-        }
-
         static int Count(string text, string part)
         {
             return Regex.Matches(text, Regex.Escape(part)).Count;

@@ -9,8 +9,6 @@ using belroRel.Server;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Newtonsoft.Json.Linq;
-using SixLabors.ImageSharp;
-using SixLabors.ImageSharp.PixelFormats;
 using Xamarin.Forms;
 using Xunit;
 
@@ -27,7 +25,7 @@ namespace belroRel.Tests
         [Fact]
         public void J1_OrderTherapyForANewPatient()
         {
-            using (var phone = new Phone(picturesDir: Pictures()))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
                 phone.SignUpAndLogIn("j1@example.com");
                 phone.Tap("label \"Orders\"");
@@ -54,7 +52,7 @@ namespace belroRel.Tests
         [Fact]
         public void J2_OrderTherapyWithClinicalInformation()
         {
-            using (var phone = new Phone(picturesDir: Pictures()))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
                 phone.SignUpAndLogIn("j2@example.com");
                 phone.Tap("label \"Orders\"");
@@ -414,7 +412,7 @@ namespace belroRel.Tests
         [Fact]
         public void TherapyOrderFormMarksMissingFieldsAndLooksUpCities()
         {
-            using (var phone = new Phone(picturesDir: Pictures()))
+            using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
                 phone.SignUpAndLogIn("rules-therapy@example.com");
                 phone.Tap("label \"Orders\"");
@@ -589,17 +587,6 @@ namespace belroRel.Tests
         }
 
         /// <summary>A folder of two pictures the camera and the gallery give.</summary>
-        static string Pictures()
-        {
-            string folder = Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(folder);
-            using (var page = new Image<Rgba32>(400, 300, new Rgba32(200, 220, 255)))
-                page.SaveAsPng(Path.Combine(folder, "page1.png"));
-            using (var page = new Image<Rgba32>(400, 300, new Rgba32(255, 220, 200)))
-                page.SaveAsPng(Path.Combine(folder, "page2.png"));
-            return folder;
-        }
-
         /// <summary>
         /// Fills the therapy order form: a patient in a ZIP code of two cities, Medicare, a scan
         /// of the prescription and its prescriber, delivery to the patient's home address.

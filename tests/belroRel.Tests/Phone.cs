@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using belroRel.Server;
 using Device;
 using Microsoft.AspNetCore.Builder;
+using SixLabors.ImageSharp;
+using SixLabors.ImageSharp.PixelFormats;
 using Xunit;
 
 namespace belroRel.Tests
@@ -38,6 +40,19 @@ namespace belroRel.Tests
 
         /// <summary>A client of the backend stand-in, for what a test sets up or reads back over HTTP.</summary>
         public static HttpClient Http() => new HttpClient { BaseAddress = new Uri("http://127.0.0.1:" + backend.Value.port + "/") };
+
+        /// <summary>A new folder of plain pictures, for the camera and the gallery to give.</summary>
+        public static string Pictures(int count)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            for (int i = 1; i <= count; i++)
+            {
+                using (var picture = new Image<Rgb24>(400, 300, new Rgb24((byte)(60 * i), 90, 120)))
+                    picture.SaveAsJpeg(Path.Combine(folder, "picture" + i + ".jpg"));
+            }
+            return folder;
+        }
 
         public string Send(string command)
         {
