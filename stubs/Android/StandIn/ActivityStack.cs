@@ -1,9 +1,10 @@
 // Stand-in plumbing (no public Android API): the app's task, the stack of its activities, as
 // Android's activity manager keeps it. Starting an activity of the app creates it on the main
 // thread and runs OnCreate, OnStart and OnResume, after pausing the one below (which stops once
-// the new one is resumed); finishing one pops it and brings the one below back. An intent for another app (no component) goes to the
-// device (DeviceIntents). The device starts the launch activity, sends the app to the
-// background and back, presses back and passes the person's touches through here.
+// the new one is resumed); finishing one pops it and brings the one below back. An intent for
+// another app (no component) goes to the device (DeviceIntents). The device starts the launch
+// activity, sends the app to the background and back, presses back and passes the person's
+// touches through here.
 using System;
 using System.Collections.Generic;
 using System.Linq;
