@@ -28,8 +28,8 @@ namespace belroRel.Tests
             Assert.Empty(LookupUtils.GetLookUps(99));
             var times = new System.Collections.Generic.List<string>(LookupUtils._timeValues);
             Assert.Equal("", times[0]);
-            Assert.Equal("8:00 AM", times[1]);
-            Assert.Equal("12:30 PM", times[10]);
+            Assert.Equal("6:00 AM", times[1]);
+            Assert.Equal("10:30 AM", times[10]);
             Assert.Equal("9:00 PM", times[times.Count - 1]);
         }
 

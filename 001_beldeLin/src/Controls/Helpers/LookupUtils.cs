@@ -36,10 +36,10 @@ namespace beldeLin.Controls.Helpers
         };
 
         /// <summary>
-        /// Delivery times from 8:00 AM to 9:00 PM every half hour, after a blank first entry.
+        /// Delivery times from 6:00 AM to 9:00 PM every half hour, after a blank first entry.
         /// </summary>
         public static IEnumerable<string> _timeValues = new[] { string.Empty }.Concat(
-            Enumerable.Range(16, 27).Select(half =>
+            Enumerable.Range(12, 31).Select(half =>
             {
                 int hour = half / 2;
                 int hour12 = hour > 12 ? hour - 12 : hour;
