@@ -186,7 +186,7 @@ namespace belroRel.Views
                         obj.SURGICALPROCEDURE = currentItem.SURGICALPROCEDURE;
                         obj.SURGICALPROCEDUREDATE = currentItem.SURGICALPROCEDUREDATE;
                         obj.WOUNDEXUDATEAMOUNT = currentItem.WOUNDEXUDATEAMOUNT;
-                        obj.WOUNDLOCATIONWRITTEN = currentItem.WOUNDLOCATIONWRITTEN;
+                        obj.WOUNDLOCATIONASWRITTEN = currentItem.WOUNDLOCATIONWRITTEN;
 
                         // A second entry matters only for the debridement fields below.
                         if (itemsList.Count > 1)
