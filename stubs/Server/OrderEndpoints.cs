@@ -350,9 +350,10 @@ namespace belroRel.Server
             order.VacUnitName = data.LookupDescription("VAC_THERAPY_UNIT_XF", order.VacUnit);
             order.ReplenishmentPeriodName = data.LookupDescription("THERAPY_REPLENISHMENT_PERIOD_XF", order.ReplenishmentPeriod);
             order.ReplenishmentOptionName = data.LookupDescription("THERAPY_REPLENISHMENT_OPTION", order.ReplenishmentOption);
-            // The app sends the inventory band one below its lookup value (None is lookup 1, sent 0).
+            // The app sends the count on hand, one below its lookup value (0 is lookup 1, sent 0).
             order.InventoryDressingKitsName = data.LookupDescription("INVENTORY_DRESSINGKITS", NextValue(order.InventoryDressingKits));
             order.InventoryCanistersName = data.LookupDescription("INVENTORY_CANISTERS", NextValue(order.InventoryCanisters));
+            order.InventoryFrequencyOfChangesName = order.InventoryFrequencyOfChanges;
             order.ResupplyJustificationName = data.LookupDescription("RESUPPLY_JUSTIFICATIONS", Convert.ToString(order.ResupplyJustification, CultureInfo.InvariantCulture));
             order.HCPLicenseTypeName = data.LookupDescription("LICENSE_TYPE", Convert.ToString(order.HCPLicenseType, CultureInfo.InvariantCulture));
             order.HCPFacilityTypeName = data.LookupDescription("COMPANY_TYPE", Convert.ToString(order.HCPFacilityType, CultureInfo.InvariantCulture));

@@ -115,7 +115,8 @@ namespace belroRel.Tests
                 var supply = Orders().First(o => (string)o["OrderType"] == "2");
                 Assert.Equal(ron, (string)supply["CustomerRentalOrderNo"]);
                 Assert.Equal("2", (string)supply["MainDressingQuantity"]);
-                Assert.Equal("None", (string)supply["InventoryDressingKitsName"]);
+                Assert.Equal("2", (string)supply["InventoryDressingKitsName"]);
+                Assert.Equal("5", (string)supply["InventoryFrequencyOfChangesName"]);
                 var store = Phone.Server.Services.GetRequiredService<Store>();
                 lock (store.Gate)
                     Assert.Equal(new[] { "D100-2", "C100" }, store.RentalOrder(ron).Resupplies.Single().Request.items.Select(i => i.itemId));
@@ -369,6 +370,7 @@ namespace belroRel.Tests
                 Assert.Equal("label \"Pressure ulcer, stage 3\"", Line(phone, phone.Number("label \"Patient's Wound Type\"") + 1));
                 Assert.Equal("label \"Sacrum / coccyx\"", Line(phone, phone.Number("label \"Wound Location\"") + 1));
                 Assert.Equal("label \"4 x 3 x 1 cm\"", Line(phone, phone.Number("label \"Measurements (L x W x D)\"") + 1));
+                Assert.Equal("label \"Sacral area\"", Line(phone, phone.Number("label \"Wound location as written in the prescription\"") + 1));
             }
         }
 
@@ -586,7 +588,6 @@ namespace belroRel.Tests
             return screen;
         }
 
-        /// <summary>A folder of two pictures the camera and the gallery give.</summary>
         /// <summary>
         /// Fills the therapy order form: a patient in a ZIP code of two cities, Medicare, a scan
         /// of the prescription and its prescriber, delivery to the patient's home address.
@@ -661,8 +662,8 @@ namespace belroRel.Tests
         }
 
         /// <summary>
-        /// Fills the supplies of a supply order: two medium foam dressing kits, none on hand,
-        /// changed three times a week, out of supplies.
+        /// Fills the supplies of a supply order: two medium foam dressing kits, two on hand,
+        /// changed five times a week, out of supplies.
         /// </summary>
         static void FillSupplies(Phone phone)
         {
@@ -670,7 +671,7 @@ namespace belroRel.Tests
             phone.Pick("Dressing Type", 1);
             phone.Pick("Dressing Size", 2);
             phone.Send("type " + (phone.Number("label \"Dressings quantity\"") + 3) + " 2");
-            phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 1");
+            phone.Send("type " + (phone.Number("label \"Dressing kits on hand\"") + 3) + " 3");
             phone.Send("type " + (phone.Number("label \"Dressing change frequency\"") + 3) + " 3");
             phone.Pick("Resupply Justification", 1);
         }
