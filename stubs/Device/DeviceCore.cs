@@ -457,7 +457,7 @@ namespace Device
                 case "toggle":
                 {
                     Target target = TargetOf(words, 1);
-                    return () => Actions.Toggle(ElementOf(target));
+                    return Touch(() => Actions.Toggle(ElementOf(target)));
                 }
                 case "date":
                 {
@@ -467,7 +467,7 @@ namespace Device
                     {
                         throw new CommandException("date N yyyy-mm-dd");
                     }
-                    return () => DateIn(target, date);
+                    return Touch(() => DateIn(target, date));
                 }
                 case "scroll":
                 {
@@ -477,7 +477,7 @@ namespace Device
                 case "refresh":
                 {
                     Target target = TargetOf(words, 1);
-                    return () => Actions.Refresh(ElementOf(target));
+                    return Touch(() => Actions.Refresh(ElementOf(target)));
                 }
                 case "draw":
                 {
@@ -499,7 +499,7 @@ namespace Device
                 {
                     Target from = TargetOf(words, 1);
                     Target to = TargetOf(words, 2);
-                    return () => Drag(from, to);
+                    return Touch(() => Drag(from, to));
                 }
                 case "back":
                     return Back;

@@ -317,11 +317,16 @@ namespace belroRel.Tests
                 phone.Send("wait 3");
                 phone.Shows("HomePage");
 
-                // A touch puts the timeout off.
+                // A touch puts the timeout off, and so does flipping a switch.
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-30).AddSeconds(2);
-                phone.Tap("label \"Orders\"");
+                phone.Tap("label \"Connect and Consult\"");
+                phone.Tap("label \"Connect\"");
                 phone.Send("wait 4");
-                phone.Shows("PatientsPage");
+                phone.Shows("CreateConnectPage");
+                AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-30).AddSeconds(2);
+                phone.Send("toggle " + phone.Number("switch off"));
+                phone.Send("wait 4");
+                phone.Shows("CreateConnectPage");
 
                 AppSettings.LastInteraction = DateTime.UtcNow.AddMinutes(-31);
                 phone.Send("wait 3");
