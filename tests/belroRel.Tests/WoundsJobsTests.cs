@@ -50,7 +50,7 @@ namespace belroRel.Tests
                 Assert.DoesNotContain(Cycle(DateTime.Today.AddDays(-8)), phone.Text);
                 phone.Shows("chart [pick]");
                 phone.Shows(": 12\" [tap]");
-                phone.Shows("Wound Volume: 12cm³");
+                Assert.Matches(@"row 1 \[tap\]\n\s*\d+\s+label ""Wound Volume: 12cm³""", phone.Text);
                 var image = Regex.Match(phone.Text, @"image (http://\S+/woundimages/GetImageByKey\?\S+)");
                 Assert.True(image.Success, phone.Text);
                 Assert.Equal(photo, backend.Http.GetByteArrayAsync(image.Groups[1].Value).GetAwaiter().GetResult());
