@@ -103,7 +103,7 @@ namespace Device
 
         static void TapRow(ListView list, Cell cell)
         {
-            int index = FormsTree.Rows(list).IndexOf(cell);
+            int index = FormsTree.RowIndex(list, cell);
             ((IListViewController)list).NotifyRowTapped(index, cell);
         }
 

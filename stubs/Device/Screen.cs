@@ -221,7 +221,7 @@ namespace Device
                 string row = "row";
                 if (list != null)
                 {
-                    int index = FormsTree.Rows(list).ToList().FindIndex(r => r == cell || (r != null && r.BindingContext != null && r.BindingContext == cell.BindingContext));
+                    int index = FormsTree.RowIndex(list, cell);
                     row = "row " + (index + 1);
                 }
                 var textCell = cell as TextCell;

@@ -84,6 +84,13 @@ namespace AndroidStandIn
             return rows;
         }
 
+        // The place of a cell among Rows. A list that recycles its cells makes them again on each
+        // call, so a cell is also known by its item.
+        public static int RowIndex(ListView list, Cell cell)
+        {
+            return Rows(list).ToList().FindIndex(r => r == cell || (r != null && r.BindingContext != null && r.BindingContext == cell.BindingContext));
+        }
+
         static IEnumerable<Element> ListChildren(ListView list)
         {
             var controller = (IListViewController)list;
