@@ -121,7 +121,7 @@ namespace beldeLin.Controls
             };
             imageIndicatorsAll = new StackLayout
             {
-                Children = { lblPaging },
+                Children = { lblPaging, imageIndicators },
                 VerticalOptions = LayoutOptions.End,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 IsVisible = false,
@@ -416,7 +416,8 @@ namespace beldeLin.Controls
                         // indexPosition as it is then.
                         Device.BeginInvokeOnMainThread(() =>
                         {
-                            lblPaging.Text = string.Format(PagingLabel, indexPosition.ToString(), GalleryImageCollection.Count.ToString());
+                            if (PagingLabel != null)
+                                lblPaging.Text = string.Format(PagingLabel, indexPosition.ToString(), GalleryImageCollection.Count.ToString());
                         });
                     }
 
