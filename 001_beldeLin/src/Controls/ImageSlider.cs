@@ -352,6 +352,7 @@ namespace beldeLin.Controls {
                 } };
 
             HorizontalImages.Children.Add(StackLayoutMain);
+            Resize(ViewSize);
 
             // The first dot added starts as current. Without indicators, the slides still get
             // added, but UpdatePage returns early, so no buttons ever become visible.
