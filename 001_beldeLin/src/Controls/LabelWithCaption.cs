@@ -12,21 +12,21 @@ namespace beldeLin.Controls
   /// </summary>
   public class LabelWithCaption : ContentView
   {
-    public static BindableProperty ValueProperty = BindableProperty.Create((FieldView p) => p.Value, "",
+    public static BindableProperty ValueProperty = BindableProperty.Create((LabelWithCaption p) => p.Value, "",
       BindingMode.TwoWay,
-      propertyChanging: (bindable, oldvalue, newvalue) =>
+      propertyChanged: (bindable, oldvalue, newvalue) =>
       {
-        var fv = (FieldView)bindable;
+        var fv = (LabelWithCaption)bindable;
         fv.Value = (string)newvalue;
       }
     );
 
     // inEntered
-    public static BindableProperty inEnteredProperty = BindableProperty.Create((FieldView p) => p.inEntered, false,
+    public static BindableProperty inEnteredProperty = BindableProperty.Create((LabelWithCaption p) => p.inEntered, false,
       BindingMode.TwoWay,
-      propertyChanging: (bindable, oldvalue, newvalue) =>
+      propertyChanged: (bindable, oldvalue, newvalue) =>
       {
-        var fv = (FieldView)bindable;
+        var fv = (LabelWithCaption)bindable;
         fv.inEntered = (bool)newvalue;
       }
     );
