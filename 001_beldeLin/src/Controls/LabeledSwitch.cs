@@ -9,10 +9,10 @@ namespace beldeLin.Controls
     {
         public static BindableProperty ValueProperty = BindableProperty.Create<LabeledSwitch, bool>(
         p => p.Value, false, BindingMode.TwoWay,
-        propertyChanging: (bindable, oldvalue, newvalue) =>
+        propertyChanged: (bindable, oldvalue, newvalue) =>
         {
             var control = (LabeledSwitch)bindable;
-            control.Value = newvalue;
+            control.mySwitch.IsToggled = newvalue;
         }
         );
 
@@ -214,6 +214,7 @@ namespace beldeLin.Controls
             // Turning the switch on raises Toggled if it was off. With events registered,
             // OnToggled then also runs and CustomSwitchToggled fires twice.
             mySwitch.IsToggled = true;
+            Value = true;
             myLabel.Style = IonStyles.GetSwitchLabelTypeStyle(LabelOnTypeStyle);
             mySubLabel.Style = IonStyles.GetSwitchLabelTypeStyle(SubLabelOnTypeStyle);
             if (IsThemeColorOnLabel)
