@@ -97,6 +97,7 @@ namespace beldeLin.Controls
             {
                 myRadioButtonOptions.SetOff();
             }
+            OnCustomSwitchToggled(e);
         }
 
         /// <summary>
