@@ -64,7 +64,7 @@ namespace beldeLin.Controls
             };
 
             // Placeholder range until a document reports its page count. PDFViewer_DocumentLoaded
-            // or OnPagesEvent then resets it to 1..pages.
+            // or OnPagesEvent then resets it through SetPageRange.
             PagingSlider = new CustomSlider
             {
                 Minimum = 0,
@@ -306,18 +306,26 @@ namespace beldeLin.Controls
         public event EventHandler<PagesEventArgs> OnPageNumberEvent;
         public void OnPagesEvent(object sender, PagesEventArgs e)
         {
-            // Maximum is set before Minimum so the range is never inverted while Minimum is still
-            // 0. If PagesTotal is 0, setting Minimum to 1 leaves Minimum above Maximum, which the
-            // Xamarin.Forms Slider rejects with an exception. Setting Value here raises
-            // ValueChanged, which moves the viewer to page 1 once events are registered.
-            PagingSlider.Maximum = e.PagesTotal;
-            PagingSlider.Minimum = 1;
+            // SetPageRange keeps Minimum below Maximum, as the Xamarin.Forms Slider requires. Setting
+            // Value here raises ValueChanged, which moves the viewer to page 1 once events are
+            // registered.
+            SetPageRange(e.PagesTotal);
             PagingSlider.Value = 1;
             UpdatePageNumber();
             if (OnPageNumberEvent != null)
             {
                 OnPageNumberEvent.Invoke(this, e);
             }
+        }
+
+        // Sets the slider to 1..pages. With one page or none the slider needs Minimum below
+        // Maximum, so it keeps 0..1 and is disabled.
+        void SetPageRange(int pages)
+        {
+            PagingSlider.Minimum = 0;
+            PagingSlider.Maximum = Math.Max(pages, 1);
+            if (pages > 1) PagingSlider.Minimum = 1;
+            PagingSlider.IsEnabled = pages > 1;
         }
 
         /// <summary>
@@ -334,10 +342,9 @@ namespace beldeLin.Controls
             try
             {
                 // Same range update as OnPagesEvent, but taken from the loaded document. Any
-                // exception, such as a zero page count making Minimum exceed Maximum, is swallowed
-                // below, and then neither OnFinishedLoaded nor OnPageNumberEvent is raised.
-                PagingSlider.Maximum = PDFViewer.PageCount;
-                PagingSlider.Minimum = 1;
+                // exception is swallowed below, and then neither OnFinishedLoaded nor
+                // OnPageNumberEvent is raised.
+                SetPageRange(PDFViewer.PageCount);
                 PagingSlider.Value = PDFViewer.PageNumber;
                 UpdatePageNumber();
                 if (OnFinishedLoaded != null)
@@ -434,7 +441,7 @@ namespace beldeLin.Controls
         public event EventHandler<System.EventArgs> OnSearchDismiss;
         public void OnSearchDismissEvent(object sender, EventArgs e)
         {
-            SearchDismissButton.IsVisible = !SearchDismissButton.IsVisible;
+            SearchButton.IsVisible = !SearchButton.IsVisible;
             SearchBar.IsVisible = false;
             if (OnSearchDismiss != null)
             {
