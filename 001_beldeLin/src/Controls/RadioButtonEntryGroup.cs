@@ -568,8 +568,8 @@ namespace beldeLin.Controls
 
                         // EntryValue stores entries as "prefix-comment", where prefix is the first
                         // part of the key. For key "12-3" and stored value "12-pain", the working
-                        // copy holds "pain". Only the text between the first and second dash
-                        // survives, so a comment such as "a-b" is cut to "a".
+                        // copy holds "pain". Everything after the first dash is kept, so a comment
+                        // such as "a-b" survives whole.
                         var DicDummy = new Dictionary<string, string>();
                         if (EntryValue.Count > 0)
                         {
@@ -577,7 +577,7 @@ namespace beldeLin.Controls
                             {
                                 if (x.Value.Contains("-"))
                                 {
-                                    var comment = x.Value.Split('-')[1];
+                                    var comment = x.Value.Split(new[] { '-' }, 2)[1];
                                     DicDummy.Add(x.Key, comment);
                                 }
                                 else
@@ -817,7 +817,7 @@ namespace beldeLin.Controls
                     {
                         if (x.Value.Contains("-"))
                         {
-                            var comment = x.Value.Split('-')[1];
+                            var comment = x.Value.Split(new[] { '-' }, 2)[1];
                             DicDummy.Add(x.Key, comment);
                         }
                         else
