@@ -358,8 +358,8 @@ namespace beldeLin.Controls
             get { return toValue; }
         }
         /// <summary>
-        /// The span is computed from the values before the latest change: startOldValue and
-        /// endOldValue, not e.Start and e.End. The text therefore follows one step behind the drag.
+        /// The span is computed from the current knob positions, e.Start and e.End, so the text
+        /// follows the drag.
         /// </summary>
         public void OnValueChanged(object sender, RangeEventArgs e)
         {
@@ -375,8 +375,8 @@ namespace beldeLin.Controls
                     endOldValue = endNewValue;
                     endNewValue = e.End;
                 }
-                double start = Math.Round(startOldValue);
-                double end = Math.Round(endOldValue);
+                double start = Math.Round(e.Start);
+                double end = Math.Round(e.End);
                 Console.WriteLine("Sf RangeSlider start value " + start.ToString() + " end value " + end.ToString());
                 // Knobs are clamped back into range only when at most one end is outside it, and
                 // only when the range is moving inward compared with the last valid range.
@@ -429,8 +429,7 @@ namespace beldeLin.Controls
                         myfield.Value = string.Empty;
                     }
                 }
-                // The current lower knob is checked too, because the span above uses values from
-                // the previous step.
+                // The current lower knob is checked too, because the span above uses rounded values.
                 if ((LowerValue < MinValue))
                 {
                     if (IsUpdated)
