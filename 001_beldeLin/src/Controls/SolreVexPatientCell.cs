@@ -44,7 +44,8 @@ namespace beldeLin.Controls
                     // Takes the text after the first colon and drops one character. For a source
                     // string of "File: x.png" this yields "x.png". A source with no colon throws,
                     // and the catch below swallows it.
-                    string url = civ.image.Source.ToString().Split(':')[1].Remove(0, 1);
+                    ImageSource source = Device.OS == TargetPlatform.Android ? civ.cimage.Source : civ.image.Source;
+                    string url = source.ToString().Split(':')[1].Remove(0, 1);
 
                     // The message is sent with this cell as the sender under "SolreVexHomePage";
                     // subscribers must use SolreVexPatientCell as the sender type to receive it.
