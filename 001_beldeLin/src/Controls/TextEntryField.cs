@@ -741,13 +741,13 @@ namespace beldeLin.Controls
             // without formatting or validation.
             set
             {
+                IgnoreTextChangeEvent = value != null && value.Trim().Length > 0;
                 myEntryField.Text = value;
                 // Because of automatic formatting in OnTextChangedMethod
                 if (value != null)
                 {
                     if (value.Trim().Length > 0)
                     {
-                        IgnoreTextChangeEvent = true;
                         OnTextChanged(myEntryField, null);
                         IgnoreTextChangeEvent = false;
                     }
