@@ -153,7 +153,7 @@ namespace beldeLin.Controls
                 // Only one character is trimmed, from the end, per change; setting Text raises
                 // TextChanged again, so pasted text runs through here once per extra character
                 // until it fits inputLimit.
-                if (st.Length > inputLimit)
+                if (st != null && st.Length > inputLimit)
                 {
                     st = st.Remove(st.Length - 1); // remove last char
                     (input).Text = st;
@@ -374,10 +374,14 @@ namespace beldeLin.Controls
 
         public bool WithPlaceHolder;
         /// <summary>
-        /// Hides Editor.Placeholder with a plain field, so values set here never reach the native
+        /// Hides Editor.Placeholder and forwards to it, so values set here reach the native
         /// placeholder.
         /// </summary>
-        public new string Placeholder;
+        public new string Placeholder
+        {
+            get { return base.Placeholder; }
+            set { base.Placeholder = value; }
+        }
 
         public static BindableProperty inErrorProperty = BindableProperty.Create<CustomEditorField, bool>(p => p.inError, false, BindingMode.TwoWay, propertyChanged: (bindable, oldvalue, newvalue) =>
         {
@@ -481,7 +485,7 @@ namespace beldeLin.Controls
 
             get
             {
-                if (DateTime.TryParse(base.Value, System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat, System.Globalization.DateTimeStyles.None, out DateTime _date))
+                if (DateTime.TryParseExact(base.Value, Internationalization.Translate(EntryDateFormat), System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out DateTime _date))
                 {
                     return _date;
                 }
