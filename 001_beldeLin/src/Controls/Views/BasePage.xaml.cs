@@ -1011,8 +1011,8 @@ namespace beldeLin.Controls.Views
 
         /// <summary>
         /// A Denied camera status shows a prompt that can open the app's settings page. Any other
-        /// status triggers a system request. The return value is based on the status read before
-        /// either step. Errors return false.
+        /// status triggers a system request. The return value is based on the status read first,
+        /// or on the result of the system request. Errors return false.
         /// </summary>
         public async Task<bool> RequestCameraPermission()
         {
@@ -1041,7 +1041,7 @@ namespace beldeLin.Controls.Views
                 }
                 else
                 {
-                    await Permissions.RequestAsync<Permissions.Camera>();
+                    status = await Permissions.RequestAsync<Permissions.Camera>();
                 }
 
                 if (status == PermissionStatus.Granted)
