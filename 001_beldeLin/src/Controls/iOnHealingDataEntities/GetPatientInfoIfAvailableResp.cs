@@ -96,7 +96,7 @@ namespace beldeLin.Controls.iOnHealingDataEntities
                 {
                     _add = addresses.Where(X => X.type.ToUpper() == "Shipping".ToUpper()).FirstOrDefault();
                 }
-                else
+                else if (addresses.Count == 1)
                 {
                     _add = addresses[0];
                 }
