@@ -88,7 +88,7 @@ namespace beldeLin.Styles
         public static Color ChatBackgroundColor = Color.FromHex("#A9A9A9"); 
         public static Color ChatEntryColor = Color.FromHex("#696C6D");
 
-        public static Color ShadowClearColor = Color.FromRgba(72, 72, 73, 0.4);
+        public static Color ShadowClearColor = Color.FromRgba(72 / 255.0, 72 / 255.0, 73 / 255.0, 0.4);
 
         public static Color OrderSupplyPendingStatusBackgroundColor = Color.FromHex("#FFF0D4");
 
@@ -175,7 +175,7 @@ namespace beldeLin.Styles
 
         #region Field View Control Colors
 
-        public static Color EntryCaptionNegativeColor = Color.FromRgba(200, 200, 200, .7);
+        public static Color EntryCaptionNegativeColor = Color.FromRgba(200 / 255.0, 200 / 255.0, 200 / 255.0, .7);
 
         public static Color EntryCaptionEnteredNegativeColor = Color.White;
 
@@ -302,8 +302,8 @@ namespace beldeLin.Styles
         public static Color AddClinicalDocPageBackgroundColor = Color.FromHex("#F4F4F4");
         public static Color AddClinicalDocPageScanBtnColor = Color.FromHex("#989695");
 
-        public static Color SearchBarColor = Color.FromHex("#8E8E931F");
+        public static Color SearchBarColor = Color.FromHex("#1F8E8E93");
 
-        public static Color PlaceHolderColor = Color.FromHex("#00000066");
+        public static Color PlaceHolderColor = Color.FromHex("#66000000");
     }
 }
