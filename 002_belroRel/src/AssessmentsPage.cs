@@ -497,7 +497,7 @@ namespace belroRel
 
                 // Pushed on the master page's detail navigation, since the cell has no page of its
                 // own.
-                App.MasterPage.Detail.Navigation.PushAsync(new AssessmentsNewPage (Convert.ToInt16 (mi.CommandParameter)));
+                App.MasterPage.Detail.Navigation.PushAsync(new AssessmentsNewPage (Convert.ToInt32 (mi.CommandParameter)));
 
             }
 
