@@ -1352,7 +1352,7 @@ namespace belroRel
 
         public override void UnRegisterEvents()
         {
-            base.RegisterEvents();
+            base.UnRegisterEvents();
         }
 
         public override void RegisterEvents()
