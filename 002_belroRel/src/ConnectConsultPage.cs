@@ -242,7 +242,7 @@ namespace belroRel
             {
                 // Selects the loaded item whose EntityId matches the requested id. Ids are kept as
                 // strings, so the int is converted before comparing.
-                var openconnect = listitems.Where(x => x.EntityId == this.OpenEntityIdAfter.ToString());
+                var openconnect = listitems.FirstOrDefault(x => x.EntityId == this.OpenEntityIdAfter.ToString());
                 if (openconnect != null)
                     OpenEntityIdAfterType = ((CellItem)openconnect).EntityType;
                 else
