@@ -711,9 +711,9 @@ namespace belroRel
             }
             else if ((CommandLabel)sender == AttachDocument)
             {
-                // This check runs before the null check below, so it assumes Pictures is not null.
+                // This check runs before the null check below, so it treats a null Pictures list as empty.
                 // The limit is the counter maximum given in the constructor.
-                if (App.SessionState.Pictures.Count() >= AttachDocument.MaxCounter)
+                if (App.SessionState.Pictures != null && App.SessionState.Pictures.Count() >= AttachDocument.MaxCounter)
                 {
                     DisplayOKAlertWithoutTitle(Internationalization.Translate(PhotoLimitAchievedPopupMsg), ThemeColor);
                 }
