@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -209,8 +210,8 @@ namespace belroRel
                 //Date format needs to be 02-SEP-1985
                 var patientDOB = Convert.ToDateTime(patientItem.PatientDOB);
                 // Produces an upper-case day-month-year string such as 02-SEP-1985; the month
-                // abbreviation depends on the current culture.
-                var PatientDOBFormatted = patientDOB.ToString("dd-MMM-yyyy").ToUpper();
+                // abbreviation is always the invariant (English) one.
+                var PatientDOBFormatted = patientDOB.ToString("dd-MMM-yyyy", CultureInfo.InvariantCulture).ToUpper();
                 getPatientInfoIfAvailableReq.dob = PatientDOBFormatted;
                 getPatientInfoIfAvailableReq.zipCode = "";
                 getPatientInfoIfAvailableReq.ron = patientItem.RONumber;
