@@ -210,7 +210,7 @@ namespace belroRel
 			(new ContentVerticalStartLayout(new List<View> {
 				new ContentFrame (new List<View> { Header }){SetBackgroundColor = ThemeColor },
 				PatientHeader,
-				new ContentFrame (new List<View> { PatientFirstName, PatientLastName, DateOfBirth, PatientPhoneNumber, PatientEmail, PatientAddress1, PatientAddress2,PatientZipCode, PatientCity, InsuranceType }),
+				new ContentFrame (new List<View> { PatientFirstName, PatientLastName, DateOfBirth, PatientPhoneNumber, PatientEmail, PatientAddress1, PatientAddress2,PatientZipCode, PatientCity }),
 				InsuranceHeader,
 				new ContentFrame (new List<View> { InsuranceType, InsuranceProviderName, InsurancePolicyNumber }),
 				TransitionHeader,
