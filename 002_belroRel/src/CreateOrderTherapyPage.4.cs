@@ -257,14 +257,14 @@ namespace belroRel
 
         /// <summary>
         /// Writes the scanned pages to a PDF at the session's PDF file name. The old file is
-        /// deleted first, so a previous scan is never sent. If there are no pages, it returns
-        /// without touching any file. The bytes read afterwards then come from whatever is already
-        /// at that path.
+        /// deleted first, so a previous scan is never sent. If there are no pages, it only deletes
+        /// the old file, so the bytes read afterwards never come from a previous scan.
         /// </summary>
         void CreateScannedDocument()
         {
             if (App.SessionState.ScannedDocPages.Count == 0)
             {
+                DependencyService.Get<IFileIO>().DeleteFile(App.SessionState.PDFDOCFileName);
                 return;
             }
             ScanbotSdkFeatureService = DependencyService.Get<beldeLin.Utilities.ScanBot.IScanbotSdkFeatureService>(DependencyFetchTarget.GlobalInstance);
@@ -666,9 +666,9 @@ namespace belroRel
                 return false;
             if (ScrollIfError(this.AdditionalSupplies))
                 return false;
-            // AttachDocument is never scrolled to, so an error flagged on it alone does not stop
-            // validation from passing.
             if (ScrollIfError(this.PrescriptionHeader))
+                return false;
+            if (ScrollIfError(this.AttachDocument))
                 return false;
             if (ScrollIfError(this.AttachScannedDocument))
                 return false;
