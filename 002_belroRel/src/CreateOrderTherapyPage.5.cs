@@ -429,7 +429,7 @@ namespace belroRel
                     // with now at 13:10 the cutoff is 17:09, 17:00 is dropped and 6:00 PM is the
                     // first hour kept.
                     var currentTime = Convert.ToDateTime(DateTime.Now.ToString()).AddHours(4).AddMinutes(-1);
-                    var currentTimeInSeconds = currentTime.TimeOfDay.Ticks;
+                    var currentTimeInSeconds = currentTime.Date > DateTime.Today ? TimeSpan.TicksPerDay : currentTime.TimeOfDay.Ticks;
                     List<PickerOption> tempTimeValues = new List<PickerOption>();
 
                     foreach (String time in LookupUtils._timeValues)
