@@ -36,7 +36,10 @@ namespace belroRel
                 ProviderServices WService = new ProviderServices();
                 // A code that matches no city gives an empty list. The Exists flag then stays
                 // false and no city is set.
-                List<City> zips = await WService.GetCities(DeliveryZipCode.Value, AppSettings.Country);
+                string requestedZIP = DeliveryZipCode.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != DeliveryZipCode.Value)
+                    return;
                 DeliveryZIPExists = (zips.Count > 0);
                 if (DeliveryZIPExists)
                 {
@@ -102,7 +105,10 @@ namespace belroRel
                 }
                 RequesterFacilityCity.ClearPickerOptions();
                 ProviderServices WService = new ProviderServices();
-                List<City> zips = await WService.GetCities(RequesterFacilityZIP.Value, AppSettings.Country);
+                string requestedZIP = RequesterFacilityZIP.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != RequesterFacilityZIP.Value)
+                    return;
                 RequestorFaciltiyZIPExists = (zips.Count > 0);
                 if (RequestorFaciltiyZIPExists)
                 {
@@ -137,7 +143,10 @@ namespace belroRel
 
                 ReadyCareDeliveryCity.ClearPickerOptions();
                 ProviderServices WService = new ProviderServices();
-                List<City> zips = await WService.GetCities(ReadyCareDeliveryZipCode.Value, AppSettings.Country);
+                string requestedZIP = ReadyCareDeliveryZipCode.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != ReadyCareDeliveryZipCode.Value)
+                    return;
                 ReadyCareDeliveryZIPExists = (zips.Count > 0);
                 if (ReadyCareDeliveryZIPExists)
                 {
@@ -182,7 +191,10 @@ namespace belroRel
                 }
                 HomeAgencyFacilityCity.ClearPickerOptions();
                 ProviderServices WService = new ProviderServices();
-                List<City> zips = await WService.GetCities(HomeAgencyFacilityZip.Value, AppSettings.Country);
+                string requestedZIP = HomeAgencyFacilityZip.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != HomeAgencyFacilityZip.Value)
+                    return;
                 HomeAgencyZIPExists = (zips.Count > 0);
                 if (HomeAgencyZIPExists)
                 {
@@ -216,7 +228,10 @@ namespace belroRel
                 }
                 PatientCity.ClearPickerOptions();
                 ProviderServices WService = new ProviderServices();
-                List<City> zips = await WService.GetCities(PatientZipCode.Value, AppSettings.Country);
+                string requestedZIP = PatientZipCode.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != PatientZipCode.Value)
+                    return;
                 PatientZIPExists = (zips.Count > 0);
                 if (PatientZIPExists)
                 {
@@ -246,7 +261,10 @@ namespace belroRel
                     // The transition branch follows the same pattern as delivery, but only the
                     // session-facility prefill applies, with no copy flags.
                     ProviderServices WService = new ProviderServices();
-                List<City> zips = await WService.GetCities(TransitionFromFacilityZipCode.Value, AppSettings.Country);
+                string requestedZIP = TransitionFromFacilityZipCode.Value;
+                List<City> zips = await WService.GetCities(requestedZIP, AppSettings.Country);
+                if (requestedZIP != TransitionFromFacilityZipCode.Value)
+                    return;
                 TransitionFromFacilityZIPExists = (zips.Count > 0);
                 if (TransitionFromFacilityZIPExists)
                 {
@@ -306,8 +324,7 @@ namespace belroRel
                 {
                     // The dressing is matched by ProductID upper-cased against the picker value.
                     // First throws when nothing matches, and the catch hides the size picker. A
-                    // product with no sizes still shows the picker, which keeps its earlier
-                    // options.
+                    // product with no sizes also hides the picker and clears its earlier options.
                     picksize = App.SessionState.Products.Product.First(item => item.ProductID.ToUpper() == PrimaryDressing.Value).Sizes.Size.ToList();
                     if (picksize.Count > 0)
                     {
@@ -316,7 +333,8 @@ namespace belroRel
                     }
                     else
                     {
-                        PrimaryDressingSize.IsVisible = true;
+                        PrimaryDressingSize.SetPickerOptions(LookUpConverters.GetPickerOptionsFromLookUps(picksize));
+                        PrimaryDressingSize.IsVisible = false;
                     }
                 }
                 catch
