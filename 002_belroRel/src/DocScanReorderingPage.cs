@@ -116,7 +116,8 @@ namespace belroRel
             }
             // Passes the view's current Width and Height back in, so the collection re-lays out at
             // the size it already has; before the first layout pass these are -1.
-            PageCollection?.Resize(new Size(PageCollection.Width, PageCollection.Height));
+            if (PageCollection != null && PageCollection.Width >= 0 && PageCollection.Height >= 0)
+                PageCollection.Resize(new Size(PageCollection.Width, PageCollection.Height));
         }
 
         protected override void OnDisappearing()
