@@ -401,8 +401,9 @@ namespace belroRel
                                     // details unreadable.
                                     string keyk = beldeLin.Controls.Crypto.RandomKey();
                                     byte[] b = beldeLin.Controls.Crypto.CreateSalt(16);
-                                    DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", keyk, App.AppName);
-                                    DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", beldeLin.Controls.Crypto.FromBytesToString(b), App.AppName);
+                                    if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", keyk, App.AppName)
+                                        || !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", beldeLin.Controls.Crypto.FromBytesToString(b), App.AppName))
+                                        throw new InvalidOperationException();
 
                                     // Each value is encrypted with the same key and salt and saved
                                     // as a string in place of the plain text, so AppSettings holds
