@@ -379,10 +379,9 @@ namespace belroRel
                 App.SessionState.Session = loginresponse.Response.Session;
 
 
-                // Find returns null when no SITECORE_PASSWORD lookup is present, and reading
-                // LookupValue on it then throws inside this response handler, before the session
-                // fields below are filled.
-                App.SessionState.siteCore = new NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD").LookupValue).SecurePassword;
+                // Find returns null when no SITECORE_PASSWORD lookup is present; an empty
+                // password is stored in that case.
+                App.SessionState.siteCore = new NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD")?.LookupValue ?? string.Empty).SecurePassword;
 
                 //Show Force Update alert for iOS/Android
                 if (App.VersionNumber != Device.OnPlatform<string>(App.SessionState.Session.iOSBuildVersion, App.SessionState.Session.AndroidBuildVersion, App.SessionState.Session.AndroidBuildVersion))
