@@ -266,8 +266,7 @@ namespace belroRel
 		}
 
 		/// <summary>
-		/// Phones match neither branch, so on a phone no content is built and gravatarProfile stays
-		/// null.
+		/// Tablets, desktops and phones all use the phone layout.
 		/// </summary>
 		public void Setlayout()
 		{
@@ -275,7 +274,7 @@ namespace belroRel
 			{
 				SetPhoneLayout();
 			}
-			else if (Device.Idiom == TargetIdiom.Desktop)
+			else if (Device.Idiom == TargetIdiom.Desktop || Device.Idiom == TargetIdiom.Phone)
 			{
 				SetPhoneLayout();
 			}
