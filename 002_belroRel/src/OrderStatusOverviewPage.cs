@@ -431,10 +431,17 @@ namespace belroRel
               
            // The session ID and order number are the only inputs. MuleSoftOrder.OrderNumber is
            // sent as-is, even if empty.
-           GetLatestOrdersResponse response=
-                await providerService.GetOrderByRON(App.SessionState.Session.SessionID,MuleSoftOrder.OrderNumber);  
+           GetLatestOrdersResponse response = null;
+            try
+            {
+                response = await providerService.GetOrderByRON(App.SessionState.Session.SessionID, MuleSoftOrder.OrderNumber);
+            }
+            catch (Exception ex)
+            {
+                var helper = ex.Message + "\n" + ex.StackTrace;
+            }
             #endregion
-            if (response.Orders != null)
+            if (response?.Orders != null)
             {
                 await WaitDismiss();
                 List<Order> orderDetailsList = response.Orders;
