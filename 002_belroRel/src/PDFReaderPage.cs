@@ -69,9 +69,12 @@ namespace belroRel
         {
             // Once the document reports its page count the slider runs from 1 to that count and
             // starts at 1, replacing the 0 to 4 range set in the constructor; a 12 page document
-            // shows "1 of 12".
-            PagingSlider.Maximum = e.PagesTotal;
-            PagingSlider.Minimum = 1;
+            // shows "1 of 12". With one page or none the slider keeps 0 to 1 and is disabled, as
+            // Minimum must stay below Maximum.
+            PagingSlider.Minimum = 0;
+            PagingSlider.Maximum = Math.Max(e.PagesTotal, 1);
+            if (e.PagesTotal > 1) PagingSlider.Minimum = 1;
+            PagingSlider.IsEnabled = e.PagesTotal > 1;
             PagingSlider.Value = 1;
             UpdatePageNumber();
         }
@@ -84,7 +87,7 @@ namespace belroRel
 
         public void OnSearchDismissEvent(object sender, EventArgs e)
         {
-            SearchDismissButton.IsVisible = !SearchDismissButton.IsVisible;
+            SearchButton.IsVisible = !SearchButton.IsVisible;
             PDFreader.OnSearchDismissEvent(null, null);
         }
 
