@@ -154,7 +154,16 @@ namespace belroRel.Pages.PDF.PDFViewerProducts
                 // then updated on the main thread.
                 Task.Run(async () =>
                 {
-                    documentStream = DownloadWebStream(Url, System.IO.Path.GetFileName(Url));
+                    try
+                    {
+                        documentStream = DownloadWebStream(Url, System.IO.Path.GetFileName(Url));
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex);
+                        Device.BeginInvokeOnMainThread(() => IsRunning = false);
+                        return;
+                    }
 
                     Device.BeginInvokeOnMainThread(() =>
                     {
@@ -166,14 +175,14 @@ namespace belroRel.Pages.PDF.PDFViewerProducts
         }
 
         /// <summary>
-        /// This blocks until the response stream opens. documentName is not used. It also sets
-        /// DocumentStream directly, which can happen on a background thread.
+        /// This blocks until the response stream opens. documentName is not used. It does not set
+        /// DocumentStream; the caller assigns the returned stream.
         /// </summary>
         public Stream DownloadWebStream(string URL, string documentName)
         {
             Uri Url1 = new Uri(URL);
-            DocumentStream = m_webClient.OpenRead(Url1);
-            return DocumentStream;
+            Stream webStream = m_webClient.OpenRead(Url1);
+            return webStream;
         }
     }
 }
