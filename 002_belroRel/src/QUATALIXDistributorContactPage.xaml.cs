@@ -413,7 +413,11 @@ namespace belroRel
 
 
                 ProviderServices providerServices = new ProviderServices();
-                var cities = await providerServices.GetCities(RequestorZIP.Value, AppSettings.Country);
+                string requestedZIP = RequestorZIP.Value;
+                var cities = await providerServices.GetCities(requestedZIP, AppSettings.Country);
+                // A newer ZIP has been entered since this lookup started; its own lookup applies.
+                if (requestedZIP != RequestorZIP.Value)
+                    return;
                 // An empty result marks the ZIP as unknown. DoesRequestorZIPExists later turns
                 // that into a ZIP error during Validate.
                 RequestorZIPExists = cities.Count > 0;
