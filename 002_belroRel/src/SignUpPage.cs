@@ -330,7 +330,7 @@ namespace belroRel
 
                 try
                 {
-                    // First throws when no SMS_TERMS lookup has loaded. The empty catch below then
+                    // First throws when no SMS_TERMS lookup has loaded. The catch below then
                     // ends the tap without showing the terms.
                     string lookupItemId = siteCoreLookupTypes.First(item => item.LookupValue.ToUpper() == "SMS_TERMS").LookupDescription;
                     // This returns a new empty response, never null, when the request fails, so
@@ -343,7 +343,7 @@ namespace belroRel
                         await DisplayFiles(response.TermsandConditions);
                     }
                 }
-                catch (Exception) { }
+                catch (Exception) { await WaitDismiss(); }
 
             };
 
@@ -683,10 +683,9 @@ PickerFieldTypeViewStyle.DefaultCentered, true)
                              App.SessionState.LocalSettings.FacilityCity = AppSettings.FacilityCity;
                              App.SessionState.LocalSettings.FacilityState = AppSettings.FacilityState;
 
-                             // The lookup must hold a SITECORE_PASSWORD entry. If it is absent,
-                             // Find returns null and this line throws inside the callback, so
-                             // navigation and the wait dismissal below never run.
-                             App.SessionState.siteCore = new System.Net.NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD").LookupValue).SecurePassword;
+                             // Find returns null when no SITECORE_PASSWORD lookup is present; an
+                             // empty password is stored in that case.
+                             App.SessionState.siteCore = new System.Net.NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD")?.LookupValue ?? string.Empty).SecurePassword;
 
                              AppSettings.MobileDeviceId = loginresponse.Response.MobileDevice.MobileDeviceID;
                              AppSettings.ProviderMobileDeviceID = loginresponse.Response.Session.MobileDeviceID;
@@ -717,8 +716,9 @@ PickerFieldTypeViewStyle.DefaultCentered, true)
                                      // in place.
                                      string encryptionKey = Crypto.RandomKey();
                                      byte[] salt = Crypto.CreateSalt(16);
-                                     DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", encryptionKey, App.AppName);
-                                     DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(salt), App.AppName);
+                                     if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", encryptionKey, App.AppName)
+                                         || !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(salt), App.AppName))
+                                         throw new InvalidOperationException();
                                      AppSettings.FacilityName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityName, encryptionKey, salt));
                                      AppSettings.FacilityAddress1 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress1, encryptionKey, salt));
                                      AppSettings.FacilityAddress2 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress2, encryptionKey, salt));
@@ -793,6 +793,7 @@ PickerFieldTypeViewStyle.DefaultCentered, true)
             }
             catch (Exception ex)
             {
+                await WaitDismiss();
                 await DisplayAlert("Error", ex.Message, "OK");
             }
         }
@@ -1041,7 +1042,10 @@ PickerFieldTypeViewStyle.DefaultCentered, true)
             FacilityCity.ClearPickerOptions();
 
             ProviderServices WS = new ProviderServices();
-            var results = await WS.GetCities(FacilityZIP.Value, AppSettings.Country);
+            string requestedZIP = FacilityZIP.Value;
+            var results = await WS.GetCities(requestedZIP, AppSettings.Country);
+            if (requestedZIP != FacilityZIP.Value)
+                return;
 
 
             FacilityZIPExists = (results.Count > 0);
