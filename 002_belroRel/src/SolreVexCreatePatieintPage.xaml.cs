@@ -504,10 +504,10 @@ namespace belroRel
             get { return (string)GetValue(TherapyStatusProperty); }
             set
             {
-                // The change is skipped when the value equals the backing field that the
-                // constructor filled. Only a real change triggers SetValue and the
+                // The change is skipped when the value equals the current property value.
+                // Only a real change triggers SetValue and the
                 // property-changed notification.
-                if (therapyStatus == value)
+                if (TherapyStatus == value)
                     return;
 
                 SetValue(TherapyStatusProperty, value);
@@ -552,15 +552,12 @@ namespace belroRel
             // back to the default 60-day window below.
             if (cycleDateRangeFrom != null && cycleDateRangeTo != null)
             {
-                // to pass cultureinfo to DateTime.Parse so that we dont get error that system cannot parse since the date is being received in spainish format and system datetime format is in english-us format
-                CultureInfo cultureInfo = new CultureInfo("es-ES");
+                CultureInfo cultureInfo = CultureInfo.CurrentCulture;
 
-                // The cycle dates are parsed with the es-ES culture, so day comes before month. A
-                // string like "05/07" reads as 5 July, not 7 May. Parsing these under the device
-                // culture could swap day and month or throw. Text that es-ES cannot read throws
-                // FormatException here.
-                minDate = DateTime.Parse(CycleDateFrom, cultureInfo);
-                maxDate = DateTime.Parse(CycleDateTo, cultureInfo);
+                // The cycle dates are parsed as "dd/MMM/yyyy" with the current culture, the one
+                // they were written in, so day and month cannot swap.
+                minDate = DateTime.ParseExact(CycleDateFrom, "dd/MMM/yyyy", cultureInfo);
+                maxDate = DateTime.ParseExact(CycleDateTo, "dd/MMM/yyyy", cultureInfo);
             }
             else
             {
