@@ -96,6 +96,7 @@ namespace belroRel
                     {
                         // EntriesList order follows the on-screen field order and must be filled
                         // before AssignTagId runs.
+                        EntriesList.Clear();
                         EntriesList.Add(PatientFirstName);
                         EntriesList.Add(PatientLastName);
                         EntriesList.Add(PatientDateOfBirth);
@@ -111,8 +112,9 @@ namespace belroRel
                         PatientInfoFrame = new ContentFrame(new List<View>() { PatientFirstName, PatientLastName, PatientDateOfBirth, RentalOrderNumber });
                         WoundLocationFrame = new ContentFrame(new List<View>() { WoundLocation, WoundLocationOrientation, WoundLocationDirection });
                         WoundTypeFrame = new ContentFrame(new List<View>() { WoundType });
-                        // unLinkedPatientStack is added to, not rebuilt, so running this layout
-                        // twice on the same page appends the headers and frames again.
+                        // unLinkedPatientStack is emptied first, so running this layout twice on
+                        // the same page does not append the headers and frames again.
+                        unLinkedPatientStack.Children.Clear();
                         unLinkedPatientStack.Children.Add(PatientHeader);
                         unLinkedPatientStack.Children.Add(PatientInfoFrame);
                         unLinkedPatientStack.Children.Add(WoundLocationHeader);
