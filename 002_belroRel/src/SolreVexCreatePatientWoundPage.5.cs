@@ -81,12 +81,13 @@ namespace belroRel
                     EntriesList.Add(WoundType);
                     EntriesList.Add(VacInUsePicker);
                 }
-                // This Clear discards the patient fields added just above, so whether or not
-                // patientItem is null, the list ends up holding only the vac-in-use fields.
-                // Removing this Clear would keep the patient identity fields in the list ahead of
-                // VacInUsePicker.
-                EntriesList.Clear();
-                EntriesList.Add(VacInUsePicker);
+                // When a patient is loaded, the list starts fresh with VacInUsePicker. Otherwise
+                // the patient identity fields added just above stay ahead of VacInUsePicker.
+                else
+                {
+                    EntriesList.Clear();
+                    EntriesList.Add(VacInUsePicker);
+                }
                 EntriesList.Add(MeasurementDate);
                 EntriesList.Add(WoundLength);
                 EntriesList.Add(WoundWidth);
@@ -131,10 +132,13 @@ namespace belroRel
                     EntriesList.Add(WoundType);
                     EntriesList.Add(VacInUsePicker);
                 }
-                // As in the yes branch, this Clear drops the patient fields added in the
-                // null-patient block, so the final list always starts with VacInUsePicker.
-                EntriesList.Clear();
-                EntriesList.Add(VacInUsePicker);
+                // As in the yes branch, the list starts fresh only when a patient is loaded, so
+                // the patient fields from the null-patient block are kept.
+                else
+                {
+                    EntriesList.Clear();
+                    EntriesList.Add(VacInUsePicker);
+                }
                 EntriesList.Add(DCDateField);
                 EntriesList.Add(DCReason);
                 EntriesList.Add(MWPWoundDimensionPicker);
