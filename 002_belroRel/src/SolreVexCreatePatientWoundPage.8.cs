@@ -397,7 +397,7 @@ namespace belroRel
                 }
 
                 var req_string2 = JsonConvert.SerializeObject(muleAssessment);
-                System.Console.WriteLine("request string"+ req_string2);
+                System.Console.WriteLine("request string length " + req_string2.Length);
 
                 var webservice = new ProviderServices();
                 // The success command, error command, HTTP-failure command and message-failure
@@ -410,12 +410,12 @@ namespace belroRel
                     IsProcessingOff();
                     if (CycleDateFrom != null && CycleDateTo != null)
                     {
-                        // Cycle dates are parsed with the es-ES culture, so "03/04/2024" reads as
-                        // day 3, month 4. This must match the format of CycleDateFrom and
+                        // Cycle dates are parsed as "dd/MMM/yyyy" with the current culture, the one
+                        // they were written in. This must match the format of CycleDateFrom and
                         // CycleDateTo, or the comparison below will miss.
-                        CultureInfo cultureInfo = new CultureInfo("es-ES");
-                        DateTime fromDate = DateTime.Parse(CycleDateFrom, cultureInfo);
-                        DateTime toDate = DateTime.Parse(CycleDateTo, cultureInfo);
+                        CultureInfo cultureInfo = CultureInfo.CurrentCulture;
+                        DateTime fromDate = DateTime.ParseExact(CycleDateFrom, "dd/MMM/yyyy", cultureInfo);
+                        DateTime toDate = DateTime.ParseExact(CycleDateTo, "dd/MMM/yyyy", cultureInfo);
                         CycleRange cyclToRemove = null;
                         foreach (WoundData item in App.SessionState.PendingAssessmentsList.Wounds)
                         {
