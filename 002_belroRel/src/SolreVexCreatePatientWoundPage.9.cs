@@ -553,8 +553,8 @@ namespace belroRel
                 signature.Add(App.SessionState.Signature);
 
                 // The PDF has to be written before its bytes are read on the next line. With no
-                // scanned pages, CreateScannedDocument writes nothing, and the bytes come from
-                // whatever file has that name.
+                // scanned pages, CreateScannedDocument writes nothing and removes any earlier file
+                // with that name.
                 CreateScannedDocument();
                 byte[] pdffile = Xamarin.Forms.DependencyService.Get<beldeLin.Utilities.FileIO.IFileIO>().GetBytes(App.SessionState.PDFDOCFileName);
 
@@ -730,7 +730,11 @@ namespace belroRel
         /// </summary>
         void CreateScannedDocument()
         {
-            if (App.SessionState.ScannedDocPages.Count == 0) return;
+            if (App.SessionState.ScannedDocPages.Count == 0)
+            {
+                Xamarin.Forms.DependencyService.Get<beldeLin.Utilities.FileIO.IFileIO>().DeleteFile(App.SessionState.PDFDOCFileName);
+                return;
+            }
 
             // The service is kept in a field because the non-linked success path uses it to clear
             // the gallery.
@@ -841,7 +845,7 @@ namespace belroRel
 
                 // The photo limit comes from the label's MaxCounter. When the limit is reached,
                 // only the alert is shown and nothing is captured.
-                if (App.SessionState.Pictures.Count() >= AttachPhoto.MaxCounter )
+                if (App.SessionState.Pictures != null && App.SessionState.Pictures.Count() >= AttachPhoto.MaxCounter )
                 {
                     DisplayOKAlertWithoutTitle(beldeLin.Languages.Internationalization.Translate(WoundPhotoLimitAchievedPopupMsg), ThemeColor);
                 }
