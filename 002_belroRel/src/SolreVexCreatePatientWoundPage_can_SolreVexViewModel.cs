@@ -418,14 +418,13 @@ namespace belroRel {
             // so the Substring length becomes -2 and Substring throws.
             var stripValue = assessDueItem.AssessmentDueCycleRange.Substring(0, assessDueItem.AssessmentDueCycleRange.IndexOf("-") - 1);
             var stripValue2 = assessDueItem.AssessmentDueCycleRange.Substring(assessDueItem.AssessmentDueCycleRange.IndexOf("-") + 2);
-            // Spaces inside each half are turned into dashes so the text can be parsed as a date
-            // under the es-ES culture. Month names in the range text must therefore be ones that
-            // es-ES parsing accepts, or DateTime.Parse throws FormatException.
+            // Spaces inside each half are turned into dashes so the text can be parsed as a
+            // "dd-MMM-yyyy" date under the current culture, the one the range text was written in.
             var spanishDateFormat = stripValue.Replace(" ", "-");
             var spanishdateFormat2 = stripValue2.Replace(" ", "-");
-            System.Globalization.CultureInfo provider = new System.Globalization.CultureInfo("es-ES");
-            var dateFrom = DateTime.Parse(spanishDateFormat, provider);
-            var dateTo = DateTime.Parse(spanishdateFormat2, provider);
+            System.Globalization.CultureInfo provider = System.Globalization.CultureInfo.CurrentCulture;
+            var dateFrom = DateTime.ParseExact(spanishDateFormat, "dd-MMM-yyyy", provider);
+            var dateTo = DateTime.ParseExact(spanishdateFormat2, "dd-MMM-yyyy", provider);
             // The property and its backing field both receive the same "dd/MMM/yyyy" text. With
             // the current culture, the month abbreviation comes out in whatever language the
             // device uses.
@@ -436,10 +435,10 @@ namespace belroRel {
             // Both strings were just assigned from ToString and cannot be null here, so this
             // branch always runs and the 60-day fallback below is not reached from this path.
             if (cycleDateFrom != null && cycleDateTo != null) {
-                // The "dd/MMM/yyyy" text is re-parsed with es-ES. This round-trip only succeeds
-                // when the month abbreviation written above can be read back by es-ES parsing.
-                minDate = DateTime.Parse(cycleDateFrom, provider);
-                maxDate = DateTime.Parse(cycleDateTo, provider);
+                // The "dd/MMM/yyyy" text is re-parsed with the current culture it was written in,
+                // so the month abbreviation written above is read back in the same language.
+                minDate = DateTime.ParseExact(cycleDateFrom, "dd/MMM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
+                maxDate = DateTime.ParseExact(cycleDateTo, "dd/MMM/yyyy", System.Globalization.CultureInfo.CurrentCulture);
             }
             else {
                 // This is a default window of the last 60 days ending today. For example, on 10
