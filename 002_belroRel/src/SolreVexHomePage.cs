@@ -55,7 +55,7 @@ namespace belroRel
 
         /// <summary>
         /// Zero means no patient should be opened after loading. OnAppearing resets it to 0 before
-        /// each refresh, so the constructor value lasts only until the first appearance.
+        /// each later refresh, so the constructor value lasts only until the first appearance.
         /// </summary>
         Int32 OpenEntityIdAfter;
         string OpenEntityIdAfterType;
@@ -130,13 +130,16 @@ namespace belroRel
 
                     if (deletePatientResult)
                     {
-                        // WaitShow is started here and is dismissed only in the catch below. The
-                        // path that does not throw leaves it up.
+                        // WaitShow is started here and is dismissed in the try or in the catch
+                        // below.
                         WaitShow();
 
                         try
                         {
                             ProviderServices providerServices = new ProviderServices();
+
+                            await WaitDismiss();
+                            IsProcessingOff();
                         }
                         catch (Exception e)
                         {
@@ -494,9 +497,10 @@ namespace belroRel
             {
                 SetColorTheme((NavigationPage)App.MasterPage.Detail, IonColors.BarColor, ThemeColor);
 
-                // The pending open request is cleared before reloading, so coming back to this
-                // page never reopens an earlier patient.
-                OpenEntityIdAfter = 0;
+                // The pending open request is cleared before reloading when the page appears
+                // again, so coming back to this page never reopens an earlier patient.
+                if (Appeared)
+                    OpenEntityIdAfter = 0;
     
                 Populate(true);
 
