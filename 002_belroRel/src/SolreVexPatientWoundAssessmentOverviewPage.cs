@@ -487,7 +487,7 @@ namespace belroRel
             // stay outside the scrolled content.
             var layoutofstacks = new StackLayout
             {
-                Orientation = StackOrientation.Horizontal,
+                Orientation = StackOrientation.Vertical,
                 Spacing = 0,
                 VerticalOptions = LayoutOptions.FillAndExpand,
                 Children =
