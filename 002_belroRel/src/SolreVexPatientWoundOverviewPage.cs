@@ -611,8 +611,8 @@ namespace belroRel
                             // become spaces), joined as "from - to". OnAssessmentDueItemSelected
                             // splits this text on its first "-", so the format must not gain
                             // another hyphen before the separator.
-                            string cycleDateFrom = item.FromDate.Value.ToString("dd/MMM/yyyy").Replace("/", " ");
-                            string cycleDateTo = item.ToDate.Value.ToString("dd/MMM/yyyy").Replace("/", " ");
+                            string cycleDateFrom = item.FromDate.Value.ToString("dd'/'MMM'/'yyyy").Replace("/", " ");
+                            string cycleDateTo = item.ToDate.Value.ToString("dd'/'MMM'/'yyyy").Replace("/", " ");
 
                             assessmentCellObj.AssessmentDueCycleRange = cycleDateFrom +" - "+ cycleDateTo;
                             AssessmentDueItemsList.Add(assessmentCellObj);
@@ -849,15 +849,15 @@ namespace belroRel
             string strToDate = _item.AssessmentDueCycleRange.Substring(0, _item.AssessmentDueCycleRange.IndexOf("-") - 1);
             string strFromDate = _item.AssessmentDueCycleRange.Substring(_item.AssessmentDueCycleRange.IndexOf("-") + 2);
             // Spaces are turned back into hyphens so that "dd MMM yyyy" becomes "dd-MMM-yyyy"
-            // before parsing. The month abbreviation was written in the current culture but is
-            // parsed here with es-ES.
+            // before parsing. The month abbreviation was written in the current culture and is
+            // parsed here with the same culture.
             string cycleFrmtoDateStr = strToDate.Replace(" ", "-");
             string cycleFormDateStr = strFromDate.Replace(" ", "-");
 
-            var provider = new CultureInfo("es-ES");
+            var provider = CultureInfo.CurrentCulture;
 
-            DateTime dTo = DateTime.Parse(cycleFrmtoDateStr, provider);
-            DateTime dFrom = DateTime.Parse(cycleFormDateStr, provider);
+            DateTime dTo = DateTime.ParseExact(cycleFrmtoDateStr, "dd-MMM-yyyy", provider);
+            DateTime dFrom = DateTime.ParseExact(cycleFormDateStr, "dd-MMM-yyyy", provider);
 
             // dTo holds the start of the cycle and dFrom its end, so cycleDateFrom receives the
             // start and cycleDateTo the end. Both are passed on in "dd/MMM/yyyy" shape.
@@ -1216,14 +1216,14 @@ namespace belroRel
                                         }
                                     }),
 
-                                new Command((object o) =>
+                                new Command(async (object o) =>
                                 {
                                     if (!(
-                                        DisplayPositiveNegativeAlert (
+                                        await DisplayPositiveNegativeAlert (
                                             Internationalization.Translate ("OOPSErrorHeader"),
                                             Internationalization.Translate ("OOPSErrorMessage"),
                                             "OK",
-                                            "Call PELDERIO").Result))
+                                            "Call PELDERIO")))
                                     {
                                         Device.OpenUri (new Uri ("tel:" + Internationalization.Translate (SupportContactNumber)));
                                     }
