@@ -209,6 +209,9 @@ namespace belroRel.Views {
             // On any service failure this is the empty default response, so Privacy_Policy_Link
             // may be unset when it is parsed below.
             SitecorePrivacyPolicyResponse response = await GetPrivacyPolicyContent(itemId);
+            if (response.Privacy_Policy_Link == null) {
+                return;
+            }
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(response.Privacy_Policy_Link);
 
@@ -233,6 +236,9 @@ namespace belroRel.Views {
             SitecoreHipaaPolicyResponse response = await GetHipaaPolicyContent(itemId);
             // url stays empty when no "Link" element is found, and the viewer is then opened with
             // an empty address.
+            if (response.HIPAA_Privacy_Link == null) {
+                return;
+            }
             string url = ""; string title = "HIPAA Privacy";
             HtmlDocument doc = new HtmlDocument();
             doc.LoadHtml(response.HIPAA_Privacy_Link);
@@ -279,12 +285,12 @@ namespace belroRel.Views {
                 await providerService.GetSitecoreEULAContent(ItemId,
                    new Command<SiteCoreEULAResponse>(async (response) => {
                        if (response != null) {
-                           await WaitDismiss();
-                           IsProcessingOff();
                            // This assignment only reaches the caller if the service runs the
                            // success callback before its awaited task completes, because the
                            // returned value is read right after the await.
                            sitecoreResponse = response;
+                           await WaitDismiss();
+                           IsProcessingOff();
                        } else {
                            await WaitDismiss();
                            IsProcessingOff();
@@ -335,9 +341,9 @@ namespace belroRel.Views {
                 await providerService.GetSitecorePrivacyPolicyContent(ItemId,
                    new Command<SitecorePrivacyPolicyResponse>(async (response) => {
                        if (response != null) {
+                           sitecoreResponse = response;
                            await WaitDismiss();
                            IsProcessingOff();
-                           sitecoreResponse = response;
                        } else {
                            await WaitDismiss();
                            IsProcessingOff();
@@ -386,9 +392,9 @@ namespace belroRel.Views {
                 await providerService.GetSitecoreHipaaPolicyContent(ItemId,
                    new Command<SitecoreHipaaPolicyResponse>(async (response) => {
                        if (response != null) {
+                           sitecoreResponse = response;
                            await WaitDismiss();
                            IsProcessingOff();
-                           sitecoreResponse = response;
                        } else {
                            await WaitDismiss();
                            IsProcessingOff();
