@@ -146,7 +146,7 @@ namespace belroRel.Views
                         obj.DEBRIDEMENTATTEMPT = Convert.ToInt32(currentItem.DEBRIDEMENTATTEMPT);
                         obj.DEBRIDEMENTTYPE = currentItem.DEBRIDEMENTTYPE ?? "";
                         obj.STAGEMOISTUREMANAGEMENT = Convert.ToInt32(currentItem.STAGEMOISTUREMANAGEMENT);
-                        obj.WOUNDTUNNELINGLOCATION2AREA = Convert.ToInt32(currentItem.WOUNDTUNNELINGLOCATION2AREA);
+                        obj.WOUNDTUNNELINGLOCATION2AREA = ToInt32OrZero(currentItem.WOUNDTUNNELINGLOCATION2AREA);
                         obj.VENUSSTATISULCERBANDAGEAPPLIED = Convert.ToInt32(currentItem.VENUSSTATISULCERBANDAGEAPPLIED);
                         obj.WOUNDMUSCLEEXPOSED = Convert.ToInt32(currentItem.WOUNDMUSCLEEXPOSED);
                         obj.VENUSSTATISELEVATIONENCORAGED = Convert.ToInt32(currentItem.VENUSSTATISELEVATIONENCORAGED);
@@ -157,7 +157,7 @@ namespace belroRel.Views
                         obj.WOUNDUNDERMININGLOCATION2AREA = currentItem.WOUNDUNDERMININGLOCATION2AREA;
                         // An empty or null depth string becomes 0.0 before conversion, so a
                         // missing depth shows as zero instead of stopping the conversion.
-                        obj.WOUNDUNDERMININGLOCATION2DEPTH = Convert.ToDouble(string.IsNullOrEmpty(currentItem.WOUNDUNDERMININGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDUNDERMININGLOCATION2DEPTH);
+                        obj.WOUNDUNDERMININGLOCATION2DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDUNDERMININGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDUNDERMININGLOCATION2DEPTH);
                         obj.DIABETICULCER = Convert.ToInt32(currentItem.DIABETICULCER);
                         obj.WOUNDLENGTH = currentItem.WOUNDLENGTH;
                         obj.ESCHAR = Convert.ToInt32(currentItem.ESCHAR);
@@ -166,19 +166,19 @@ namespace belroRel.Views
                         obj.WOUNDUNDERMININGLOCATION1AREA = currentItem.WOUNDUNDERMININGLOCATION1AREA;
                         obj.DEBRIDEMENTREQUIRED = Convert.ToInt32(currentItem.DEBRIDEMENTREQUIRED);
                         // The same empty-to-0.0 rule applies to this depth.
-                        obj.WOUNDTUNNELINGLOCATION1DEPTH = Convert.ToDouble(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION1DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION1DEPTH);
+                        obj.WOUNDTUNNELINGLOCATION1DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION1DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION1DEPTH);
                         obj.STAGEGREATERTHANTHIRTYDAYS = Convert.ToInt32(currentItem.STAGEGREATERTHANTHIRTYDAYS);
                         obj.NULCERPRESSUREREDUCTION = Convert.ToInt32(currentItem.NULCERPRESSUREREDUCTION);
                         obj.WOUNDMEASUREMENTDATE = currentItem.WOUNDMEASUREMENTDATE;
                         // The same empty-to-0.0 rule applies to this depth.
-                        obj.WOUNDTUNNELINGLOCATION2DEPTH = Convert.ToDouble(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION2DEPTH);
+                        obj.WOUNDTUNNELINGLOCATION2DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION2DEPTH);
                         obj.ARTERIALULCERPRESSURERELIEVED = Convert.ToInt32(currentItem.ARTERIALULCERPRESSURERELIEVED);
                         // A null value here becomes 0.
                         obj.WOUNDUNDERMININGLOCATION1DEPTH = currentItem.WOUNDUNDERMININGLOCATION1DEPTH??0;
                         obj.WOUNDEXUDATEAPPEARANCE = currentItem.WOUNDEXUDATEAPPEARANCE;
                         obj.WOUNDDEPTH = currentItem.WOUNDDEPTH;
                         obj.WOUNDAGE = currentItem.WOUNDAGE;
-                        obj.WOUNDTUNNELINGLOCATION1AREA = Convert.ToInt32(currentItem.WOUNDTUNNELINGLOCATION1AREA);
+                        obj.WOUNDTUNNELINGLOCATION1AREA = ToInt32OrZero(currentItem.WOUNDTUNNELINGLOCATION1AREA);
                         obj.WOUNDUNDERMININGPRESENT = Convert.ToInt32(currentItem.WOUNDUNDERMININGPRESENT);
                         obj.WOUNDBEDTOTAL = currentItem.WOUNDBEDTOTAL;
                         obj.WOUNDTUNNELINGPRESENT = Convert.ToInt32(currentItem.WOUNDTUNNELINGPRESENT);
@@ -553,6 +553,30 @@ namespace belroRel.Views
         private int GetIntValueFromDouble(double index)
         {
             return Convert.ToInt32(index);
+        }
+
+        private static int ToInt32OrZero(string value)
+        {
+            try
+            {
+                return Convert.ToInt32(value);
+            }
+            catch (Exception)
+            {
+                return 0;
+            }
+        }
+
+        private static double ToDoubleOrZero(string value)
+        {
+            try
+            {
+                return Convert.ToDouble(value);
+            }
+            catch (Exception)
+            {
+                return 0.0;
+            }
         }
     }
 }
