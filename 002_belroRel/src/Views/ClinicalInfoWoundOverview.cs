@@ -755,13 +755,13 @@ namespace belroRel.Views
 				else
 				{
 					var depth = woundData.WOUNDTUNNELINGLOCATION1DEPTH ;
-					Tunneling.Value = "Yes";
+					Tunneling.Value = GetYesOrNoTextFromIndex(int.Parse(woundData.WOUNDTUNNELINGPRESENT.ToString()));
 					 depth = woundData.WOUNDTUNNELINGLOCATION1DEPTH;
 					var area = woundData.WOUNDTUNNELINGLOCATION1AREA;
-					Tunneling1.Value = string.Format(tunnelingFormat, woundData.WOUNDTUNNELINGLOCATION1DEPTH.ToString(), woundData.WOUNDTUNNELINGLOCATION1AREA.ToString());
+					Tunneling1.Value = null;
 					 depth = woundData.WOUNDTUNNELINGLOCATION2DEPTH;
 					 area = woundData.WOUNDTUNNELINGLOCATION2AREA ;
-					Tunneling2.Value = string.Format(tunnelingFormat, woundData.WOUNDTUNNELINGLOCATION2DEPTH.ToString(), woundData.WOUNDTUNNELINGLOCATION2AREA.ToString());
+					Tunneling2.Value = null;
 				}
 
 
@@ -804,7 +804,7 @@ namespace belroRel.Views
 				
 				
 					var depth = woundData.WOUNDUNDERMININGLOCATION1DEPTH;
-					Undermining.Value = "Yes";
+					Undermining.Value = GetYesOrNoTextFromIndex(int.Parse(woundData.WOUNDUNDERMININGPRESENT.ToString()));
 
 					 depth = woundData.WOUNDUNDERMININGLOCATION1DEPTH;
 					if (woundData.WOUNDUNDERMININGLOCATION1AREA != null)
