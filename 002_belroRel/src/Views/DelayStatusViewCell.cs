@@ -124,9 +124,9 @@ namespace belroRel.Views
             {
                 // This parses with the current culture's rules.
                 DateTime pdate = DateTime.Parse(statusDelayReason.DelayDate);
-                // Converts to UTC before formatting. The format pattern comes from the translated
+                // Formats the parsed date without a zone conversion. The format pattern comes from the translated
                 // "DelayReasonDateFormat" text, so it can differ by language.
-                noteDate.Text = pdate.ToUniversalTime().ToString(beldeLin.Languages.Internationalization.Translate("DelayReasonDateFormat"));
+                noteDate.Text = pdate.ToString(beldeLin.Languages.Internationalization.Translate("DelayReasonDateFormat"));
             }
 
             var noteType = new Label
