@@ -630,15 +630,14 @@ namespace belroRel.Views
                                          await WaitDismiss();
 
                                      }
-                                 }), new Command((o) =>
+                                 }), new Command(async (o) =>
                                  {
-                                     // This Command callback is synchronous, so .Result blocks
-                                     // while waiting for the alert answer. The alert is named
-                                     // positive/negative, and a false answer dials support.
+                                     // This Command callback awaits the alert answer. The alert is
+                                     // named positive/negative, and a false answer dials support.
                                      if (
-                                         !DisplayPositiveNegativeAlert(Internationalization.Translate("OOPSErrorHeader"),
+                                         !await DisplayPositiveNegativeAlert(Internationalization.Translate("OOPSErrorHeader"),
                                              Internationalization.Translate("OOPSErrorMessage"),
-                                             PopupPatientMultipleFoundOKBtnText, "Call PELDERIO").Result)
+                                             PopupPatientMultipleFoundOKBtnText, "Call PELDERIO"))
                                      {
                                          Device.OpenUri(new Uri("tel:" + Internationalization.Translate(SupportContactNumber)));
                                      }
@@ -696,7 +695,7 @@ namespace belroRel.Views
 				// Both pickers write to the same patientDOB, so whichever picker fired last
 				// supplies the date sent in the search request. Upper-casing makes the month match
 				// the response DOB format used in the comparison, e.g. "05-MAR-1950".
-				patientDOB = pickerObject.Value.ToString("dd-MMM-yyyy");
+				patientDOB = pickerObject.Value.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 				patientDOB = patientDOB.ToUpper();
 				FormEnableDisable(FormName);
 			}
@@ -892,7 +891,7 @@ namespace belroRel.Views
                                                                                                       // Exactly one match proceeds to the DOB check and
                                                                                                       // the list lookup. More than one match shows the
                                                                                                       // multiple-found popup. Zero matches with a non-null
-                                                                                                      // response shows no popup here.
+                                                                                                      // response are reported to the lockout service as a failure.
                                                                                                       if (formVersionResponse.patients.Count > 0 &&
                                                                                                           formVersionResponse.patients.Count == 1)
                                                                                                       {
@@ -920,7 +919,7 @@ namespace belroRel.Views
                                                                                                               var varDate = Convert.ToDateTime(
                                                                                                                   formVersionResponse.patients[0].PatientDOB);
                                                                                                               strResponsePatientDOB =
-                                                                                                                  varDate.ToString("dd-MMM-yyyy")
+                                                                                                                  varDate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture)
                                                                                                                       .ToUpper();
                                                                                                               strPatientDOB = varDate.ToString("MM/dd/yyyy");
                                                                                                           }
@@ -1026,6 +1025,10 @@ namespace belroRel.Views
                                                                                                           // uses it.
                                                                                                           obtainedPatientInfo = formVersionResponse.patients[0];
                                                                                                           PopupPatientMultipleFoundStack.IsVisible = true;
+                                                                                                      }
+                                                                                                      else
+                                                                                                      {
+                                                                                                          UpdateFindAPatientLockOut(FAILURE);
                                                                                                       }
 
                                                                                                       await WaitDismiss();
@@ -1212,9 +1215,8 @@ namespace belroRel.Views
 					 {
 						 await WaitDismiss();
 					 }
-					 // The response list is indexed at [0], so an empty non-null list throws
-					 // inside the callback.
-					 if (LockoutResponseList != null && LockoutResponseList[0] != null)
+					 // The response list is indexed at [0] only when it holds an entry.
+					 if (LockoutResponseList != null && LockoutResponseList.Count > 0 && LockoutResponseList[0] != null)
 					 {
 						 // The availability flag is compared as the exact upper-case string
 						 // "FALSE".
