@@ -342,7 +342,8 @@ namespace belroRel.Views.OrderSearch
                 VerticalOptions = LayoutOptions.FillAndExpand
             };
             // boxview is also a child of subStackLayout. A view can have only one parent, so
-            // adding it here moves it out of that earlier layout.
+            // it is removed from that earlier layout before it is added here.
+            subStackLayout.Children.Remove(boxview);
             stackLayout.Children.Add(boxview);
             stackLayout.Children.Add(trackingText);
             stackLayout.Children.Add(trackingLinkStack);
@@ -918,7 +919,7 @@ namespace belroRel.Views.OrderSearch
 
         public override void UnRegisterEvents()
         {
-            base.RegisterEvents();
+            base.UnRegisterEvents();
             MessagingCenter.Unsubscribe<object, string[]>(this, "SuppliesOrderTrackingPageAlertMessage");
         }
 
