@@ -579,10 +579,9 @@ namespace belroRel.Views
 			if (!String.IsNullOrEmpty(trackNumberExisits))
 			{
 				// TrackingNumber and TrackingLink are comma lists matched by position.
-				// TrackingLink needs at least as many entries as TrackingNumber, or the indexing
-				// below throws.
+				// A tracking number without a matching link gets an empty link.
 				string[] tracknumbers = orderResponse.OrderStatus.Order.TrackingNumber.Split(',');
-				string[] trackinglinks = orderResponse.OrderStatus.Order.TrackingLink.Split(',');
+				string[] trackinglinks = (orderResponse.OrderStatus.Order.TrackingLink ?? string.Empty).Split(',');
 
 				for (int i = 0; i < tracknumbers.Length; i++)
 				{
@@ -591,7 +590,7 @@ namespace belroRel.Views
 						Text = tracknumbers[i],
 						FontSize = 14,
 						TextColor = ThemeColor,
-						Link = trackinglinks[i],
+						Link = i < trackinglinks.Length ? trackinglinks[i] : string.Empty,
 						FontFamily = Device.OnPlatform<string>("Gesta-Regular", "GestaRegular.otf", null),
 						HorizontalTextAlignment = TextAlignment.Start,
 						VerticalTextAlignment = TextAlignment.Center,
@@ -1256,7 +1255,7 @@ namespace belroRel.Views
 
 
 				// The PDF is rebuilt from the scanned pages before its bytes are read. If there
-				// are no scanned pages, the file at PDFDOCFileName is read as it stands.
+				// are no scanned pages, the old file at PDFDOCFileName is deleted and none is read.
 				CreateScannedDocument();
 				byte[] pdffile = Xamarin.Forms.DependencyService.Get<beldeLin.Utilities.FileIO.IFileIO>().GetBytes(App.SessionState.PDFDOCFileName);
 
@@ -1342,12 +1341,16 @@ namespace belroRel.Views
 		IScanbotSdkFeatureService ScanbotSdkFeatureService;
 		/// <summary>
 		/// Writes the scanned pages to PDFDOCFileName as a PDF. The old file is deleted first so a
-		/// stale document cannot be uploaded. It does nothing when there are no pages or no scanner
-		/// service is registered.
+		/// stale document cannot be uploaded. With no pages it only deletes the old file; with no
+		/// scanner service registered it does nothing.
 		/// </summary>
 		private void CreateScannedDocument()
 		{
-			if (App.SessionState.ScannedDocPages.Count == 0) { return; }
+			if (App.SessionState.ScannedDocPages.Count == 0)
+			{
+				Xamarin.Forms.DependencyService.Get<beldeLin.Utilities.FileIO.IFileIO>().DeleteFile(App.SessionState.PDFDOCFileName);
+				return;
+			}
 
 			ScanbotSdkFeatureService = Xamarin.Forms.DependencyService.Get<IScanbotSdkFeatureService>();
 
