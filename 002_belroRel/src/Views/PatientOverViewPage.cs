@@ -527,14 +527,13 @@ namespace belroRel.Views
 
                 // The service expects the DOB as dd-MMM-yyyy, for example 05-Mar-1950. A DOB that
                 // is null or cannot be parsed throws here and is caught below.
-                string dob = Convert.ToDateTime(patientItem.PatientDOB).ToString("dd-MMM-yyyy");
+                string dob = Convert.ToDateTime(patientItem.PatientDOB).ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                 await providerService.getOpenRentalOrder(ronum, dob,
                 new Command<MuleSupplyOrders>(async (MuleSupplyOrders supplyOrderResponse) =>
                 {
-                    // A response with a null rentalOrder would throw inside this callback before
-                    // its try block.
-                    if (supplyOrderResponse != null && supplyOrderResponse.rentalOrder.rentalOrderProduct != null)
+                    // A response with a null rentalOrder or product list goes to the else branch.
+                    if (supplyOrderResponse != null && supplyOrderResponse.rentalOrder != null && supplyOrderResponse.rentalOrder.rentalOrderProduct != null)
                     {
                         try
                         {
@@ -1265,7 +1264,7 @@ namespace belroRel.Views
                 }
 
                 // Builds the PDF from scanned pages before the confirmation, and then reads that
-                // PDF file whether or not any pages were scanned.
+                // PDF file; with no pages scanned the old file is deleted, so none is read.
                 CreateScannedDocument();
                 IFileIO fileoperation = DependencyService.Get<IFileIO>();
                 byte[] pdffile = fileoperation.GetBytes(App.SessionState.PDFDOCFileName);
@@ -1300,6 +1299,7 @@ namespace belroRel.Views
                             // with pages, so scanned pages are cleared only in that case.
                             if (ScanbotSdkFeatureService != null)
                                 ClearScannedDocPages();
+                            App.CleanUpSessionMediaAndChatMessages();
 
                             DisplayOKAlert(Internationalization.Translate(ClinicalDocuments), Internationalization.Translate(ClinicalDocumentsSubmissionSuccess), false, pageName);
                             IsProcessingOff();
@@ -1348,13 +1348,16 @@ namespace belroRel.Views
 
         /// <summary>
         /// Writes the session's scanned pages to the session PDF file through Scanbot. The old file
-        /// is deleted first, so that a previous document is not sent. With no pages, nothing is
-        /// written and the service stays unset.
+        /// is deleted first, so that a previous document is not sent. With no pages, only the old
+        /// file is deleted and the service stays unset.
         /// </summary>
         private void CreateScannedDocument()
         {
             if (App.SessionState.ScannedDocPages.Count == 0)
+            {
+                DependencyService.Get<IFileIO>().DeleteFile(App.SessionState.PDFDOCFileName);
                 return;
+            }
 
             ScanbotSdkFeatureService = DependencyService.Get<IScanbotSdkFeatureService>();
             if (ScanbotSdkFeatureService != null)
