@@ -367,7 +367,7 @@ namespace belroRel.Views
                 {
                     // A patient without an RO number cannot be removed here; the user is offered a
                     // call to support instead.
-                    if (!string.IsNullOrEmpty(sortedItems[itemIndex].RONumber.ToString()))
+                    if (!string.IsNullOrEmpty(sortedItems[itemIndex].RONumber?.ToString()))
                     {
                         if (await DisplayOKCancelAlert(PatientListDeletePopUpHeader, SolreVexHomeDeletePopUpMessage))
                         {
@@ -375,6 +375,7 @@ namespace belroRel.Views
                             try
                             {
                                 ProviderServices ws = new ProviderServices();
+                                var selectedPatient = sortedItems[itemIndex];
                                 var selectedOrderRONumber = sortedItems[itemIndex].RONumber.ToString();
                                     
 
@@ -403,7 +404,10 @@ namespace belroRel.Views
 
                                         // The row is removed locally only after the server reports
                                         // success.
-                                        sortedItems.Remove(sortedItems[itemIndex]);
+                                        if (isDeleted)
+                                        {
+                                            sortedItems.Remove(selectedPatient);
+                                        }
                                         await WaitDismiss();
                                         IsProcessingOff();
                                         await Task.Delay(100);
@@ -833,7 +837,7 @@ namespace belroRel.Views
                 new Command<List<LockoutResponse>>(async (List<LockoutResponse> LockoutResponseList) =>
                     {
                         await WaitDismiss();
-                        if (LockoutResponseList != null && LockoutResponseList[0] != null)
+                        if (LockoutResponseList != null && LockoutResponseList.Count > 0 && LockoutResponseList[0] != null)
                         {
                             if (LockoutResponseList[0].IsFeatureAvailable == "FALSE")
                             {
@@ -1086,9 +1090,8 @@ namespace belroRel.Views
                     {
                         if (patientInfoResponse != null)
                         {
-                            // Replaces the session list with page 0 only, so later lookups see
-                            // just these records.
-                            App.SessionState.PatientInfoList = patientInfoResponse.Data;
+                            // Refreshes the matching session records from page 0, so later lookups
+                            // see the updated records while other pages are kept.
 
                             beldeLin.Controls.iOnHealingDataEntities.GetPatientInfo _patientItem=null;
 
@@ -1096,6 +1099,11 @@ namespace belroRel.Views
                             {
                                 foreach (var _patientDetailsItem in patientInfoResponse.Data)
                                 {
+                                    var _cachedItem = App.SessionState.PatientInfoList.FirstOrDefault(x => !string.IsNullOrEmpty(_patientDetailsItem.OrderID) && x.OrderID == _patientDetailsItem.OrderID);
+                                    if (_cachedItem != null)
+                                    {
+                                        App.SessionState.PatientInfoList[App.SessionState.PatientInfoList.IndexOf(_cachedItem)] = _patientDetailsItem;
+                                    }
                                     // The match needs the same OrderID and a non-empty RO number.
                                     // Otherwise the order is reported as still processing.
                                     if (_item != null && !string.IsNullOrEmpty(_patientDetailsItem.OrderID) && _item.EntityId == Convert.ToInt32(_patientDetailsItem.OrderID) && !string.IsNullOrEmpty(_patientDetailsItem.RONumber))
