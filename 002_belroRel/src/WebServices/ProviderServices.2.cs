@@ -22,10 +22,9 @@ namespace belroRel.WebServices
         public async Task<ConsultationResponse> SubmitConsultation(Session session, Consultation consult, List<BasePhoto> photos, List<ConsultationMessage> messages, Command<ConsultationResponse> OKCommand, Command ErrorCommand, Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             ConsultationResponse consultationResponse = new ConsultationResponse();
-            // The response starts as an empty message rather than null. So in the catch block the
-            // null check never sees null, and any exception, even one thrown before the post,
-            // reaches ConnectionErrorCommand with this empty message instead of ExceptionCommand.
-            HttpResponseMessage response = new HttpResponseMessage();
+            // The response starts as null. So in the catch block an exception thrown before a
+            // response arrives reaches ExceptionCommand instead of ConnectionErrorCommand.
+            HttpResponseMessage response = null;
             try
             {
                 // The boundary comes from the current tick count, so two forms built in the same
@@ -154,9 +153,9 @@ namespace belroRel.WebServices
         public async Task<ConsultationResponse> SubmitConsultationWithPhotos(Session session, Consultation consult, List<byte[]> photos, Command<ConsultationResponse> OKCommand, Command ErrorCommand,Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             ConsultationResponse consultationResponse = new ConsultationResponse();
-            // The response is never null, so the catch block always calls ConnectionErrorCommand,
-            // even for failures before the post.
-            HttpResponseMessage response = new HttpResponseMessage();
+            // The response stays null until the post returns, so failures before that reach
+            // ExceptionCommand.
+            HttpResponseMessage response = null;
             try
             {
                 string boundary = string.Format("----------{0}", DateTime.Now.Ticks.ToString());
@@ -265,9 +264,9 @@ namespace belroRel.WebServices
         public async Task<ConsultationResponse> SubmitConsultationWithOutPhotos(Session session, Consultation consult, Command<ConsultationResponse> OKCommand, Command ErrorCommand, Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             ConsultationResponse consultationResponse = new ConsultationResponse();
-            // Because this starts non-null, exceptions reach ConnectionErrorCommand rather than
-            // ExceptionCommand.
-            HttpResponseMessage response = new HttpResponseMessage();
+            // Because this starts null, exceptions before a response reach ExceptionCommand rather
+            // than ConnectionErrorCommand.
+            HttpResponseMessage response = null;
             try
             {
                 string boundary = string.Format("----------{0}", DateTime.Now.Ticks.ToString());
@@ -387,7 +386,7 @@ namespace belroRel.WebServices
         public async Task<Consultation> GetConsultByID(string sessionId,string consultID, Command<Consultation> OKCommand, Command ErrorCommand, Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             Consultation consult = new Consultation();
-            HttpResponseMessage response = new HttpResponseMessage();
+            HttpResponseMessage response = null;
             try
             {
                 var data = new FormUrlEncodedContent(new[]
@@ -424,8 +423,8 @@ namespace belroRel.WebServices
             }
             catch (Exception ex)
             {
-                // The response was created before the try block, so this branch is always taken.
-                if (response != null)
+                // This branch is taken only when a non-success response was received.
+                if (response != null && !response.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(response);
                 }
