@@ -47,8 +47,8 @@ namespace belroRel.WebServices
                 {
 
                     new KeyValuePair<string, string>("key", sessionId),
-                    new KeyValuePair<string, string>("Latitude", latitude.ToString()),
-                    new KeyValuePair<string, string>("Longitude", longitude.ToString()),
+                    new KeyValuePair<string, string>("Latitude", latitude.ToString(System.Globalization.CultureInfo.InvariantCulture)),
+                    new KeyValuePair<string, string>("Longitude", longitude.ToString(System.Globalization.CultureInfo.InvariantCulture)),
                     new KeyValuePair<string, string>("ConsultationID", consultationID.ToString()),
                     new KeyValuePair<string, string>("PhotoSource", photoSource.ToString())
                 };
@@ -56,8 +56,8 @@ namespace belroRel.WebServices
                 StringContent stringContent = null;
                 // Each field becomes a text part that carries only a Content-Disposition name. The
                 // Content-Type of each part is removed so the server reads it as a plain form
-                // value. The ToString calls use the current culture, so a decimal separator in
-                // latitude or longitude follows the device locale.
+                // value. Latitude and longitude are formatted with the invariant culture, so the
+                // decimal separator does not follow the device locale.
                 foreach (var param in parameters)
                 {
 
@@ -174,7 +174,7 @@ namespace belroRel.WebServices
         {
 
             var informationRequestResponse = new InformationRequestResponse();
-            var response = new HttpResponseMessage();
+            HttpResponseMessage response = null;
 
             var retVal = string.Empty;
 
@@ -220,10 +220,9 @@ namespace belroRel.WebServices
             }
             catch (Exception e)
             {
-                // The response variable starts as a new HttpResponseMessage and is only replaced
-                // by a completed send, so it is not null here on any path shown. An exception
-                // therefore reaches ConnectionErrorCommand with whatever response is current, and
-                // ExceptionCommand is reached only if that stays so.
+                // The response variable starts as null and is only set by a completed send. An
+                // exception before that reaches ExceptionCommand; one after it reaches
+                // ConnectionErrorCommand with the response received.
                 if (response != null)
                 {
                     ConnectionErrorCommand.Execute(response);
@@ -247,7 +246,7 @@ namespace belroRel.WebServices
         public async Task<AssessmentResponse> SubmitAssessment(Dictionary<string, string> parameters, List<byte[]> signature, Command<AssessmentResponse> OKCommand, Command ErrorCommand, Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             var assessmentResponse = new AssessmentResponse();
-            var httpResponse = new HttpResponseMessage();
+            HttpResponseMessage httpResponse = null;
 
             try
             {
@@ -358,7 +357,7 @@ namespace belroRel.WebServices
         public async Task<AssessmentResponse> SubmitAssessmentWithPhotos(Dictionary<string, string> parameters, List<byte[]> signatures, List<byte[]> media, byte[] pdffile, Command<AssessmentResponse> OKCommand, Command ErrorCommand, Command<HttpResponseMessage> ConnectionErrorCommand, Command<string> ExceptionCommand)
         {
             var assessmentResponse = new AssessmentResponse();
-            var httpResponse = new HttpResponseMessage();
+            HttpResponseMessage httpResponse = null;
 
             try
             {
