@@ -73,9 +73,9 @@ namespace belroRel.WebServices
             catch (Exception e)
             {
                 // The response starts as a new empty HttpResponseMessage, whose status is 200 OK.
-                // So if SendAsync throws, ConnectionErrorCommand receives that empty message
-                // rather than a server reply.
-                if (response != null)
+                // So if SendAsync throws, the exception message goes to ExceptionCommand
+                // rather than that empty message to ConnectionErrorCommand.
+                if (response != null && !response.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(response);
                 }
@@ -166,9 +166,9 @@ namespace belroRel.WebServices
             catch (Exception e)
             {
                 // The response starts as a new empty HttpResponseMessage, so an exception during
-                // sending is reported through ConnectionErrorCommand with that empty 200 OK
+                // sending is reported through ExceptionCommand rather than with that empty 200 OK
                 // message.
-                if (response != null)
+                if (response != null && !response.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(response);
                 }
@@ -220,7 +220,7 @@ namespace belroRel.WebServices
 
                     // A success response is expected to be a JSON Profile. If it cannot be
                     // deserialized, the exception is caught below and reported through
-                    // ConnectionErrorCommand.
+                    // ExceptionCommand.
                     profileResponse.Response.Profile = JsonConvert.DeserializeObject<Profile>(jsonstr);
 
                 }
@@ -252,10 +252,10 @@ namespace belroRel.WebServices
 
             catch (Exception e)
             {
-                // If SendAsync or the Profile parsing throws, ConnectionErrorCommand receives
-                // either the empty initial message or the server's success response, depending on
-                // where the failure happened.
-                if (response != null)
+                // If SendAsync or the Profile parsing throws, ExceptionCommand receives the
+                // exception message, since the response then holds either the empty initial
+                // message or the server's success response.
+                if (response != null && !response.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(response);
                 }
@@ -323,8 +323,8 @@ namespace belroRel.WebServices
             catch (Exception e)
             {
                 // The response starts as a new empty HttpResponseMessage, so an exception during
-                // sending is reported through ConnectionErrorCommand with that empty message.
-                if (response != null)
+                // sending is reported through ExceptionCommand rather than with that empty message.
+                if (response != null && !response.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(response);
                 }
@@ -546,9 +546,9 @@ namespace belroRel.WebServices
 
             catch (Exception e)
             {
-                // Httpresponse starts as a new empty message, so exceptions are reported through
-                // ConnectionErrorCommand unless the reference has been cleared.
-                if (Httpresponse != null)
+                // Httpresponse starts as a new empty 200 OK message, so exceptions are reported
+                // through ConnectionErrorCommand only when a failing server reply is held.
+                if (Httpresponse != null && !Httpresponse.IsSuccessStatusCode)
                 {
                     ConnectionErrorCommand.Execute(Httpresponse);
                 }
