@@ -547,10 +547,10 @@ namespace belroRel.WebServices
                             {
                                 var OrderArray = JsonConvert.DeserializeObject<List<Order>>(order.ToString());
                                 // Only the first order with OrderType 1 is taken. If none matches,
-                                // FirstOrDefault returns null, and that null is added as the
-                                // list's only entry.
+                                // FirstOrDefault returns null, and the list is left empty.
                                 var objOrder = OrderArray.FirstOrDefault(x => x.OrderType.Equals(1));
-                                listOrders.Add(objOrder);
+                                if (objOrder != null)
+                                    listOrders.Add(objOrder);
                             }
                             else
                             {
