@@ -94,8 +94,8 @@ namespace belroRel.WebServices
             catch (Exception ex)
             {
                 // Any exception, including a deserialization failure on a 2xx body, is reported
-                // here as a connection error rather than through ExceptionCommand.
-                ConnectionErrorCommand.Execute("Internal Server Error! Please try again later");
+                // here through ExceptionCommand.
+                ExceptionCommand.Execute(ex.Message);
                 return "";
             }
         }
@@ -161,7 +161,7 @@ namespace belroRel.WebServices
             }
             catch (Exception ex)
             {
-                ConnectionErrorCommand.Execute("Internal Server Error! Please try again later");
+                ExceptionCommand.Execute(ex.Message);
                 // This path returns null, while every other path returns an empty string. Callers
                 // comparing the result to "" will see a difference only after an exception.
                 return null;
@@ -506,9 +506,10 @@ namespace belroRel.WebServices
             }
             catch (Exception ex)
             {
-                // Exceptions here run no command and the method still returns "", so the caller
-                // receives no signal.
+                // Exceptions here are reported through ExceptionCommand, and the method still
+                // returns "".
                 patientsListInfo = null;
+                ExceptionCommand.Execute(ex.Message);
             }
             return "";
         }
