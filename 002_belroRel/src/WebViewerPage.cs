@@ -20,6 +20,7 @@ namespace belroRel
         const string WebViewerBackTitle = "WebViewerBackTitle";
 
         WebView webbrowser;
+        WebViewSource pageSource;
         iOnImageButton BackButton;
 
         public WebViewerPage(WebPageItem webPageItem)
@@ -31,6 +32,7 @@ namespace belroRel
             webbrowser = new WebView { VerticalOptions = LayoutOptions.FillAndExpand, HorizontalOptions = LayoutOptions.FillAndExpand };
             // The url string converts implicitly to a UrlWebViewSource.
             webbrowser.Source = webPageItem.url;
+            pageSource = webbrowser.Source;
 
             BackButton = new iOnImageButton
             {
@@ -106,13 +108,16 @@ namespace belroRel
 			base.OnDisappearing();
 
 			// Blanking the source on leaving unloads the page so nothing keeps loading or playing
-			// in the background; the original URL is not restored when the page appears again.
+			// in the background; the original URL is restored when the page appears again.
 			webbrowser.Source = "about:blank";
 		}
 
 		protected override void OnAppearing()
 		{
 			base.OnAppearing();
+
+			if (webbrowser.Source != pageSource)
+				webbrowser.Source = pageSource;
 
 			// adjust for timed out issue.
 			if (!AppSettings.TimedOut)
