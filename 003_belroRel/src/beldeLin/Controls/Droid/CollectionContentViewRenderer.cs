@@ -181,9 +181,13 @@ namespace beldeLin.Controls.Droid
                         // Remove then Insert at the target index; for example, moving from 1 to 4
                         // in a 6-item list leaves the item at index 4 and shifts items 2 to 4 up
                         // by one.
-                        _adapter.Items.Remove(_imageToMove);
-                        _adapter.Items.Insert(_newImagePosition, _imageToMove);
-                        _adapter.NotifyItemMoved(_currentImagePosition, _newImagePosition);
+                        var oldImagePosition = _adapter.Items.IndexOf(_imageToMove);
+                        if (oldImagePosition != -1)
+                        {
+                            _adapter.Items.Remove(_imageToMove);
+                            _adapter.Items.Insert(_newImagePosition, _imageToMove);
+                            _adapter.NotifyItemMoved(oldImagePosition, _newImagePosition);
+                        }
 
                         
                     }
