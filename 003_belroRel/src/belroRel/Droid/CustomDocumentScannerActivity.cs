@@ -245,7 +245,7 @@ namespace belroRel.Droid
 
         /// <summary>
         /// Turns the dialog's two buttons into a Task&lt;bool&gt;: true for accept, false for
-        /// cancel. The task completes only through those buttons.
+        /// cancel. Dismissing the dialog with back or an outside tap also yields false.
         /// </summary>
         private Task<bool> ExecDisplayAlertDialog(string title, string message, string accept, string cancel)
         {
@@ -267,6 +267,10 @@ namespace belroRel.Droid
                 });
 
                 Dialog dialog = alert.Create();
+                dialog.CancelEvent += (sender, args) =>
+                {
+                    tcs.TrySetResult(false);
+                };
                 dialog.Show();
 
                 return tcs.Task;
