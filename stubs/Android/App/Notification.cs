@@ -1,7 +1,9 @@
-// Stand-in for Mono.Android's notifications (Android.App.Notification, NotificationManager,
-// NotificationFlags, PendingIntent, PendingIntentFlags): a message in the phone's notification shade that opens the app when
+// Stand-in for Mono.Android's notifications (Android.App.Notification and its Builder,
+// NotificationManager, NotificationChannel, NotificationImportance, NotificationFlags,
+// PendingIntent, PendingIntentFlags): a message in the phone's notification shade that opens the app when
 // tapped. Here posting one tells the device, which prints it; the device's notification command
-// taps the latest one, which sends its pending intent.
+// taps the latest one, which sends its pending intent. As on Android 8 and later, a notification
+// for a channel the app has not created is dropped.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -13,6 +15,11 @@ namespace Android.App
     public enum NotificationFlags
     {
         AutoCancel = 16
+    }
+
+    public enum NotificationImportance
+    {
+        Default = 3
     }
 
     [Flags]
@@ -44,8 +51,28 @@ namespace Android.App
         }
     }
 
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance)
+        {
+            Id = id;
+            Name = name;
+            Importance = importance;
+        }
+
+        public string Id { get; private set; }
+
+        public string Name { get; set; }
+
+        public NotificationImportance Importance { get; set; }
+    }
+
     public class Notification : Java.Lang.Object
     {
+        internal Notification()
+        {
+        }
+
         [Obsolete("deprecated")]
         public Notification(int icon, string tickerText)
         {
@@ -65,6 +92,8 @@ namespace Android.App
 
         public PendingIntent ContentIntent { get; set; }
 
+        public string ChannelId { get; internal set; }
+
         // Fills the title, text and tap action (removed from Android's API 23, kept here).
         public void SetLatestEventInfo(Context context, string contentTitle, string contentText, PendingIntent contentIntent)
         {
@@ -72,12 +101,57 @@ namespace Android.App
             Text = contentText;
             ContentIntent = contentIntent;
         }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly Notification notification = new Notification();
+
+            [Obsolete("deprecated")]
+            public Builder(Context context)
+            {
+            }
+
+            public Builder(Context context, string channelId)
+            {
+                notification.ChannelId = channelId;
+            }
+
+            public Builder SetSmallIcon(int icon)
+            {
+                notification.Icon = icon;
+                return this;
+            }
+
+            public Builder SetContentTitle(string title)
+            {
+                notification.Title = title;
+                return this;
+            }
+
+            public Builder SetContentText(string text)
+            {
+                notification.Text = text;
+                return this;
+            }
+
+            public Builder SetContentIntent(PendingIntent intent)
+            {
+                notification.ContentIntent = intent;
+                return this;
+            }
+
+            public Notification Build()
+            {
+                return notification;
+            }
+        }
     }
 
     public class NotificationManager : Java.Lang.Object
     {
         static NotificationManager instance;
         readonly Dictionary<int, Notification> active = new Dictionary<int, Notification>();
+        readonly Dictionary<string, NotificationChannel> channels = new Dictionary<string, NotificationChannel>();
         int latest = -1;
 
         internal static NotificationManager Instance
@@ -90,7 +164,17 @@ namespace Android.App
             instance = null;
         }
 
-        // Posts the notification, unless the person turned the app's notifications off.
+        // Creates the channel; creating it again updates it.
+        public void CreateNotificationChannel(NotificationChannel channel)
+        {
+            lock (active)
+            {
+                channels[channel.Id] = channel;
+            }
+        }
+
+        // Posts the notification, unless the person turned the app's notifications off or its
+        // channel was never created.
         public void Notify(int id, Notification notification)
         {
             if (!Phone.NotificationsEnabled)
@@ -99,6 +183,10 @@ namespace Android.App
             }
             lock (active)
             {
+                if (notification.ChannelId != null && !channels.ContainsKey(notification.ChannelId))
+                {
+                    return;
+                }
                 active[id] = notification;
                 latest = id;
             }

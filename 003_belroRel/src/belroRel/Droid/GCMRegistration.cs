@@ -183,21 +183,32 @@ namespace belroRel.Droid
             //Create the notification
             //we use the pending intent, passing our ui intent over which will get called
             //when the notification is tapped.
-            var notification = new Notification(global::Android.Resource.Drawable.StatEvent, title);
+            Notification.Builder builder;
+            if ((int)Android.OS.Build.VERSION.SdkInt >= 26)
+            {
+                notificationManager?.CreateNotificationChannel(new NotificationChannel(TAG, title, NotificationImportance.Default));
+                builder = new Notification.Builder(this, TAG);
+            }
+            else
+            {
+                builder = new Notification.Builder(this);
+            }
+            builder.SetSmallIcon(global::Android.Resource.Drawable.StatEvent).SetContentTitle(title).SetContentText(desc);
 
 
             // Set the notification info
             // we use the pending intent, passing our ui intent over which will get called
             // when the notification is tapped.
-            notification.Flags = NotificationFlags.AutoCancel;
             if ((int)Android.OS.Build.VERSION.SdkInt >= 31)
             {
-                notification.SetLatestEventInfo(this, title, desc, PendingIntent.GetActivity(this, 0, uiIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable));
+                builder.SetContentIntent(PendingIntent.GetActivity(this, 0, uiIntent, PendingIntentFlags.UpdateCurrent | PendingIntentFlags.Immutable));
             }
             else
             {
-                notification.SetLatestEventInfo(this, title, desc, PendingIntent.GetActivity(this, 0, uiIntent, PendingIntentFlags.UpdateCurrent));
+                builder.SetContentIntent(PendingIntent.GetActivity(this, 0, uiIntent, PendingIntentFlags.UpdateCurrent));
             }
+            var notification = builder.Build();
+            notification.Flags = NotificationFlags.AutoCancel;
 
             //Show the notification
             notificationManager?.Notify(1, notification);
