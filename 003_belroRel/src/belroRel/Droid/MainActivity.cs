@@ -117,11 +117,11 @@ namespace belroRel.Droid
 
                         try
                         {
-                            // The current value of each AppSettings property serves as the
-                            // preference key, and the stored value then replaces it.
-                            if (all.ContainsKey(AppSettings.ProviderMobileDeviceID))
+                            // Each value is read under the key the previous version of
+                            // the app stored it with (AppSettings.Previous_*).
+                            if (all.ContainsKey(AppSettings.Previous_ProviderMobileDeviceID))
                             {
-                                AppSettings.ProviderMobileDeviceID = all[AppSettings.ProviderMobileDeviceID].ToString();
+                                AppSettings.ProviderMobileDeviceID = all[AppSettings.Previous_ProviderMobileDeviceID].ToString();
                                 System.Console.WriteLine("ProviderMobile Device ID: " + AppSettings.ProviderMobileDeviceID);
                             }
                         }
@@ -131,9 +131,9 @@ namespace belroRel.Droid
 
                         try
                         {
-                            if (all.ContainsKey(AppSettings.PushId))
+                            if (all.ContainsKey(AppSettings.Previous_DeviceToken))
                             {
-                                AppSettings.PushId = all[AppSettings.PushId].ToString();
+                                AppSettings.PushId = all[AppSettings.Previous_DeviceToken].ToString();
                                 System.Console.WriteLine("PushId : " + AppSettings.PushId);
                             }
                         }
@@ -143,9 +143,9 @@ namespace belroRel.Droid
 
                         try
                         {
-                            if (all.ContainsKey(AppSettings.AppId))
+                            if (all.ContainsKey(AppSettings.Previous_AppID))
                             {
-                                AppSettings.AppId = all[AppSettings.AppId].ToString();
+                                AppSettings.AppId = all[AppSettings.Previous_AppID].ToString();
                                 System.Console.WriteLine("AppId : " + AppSettings.AppId);
                             }
                         }
@@ -155,9 +155,9 @@ namespace belroRel.Droid
 
                         try
                         {
-                            if (all.ContainsKey(AppSettings.FacilityName))
+                            if (all.ContainsKey(AppSettings.Previous_FacilityName))
                             {
-                                AppSettings.FacilityName = all[AppSettings.FacilityName].ToString();
+                                AppSettings.FacilityName = all[AppSettings.Previous_FacilityName].ToString();
                                 System.Console.WriteLine("FacilityName : " + AppSettings.FacilityName);
                             }
                         }
@@ -167,9 +167,9 @@ namespace belroRel.Droid
 
                         try
                         {
-                            if (all.ContainsKey(AppSettings.FacilityZipCode))
+                            if (all.ContainsKey(AppSettings.Previous_FacilityZIP))
                             {
-                                AppSettings.FacilityZipCode = all[AppSettings.FacilityZipCode].ToString();
+                                AppSettings.FacilityZipCode = all[AppSettings.Previous_FacilityZIP].ToString();
                                 System.Console.WriteLine("FacilityZipCode : " + AppSettings.FacilityZipCode);
                             }
                         }
