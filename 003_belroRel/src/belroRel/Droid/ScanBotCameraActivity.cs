@@ -272,7 +272,7 @@ namespace belroRel.Droid
 
         private void ResetButtons()
         {
-            if(App.SessionState.ScannedDocPages.Count >= 20)
+            if(App.SessionState.ScannedDocPages.Count >= PageLimit)
             {
                 MultiPageMode = false;
             }
@@ -515,7 +515,7 @@ namespace belroRel.Droid
             bitmap.Dispose();
             GC.Collect();
 
-            if (!MultiPageMode || App.SessionState.ScannedDocPages.Count >= 20)
+            if (!MultiPageMode || App.SessionState.ScannedDocPages.Count >= PageLimit)
             {
                 this.RunOnUiThread(() =>
                 {
