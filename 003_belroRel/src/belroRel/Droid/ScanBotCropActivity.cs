@@ -208,14 +208,14 @@ namespace belroRel.Droid
                 {
                     InitDefaultPolygon();
                     var polygon = DEFAULT_POLYGON;
+                    // Resetting the border keeps any rotation: the copy shown is taken from
+                    // editedImage and limited to 1000 px like the other views.
+                    var resizedBitmap = ScanBotImageUtils.ResizeImage(editedImage, 1000, 1000);
 
                     RunOnUiThread(() =>
                     {
+                        editPolygonImageView.SetImageBitmap(resizedBitmap);
                         editPolygonImageView.Polygon = polygon;
-                        editPolygonImageView.SetImageBitmap(originalBitmap);
-                        // Resetting the border also drops any rotation: editedImage points back to
-                        // the unrotated original.
-                        editedImage = originalBitmap;
                     });
                 }
                 catch (Exception)
@@ -439,29 +439,43 @@ namespace belroRel.Droid
         {
             try
             {
-                // The existing file is deleted first, so a failure after this point leaves no
-                // image at the path.
-                if (File.Exists(ImageFilename))
+                // The new image is written to a temporary file first and only replaces the
+                // existing file once it has been written in full.
+                string tempFilename = ImageFilename + ".tmp";
+                if (File.Exists(tempFilename))
                 {
-                    File.Delete(ImageFilename);
+                    File.Delete(tempFilename);
                 }
 
-                if (!File.Exists(ImageFilename))
+                if (!File.Exists(tempFilename))
                 {
-                    System.IO.FileStream fs = new FileStream(ImageFilename, FileMode.Create);
+                    System.IO.FileStream fs = new FileStream(tempFilename, FileMode.Create);
+                    bool written;
 
                     // The format follows the session setting, not the file's extension. Anything
                     // other than "png" is written as JPEG at quality 100.
                     if (App.SessionState.DocPageImageFileNameExtension == "png")
                     {
-                        bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fs);
+                        written = bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Png, 100, fs);
                         fs.Close();
                     }
                     else
                     {
-                        bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, fs);
+                        written = bitmap.Compress(Android.Graphics.Bitmap.CompressFormat.Jpeg, 100, fs);
                         fs.Close();
                     }
+
+                    if (!written)
+                    {
+                        File.Delete(tempFilename);
+                        throw new IOException("Could not write image");
+                    }
+
+                    if (File.Exists(ImageFilename))
+                    {
+                        File.Delete(ImageFilename);
+                    }
+                    File.Move(tempFilename, ImageFilename);
                 }
             }
             catch (Exception ex)
