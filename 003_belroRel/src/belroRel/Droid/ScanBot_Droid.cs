@@ -81,9 +81,9 @@ namespace belroRel.Droid
            
                 try{
 
-                    // The output is passed as a Uri parsed from a plain path. Errors are logged,
+                    // The output is passed as a file Uri built from the path. Errors are logged,
                     // not rethrown.
-                    ScanbotSDK.Xamarin.Android.SBSDK.CreatePDF(lstImages.ToArray(), Android.Net.Uri.Parse(sSaveFilePath));
+                    ScanbotSDK.Xamarin.Android.SBSDK.CreatePDF(lstImages.ToArray(), out_FileSavePath);
                 }catch(Exception e)
                 {
                     System.Console.WriteLine("Android Error PDF Save: " + e.Message);
