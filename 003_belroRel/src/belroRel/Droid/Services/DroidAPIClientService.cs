@@ -29,6 +29,11 @@ namespace belroRel.Droid.Services
                 string message = ex.Message + "\n" + ex.StackTrace;
             }
 
+            if (!string.IsNullOrEmpty(baseUrl))
+            {
+                client.BaseAddress = new Uri(baseUrl);
+            }
+
             return client;
         }
     }
