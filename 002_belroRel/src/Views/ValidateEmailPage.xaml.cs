@@ -427,10 +427,10 @@ namespace belroRel.Views
                     App.SessionState.ScrollingOptions = loginresponse.Response.ScrollingOptions;
                     App.SessionState.Products = loginresponse.Response.Products;
                     App.SessionState.ProductLinks = loginresponse.Response.ProductLinks;
-                    // Find returns null when no lookup of this type exists, so the signup response
-                    // must include it or this line throws. The lookup value is kept only as the
-                    // SecureString produced by NetworkCredential.
-                    App.SessionState.siteCore = new System.Net.NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD").LookupValue).SecurePassword;
+                    // Find returns null when no lookup of this type exists; an empty password is
+                    // stored in that case. The lookup value is kept only as the SecureString
+                    // produced by NetworkCredential.
+                    App.SessionState.siteCore = new System.Net.NetworkCredential("", loginresponse.Response.Lookups.Lookup.Find(x => x.LookupType == "SITECORE_PASSWORD")?.LookupValue ?? string.Empty).SecurePassword;
 
                     // If the response has no information requests, the ones already in the session
                     // are kept.
