@@ -695,7 +695,7 @@ namespace belroRel.Views
                 // Only the date part before the first space is parsed. For example, "03/15/1960
                 // 00:00:00" gives "15-Mar-1960" in the format the cycle request uses.
                 DateTime dobD = Convert.ToDateTime(patientItem.PatientDOB.Split(' ')[0]);
-                String orderFormatCreateOn = dobD.ToString("dd-MMM-yyyy");
+                String orderFormatCreateOn = dobD.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 WoundCycleInfoRequest woundCycleInfoRequest = new WoundCycleInfoRequest
                 {
                     ron = patientItem.RONumber,
