@@ -1205,9 +1205,10 @@ namespace belroRel
 
 		private void CreateScannedDocument()
 		{
-			// With no scanned pages no PDF is written here, so the file read in OnSubmitEvent gets
-			// whatever is at PDFDOCFileName.
+			// With no scanned pages no PDF is written here; the old file is deleted, so the file
+			// read in OnSubmitEvent never comes from a previous scan.
 			if (App.SessionState.ScannedDocPages.Count == 0) {
+				DependencyService.Get<IFileIO> ().DeleteFile (App.SessionState.PDFDOCFileName);
 				return;
 			}
 
