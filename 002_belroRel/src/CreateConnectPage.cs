@@ -456,9 +456,12 @@ namespace belroRel
 
             ProviderServices providerServices = new ProviderServices();
             // This is awaited inside an async void handler, so an exception from the lookup is not
-            // caught here. Quick typing can start several lookups, and whichever finishes last
-            // sets the picker.
-            var cities = await providerServices.GetCities(RequestorZIP.Value, AppSettings.Country);
+            // caught here. Quick typing can start several lookups; only the one for the ZIP still
+            // in the field sets the picker.
+            string requestedZIP = RequestorZIP.Value;
+            var cities = await providerServices.GetCities(requestedZIP, AppSettings.Country);
+            if (requestedZIP != RequestorZIP.Value)
+                return;
 
             RequestorZIPExists = cities.Count > 0;
 
