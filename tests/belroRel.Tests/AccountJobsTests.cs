@@ -164,6 +164,19 @@ namespace belroRel.Tests
             }
         }
 
+        [Fact]
+        public void ThePhoneMenuSignsOut()
+        {
+            using (var phone = new Phone())
+            {
+                phone.SignUpAndLogIn("phonemenu@example.com");
+                phone.Send("menu");
+                phone.Tap("label \"Sign Out\"");
+                phone.LogIn(Password);
+                phone.Shows("HomePage");
+            }
+        }
+
         // J7
         [Fact]
         public void TheTourGreetsTheProviderAfterTheLicenceAndFromTheMenu()
