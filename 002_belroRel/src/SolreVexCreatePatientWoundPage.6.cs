@@ -568,8 +568,8 @@ namespace belroRel
                             // The format gives day, abbreviated month and four-digit year. The
                             // slashes are replaced with spaces, so a row reads as two such dates
                             // joined by " - ".
-                            var fromString = startDate.ToString("dd/MMM/yyyy").Replace("/", " ");
-                            var toString = endDate.ToString("dd/MMM/yyyy").Replace("/", " ");
+                            var fromString = startDate.ToString("dd'/'MMM'/'yyyy").Replace("/", " ");
+                            var toString = endDate.ToString("dd'/'MMM'/'yyyy").Replace("/", " ");
                             AssessmentDueCellItem.AssessmentDueCycleRange = fromString + " - " + toString;
                             AssessmentDueItemsList.Add(AssessmentDueCellItem);
                         }
