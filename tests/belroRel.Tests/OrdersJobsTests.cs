@@ -371,6 +371,9 @@ namespace belroRel.Tests
                 Assert.Equal("label \"Sacrum / coccyx\"", Line(phone, phone.Number("label \"Wound Location\"") + 1));
                 Assert.Equal("label \"4 x 3 x 1 cm\"", Line(phone, phone.Number("label \"Measurements (L x W x D)\"") + 1));
                 Assert.Equal("label \"Sacral area\"", Line(phone, phone.Number("label \"Wound location as written in the prescription\"") + 1));
+                // Tunneling answered Unknown (code 3, as the clinical information form sends it).
+                Assert.Equal("label \"Unknown\"", Line(phone, phone.Number("label \"Tunneling\"") + 1));
+                Assert.DoesNotContain("Tunneling of", phone.Text);
             }
         }
 
@@ -728,7 +731,8 @@ namespace belroRel.Tests
             {
                 { "key", App.SessionState.Session.SessionID }, { "OrderID", (string)Orders().First(o => (string)o["CustomerRentalOrderNo"] == ron)["OrderID"] },
                 { "PrimaryWoundType", "17" }, { "WoundLocation", "1" }, { "WoundLocationWritten", "Sacral area" },
-                { "WoundLength", "4" }, { "WoundWidth", "3" }, { "WoundDepth", "1" }, { "IsNutritionCompromised", "2" }
+                { "WoundLength", "4" }, { "WoundWidth", "3" }, { "WoundDepth", "1" }, { "IsNutritionCompromised", "2" },
+                { "WoundTunnelingPresent", "3" }
             };
             using (var http = new HttpClient())
                 Assert.True(http.PostAsync(EnvironmentHelper.Configuration.APIBaseUrl + "clinicalInformation", new FormUrlEncodedContent(fields)).Result.IsSuccessStatusCode);
