@@ -255,6 +255,12 @@ namespace belroRel.Tests
                 phone.Tap("label \"Security Information\"");
                 phone.Shows("== Security Information (WebViewerPage)");
                 phone.Shows("web page https://www.example.com/security");
+
+                // Back from the background, the page shows its address again, not a blank page.
+                phone.Send("sleep");
+                phone.Send("resume");
+                phone.Shows("== Security Information (WebViewerPage)");
+                phone.Shows("web page https://www.example.com/security");
             }
         }
 
