@@ -171,7 +171,7 @@ namespace belroRel
                     gridHeader.HeightRequest = 48;
                     lineSeparator.Color = Color.FromHex("#e6ebed");
                     lineSeparator.Opacity = 1;
-                    (gridHeader as StackLayout).Children.Add(lineSeparator);
+                    gridHeader.Children.Add(lineSeparator);
                     break;
                 case Device.iOS:
                     IDeviceData deviceData = DependencyService.Get<IDeviceData>();
@@ -185,7 +185,7 @@ namespace belroRel
                     if (deviceString.Contains("iPhone X"))
                     {
                         backNTitle.Padding = new Thickness(5, 44, 5, 2);
-                        (gridHeader as StackLayout).Children.Add(lineSeparator);
+                        gridHeader.Children.Add(lineSeparator);
                     }
                     else if (deviceString.Contains("iPad"))
                     {
@@ -194,7 +194,7 @@ namespace belroRel
                     else
                     {
                         backNTitle.Padding = new Thickness(5, 30, 5, 2);
-                        (gridHeader as StackLayout).Children.Add(lineSeparator);
+                        gridHeader.Children.Add(lineSeparator);
                     }
 
                     gridTitle.FontSize = 18;

@@ -20,7 +20,7 @@ namespace belroRel
         /// </summary>
         public Stream DocumentStream
         {
-            get { return (Stream)documentStream; }
+            get { return documentStream; }
             set
             {
                 if (object.Equals(documentStream, value))

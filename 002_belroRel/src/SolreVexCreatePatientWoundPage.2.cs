@@ -767,7 +767,7 @@ namespace belroRel
             Setlayout();
             // Any signature left in session state from another form is cleared, so it cannot be
             // saved with this assessment.
-            App.SessionState.Signature = (byte[])null;
+            App.SessionState.Signature = null;
             // Set before loading data, so code that checks Populating can tell saved values being
             // filled in apart from user edits.
             Populating = true;

@@ -369,7 +369,7 @@ namespace belroRel
                                                 // The search runs over _cells, the unsorted list,
                                                 // but EntityId is unique per row, so the result is
                                                 // the same.
-                                                CellItem matchItem = (CellItem)_cells.Where(x => x.EntityId == OpenEntityIdAfter).FirstOrDefault();
+                                                CellItem matchItem = _cells.Where(x => x.EntityId == OpenEntityIdAfter).FirstOrDefault();
 
                                                 if (matchItem != null)
                                                 {

@@ -887,8 +887,7 @@ namespace belroRel
                     NotesHeader.IsVisible = false;
                 }
             }
-            catch (Exception ex) {
-              string temp=  ex.Message;
+            catch (Exception) {
 
             }
         }

@@ -17,7 +17,7 @@ namespace beldeLin.Controls
       propertyChanged: (bindable, oldvalue, newvalue) =>
       {
         var fv = (LabelWithCaption)bindable;
-        fv.Value = (string)newvalue;
+        fv.Value = newvalue;
       }
     );
 
@@ -27,7 +27,7 @@ namespace beldeLin.Controls
       propertyChanged: (bindable, oldvalue, newvalue) =>
       {
         var fv = (LabelWithCaption)bindable;
-        fv.inEntered = (bool)newvalue;
+        fv.inEntered = newvalue;
       }
     );
 

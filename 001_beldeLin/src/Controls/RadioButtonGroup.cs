@@ -72,8 +72,8 @@ namespace beldeLin.Controls
 			PickerOptions = new List<PickerOption>();
 			LabeledRadioButtons = new List<LabeledRadioButton>();
 			layout = new StackLayout { Spacing = 0 };
-            ((StackLayout)layout).Margin = new Thickness(0);
-            ((StackLayout)layout).Padding = new Thickness(0);
+            layout.Margin = new Thickness(0);
+            layout.Padding = new Thickness(0);
             Content = layout;
             Margin = new Thickness(0);
             Padding = new Thickness(0);

@@ -537,12 +537,12 @@ namespace beldeLin.Controls
         public bool inError
         {
             get { return (bool)GetValue(inErrorProperty); }
-            set { SetValue(inErrorProperty, (bool)value); }
+            set { SetValue(inErrorProperty, value); }
         }
         public bool inEntered
         {
             get { return (bool)GetValue(inEnteredProperty); }
-            set { SetValue(inEnteredProperty, (bool)value); }
+            set { SetValue(inEnteredProperty, value); }
         }
 
         public static readonly BindableProperty ValueProperty =

@@ -380,7 +380,7 @@ namespace beldeLin.Controls
             var handler = TextChanged;
             if (handler != null)
             {
-                if (!IgnoreTextChangeEvent) handler(this, (EventArgs)e);
+                if (!IgnoreTextChangeEvent) handler(this, e);
             }
         }
 
@@ -496,7 +496,7 @@ namespace beldeLin.Controls
         public static BindableProperty inErrorProperty = BindableProperty.Create<TextEntryField, bool>(p => p.inError, false, BindingMode.TwoWay, null, null, /*propertyChanging:*/ (bindable, oldvalue, newvalue) =>
         {
             var TextEntryField = (TextEntryField)bindable;
-            TextEntryField.inError = (bool)newvalue;
+            TextEntryField.inError = newvalue;
         });
 
         /// <summary>
@@ -526,7 +526,7 @@ namespace beldeLin.Controls
         public static BindableProperty inEnteredProperty = BindableProperty.Create<TextEntryField, bool>(p => p.inEntered, false, BindingMode.TwoWay, null, null, /*propertyChanging:*/ (bindable, oldvalue, newvalue) =>
         {
             var TextEntryField = (TextEntryField)bindable;
-            TextEntryField.inEntered = (bool)newvalue;
+            TextEntryField.inEntered = newvalue;
         });
 
         public bool inEntered
@@ -544,7 +544,7 @@ namespace beldeLin.Controls
         public static BindableProperty inEnteringProperty = BindableProperty.Create<TextEntryField, bool>(p => p.inEntering, false, BindingMode.TwoWay, null, null, /*propertyChanging:*/ (bindable, oldvalue, newvalue) =>
         {
             var TextEntryField = (TextEntryField)bindable;
-            TextEntryField.inEntering = (bool)newvalue;
+            TextEntryField.inEntering = newvalue;
         });
 
         /// <summary>
@@ -673,7 +673,7 @@ namespace beldeLin.Controls
         public static BindableProperty isValidProperty = BindableProperty.Create<TextEntryField, bool>(p => p.isValid, false, BindingMode.TwoWay, null, null, /*propertyChanging:*/ (bindable, oldvalue, newvalue) =>
         {
             var TextEntryField = (TextEntryField)bindable;
-            TextEntryField.isValid = (bool)newvalue;
+            TextEntryField.isValid = newvalue;
         });
 
         public bool isValid

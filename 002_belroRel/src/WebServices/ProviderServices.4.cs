@@ -40,7 +40,7 @@ namespace belroRel.WebServices
 
                 // The verb is appended directly to the service URL, so GetServiceUrl() must return
                 // a URL that ends where the verb path begins.
-                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), (string)WSHelperHelper.Verbs.REQUEST_CODE);
+                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), WSHelperHelper.Verbs.REQUEST_CODE);
 
                 var msg = new HttpRequestMessage(HttpMethod.Post, contentString);
 
@@ -136,7 +136,7 @@ namespace belroRel.WebServices
                     intFormDataCount = intFormDataCount + 1;
                 }
 
-                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), (string)WSHelperHelper.Verbs.REQUEST_EMAILVerification_CODE);
+                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), WSHelperHelper.Verbs.REQUEST_EMAILVerification_CODE);
 
                 var msg = new HttpRequestMessage(HttpMethod.Post, contentString);
 
@@ -205,7 +205,7 @@ namespace belroRel.WebServices
                 });
 
 
-                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), (string)WSHelperHelper.Verbs.RESET_PASSWORD);
+                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), WSHelperHelper.Verbs.RESET_PASSWORD);
 
                 var msg = new HttpRequestMessage(HttpMethod.Post, contentString);
 
@@ -291,7 +291,7 @@ namespace belroRel.WebServices
                 });
 
 
-                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), (string)WSHelperHelper.Verbs.RATING);
+                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), WSHelperHelper.Verbs.RATING);
 
                 var msg = new HttpRequestMessage(HttpMethod.Post, contentString);
 
@@ -498,7 +498,7 @@ namespace belroRel.WebServices
 
                 }
 
-                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), (string)WSHelperHelper.Verbs.POST_ORDER);
+                var contentString = string.Format("{0}{1}", WSHelperHelper.GetServiceUrl(), WSHelperHelper.Verbs.POST_ORDER);
 
                 var msg = new HttpRequestMessage(HttpMethod.Post, contentString);
 

@@ -107,7 +107,7 @@ namespace belroRel.Droid
 
             Android.Graphics.Typeface customFont = Android.Graphics.Typeface.CreateFromAsset(global::Xamarin.Forms.Forms.Context.ApplicationContext.Assets, "GestaMedium.otf");
 
-            LinearLayout BottomBarContainer = (LinearLayout)FindViewById<LinearLayout>(Resource.Id.BottomBarContainer);
+            LinearLayout BottomBarContainer = FindViewById<LinearLayout>(Resource.Id.BottomBarContainer);
             BottomBarContainer.SetBackgroundColor(ThemeColor.ToAndroid());
 
             btnCancel = FindViewById<Button>(Resource.Id.btnCancel);

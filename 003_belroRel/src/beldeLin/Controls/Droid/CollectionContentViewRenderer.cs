@@ -99,8 +99,8 @@ namespace beldeLin.Controls.Droid
                                 // Convert.ToInt16 throws OverflowException above 32767 or below
                                 // -32768; any exception here is thrown from the event handler,
                                 // outside the try block.
-                                CollectionView.SetMinimumWidth((int)Convert.ToInt16(thisSize.Width));
-                                CollectionView.SetMinimumHeight((int)Convert.ToInt16(thisSize.Height));
+                                CollectionView.SetMinimumWidth(Convert.ToInt16(thisSize.Width));
+                                CollectionView.SetMinimumHeight(Convert.ToInt16(thisSize.Height));
                             }
                         }
                     };
@@ -248,8 +248,8 @@ namespace beldeLin.Controls.Droid
                     System.Console.WriteLine("CollectionContentViewRenderer Property LayoutChanged.thisSize: " + thisSize);
                     CollectionView.SetX(0);
                     CollectionView.SetY(0);
-                    CollectionView.SetMinimumWidth((int)Convert.ToInt16(thisSize.Width));
-                    CollectionView.SetMinimumHeight((int)Convert.ToInt16(thisSize.Height));
+                    CollectionView.SetMinimumWidth(Convert.ToInt16(thisSize.Width));
+                    CollectionView.SetMinimumHeight(Convert.ToInt16(thisSize.Height));
                 }
             }
         }
