@@ -18,7 +18,6 @@ namespace belroRel.Tests
     {
         const string Password = "secret123";
 
-        // J1
         [Fact]
         public void TheFirstRunOffersSignUpAndARestartAfterSignUpOffersThePassword()
         {
@@ -39,7 +38,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J2
         [Fact]
         public void ANewProviderSignsUpAndIsVerified()
         {
@@ -59,7 +57,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J3
         [Fact]
         public void ANewVerificationCodeIsSentAndVerifies()
         {
@@ -95,7 +92,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J4
         [Fact]
         public void TheTextMessageTermsShowFromSignUpAndFromTheVerificationMethods()
         {
@@ -119,7 +115,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J5
         [Fact]
         public void AWrongPasswordIsRefusedAndTheRightOneOpensHome()
         {
@@ -138,7 +133,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J6
         [Fact]
         public void TheLicenceIsAcceptedOnceScrolledAndTheNextLoginSkipsIt()
         {
@@ -177,7 +171,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J7
         [Fact]
         public void TheTourGreetsTheProviderAfterTheLicenceAndFromTheMenu()
         {
@@ -203,7 +196,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J8
         [Fact]
         public void AForgottenPasswordIsResetWithACode()
         {
@@ -234,7 +226,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J13
         [Fact]
         public void TheProfileIsSavedAndAChangedPasswordLogsIn()
         {
@@ -271,7 +262,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J16
         [Fact]
         public void ARatingAndACommentReachTheServer()
         {
@@ -298,7 +288,6 @@ namespace belroRel.Tests
             }
         }
 
-        // J19
         [Fact]
         public void SigningOutReturnsToLoginAndEndsTheSession()
         {

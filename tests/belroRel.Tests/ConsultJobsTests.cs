@@ -17,7 +17,7 @@ namespace belroRel.Tests
     public class ConsultJobsTests
     {
         [Fact]
-        public void J20_AConsultIsSentWithItsPhotosAndNotesAndListed()
+        public void AConsultIsSentWithItsPhotosAndNotesAndListed()
         {
             using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
@@ -55,7 +55,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J21_AConsultIsReadAndAMessageAndAPhotoAreSentInItsChat()
+        public void AConsultIsReadAndAMessageAndAPhotoAreSentInItsChat()
         {
             using (var phone = new Phone(picturesDir: Phone.Pictures(1)))
             {
@@ -84,7 +84,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J22_ARepresentativeIsAskedToMakeContactAndTheRequestOpensReadOnly()
+        public void ARepresentativeIsAskedToMakeContactAndTheRequestOpensReadOnly()
         {
             using (var phone = new Phone())
             {

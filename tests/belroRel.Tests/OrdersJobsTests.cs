@@ -23,7 +23,7 @@ namespace belroRel.Tests
         static readonly string StartDate = DateTime.Today.AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
 
         [Fact]
-        public void J1_OrderTherapyForANewPatient()
+        public void OrderTherapyForANewPatient()
         {
             using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
@@ -50,7 +50,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J2_OrderTherapyWithClinicalInformation()
+        public void OrderTherapyWithClinicalInformation()
         {
             using (var phone = new Phone(picturesDir: Phone.Pictures(2)))
             {
@@ -87,7 +87,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J3_OrderSuppliesForAListedPatient()
+        public void OrderSuppliesForAListedPatient()
         {
             using (var phone = new Phone())
             {
@@ -124,7 +124,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J4_OrderSuppliesForAnUnknownPatient()
+        public void OrderSuppliesForAnUnknownPatient()
         {
             using (var phone = new Phone())
             {
@@ -162,7 +162,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J5_FindAPatientAndAddToMyList()
+        public void FindAPatientAndAddToMyList()
         {
             using (var phone = new Phone())
             {
@@ -187,7 +187,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J6_OpenAFoundPatientWithoutAdding()
+        public void OpenAFoundPatientWithoutAdding()
         {
             using (var phone = new Phone())
             {
@@ -209,7 +209,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J7_RemoveAPatientFromMyList()
+        public void RemoveAPatientFromMyList()
         {
             using (var phone = new Phone())
             {
@@ -237,7 +237,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J8_TrackATherapyOrder()
+        public void TrackATherapyOrder()
         {
             using (var phone = new Phone())
             {
@@ -275,7 +275,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J9_FindAnOrderByNumberAndDateOfBirth()
+        public void FindAnOrderByNumberAndDateOfBirth()
         {
             using (var phone = new Phone(link: "belrorel://open/placeorders"))
             {
@@ -308,7 +308,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J10_ReviewATherapyOrdersDetails()
+        public void ReviewATherapyOrdersDetails()
         {
             using (var phone = new Phone())
             {
@@ -330,7 +330,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J11_TrackASupplyOrder()
+        public void TrackASupplyOrder()
         {
             using (var phone = new Phone())
             {
@@ -354,7 +354,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J12_ViewAnOrdersClinicalInformation()
+        public void ViewAnOrdersClinicalInformation()
         {
             using (var phone = new Phone())
             {
@@ -378,7 +378,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J13_AddClinicalInformationToAnOrderPlacedInTheApp()
+        public void AddClinicalInformationToAnOrderPlacedInTheApp()
         {
             using (var phone = new Phone())
             {

@@ -18,7 +18,7 @@ using Xunit;
 namespace belroRel.Tests
 {
     /// <summary>
-    /// Wounds and assessments (issue 10): a provider reviews and assesses the wounds of a patient
+    /// Wounds and assessments: a provider reviews and assesses the wounds of a patient
     /// on the list, assesses a wound of a patient not in the system, sends therapy-status
     /// assessments and discharges a wound. The patient's rental order, placed with clinical
     /// information for two wounds and in therapy, is set up through the server as the order
@@ -29,7 +29,7 @@ namespace belroRel.Tests
         const string PatientDob = "03/15/1950";
 
         [Fact]
-        public void J16ReviewsAPatientsWoundsAndAssessments()
+        public void ReviewsAPatientsWoundsAndAssessments()
         {
             using (var phone = new Phone())
             {
@@ -63,7 +63,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J17AssessesADueWoundWithAPhotoAndTheDueCountDrops()
+        public void AssessesADueWoundWithAPhotoAndTheDueCountDrops()
         {
             string pictures = Path.Combine(Path.GetTempPath(), "belroRel-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(pictures);
@@ -113,7 +113,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J18AssessesAWoundForAPatientNotInTheSystem()
+        public void AssessesAWoundForAPatientNotInTheSystem()
         {
             using (var phone = new Phone())
             {
@@ -160,7 +160,7 @@ namespace belroRel.Tests
         }
 
         [Fact]
-        public void J19DiscontinuesTherapyFromTheManageOutcomesLinkAndThePatientIsDischarged()
+        public void DiscontinuesTherapyFromTheManageOutcomesLinkAndThePatientIsDischarged()
         {
             using (var phone = new Phone(link: "belrorel://open/manageoutcomes"))
             {
