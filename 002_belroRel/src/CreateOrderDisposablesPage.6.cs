@@ -542,8 +542,11 @@ namespace belroRel
 
                     belroRel.WebServices.ProviderServices wsProvider = new belroRel.WebServices.ProviderServices();
                     // The country from app settings limits the ZIP lookup.
-                    List<beldeLin.Controls.iOnHealingDataEntities.City> cities = await wsProvider.GetCities(PatientZipCode.Value,
+                    string requestedZIP = PatientZipCode.Value;
+                    List<beldeLin.Controls.iOnHealingDataEntities.City> cities = await wsProvider.GetCities(requestedZIP,
                                                                                        beldeLin.Utilities.AppSettings.AppSettings.Country);
+                    if (requestedZIP != PatientZipCode.Value)
+                        return;
                     if (cities.Count > 0)
                     {
                         PatientCity.SetPickerOptions(LookUpConverters.GetPickerOptionsFromPostalCode(cities, true, true));
@@ -585,8 +588,9 @@ namespace belroRel
                         }
                         else
                         {
-                            // The size field stays visible even when the product has no sizes.
-                            DressingSize.IsVisible = true;
+                            // A product with no sizes hides the size field and clears its earlier options.
+                            DressingSize.SetPickerOptions(LookUpConverters.GetPickerOptionsFromLookUps(productSizeList, true));
+                            DressingSize.IsVisible = false;
                         }
                     }
                     catch
