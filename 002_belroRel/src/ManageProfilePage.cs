@@ -346,8 +346,9 @@ namespace belroRel {
 							if (Device.RuntimePlatform == "iOS") {
 								string tapiaKey = Crypto.RandomKey();
 								byte[] belloSalt = Crypto.CreateSalt(16);
-								DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", tapiaKey, App.AppName);
-								DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(belloSalt), App.AppName);
+								if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", tapiaKey, App.AppName)
+									|| !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(belloSalt), App.AppName))
+									throw new InvalidOperationException();
 								// Every field uses the same key and salt, so all ten values must
 								// be encrypted in the same pass. Reusing values encrypted under an
 								// older key would leave fields that cannot be read.
@@ -556,7 +557,10 @@ namespace belroRel {
 			FacilityCity.ClearPickerOptions();
 
 			ProviderServices services = new ProviderServices();
-			var data = await services.GetCities(FacilityZIP.Value, AppSettings.Country);
+			string requestedZIP = FacilityZIP.Value;
+			var data = await services.GetCities(requestedZIP, AppSettings.Country);
+			if (requestedZIP != FacilityZIP.Value)
+				return;
 			FacilityZIPExists = data.Count > 0;
 			if (data.Count > 0) {
 				FacilityCity.SetPickerOptions(data.GetPickerOptionsFromPostalCode(true, true));
