@@ -214,9 +214,12 @@ namespace belroRel
                 {
                     FacilityCity.ClearPickerOptions();
                     WebServices.ProviderServices o = new WebServices.ProviderServices();
-                    // Lookups can overlap when typing fast; whichever finishes last sets the
-                    // options and flag.
-                    var cities = await o.GetCities(FacilityZipCode.Value, AppSettings.Country);
+                    // Lookups can overlap when typing fast; only the one for the code still in
+                    // the field sets the options and flag.
+                    string requestedZIP = FacilityZipCode.Value;
+                    var cities = await o.GetCities(requestedZIP, AppSettings.Country);
+                    if (requestedZIP != FacilityZipCode.Value)
+                        return;
                     FacilityZIPExists = cities.Count > 0;
                     if (FacilityZIPExists)
                     {
