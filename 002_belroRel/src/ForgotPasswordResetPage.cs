@@ -399,25 +399,25 @@ namespace belroRel
                                     // encryption, and both go into password storage so the values
                                     // can be decrypted later; losing either entry leaves the saved
                                     // details unreadable.
-                                    string keyk = beldeLin.Controls.Crypto.RandomKey();
-                                    byte[] b = beldeLin.Controls.Crypto.CreateSalt(16);
-                                    if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", keyk, App.AppName)
-                                        || !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", beldeLin.Controls.Crypto.FromBytesToString(b), App.AppName))
+                                    string encryptionKey = beldeLin.Controls.Crypto.RandomKey();
+                                    byte[] salt = beldeLin.Controls.Crypto.CreateSalt(16);
+                                    if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", encryptionKey, App.AppName)
+                                        || !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", beldeLin.Controls.Crypto.FromBytesToString(salt), App.AppName))
                                         throw new InvalidOperationException();
 
                                     // Each value is encrypted with the same key and salt and saved
                                     // as a string in place of the plain text, so AppSettings holds
                                     // only ciphertext until the flag is cleared again.
-                                    AppSettings.FacilityName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityName, keyk, b));
-                                    AppSettings.FacilityAddress1 = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityAddress1, keyk, b));
-                                    AppSettings.FacilityAddress2 = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityAddress2, keyk, b));
-                                    AppSettings.FacilityZipCode = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityZipCode, keyk, b));
-                                    AppSettings.FacilityCity = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityCity, keyk, b));
-                                    AppSettings.FacilityState = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityState, keyk, b));
-                                    AppSettings.DefaultPhysicianFirstName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianFirstName, keyk, b));
-                                    AppSettings.DefaultPhysicianLastName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianLastName, keyk, b));
-                                    AppSettings.DefaultPhysicianNPI = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianNPI, keyk, b));
-                                    AppSettings.DefaultPhysicianEmail = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianEmail, keyk, b));
+                                    AppSettings.FacilityName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityName, encryptionKey, salt));
+                                    AppSettings.FacilityAddress1 = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityAddress1, encryptionKey, salt));
+                                    AppSettings.FacilityAddress2 = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityAddress2, encryptionKey, salt));
+                                    AppSettings.FacilityZipCode = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityZipCode, encryptionKey, salt));
+                                    AppSettings.FacilityCity = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityCity, encryptionKey, salt));
+                                    AppSettings.FacilityState = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.FacilityState, encryptionKey, salt));
+                                    AppSettings.DefaultPhysicianFirstName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianFirstName, encryptionKey, salt));
+                                    AppSettings.DefaultPhysicianLastName = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianLastName, encryptionKey, salt));
+                                    AppSettings.DefaultPhysicianNPI = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianNPI, encryptionKey, salt));
+                                    AppSettings.DefaultPhysicianEmail = beldeLin.Controls.Crypto.FromBytesToString(beldeLin.Controls.Crypto.EncryptAes(AppSettings.DefaultPhysicianEmail, encryptionKey, salt));
                                     // Set last, after all ten fields are written, so the flag is
                                     // true only when every field is encrypted.
                                     AppSettings.hasmayans = true;

@@ -479,19 +479,19 @@ namespace belroRel
                             // Both decryption inputs come from IPasswordStorage under names built
                             // from App.AppName, so they must be stored under exactly these names
                             // for the stored settings to decrypt.
-                            var iz = DependencyService.Get<IPasswordStorage>().GetPasswordForUsername(App.AppName + "itzel", App.AppName);
-                            var ch = Crypto.FromStringToBytes(DependencyService.Get<IPasswordStorage>().GetPasswordForUsername(App.AppName + "citlalli", App.AppName));
+                            var encryptionKey = DependencyService.Get<IPasswordStorage>().GetPasswordForUsername(App.AppName + "itzel", App.AppName);
+                            var salt = Crypto.FromStringToBytes(DependencyService.Get<IPasswordStorage>().GetPasswordForUsername(App.AppName + "citlalli", App.AppName));
 
-                            App.SessionState.LocalSettings.FacilityName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityName), iz, ch);
-                            App.SessionState.LocalSettings.FacilityAddress1 = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityAddress1), iz, ch);
-                            App.SessionState.LocalSettings.FacilityAddress2 = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityAddress2), iz, ch);
-                            App.SessionState.LocalSettings.FacilityCity = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityCity), iz, ch);
-                            App.SessionState.LocalSettings.FacilityState = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityState), iz, ch);
-                            App.SessionState.LocalSettings.FacilityZipCode = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityZipCode), iz, ch);
-                            App.SessionState.LocalSettings.DefaultPhysicianFirstName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianFirstName), iz, ch);
-                            App.SessionState.LocalSettings.DefaultPhysicianLastName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianLastName), iz, ch);
-                            App.SessionState.LocalSettings.DefaultPhysicianNPI = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianNPI), iz, ch);
-                            App.SessionState.LocalSettings.DefaultPhysicianEmail = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianEmail), iz, ch);
+                            App.SessionState.LocalSettings.FacilityName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityName), encryptionKey, salt);
+                            App.SessionState.LocalSettings.FacilityAddress1 = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityAddress1), encryptionKey, salt);
+                            App.SessionState.LocalSettings.FacilityAddress2 = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityAddress2), encryptionKey, salt);
+                            App.SessionState.LocalSettings.FacilityCity = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityCity), encryptionKey, salt);
+                            App.SessionState.LocalSettings.FacilityState = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityState), encryptionKey, salt);
+                            App.SessionState.LocalSettings.FacilityZipCode = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.FacilityZipCode), encryptionKey, salt);
+                            App.SessionState.LocalSettings.DefaultPhysicianFirstName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianFirstName), encryptionKey, salt);
+                            App.SessionState.LocalSettings.DefaultPhysicianLastName = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianLastName), encryptionKey, salt);
+                            App.SessionState.LocalSettings.DefaultPhysicianNPI = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianNPI), encryptionKey, salt);
+                            App.SessionState.LocalSettings.DefaultPhysicianEmail = Crypto.DecryptAes(Crypto.FromStringToBytes(AppSettings.DefaultPhysicianEmail), encryptionKey, salt);
                     }
                     // First throws InvalidOperationException when no lookup has the value EULA.
                     // That exception lands in the handler below and, off Android or with another

@@ -344,24 +344,24 @@ namespace belroRel {
 						// read back with the latest key and salt.
 						try {
 							if (Device.RuntimePlatform == "iOS") {
-								string tapiaKey = Crypto.RandomKey();
-								byte[] belloSalt = Crypto.CreateSalt(16);
-								if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", tapiaKey, App.AppName)
-									|| !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(belloSalt), App.AppName))
+								string encryptionKey = Crypto.RandomKey();
+								byte[] salt = Crypto.CreateSalt(16);
+								if (!DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "itzel", encryptionKey, App.AppName)
+									|| !DependencyService.Get<IPasswordStorage>().SetPasswordForUsername(App.AppName + "citlalli", Crypto.FromBytesToString(salt), App.AppName))
 									throw new InvalidOperationException();
 								// Every field uses the same key and salt, so all ten values must
 								// be encrypted in the same pass. Reusing values encrypted under an
 								// older key would leave fields that cannot be read.
-								AppSettings.FacilityName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityName, tapiaKey, belloSalt));
-								AppSettings.FacilityAddress1 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress1, tapiaKey, belloSalt));
-								AppSettings.FacilityAddress2 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress2, tapiaKey, belloSalt));
-								AppSettings.FacilityZipCode = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityZipCode, tapiaKey, belloSalt));
-								AppSettings.FacilityCity = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityCity, tapiaKey, belloSalt));
-								AppSettings.FacilityState = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityState, tapiaKey, belloSalt));
-								AppSettings.DefaultPhysicianFirstName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianFirstName, tapiaKey, belloSalt));
-								AppSettings.DefaultPhysicianLastName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianLastName, tapiaKey, belloSalt));
-								AppSettings.DefaultPhysicianNPI = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianNPI, tapiaKey, belloSalt));
-								AppSettings.DefaultPhysicianEmail = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianEmail, tapiaKey, belloSalt));
+								AppSettings.FacilityName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityName, encryptionKey, salt));
+								AppSettings.FacilityAddress1 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress1, encryptionKey, salt));
+								AppSettings.FacilityAddress2 = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityAddress2, encryptionKey, salt));
+								AppSettings.FacilityZipCode = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityZipCode, encryptionKey, salt));
+								AppSettings.FacilityCity = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityCity, encryptionKey, salt));
+								AppSettings.FacilityState = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.FacilityState, encryptionKey, salt));
+								AppSettings.DefaultPhysicianFirstName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianFirstName, encryptionKey, salt));
+								AppSettings.DefaultPhysicianLastName = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianLastName, encryptionKey, salt));
+								AppSettings.DefaultPhysicianNPI = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianNPI, encryptionKey, salt));
+								AppSettings.DefaultPhysicianEmail = Crypto.FromBytesToString(Crypto.EncryptAes(AppSettings.DefaultPhysicianEmail, encryptionKey, salt));
 								// hasmayans records that the AppSettings fields now hold
 								// ciphertext. On other platforms it is not changed in this method.
 								AppSettings.hasmayans = true;
