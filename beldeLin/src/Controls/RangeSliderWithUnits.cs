@@ -22,10 +22,6 @@ namespace beldeLin.Controls
         public const string DefaultSliderUnit = "DefaultSliderUnit";
         public float MinBuffer = 1;
         public float MaxBuffer = 0;
-        double startOldValue;
-        double startNewValue;
-        double endOldValue;
-        double endNewValue;
 
         /// <summary>
         /// This constructor leaves IsUpdated false, so only myfield is created. Every member that
@@ -71,13 +67,6 @@ namespace beldeLin.Controls
                 ValuePlacement = ValuePlacement.After
                 
             };
-            // MaxValue is still 0 at this point, so the end-tracking fields start at 0.
-            startOldValue = myslider.RangeStart;
-            startNewValue = myslider.RangeStart;
-
-            endOldValue = MaxValue;
-            endNewValue = MaxValue;
-
             StackLayout layout = new StackLayout { Orientation = StackOrientation.Horizontal };
             layout.Padding = (Thickness)0;
             layout.Margin = (Thickness)0;
@@ -365,16 +354,6 @@ namespace beldeLin.Controls
         {
             try
             {
-                if (startNewValue != e.Start)
-                {
-                    startOldValue = startNewValue;
-                    startNewValue = e.Start;
-                }
-                if (endNewValue != e.End)
-                {
-                    endOldValue = endNewValue;
-                    endNewValue = e.End;
-                }
                 double start = Math.Round(e.Start);
                 double end = Math.Round(e.End);
                 Console.WriteLine("Sf RangeSlider start value " + start.ToString() + " end value " + end.ToString());
