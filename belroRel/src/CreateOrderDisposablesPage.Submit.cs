@@ -589,7 +589,7 @@ namespace belroRel
                         else
                         {
                             // A product with no sizes hides the size field and clears its earlier options.
-                            DressingSize.SetPickerOptions(LookUpConverters.GetPickerOptionsFromLookUps(productSizeList, true));
+                            DressingSize.ClearPickerOptions();
                             DressingSize.IsVisible = false;
                         }
                     }

@@ -333,7 +333,7 @@ namespace belroRel
                     }
                     else
                     {
-                        PrimaryDressingSize.SetPickerOptions(LookUpConverters.GetPickerOptionsFromLookUps(picksize));
+                        PrimaryDressingSize.ClearPickerOptions();
                         PrimaryDressingSize.IsVisible = false;
                     }
                 }
