@@ -71,10 +71,7 @@ namespace belroRel
             // starts at 1, replacing the 0 to 4 range set in the constructor; a 12 page document
             // shows "1 of 12". With one page or none the slider keeps 0 to 1 and is disabled, as
             // Minimum must stay below Maximum.
-            PagingSlider.Minimum = 0;
-            PagingSlider.Maximum = Math.Max(e.PagesTotal, 1);
-            if (e.PagesTotal > 1) PagingSlider.Minimum = 1;
-            PagingSlider.IsEnabled = e.PagesTotal > 1;
+            PDFTronReader.SetPageRange(PagingSlider, e.PagesTotal);
             PagingSlider.Value = 1;
             UpdatePageNumber();
         }

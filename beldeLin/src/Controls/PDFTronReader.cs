@@ -309,7 +309,7 @@ namespace beldeLin.Controls
             // SetPageRange keeps Minimum below Maximum, as the Xamarin.Forms Slider requires. Setting
             // Value here raises ValueChanged, which moves the viewer to page 1 once events are
             // registered.
-            SetPageRange(e.PagesTotal);
+            SetPageRange(PagingSlider, e.PagesTotal);
             PagingSlider.Value = 1;
             UpdatePageNumber();
             if (OnPageNumberEvent != null)
@@ -318,14 +318,14 @@ namespace beldeLin.Controls
             }
         }
 
-        // Sets the slider to 1..pages. With one page or none the slider needs Minimum below
+        // Sets a paging slider to 1..pages. With one page or none the slider needs Minimum below
         // Maximum, so it keeps 0..1 and is disabled.
-        void SetPageRange(int pages)
+        public static void SetPageRange(Slider slider, int pages)
         {
-            PagingSlider.Minimum = 0;
-            PagingSlider.Maximum = Math.Max(pages, 1);
-            if (pages > 1) PagingSlider.Minimum = 1;
-            PagingSlider.IsEnabled = pages > 1;
+            slider.Minimum = 0;
+            slider.Maximum = Math.Max(pages, 1);
+            if (pages > 1) slider.Minimum = 1;
+            slider.IsEnabled = pages > 1;
         }
 
         /// <summary>
@@ -344,7 +344,7 @@ namespace beldeLin.Controls
                 // Same range update as OnPagesEvent, but taken from the loaded document. Any
                 // exception is swallowed below, and then neither OnFinishedLoaded nor
                 // OnPageNumberEvent is raised.
-                SetPageRange(PDFViewer.PageCount);
+                SetPageRange(PagingSlider, PDFViewer.PageCount);
                 PagingSlider.Value = PDFViewer.PageNumber;
                 UpdatePageNumber();
                 if (OnFinishedLoaded != null)
