@@ -155,9 +155,9 @@ namespace belroRel.Views
                         obj.STAGEULCERLOCATION = Convert.ToInt32(currentItem.STAGEULCERLOCATION);
                         obj.WOUNDLOCATION = currentItem.WOUNDLOCATION;
                         obj.WOUNDUNDERMININGLOCATION2AREA = currentItem.WOUNDUNDERMININGLOCATION2AREA;
-                        // An empty or null depth string becomes 0.0 before conversion, so a
+                        // An empty, null or unreadable depth string becomes 0.0, so a
                         // missing depth shows as zero instead of stopping the conversion.
-                        obj.WOUNDUNDERMININGLOCATION2DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDUNDERMININGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDUNDERMININGLOCATION2DEPTH);
+                        obj.WOUNDUNDERMININGLOCATION2DEPTH = ToDoubleOrZero(currentItem.WOUNDUNDERMININGLOCATION2DEPTH);
                         obj.DIABETICULCER = Convert.ToInt32(currentItem.DIABETICULCER);
                         obj.WOUNDLENGTH = currentItem.WOUNDLENGTH;
                         obj.ESCHAR = Convert.ToInt32(currentItem.ESCHAR);
@@ -165,13 +165,13 @@ namespace belroRel.Views
                         obj.WOUNDWIDTH = currentItem.WOUNDWIDTH;
                         obj.WOUNDUNDERMININGLOCATION1AREA = currentItem.WOUNDUNDERMININGLOCATION1AREA;
                         obj.DEBRIDEMENTREQUIRED = Convert.ToInt32(currentItem.DEBRIDEMENTREQUIRED);
-                        // The same empty-to-0.0 rule applies to this depth.
-                        obj.WOUNDTUNNELINGLOCATION1DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION1DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION1DEPTH);
+                        // The same 0.0 rule applies to this depth.
+                        obj.WOUNDTUNNELINGLOCATION1DEPTH = ToDoubleOrZero(currentItem.WOUNDTUNNELINGLOCATION1DEPTH);
                         obj.STAGEGREATERTHANTHIRTYDAYS = Convert.ToInt32(currentItem.STAGEGREATERTHANTHIRTYDAYS);
                         obj.NULCERPRESSUREREDUCTION = Convert.ToInt32(currentItem.NULCERPRESSUREREDUCTION);
                         obj.WOUNDMEASUREMENTDATE = currentItem.WOUNDMEASUREMENTDATE;
-                        // The same empty-to-0.0 rule applies to this depth.
-                        obj.WOUNDTUNNELINGLOCATION2DEPTH = ToDoubleOrZero(string.IsNullOrEmpty(currentItem.WOUNDTUNNELINGLOCATION2DEPTH) ? "0.0" : currentItem.WOUNDTUNNELINGLOCATION2DEPTH);
+                        // The same 0.0 rule applies to this depth.
+                        obj.WOUNDTUNNELINGLOCATION2DEPTH = ToDoubleOrZero(currentItem.WOUNDTUNNELINGLOCATION2DEPTH);
                         obj.ARTERIALULCERPRESSURERELIEVED = Convert.ToInt32(currentItem.ARTERIALULCERPRESSURERELIEVED);
                         // A null value here becomes 0.
                         obj.WOUNDUNDERMININGLOCATION1DEPTH = currentItem.WOUNDUNDERMININGLOCATION1DEPTH??0;
