@@ -244,7 +244,7 @@ namespace belroRel
                 // strings, so the int is converted before comparing.
                 var openconnect = listitems.FirstOrDefault(x => x.EntityId == this.OpenEntityIdAfter.ToString());
                 if (openconnect != null)
-                    OpenEntityIdAfterType = ((CellItem)openconnect).EntityType;
+                    OpenEntityIdAfterType = openconnect.EntityType;
                 else
                     OpenEntityIdAfter = 0;
             }
