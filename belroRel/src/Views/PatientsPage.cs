@@ -1099,10 +1099,10 @@ namespace belroRel.Views
                             {
                                 foreach (var _patientDetailsItem in patientInfoResponse.Data)
                                 {
-                                    var _cachedItem = App.SessionState.PatientInfoList.FirstOrDefault(x => !string.IsNullOrEmpty(_patientDetailsItem.OrderID) && x.OrderID == _patientDetailsItem.OrderID);
-                                    if (_cachedItem != null)
+                                    int _cachedIndex = App.SessionState.PatientInfoList.FindIndex(x => !string.IsNullOrEmpty(_patientDetailsItem.OrderID) && x.OrderID == _patientDetailsItem.OrderID);
+                                    if (_cachedIndex >= 0)
                                     {
-                                        App.SessionState.PatientInfoList[App.SessionState.PatientInfoList.IndexOf(_cachedItem)] = _patientDetailsItem;
+                                        App.SessionState.PatientInfoList[_cachedIndex] = _patientDetailsItem;
                                     }
                                     // The match needs the same OrderID and a non-empty RO number.
                                     // Otherwise the order is reported as still processing.
