@@ -56,15 +56,9 @@ namespace Android.App
         public NotificationChannel(string id, string name, NotificationImportance importance)
         {
             Id = id;
-            Name = name;
-            Importance = importance;
         }
 
         public string Id { get; private set; }
-
-        public string Name { get; set; }
-
-        public NotificationImportance Importance { get; set; }
     }
 
     public class Notification : Java.Lang.Object
