@@ -1079,6 +1079,11 @@ namespace belroRel
                         return false;
                     }
 
+                    if (ScrollIfError(BedAppearanceTotal))
+                    {
+                        return false;
+                    }
+
                     if (ScrollIfError(Tunneling1Depth))
                     {
                         return false;

@@ -78,16 +78,7 @@ namespace belroRel.Tests
                 OpenWounds(phone, 2);
                 phone.Tap("label \"Pressure ulcer, stage 3\"");
                 phone.Tap("label \"Assessment due\"");
-                phone.Pick("PLEASE SELECT:", 1);
-                Date(phone, "label \"Wound Measurement Date\" [tap]", DateTime.Today);
-                phone.Type("Length", "4.3");
-                phone.Type("Width", "2.1");
-                phone.Type("Depth", "1.2");
-                phone.Send("type " + After(phone, "label \"Bright red tissue\"", "slider") + " 100");
-                phone.Pick("Exudate Amount", 3);
-                phone.Pick("Exudate Appearance", 1);
-                phone.Send("pick " + After(phone, "Is eschar present?", "picker") + " 2");
-                phone.Send("pick " + After(phone, "put on hold since the last assessment", "picker") + " 2");
+                AnswerInUse(phone, 100);
                 phone.Tap("Attach wound photos");
                 phone.Tap("Choose from Gallery");
                 SignAndSend(phone);
@@ -134,6 +125,13 @@ namespace belroRel.Tests
                 phone.Type("Orientation", "Left");
                 phone.Type("Direction", "Medial");
                 phone.Tap("[Diabetic foot ulcer]");
+
+                // With the unit in use, a wound bed that does not add up to 100% stops the send.
+                AnswerInUse(phone, 50);
+                phone.Tap("button \"SIGN AND SUBMIT\"");
+                phone.Shows("Missing Information");
+                phone.Tap("button \"OK\"");
+
                 phone.Pick("PLEASE SELECT:", 2);
                 Date(phone, "label \"Discontinue Date\" [tap]", DateTime.Today.AddDays(-2));
                 phone.Send("pick " + After(phone, "Were wound measurements taken?", "picker") + " 2");
@@ -347,6 +345,21 @@ namespace belroRel.Tests
             phone.Tap("button \"NEW ASSESSMENT\"");
             phone.Tap("Create New Assessment");
             phone.Shows("SolreVexCreatePatientWoundPage");
+        }
+
+        /// <summary>Answers the required questions of a unit in use, the bright red tissue at a percentage.</summary>
+        static void AnswerInUse(Phone phone, int brightRed)
+        {
+            phone.Pick("PLEASE SELECT:", 1);
+            Date(phone, "label \"Wound Measurement Date\" [tap]", DateTime.Today);
+            phone.Type("Length", "4.3");
+            phone.Type("Width", "2.1");
+            phone.Type("Depth", "1.2");
+            phone.Send("type " + After(phone, "label \"Bright red tissue\"", "slider") + " " + brightRed);
+            phone.Pick("Exudate Amount", 3);
+            phone.Pick("Exudate Appearance", 1);
+            phone.Send("pick " + After(phone, "Is eschar present?", "picker") + " 2");
+            phone.Send("pick " + After(phone, "put on hold since the last assessment", "picker") + " 2");
         }
 
         static void SignAndSend(Phone phone)
