@@ -41,9 +41,9 @@ namespace belroRel
             if (_assessments != null)
             {
                 assessments = _assessments;
-                // Both ids are taken from waWoundID, and Convert.ToInt32 throws if that value
+                // The wound id is taken from waWoundID, and Convert.ToInt32 throws if that value
                 // cannot be parsed as an integer.
-                SolreVexPatientProfileId = Convert.ToInt32(_assessments.waWoundID);
+                SolreVexPatientProfileId = _patientItem.PatientID;
                 SolreVexWoundId = Convert.ToInt32(_assessments.waWoundID);
                 woundTypeDesc = _assessments.waWoundTypeDescription;
                 woundLocationDesc = _assessments.waWoundLocationDescription;

@@ -14,7 +14,7 @@ namespace belroRel
             if (_assessments != null)
             {
                 assessments = _assessments;
-                SolreVexPatientProfileId = Convert.ToInt32(_assessments.waWoundID);
+                SolreVexPatientProfileId = _patientItem.PatientID;
                 SolreVexWoundId = Convert.ToInt32(_assessments.waWoundID);
                 woundTypeDesc = _assessments.waWoundTypeDescription;
                 woundLocationDesc = _assessments.waWoundLocationDescription;
