@@ -807,10 +807,9 @@ namespace belroRel
                 SelectedColorTheme = this.RadioButtonSelectedImage
             };
 
-            // This frame holds ComorbiditiesHeader, and WATypeYesStackLayout lists the same header
-            // again. Both end up as children of layouts.
+            // ComorbiditiesHeader stands above this frame in WATypeYesStackLayout, as each section's
+            // header does.
             ContentFrame ComorbiditiesFrame = new ContentFrame(new List<View> {
-                ComorbiditiesHeader,
                 Comorbidities,
                 ComorbiditiesOptions
             });
