@@ -90,10 +90,6 @@ namespace beldeLin.Controls
             // accessory icon.
             titleInfoGrid.RowDefinitions.Add(new RowDefinition { Height = GridLength.Auto });
 
-            // The same layout is added twice with no position, so both adds put it at row 0,
-            // column 0.
-            titleInfoGrid.Children.Add(titleInfoLayout);
-
             titleInfoGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) });
             titleInfoGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = GridLength.Auto });
             titleInfoGrid.Children.Add(titleInfoLayout);
