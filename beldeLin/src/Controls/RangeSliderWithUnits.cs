@@ -78,8 +78,8 @@ namespace beldeLin.Controls
 
         float _MinValue;
         /// <summary>
-        /// When IsUpdated is true, this constructor creates only _myfield; myfield stays null.
-        /// Passing IsUpdated false makes later members use the null myfield.
+        /// This constructor creates _myfield, and myfield is its inner field, the one members use
+        /// when IsUpdated is false.
         /// </summary>
         public RangeSliderWithUnits(string fieldId, string captionId, string unitsId, string displayFormat, beldeLin.Styles.EntryFieldTypeStyle typeStyle, beldeLin.Styles.EntryFieldTypeStyle typeErrorStyle, beldeLin.Styles.EntryFieldTypeViewStyle typeViewStyle, bool IsUpdated, Color color, bool withCaption = false)
         {
@@ -108,6 +108,7 @@ namespace beldeLin.Controls
                 AutomationId = captionId
             };
             _myfield.field.IsEnabled = false;
+            myfield = _myfield.field;
 
             myslider = new CustomRangeSlider
             {
