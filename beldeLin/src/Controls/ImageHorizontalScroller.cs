@@ -248,9 +248,10 @@ namespace beldeLin.Controls
                 }
             }
             //Ensure the 1st image is in focus
+            selected = BufferCount;
             GridStack.Children[BufferCount].Scale = ScaleHigh;
-            // Raises IndexChanged once up front since selected (1) differs from previousselected
-            // (-1).
+            // Raises IndexChanged once up front since selected (BufferCount) differs from
+            // previousselected (-1).
             OnIndexChanged(new EventArgs());
         }
 
