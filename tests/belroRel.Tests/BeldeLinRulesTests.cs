@@ -70,6 +70,13 @@ namespace belroRel.Tests
         }
 
         [Fact]
+        public void VersionsKeepTheirFirstTwoParts()
+        {
+            Assert.Equal("9.0", VersionHelper.AndroidMajorMediumVersion("9.0.1"));
+            Assert.Equal("2", VersionHelper.AndroidMajorMediumVersion("2"));
+        }
+
+        [Fact]
         public void LookupConvertersPutAnEmptyOptionFirstAndCarryTheStateWhenAsked()
         {
             var yesNo = LookupUtils.GetLookUps(LookupCategory.YesNoSelect);

@@ -380,12 +380,12 @@ namespace beldeLin.Controls
     {
         /// <summary>
         /// Keeps only the first two dot-separated parts, e.g. "12.4.1" gives "12.4". A version with
-        /// no dot throws IndexOutOfRangeException, and a null version throws.
+        /// no dot, e.g. "12", is returned as it is, and a null version throws.
         /// </summary>
         public static string iOSMajorMediumVersion(string version)
         {
             string[] splittedVersion = version.Split('.');
-            return $"{splittedVersion[0]}.{splittedVersion[1]}";
+            return splittedVersion.Length > 1 ? $"{splittedVersion[0]}.{splittedVersion[1]}" : version;
         }
 
         /// <summary>
@@ -394,7 +394,7 @@ namespace beldeLin.Controls
         public static string AndroidMajorMediumVersion(string version)
         {
             string[] splittedVersion = version.Split('.');
-            return $"{splittedVersion[0]}.{splittedVersion[1]}";
+            return splittedVersion.Length > 1 ? $"{splittedVersion[0]}.{splittedVersion[1]}" : version;
         }
     }
 }
