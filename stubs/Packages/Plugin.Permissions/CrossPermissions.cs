@@ -1,6 +1,7 @@
 // Stand-in for Plugin.Permissions (CrossPermissions): the phone's permission answers.
 // Here the camera and photo permissions are granted unless the device was started with
-// BELROREL_CAMERA_PERMISSION=denied, in which case they are denied, asked or not.
+// BELROREL_CAMERA_PERMISSION=denied, in which case they are denied, asked or not. Storage is
+// always granted.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -29,7 +30,7 @@ namespace Plugin.Permissions
                 var results = new Dictionary<Permission, PermissionStatus>();
                 foreach (Permission permission in permissions)
                 {
-                    results[permission] = DeviceStatus();
+                    results[permission] = permission == Permission.Storage ? PermissionStatus.Granted : DeviceStatus();
                 }
                 return Task.FromResult(results);
             }

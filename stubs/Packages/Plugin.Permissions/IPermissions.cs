@@ -7,7 +7,8 @@ namespace Plugin.Permissions.Abstractions
 {
     public enum Permission
     {
-        Photos
+        Photos,
+        Storage
     }
 
     public enum PermissionStatus
