@@ -793,8 +793,21 @@ namespace belroRel
                 {
                   
 
-                    // The scroll order runs top-down through measurements, bed appearance,
-                    // tunneling, undermining, exudate and then holds.
+                    // The scroll order runs top-down through debridement, measurements, bed
+                    // appearance, tunneling, undermining, exudate and then holds.
+                    if (Debrided != null && Debrided.Value == true)
+                    {
+                        if (ScrollIfError(DebridementDate))
+                        {
+                            return false;
+                        }
+
+                        if (ScrollIfError(DebridementType))
+                        {
+                            return false;
+                        }
+                    }
+
                     if (ScrollIfError(MeasurementDate))
                     {
                         return false;

@@ -79,6 +79,7 @@ namespace belroRel.Tests
                 phone.Tap("label \"Pressure ulcer, stage 3\"");
                 phone.Tap("label \"Assessment due\"");
                 AnswerInUse(phone, 100);
+                MarkDebrided(phone);
                 phone.Tap("Attach wound photos");
                 phone.Tap("Choose from Gallery");
                 SignAndSend(phone);
@@ -360,6 +361,17 @@ namespace belroRel.Tests
             phone.Pick("Exudate Appearance", 1);
             phone.Send("pick " + After(phone, "Is eschar present?", "picker") + " 2");
             phone.Send("pick " + After(phone, "put on hold since the last assessment", "picker") + " 2");
+        }
+
+        /// <summary>Marks the wound debrided: the send stops until the debridement date and type are given.</summary>
+        static void MarkDebrided(Phone phone)
+        {
+            phone.Send("toggle " + After(phone, "Wound debrided since the last assessment", "switch"));
+            phone.Tap("button \"SIGN AND SUBMIT\"");
+            phone.Shows("Missing Information");
+            phone.Tap("button \"OK\"");
+            Date(phone, "label \"Debridement Date\" [tap]", DateTime.Today);
+            phone.Pick("Debridement Type", 1);
         }
 
         static void SignAndSend(Phone phone)
