@@ -786,6 +786,19 @@ namespace belroRel
                             return false;
                         }
                     }
+
+                    if (MWPDebrided != null && MWPDebrided.Value == true)
+                    {
+                        if (ScrollIfError(MWPDebridementDate))
+                        {
+                            return false;
+                        }
+
+                        if (ScrollIfError(MWPDebridementType))
+                        {
+                            return false;
+                        }
+                    }
                 }
                 else if ((waType == beldeLin.Languages.Internationalization.Translate(MWPBText) ||
                           waType == beldeLin.Languages.Internationalization.Translate(MWPFText) ||

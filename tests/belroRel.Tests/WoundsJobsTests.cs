@@ -252,6 +252,23 @@ namespace belroRel.Tests
                 Assert.DoesNotContain("WOUND BED APPEARANCE", phone.Text);
                 Assert.DoesNotContain("EXUDATE", phone.Text);
 
+                // Put on hold and resumed, with the wound marked debrided.
+                Date(phone, "label \"Wound Measurement Date\" [tap]", DateTime.Today);
+                phone.Type("Length", "4.3");
+                phone.Type("Width", "2.1");
+                phone.Type("Depth", "1.2");
+                phone.Send("pick " + After(phone, "Is eschar present?", "picker") + " 2");
+                phone.Send("pick " + After(phone, "put on hold since the last assessment", "picker") + " 1");
+                Date(phone, "label \"Hold Date\" [tap]", DateTime.Today.AddDays(-1));
+                phone.Pick("Hold Reason", 1);
+                phone.Send("pick " + After(phone, "Has therapy been resumed?", "picker") + " 1");
+                Date(phone, "label \"Therapy Resumption Date\" [tap]", DateTime.Today);
+                phone.Send("pick " + After(phone, "Were measurements taken at resumption?", "picker") + " 2");
+                MarkDebrided(phone);
+                phone.Tap("button \"SIGN AND SUBMIT\"");
+                phone.Shows("SignaturePage");
+                phone.Tap("button \"Cancel\"");
+
                 // The weekly program: measurements, wound bed, tunneling, exudate, comorbidities.
                 lock (backend.Store.Gate)
                     backend.Store.Data.Settings.AssessmentProgramCode = "MWPW";
