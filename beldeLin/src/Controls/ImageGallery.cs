@@ -293,12 +293,11 @@ namespace beldeLin.Controls
                     foreach (var item in galleryImageCollection)
                     {
                         GalleryImageCollection.Add(item);
-                        // On iOS with more than 20 images, removing item 20 after each add keeps
-                        // it out until the loop adds it, then removes it again, so the
-                        // twenty-first image is dropped while the rest stay.
-                        if (Device.RuntimePlatform == "iOS" && galleryImageCollection.Count > 20)
+                        // On iOS the gallery keeps the first 20 images: an image added past the
+                        // twentieth is removed again.
+                        if (Device.RuntimePlatform == "iOS" && GalleryImageCollection.Count > 20)
                         {
-                            GalleryImageCollection.Remove(galleryImageCollection[20]);
+                            GalleryImageCollection.RemoveAt(20);
                         }
                     }
 
