@@ -258,9 +258,8 @@ namespace beldeLin.Controls
             }
             set
             {
-                // The assigned value is ignored; each set flips the picker's current flag.
                 if (myPickerField != null)
-                    myPickerField.inTriggerInit = !myPickerField.inTriggerInit;
+                    myPickerField.inTriggerInit = value;
             }
         }
 

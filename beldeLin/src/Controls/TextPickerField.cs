@@ -172,7 +172,7 @@ namespace beldeLin.Controls
 			}
 			set
 			{
-				if (myPickerField != null) myPickerField.inTriggerInit = !myPickerField.inTriggerInit;
+				if (myPickerField != null) myPickerField.inTriggerInit = value;
 			}
 		}
 
